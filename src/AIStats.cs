@@ -1,0 +1,11 @@
+using System;
+
+[Serializable]
+public class AIStats
+{
+		public float extraWaitCapMax;
+
+	public float extraWaitCapMin;
+
+	public float waitTimeMultiplier = 1f;
+}

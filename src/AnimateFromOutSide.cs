@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class AnimateFromOutSide : MonoBehaviour
+{
+  // Start is called before the first frame update
+  void Start()
+  {
+  }
+
+  // Update is called once per frame
+  void Update() {
+  }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class AttachmentShootPosition : MonoBehaviour
+{
+  public bool removeMuzzle;
+}

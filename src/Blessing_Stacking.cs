@@ -1,0 +1,59 @@
+using UnityEngine;
+
+public class Blessing_Stacking : MonoBehaviour
+{
+    [HideInInspector]
+    public float defaultStack;
+    public float stack = 1;
+    public string key = "DefaultKey";
+
+    Blessing_Stacking[] blessingStacks;
+
+    public bool isFirstObject;
+
+    private void Awake()
+    {
+        defaultStack = stack;
+    }
+    void Start()
+    {
+        CheckStacks(false);
+    }
+
+    private void OnDestroy()
+    {
+        CheckStacks(false);
+    }
+
+    public void CheckStacks(bool recursive = true)
+    {
+        stack = 0;
+
+        bool foundFirst = false;
+
+        Blessing_Stacking[] stacks = transform.root.GetComponentsInChildren<Blessing_Stacking>();
+        for (int i = 0; i < stacks.Length; i++)
+        {
+            if (stacks[i].key == key)
+            {
+                if (!foundFirst)
+                {
+                    stacks[i].isFirstObject = true;
+                    foundFirst = true;
+                }
+                else
+                {
+                    stacks[i].isFirstObject = false;
+                }
+
+                if (!recursive && stacks[i] != this)
+                {
+                    stacks[i].CheckStacks(true);
+                }
+
+                stack += stacks[i].defaultStack;
+            }
+
+        }
+    }
+}

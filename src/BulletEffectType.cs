@@ -1,0 +1,6 @@
+public enum BulletEffectType : byte
+{
+	Nothing = 0,
+	GoodBeat,
+	BadBeat,
+}

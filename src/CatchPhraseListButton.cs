@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CatchPhraseListButton : MonoBehaviour {
+
+	public void Go()
+	{
+		GetComponentInParent<CatchPhraseUI>().ClickListItem(gameObject);
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class Cave : MonoBehaviour
+{
+	void Start()
+	{
+
+	}
+
+	void Update()
+	{
+
+	}
+}

@@ -1,0 +1,10 @@
+/*
+ * Singleton whose application focus callback is empty.
+ */
+using UnityEngine;
+
+public class CursorRefocuser : Singleton<CursorRefocuser>
+{
+    void OnApplicationFocus(bool hasFocus) {
+    }
+}

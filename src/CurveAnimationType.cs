@@ -1,0 +1,7 @@
+public enum CurveAnimationType
+{
+	Scale = 0,
+	Position,
+	RectPosition,
+	Rotation,
+}

@@ -1,0 +1,7 @@
+public enum CurveAnimationUse
+{
+	In = 0,
+	Out,
+	Boop,
+	None,
+}

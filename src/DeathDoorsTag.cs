@@ -1,0 +1,15 @@
+/*
+ * Adds no behaviour, because its Start and Update bodies are empty.
+ */
+using UnityEngine;
+
+public class DeathDoorsTag : MonoBehaviour
+{
+	private void Start()
+	{
+	}
+
+	private void Update()
+	{
+	}
+}

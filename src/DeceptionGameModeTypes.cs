@@ -1,0 +1,9 @@
+public enum DeceptionGameModeTypes : byte
+{
+	None = 0,
+	TaskCompleted,
+	VoteCast,
+	EmergencyMeetingCalled,
+	ReportDeadBody,
+	StartGameButton,
+}

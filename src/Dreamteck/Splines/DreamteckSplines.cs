@@ -1,0 +1,6 @@
+using UnityEngine;
+namespace Dreamteck.Splines
+{
+    public delegate void SplineReachHandler();
+    public delegate void EmptySplineHandler();
+}

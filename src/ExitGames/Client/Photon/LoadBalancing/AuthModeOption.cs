@@ -1,0 +1,11 @@
+namespace ExitGames.Client.Photon.LoadBalancing
+{
+    public enum AuthModeOption
+    {
+        Auth,
+
+        AuthOnce,
+
+        AuthOnceWss
+    }
+}

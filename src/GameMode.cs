@@ -1,0 +1,8 @@
+public enum GameMode : byte
+{
+	BattleRoyale = 0,
+	Brawl,
+	Test,
+	Bomb,
+	Deception,
+}

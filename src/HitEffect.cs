@@ -1,0 +1,5 @@
+public enum HitEffect
+{
+	CanContinue = 0,
+	MustReturn,
+}

@@ -1,0 +1,6 @@
+public enum LeftRight
+{
+	Any,
+	Left,
+	Right,
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class LegRight : MonoBehaviour
+{
+	void Start () {
+	}
+	
+	void Update () {
+	}
+}

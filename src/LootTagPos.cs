@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class LootTagPos : MonoBehaviour
+{
+	public LootPreset lootPresetOverride;
+}

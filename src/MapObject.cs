@@ -1,0 +1,6 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+internal class MapObject : MonoBehaviour
+{
+}

@@ -1,0 +1,5 @@
+public enum MatchMode : byte
+{
+	SOLO = 0,
+	SQUAD,
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class MaterialHolder : MonoBehaviour
+{
+	public Material material1;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class MeleeWeaponEffect : MonoBehaviour
+{
+	public abstract void HitDamagable(Damagable damagable, Collision col);
+}

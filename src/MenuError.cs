@@ -1,0 +1,5 @@
+public enum MenuError : byte
+{
+	None = 0,
+	Disconnect,
+}

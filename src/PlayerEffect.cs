@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class PlayerEffect : MonoBehaviour
+{
+	public abstract void DoEffect(Transform target, float multiplier);
+}

@@ -1,0 +1,8 @@
+public enum PlayerEffectType : byte
+{
+	MovementSlow = 0,
+	Fire,
+	Storm,
+	Poison,
+	AssassinPoison,
+}

@@ -1,0 +1,6 @@
+public enum ReviveState : byte
+{
+	Start = 0,
+	Stop,
+	Finished,
+}

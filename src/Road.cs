@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Road : MonoBehaviour
+{
+    public GameObject firstPoint;
+    public GameObject lastPoint;
+}

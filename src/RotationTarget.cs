@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class RotationTarget : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}

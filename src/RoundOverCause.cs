@@ -1,0 +1,7 @@
+public enum RoundOverCause : byte
+{
+	TimeOut = 0,
+	Kill,
+	BombExploded,
+	BombDefused,
+}

@@ -1,0 +1,5 @@
+public enum SeatAction : byte
+{
+	GetIn = 0,
+	GetOut,
+}

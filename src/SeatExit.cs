@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class SeatExit : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}

@@ -1,0 +1,8 @@
+/*
+ * An empty component, usable only as a marker on objects.
+ */
+using UnityEngine;
+
+public class ServerWeapon : MonoBehaviour
+{
+}

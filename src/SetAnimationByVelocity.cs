@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class SetAnimationByVelocity : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}

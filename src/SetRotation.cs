@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class SetRotation : MonoBehaviour
+{
+
+	public Vector3 targetEuler;
+
+	public void Go()
+	{
+
+		transform.rotation = Quaternion.Euler(targetEuler);
+	}
+
+	
+}

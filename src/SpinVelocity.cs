@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class SpinVelocity : MonoBehaviour {
+
+	void Start () {
+		
+	}
+	
+	void Update () {
+		
+
+	}
+}

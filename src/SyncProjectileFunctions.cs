@@ -1,0 +1,11 @@
+using System;
+
+public enum SyncProjectileFunctions : byte
+{
+	Int = 0,
+	String,
+	Vector3,
+	Float,
+	Bool,
+	RigidBody
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class TempWaterHeight : MonoBehaviour
+{
+    private void OnDisable()
+    {
+        MapSettings.ResetWaterHeight();
+        MapSettings.instance.overRideOceanWater = false;
+    }
+
+    void Start()
+    {
+        if(MapSettings.instance != null)
+        {
+            MapSettings.currentWaterHeight = transform.position.y;
+            MapSettings.instance.overRideOceanWater = true;
+        }
+    }
+
+    private void OnEnable()
+    {
+        if (MapSettings.instance != null)
+        {
+            MapSettings.currentWaterHeight = transform.position.y;
+            MapSettings.instance.overRideOceanWater = true;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+using UnityEngine.Rendering;
+
+public class TotalSceneFixer : MonoBehaviour
+{
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public struct TurbineState
+{
+	public Vector3 Position;
+
+	public Quaternion Rotation;
+
+	public float SpeedFactor;
+}

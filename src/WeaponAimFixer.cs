@@ -1,0 +1,12 @@
+/*
+ * Component whose Start is empty, so it does nothing.
+ */
+using UnityEngine;
+
+public class WeaponAimFixer : MonoBehaviour
+{
+	void Start ()
+    {
+		
+	}
+}

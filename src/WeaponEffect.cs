@@ -1,0 +1,6 @@
+public enum WeaponEffect : byte
+{
+	Tase = 0,
+	Skydiving,
+	Misc,
+}

@@ -1,0 +1,5 @@
+public enum WeaponType : byte
+{
+	Gun = 0,
+	Melee,
+}
