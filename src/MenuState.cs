@@ -1,7 +1,6 @@
 /*
  * Holds the current menu screen in one static field shared by all scripts; it starts at Main.
  */
-using Photon.Pun;
 using PlayFab;
 using PlayFab.ClientModels;
 using UnityEngine;

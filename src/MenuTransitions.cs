@@ -3,7 +3,6 @@
  * also set Player.usingInterface, true for Options, Invite and Escape and false for Main. Before
  * opening a screen, they close the inventory under slightly different conditions.
  */
-using Photon.Pun;
 using UnityEngine;
 
 public class MenuTransitions : MonoBehaviour

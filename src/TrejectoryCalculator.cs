@@ -8,7 +8,6 @@
 using System;
 using System.Collections.Generic;
 using Landfall.Network;
-using Photon.Pun;
 using UnityEngine;
 using UnityEngine.Events;
 

@@ -1,6 +1,5 @@
 using PhotonHashTable = ExitGames.Client.Photon.Hashtable;
 using System.IO;
-using Photon.Pun;
 using UnityEngine;
 using System;
 

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using TABGPhoton;
-using Photon.Pun;
 using PicoGames;
 using Newtonsoft.Json;
 

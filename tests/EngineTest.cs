@@ -1,0 +1,31 @@
+// Test helper: every test starts from a fresh engine with its own data folder. The engine's state is
+// static, so tests run one at a time.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    public abstract class EngineTest : IDisposable
+    {
+        protected readonly string DataFolder;
+
+        protected EngineTest()
+        {
+            Engine.Reset();
+            DataFolder = Path.Combine(Path.GetTempPath(), "program-tests", Guid.NewGuid().ToString("N"));
+            Application.persistentDataPath = DataFolder;
+        }
+
+        public virtual void Dispose()
+        {
+            Engine.Reset();
+            try { Directory.Delete(DataFolder, true); } catch (IOException) { }
+        }
+
+        protected static T Make<T>(string name = null) where T : Component => new GameObject(name ?? typeof(T).Name).AddComponent<T>();
+    }
+}
