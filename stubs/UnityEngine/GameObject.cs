@@ -106,6 +106,7 @@ namespace UnityEngine
             var component = (Component)Activator.CreateInstance(componentType, true);
             component.m_GameObject = this;
             m_Components.Add(component);
+            Events.UnityEventBase.CreateMissing(component);
             foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
                 if (GetComponent(require.m_Type0) == null) AddComponent(require.m_Type0);

@@ -1,0 +1,71 @@
+// Stand-in for TextMeshPro's TMPro.TMP_InputField: holds its text; setting a new text fires
+// onValueChanged. Host-only (not engine API): EnterText types a text into it and ends the edit
+// (fires onEndEdit, then onSubmit).
+using System;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace TMPro
+{
+    public class TMP_InputField : Selectable
+    {
+        [Serializable]
+        public class OnChangeEvent : UnityEvent<string>
+        {
+        }
+
+        [Serializable]
+        public class SubmitEvent : UnityEvent<string>
+        {
+        }
+
+        [SerializeField] private string m_Text = "";
+        [SerializeField] private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
+        [SerializeField] private SubmitEvent m_OnEndEdit = new SubmitEvent();
+        [SerializeField] private SubmitEvent m_OnSubmit = new SubmitEvent();
+
+        public OnChangeEvent onValueChanged
+        {
+            get { return m_OnValueChanged; }
+            set { m_OnValueChanged = value; }
+        }
+
+        public SubmitEvent onEndEdit
+        {
+            get { return m_OnEndEdit; }
+            set { m_OnEndEdit = value; }
+        }
+
+        public SubmitEvent onSubmit
+        {
+            get { return m_OnSubmit; }
+            set { m_OnSubmit = value; }
+        }
+
+        public string text
+        {
+            get { return m_Text; }
+            set
+            {
+                value = value ?? "";
+                if (m_Text == value) return;
+                m_Text = value;
+                m_OnValueChanged.Invoke(m_Text);
+            }
+        }
+
+        /// <summary>Host-only: sets the text as typed (onValueChanged) and ends the edit with Enter
+        /// (onEndEdit, onSubmit); false when the field cannot be edited (inactive or not interactable).
+        /// A listener's exception is logged.</summary>
+        public bool EnterText(string value)
+        {
+            if (!IsActive() || !IsInteractable()) return false;
+            EventSystem.Guarded(() => text = value);
+            EventSystem.Guarded(() => m_OnEndEdit.Invoke(m_Text));
+            EventSystem.Guarded(() => m_OnSubmit.Invoke(m_Text));
+            return true;
+        }
+    }
+}

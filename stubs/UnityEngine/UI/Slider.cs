@@ -1,0 +1,63 @@
+// Stand-in for the engine's UnityEngine.UI.Slider: a value kept within minValue..maxValue; a change
+// of the value (also by moving the bounds) fires onValueChanged.
+using System;
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+    public class Slider : Selectable
+    {
+        [Serializable]
+        public class SliderEvent : UnityEvent<float>
+        {
+        }
+
+        [SerializeField] private float m_MinValue;
+        [SerializeField] private float m_MaxValue = 1f;
+        [SerializeField] private float m_Value;
+        [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
+
+        public SliderEvent onValueChanged
+        {
+            get { return m_OnValueChanged; }
+            set { m_OnValueChanged = value; }
+        }
+
+        public float minValue
+        {
+            get { return m_MinValue; }
+            set
+            {
+                if (m_MinValue == value) return;
+                m_MinValue = value;
+                Set(m_Value);
+            }
+        }
+
+        public float maxValue
+        {
+            get { return m_MaxValue; }
+            set
+            {
+                if (m_MaxValue == value) return;
+                m_MaxValue = value;
+                Set(m_Value);
+            }
+        }
+
+        public virtual float value
+        {
+            get { return m_Value; }
+            set { Set(value); }
+        }
+
+        private void Set(float input)
+        {
+            float low = Math.Min(m_MinValue, m_MaxValue), high = Math.Max(m_MinValue, m_MaxValue);
+            float clamped = Mathf.Clamp(input, low, high);
+            if (m_Value == clamped) return;
+            m_Value = clamped;
+            m_OnValueChanged.Invoke(clamped);
+        }
+    }
+}
