@@ -3,6 +3,7 @@
 // as the engine does when the mouse clicks it; a handler's exception is logged and the run goes on.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.EventSystems
 {
@@ -13,7 +14,15 @@ namespace UnityEngine.EventSystems
         private GameObject m_CurrentSelected;
         private bool m_Selecting;
 
-        public static EventSystem current => s_Systems.Count > 0 ? s_Systems[0] : null;
+        public static EventSystem current
+        {
+            get
+            {
+                // A system left over from before the host reset the engine is in no scene any more.
+                s_Systems.RemoveAll(s => !GameObject.SceneObjects().Contains(s.gameObject));
+                return s_Systems.Count > 0 ? s_Systems[0] : null;
+            }
+        }
 
         public GameObject currentSelectedGameObject => m_CurrentSelected;
 
