@@ -1,0 +1,198 @@
+// Stand-in for the engine's UnityEngine.Collider and its kinds (box, sphere, capsule, mesh, terrain) and
+// PhysicMaterial: each collider gives its world shape to the queries (a capsule counts as its box, a mesh
+// or terrain collider as its bounds box); the physics solver and contacts are not rebuilt.
+using System;
+
+namespace UnityEngine
+{
+    public class Collider : Component
+    {
+        private bool m_Enabled = true;
+        private bool m_IsTrigger;
+        private PhysicMaterial m_Material;
+        private bool m_MaterialIsInstance;
+
+        public bool enabled
+        {
+            get { return m_Enabled; }
+            set { m_Enabled = value; }
+        }
+
+        public bool isTrigger
+        {
+            get { return m_IsTrigger; }
+            set { m_IsTrigger = value; }
+        }
+
+        public PhysicMaterial sharedMaterial
+        {
+            get { return m_Material; }
+            set { m_Material = value; m_MaterialIsInstance = false; }
+        }
+
+        /// <summary>This collider's own material: the first read copies the shared one (or makes a new one).</summary>
+        public PhysicMaterial material
+        {
+            get
+            {
+                if (!m_MaterialIsInstance)
+                {
+                    m_Material = m_Material != null ? Instantiate(m_Material) : new PhysicMaterial();
+                    m_MaterialIsInstance = true;
+                }
+                return m_Material;
+            }
+            set { m_Material = value; m_MaterialIsInstance = value != null; }
+        }
+
+        /// <summary>The Rigidbody on this object or the nearest parent.</summary>
+        public Rigidbody attachedRigidbody
+        {
+            get
+            {
+                for (Transform t = transform; t != null; t = t.parent)
+                {
+                    Rigidbody body = t.GetComponent<Rigidbody>();
+                    if (body != null) return body;
+                }
+                return null;
+            }
+        }
+
+        /// <summary>The world box around the shape; empty when the collider is off or its object inactive.</summary>
+        public Bounds bounds => IsLive ? WorldShape.GetBounds() : default(Bounds);
+
+        public Vector3 ClosestPoint(Vector3 position) => WorldShape.ClosestPoint(position);
+
+        internal bool IsLive => m_Enabled && !m_Destroyed && gameObject.activeInHierarchy;
+
+        internal PhysicsShape WorldShape => ShapeAt(transform.position, transform.rotation);
+
+        /// <summary>The shape with this object placed at the given pose (its scale kept).</summary>
+        internal virtual PhysicsShape ShapeAt(Vector3 position, Quaternion rotation) => PhysicsShape.Box(position, rotation, Vector3.zero);
+
+        internal static Vector3 Abs(Vector3 v) => new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z));
+    }
+
+    public class BoxCollider : Collider
+    {
+        private Vector3 m_Center = Vector3.zero;
+        private Vector3 m_Size = Vector3.one;
+
+        public Vector3 center
+        {
+            get { return m_Center; }
+            set { m_Center = value; }
+        }
+
+        public Vector3 size
+        {
+            get { return m_Size; }
+            set { m_Size = value; }
+        }
+
+        internal override PhysicsShape ShapeAt(Vector3 position, Quaternion rotation)
+        {
+            Vector3 scale = transform.lossyScale;
+            return PhysicsShape.Box(position + rotation * Vector3.Scale(m_Center, scale), rotation, Vector3.Scale(m_Size, scale) * 0.5f);
+        }
+    }
+
+    public class SphereCollider : Collider
+    {
+        private Vector3 m_Center = Vector3.zero;
+        private float m_Radius = 0.5f;
+
+        public Vector3 center
+        {
+            get { return m_Center; }
+            set { m_Center = value; }
+        }
+
+        public float radius
+        {
+            get { return m_Radius; }
+            set { m_Radius = value; }
+        }
+
+        internal override PhysicsShape ShapeAt(Vector3 position, Quaternion rotation)
+        {
+            Vector3 scale = transform.lossyScale;
+            Vector3 s = Abs(scale);
+            return PhysicsShape.Sphere(position + rotation * Vector3.Scale(m_Center, scale), m_Radius * Math.Max(s.x, Math.Max(s.y, s.z)));
+        }
+    }
+
+    /// <summary>A capsule; the queries take it as the box around it.</summary>
+    public class CapsuleCollider : Collider
+    {
+        private Vector3 m_Center = Vector3.zero;
+        private float m_Radius = 0.5f;
+        private float m_Height = 2f;
+        private int m_Direction = 1;
+
+        public Vector3 center
+        {
+            get { return m_Center; }
+            set { m_Center = value; }
+        }
+
+        public float radius
+        {
+            get { return m_Radius; }
+            set { m_Radius = value; }
+        }
+
+        public float height
+        {
+            get { return m_Height; }
+            set { m_Height = value; }
+        }
+
+        /// <summary>The axis of the capsule: 0 = X, 1 = Y, 2 = Z.</summary>
+        public int direction
+        {
+            get { return m_Direction; }
+            set { m_Direction = value; }
+        }
+
+        internal override PhysicsShape ShapeAt(Vector3 position, Quaternion rotation)
+        {
+            Vector3 scale = transform.lossyScale;
+            Vector3 s = Abs(scale);
+            int a = Mathf.Clamp(m_Direction, 0, 2);
+            float across = m_Radius * Math.Max(s[(a + 1) % 3], s[(a + 2) % 3]);
+            Vector3 half = Vector3.one * across;
+            half[a] = Math.Max(m_Height * s[a] * 0.5f, across);
+            return PhysicsShape.Box(position + rotation * Vector3.Scale(m_Center, scale), rotation, half);
+        }
+    }
+
+    /// <summary>A mesh collider; the queries take it as its bounds box (empty: no mesh is held).</summary>
+    public class MeshCollider : Collider
+    {
+        private bool m_Convex;
+
+        public bool convex
+        {
+            get { return m_Convex; }
+            set { m_Convex = value; }
+        }
+    }
+
+    /// <summary>A terrain collider; the queries take it as its bounds box (empty: no terrain data is held).</summary>
+    public class TerrainCollider : Collider
+    {
+    }
+
+    public class PhysicMaterial : Object
+    {
+        private float m_DynamicFriction = 0.6f;
+
+        public float dynamicFriction
+        {
+            get { return m_DynamicFriction; }
+            set { m_DynamicFriction = value; }
+        }
+    }
+}
