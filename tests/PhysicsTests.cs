@@ -1,0 +1,206 @@
+// J45 force helpers, ground rays and J19 impact spawns, run through the frame loop and the physics step.
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class PhysicsTests : EngineTest
+    {
+        private static float Steps => Mathf.RoundToInt(Time.fixedTime / Time.fixedDeltaTime);
+
+        private static Rigidbody Body(string name, float mass = 1f, bool gravity = false)
+        {
+            var body = new GameObject(name).AddComponent<Rigidbody>();
+            body.mass = mass;
+            body.useGravity = gravity;
+            return body;
+        }
+
+        private static BoxCollider Box(string name, Vector3 position, Vector3 size, string layer)
+        {
+            var box = new GameObject(name).AddComponent<BoxCollider>();
+            box.transform.position = position;
+            box.size = size;
+            box.gameObject.layer = LayerMask.NameToLayer(layer);
+            return box;
+        }
+
+        [Fact]
+        public void ConstantAccelerationSpeedsABodyUpWhateverItsMass()
+        {
+            Rigidbody body = Body("heavy", mass: 4f);
+            body.gameObject.AddComponent<ConstantAcceleration>().acceleration = new Vector3(0f, 0f, 5f);
+
+            Engine.RunSeconds(0.5f);
+
+            Assert.Equal(5f * Steps * Time.fixedDeltaTime, body.velocity.z, 3);
+            Assert.True(body.position.z > 0f);
+        }
+
+        [Fact]
+        public void AddForceToTargetPullsTheTargetByForceOverMass()
+        {
+            Rigidbody target = Body("target", mass: 2f);
+            var puller = Make<AddForceToTarget>("puller");
+            var head = new GameObject("head").AddComponent<Head>();
+            head.transform.SetParent(puller.transform);
+            head.transform.position = new Vector3(0f, 0f, 10f);
+            puller.target = target;
+            puller.force = 4f;
+            puller.forceByRangeCurve = AnimationCurve.Constant(0f, 100f, 1f);
+
+            Engine.RunSeconds(0.5f);
+
+            Assert.Equal(4f / 2f * Steps * Time.fixedDeltaTime, target.velocity.z, 3);
+        }
+
+        [Fact]
+        public void AddForceEventUpChangesTheSpeedByItsForceAtTheNextStep()
+        {
+            Rigidbody body = Body("crate", mass: 10f);
+            var push = body.gameObject.AddComponent<AddForceEvent>();
+            push.rig = body;
+            push.force = 3f;
+            push.forceDirection = AddForceEvent.ForceDirection.up;
+
+            push.Go();
+            Engine.RunSeconds(0.1f);
+
+            Assert.Equal(3f, body.velocity.y, 4);
+            Assert.Equal(3f * Steps * Time.fixedDeltaTime, body.position.y, 3);
+        }
+
+        [Fact]
+        public void ForceTowardsPushingOffCentreAlsoTurnsTheBody()
+        {
+            Rigidbody body = Body("boat");
+            body.gameObject.AddComponent<BoxCollider>();
+            var point = new GameObject("point").AddComponent<ForcePosition>();
+            point.transform.SetParent(body.transform);
+            point.transform.localPosition = new Vector3(1f, 0f, 0f);
+            var pull = body.gameObject.AddComponent<ForceTowards>();
+            pull.target = new GameObject("target").transform;
+            pull.target.position = new Vector3(1f, 0f, 10f);
+            pull.force = 1f;
+
+            Engine.RunSeconds(0.1f);
+
+            Assert.True(body.velocity.z > 0f);
+            Assert.True(body.angularVelocity.y < 0f);
+            Assert.True(body.rotation.eulerAngles.y > 180f);
+        }
+
+        [Fact]
+        public void TurnOnGravityLetsTheBodiesFallOnlyAfterItsDelay()
+        {
+            var root = Make<TurnOnGravity>("root");
+            root.mTurnOnAfterSec = 0.3f;
+            Rigidbody body = Body("stone");
+            body.transform.SetParent(root.transform);
+            body.transform.position = new Vector3(0f, 10f, 0f);
+
+            Engine.RunSeconds(0.2f);
+            Assert.Equal(10f, body.position.y);
+
+            Engine.RunSeconds(0.3f);
+            Assert.True(body.velocity.y < 0f);
+            Assert.True(body.position.y < 10f);
+        }
+
+        [Fact]
+        public void TryToStayInPlaceKeepsTheBodyOverItsSpotWhileItFalls()
+        {
+            Rigidbody body = Body("dummy", gravity: true);
+            body.gameObject.AddComponent<TryToStayInPlace>();
+            body.velocity = new Vector3(3f, 0f, 3f);
+
+            Engine.RunSeconds(0.3f);
+
+            Assert.Equal(0f, body.position.x);
+            Assert.Equal(0f, body.position.z);
+            Assert.True(body.position.y < 0f);
+        }
+
+        [Fact]
+        public void ApplyForcesToAllRigidsPushesAlongEachBodysOwnForward()
+        {
+            var forces = Make<ApplyForcesToAllRigids>("forces");
+            forces.mRelativeForce = Vector3.forward;
+            forces.mForceCurve = AnimationCurve.Constant(0f, 100f, 1f);
+            Rigidbody body = Body("turned");
+            body.transform.SetParent(forces.transform);
+            body.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+
+            Engine.RunSeconds(0.2f);
+
+            Assert.True(body.velocity.x > 0f);
+            Assert.Equal(0f, body.velocity.z, 4);
+        }
+
+        [Fact]
+        public void RaycastFindsTheGroundOnItsMaskOnlyAndFallsBackWithoutIt()
+        {
+            BoxCollider ground = Box("ground", Vector3.zero, new Vector3(10f, 2f, 10f), "Terrain");
+            Box("roof", new Vector3(0f, 5f, 0f), new Vector3(10f, 1f, 10f), "Default");
+            var ray = Make<Raycast>("probe");
+            ray.transform.position = new Vector3(1f, 20f, 1f);
+            ray.mask = LayerMask.GetMask("Terrain");
+
+            Engine.RunFrame();
+            Assert.Equal(1f, ray.groundHeight, 4);
+            Assert.Equal(Vector3.up, ray.normal);
+
+            ground.enabled = false;
+            Engine.RunFrame();
+            Assert.Equal(120f, ray.groundHeight);
+        }
+
+        [Fact]
+        public void RaycastDoesNotHitTheColliderItStartsIn()
+        {
+            Box("ground", Vector3.zero, new Vector3(10f, 2f, 10f), "Terrain");
+            Box("hill", new Vector3(0f, 10f, 0f), new Vector3(10f, 10f, 10f), "Terrain");
+            var ray = Make<Raycast>("probe");
+            ray.transform.position = new Vector3(0f, 10f, 0f);
+            ray.mask = LayerMask.GetMask("Terrain");
+
+            Engine.RunFrame();
+
+            Assert.Equal(1f, ray.groundHeight, 4);
+        }
+
+        [Fact]
+        public void SnapToGroundSitsOnATiltedGroundFacingAlongItsNormal()
+        {
+            BoxCollider slope = Box("slope", Vector3.zero, new Vector3(20f, 2f, 20f), "Map");
+            slope.transform.rotation = Quaternion.Euler(30f, 0f, 0f);
+            var snap = Make<SnapToGround>("rock");
+            snap.transform.position = new Vector3(0f, 10f, 0f);
+
+            snap.Go();
+
+            Vector3 normal = Quaternion.Euler(30f, 0f, 0f) * Vector3.up;
+            Assert.True(Vector3.Distance(normal, snap.transform.forward) < 1e-4f);
+            Assert.Equal(1f, Vector3.Dot(snap.transform.position, normal), 4);
+            Assert.Equal(0f, snap.transform.position.x, 4);
+        }
+
+        [Fact]
+        public void ExplodeOnImpactSpawnsItsExplosionWhereTheRayHitFacingOut()
+        {
+            Box("wall", new Vector3(0f, 0f, 10f), new Vector3(4f, 4f, 2f), "Default");
+            Engine.BuildingAssets = true;
+            var explosion = new GameObject("boom");
+            Engine.BuildingAssets = false;
+            var grenade = Make<ExplodeOnImpact>("grenade");
+            grenade.mExplosion = explosion;
+
+            Assert.True(Physics.Raycast(new Ray(new Vector3(1f, 0f, 0f), Vector3.forward), out RaycastHit hit, 100f));
+            grenade.ExplodeShit(hit);
+
+            GameObject spawned = GameObject.Find("boom(Clone)");
+            Assert.Equal(new Vector3(1f, 0f, 9f), spawned.transform.position);
+            Assert.True(Vector3.Distance(Vector3.back, spawned.transform.forward) < 1e-4f);
+        }
+    }
+}
