@@ -15,23 +15,11 @@ namespace UnityEngine
             m_Extents = size * 0.5f;
         }
 
-        public Vector3 center
-        {
-            get { return m_Center; }
-            set { m_Center = value; }
-        }
+        public Vector3 center => m_Center;
 
-        public Vector3 size
-        {
-            get { return m_Extents * 2f; }
-            set { m_Extents = value * 0.5f; }
-        }
+        public Vector3 size => m_Extents * 2f;
 
-        public Vector3 extents
-        {
-            get { return m_Extents; }
-            set { m_Extents = value; }
-        }
+        public Vector3 extents => m_Extents;
 
         public Vector3 min => m_Center - m_Extents;
 
@@ -43,12 +31,6 @@ namespace UnityEngine
             Vector3 lo = Vector3.Min(min, point), hi = Vector3.Max(max, point);
             m_Center = (lo + hi) * 0.5f;
             m_Extents = (hi - lo) * 0.5f;
-        }
-
-        public void Encapsulate(Bounds bounds)
-        {
-            Encapsulate(bounds.min);
-            Encapsulate(bounds.max);
         }
     }
 }

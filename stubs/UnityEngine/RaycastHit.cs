@@ -3,10 +3,10 @@ namespace UnityEngine
 {
     public struct RaycastHit
     {
-        private Vector3 m_Point;
-        private Vector3 m_Normal;
-        private float m_Distance;
-        private Collider m_Collider;
+        private readonly Vector3 m_Point;
+        private readonly Vector3 m_Normal;
+        private readonly float m_Distance;
+        private readonly Collider m_Collider;
 
         internal RaycastHit(Collider collider, Vector3 point, Vector3 normal, float distance)
         {
@@ -16,23 +16,11 @@ namespace UnityEngine
             m_Distance = distance;
         }
 
-        public Vector3 point
-        {
-            get { return m_Point; }
-            set { m_Point = value; }
-        }
+        public Vector3 point => m_Point;
 
-        public Vector3 normal
-        {
-            get { return m_Normal; }
-            set { m_Normal = value; }
-        }
+        public Vector3 normal => m_Normal;
 
-        public float distance
-        {
-            get { return m_Distance; }
-            set { m_Distance = value; }
-        }
+        public float distance => m_Distance;
 
         public Collider collider => m_Collider;
 
