@@ -1,6 +1,5 @@
 using Landfall.Network;
 using UnityEngine;
-using UnityEngine.Serialization;
 
 public class MakeSureIDontGoThroughThings : MonoBehaviour
 {

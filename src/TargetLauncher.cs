@@ -2,7 +2,6 @@ using AudioShake;
 using FMODUnity;
 using System.Collections;
 using UnityEngine;
-using UnityEngine.Networking;
 
 public class TargetLauncher : MonoBehaviour
 {

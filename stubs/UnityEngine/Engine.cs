@@ -101,6 +101,11 @@ namespace UnityEngine
             PlayerPrefs.Reset();
             Resources.Reset();
             SceneManagement.SceneManager.Reset();
+            Shader.Reset();
+            RenderSettings.Reset();
+            QualitySettings.Reset();
+            Screen.Reset();
+            Cursor.Reset();
         }
 
         private static void ForEachBehaviour(Action<MonoBehaviour> action, bool evenDisabled = false)

@@ -1,7 +1,6 @@
 using Landfall.TABG.AI;
 using Landfall.TABG.Gear;
 using UnityEngine;
-using UnityEngine.AI;
 
 
 namespace Landfall.Network

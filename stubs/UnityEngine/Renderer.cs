@@ -1,0 +1,162 @@
+// Stand-in for the engine's renderers (Renderer, MeshRenderer, SkinnedMeshRenderer, LineRenderer,
+// TrailRenderer, ParticleSystemRenderer) and MeshFilter, LODGroup: holders of materials and
+// settings; nothing is drawn.
+using UnityEngine.Rendering;
+
+namespace UnityEngine
+{
+    public class Renderer : Component
+    {
+        private bool m_Enabled = true;
+        private Material[] m_Materials = new Material[1];
+        private bool m_OwnsMaterials;
+        private MaterialPropertyBlock m_PropertyBlock;
+
+        public bool enabled
+        {
+            get { return m_Enabled; }
+            set { m_Enabled = value; }
+        }
+
+        public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
+
+        public Material sharedMaterial
+        {
+            get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
+            set
+            {
+                if (m_Materials.Length == 0) m_Materials = new Material[1];
+                m_Materials[0] = value;
+                m_OwnsMaterials = false;
+            }
+        }
+
+        /// <summary>A copy of the array: changes reach the renderer only when it is assigned back.</summary>
+        public Material[] sharedMaterials
+        {
+            get { return (Material[])m_Materials.Clone(); }
+            set
+            {
+                m_Materials = value == null ? new Material[0] : (Material[])value.Clone();
+                m_OwnsMaterials = false;
+            }
+        }
+
+        /// <summary>The renderer's own copy of its first material, made on first use.</summary>
+        public Material material
+        {
+            get { return materials.Length > 0 ? m_Materials[0] : null; }
+            set { sharedMaterial = value; }
+        }
+
+        /// <summary>The renderer's own copies of its materials, made on first use.</summary>
+        public Material[] materials
+        {
+            get
+            {
+                if (!m_OwnsMaterials)
+                {
+                    for (int i = 0; i < m_Materials.Length; i++)
+                    {
+                        if (m_Materials[i] != null) m_Materials[i] = new Material(m_Materials[i]);
+                    }
+                    m_OwnsMaterials = true;
+                }
+                return (Material[])m_Materials.Clone();
+            }
+            set { sharedMaterials = value; }
+        }
+
+        public void GetPropertyBlock(MaterialPropertyBlock properties)
+        {
+            properties.CopyFrom(m_PropertyBlock);
+        }
+
+        public void SetPropertyBlock(MaterialPropertyBlock properties)
+        {
+            if (m_PropertyBlock == null) m_PropertyBlock = new MaterialPropertyBlock();
+            m_PropertyBlock.CopyFrom(properties);
+        }
+    }
+
+    public class MeshRenderer : Renderer
+    {
+    }
+
+    public class SkinnedMeshRenderer : Renderer
+    {
+        public bool updateWhenOffscreen { get; set; }
+        public Mesh sharedMesh { get; set; }
+    }
+
+    public class ParticleSystemRenderer : Renderer
+    {
+    }
+
+    public class LineRenderer : Renderer
+    {
+        private Vector3[] m_Positions = new Vector3[2];
+
+        public float widthMultiplier { get; set; } = 1f;
+
+        public int positionCount
+        {
+            get { return m_Positions.Length; }
+            set { System.Array.Resize(ref m_Positions, value); }
+        }
+
+        public void SetPosition(int index, Vector3 position) => m_Positions[index] = position;
+
+        public Vector3 GetPosition(int index) => m_Positions[index];
+    }
+
+    public class TrailRenderer : Renderer
+    {
+        public float time { get; set; } = 5f;
+        public float startWidth { get; set; } = 1f;
+        public float widthMultiplier { get; set; } = 1f;
+        public Gradient colorGradient { get; set; } = new Gradient();
+
+        /// <summary>The colour gradient's start; setting it makes a two-key gradient to endColor.</summary>
+        public Color startColor
+        {
+            get { return colorGradient.Evaluate(0f); }
+            set { SetEnds(value, endColor); }
+        }
+
+        /// <summary>The colour gradient's end; setting it makes a two-key gradient from startColor.</summary>
+        public Color endColor
+        {
+            get { return colorGradient.Evaluate(1f); }
+            set { SetEnds(startColor, value); }
+        }
+
+        private void SetEnds(Color start, Color end)
+        {
+            var gradient = new Gradient();
+            gradient.SetKeys(new[] { new GradientColorKey(start, 0f), new GradientColorKey(end, 1f) },
+                new[] { new GradientAlphaKey(start.a, 0f), new GradientAlphaKey(end.a, 1f) });
+            colorGradient = gradient;
+        }
+
+        /// <summary>Drops the trail's points; nothing is drawn here, so there are none.</summary>
+        public void Clear()
+        {
+        }
+    }
+
+    public class MeshFilter : Component
+    {
+        public Mesh sharedMesh { get; set; }
+
+        public Mesh mesh
+        {
+            get { return sharedMesh; }
+            set { sharedMesh = value; }
+        }
+    }
+
+    public class LODGroup : Component
+    {
+    }
+}
