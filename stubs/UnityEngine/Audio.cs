@@ -1,5 +1,5 @@
 // Stand-in for the engine's audio (AudioBehaviour, AudioClip, AudioSource, AudioListener): clips
-// know their length, sources hold their settings and whether they play; no sound is made.
+// know their length, sources hold their settings; no sound is made.
 namespace UnityEngine
 {
     public class AudioBehaviour : Behaviour
@@ -22,18 +22,9 @@ namespace UnityEngine
 
     public class AudioSource : AudioBehaviour
     {
-        private bool m_Playing;
-
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
-
-        /// <summary>True after Play until Stop.</summary>
-        public bool isPlaying => m_Playing;
-
-        public void Play() => m_Playing = true;
-
-        public void Stop() => m_Playing = false;
 
         /// <summary>Plays a clip over whatever the source plays: no sound is made here.</summary>
         public void PlayOneShot(AudioClip clip)

@@ -44,14 +44,14 @@ namespace UnityEngine
     {
         private Array m_Data;
 
+        private readonly int m_Count;
+        private readonly int m_Stride;
+
         public ComputeBuffer(int count, int stride)
         {
-            this.count = count;
-            this.stride = stride;
+            m_Count = count;
+            m_Stride = stride;
         }
-
-        public int count { get; }
-        public int stride { get; }
 
         public void SetData(Array data) => m_Data = (Array)data.Clone();
 

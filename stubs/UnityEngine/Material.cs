@@ -37,53 +37,30 @@ namespace UnityEngine
             set { SetColor("_Color", value); }
         }
 
-        public Texture mainTexture
-        {
-            get { return GetTexture("_MainTex"); }
-            set { SetTexture("_MainTex", value); }
-        }
-
         public Vector2 mainTextureScale
         {
             get { return GetTextureScale("_MainTex"); }
             set { SetTextureScale("_MainTex", value); }
         }
 
-        public Vector2 mainTextureOffset
-        {
-            get { return GetTextureOffset("_MainTex"); }
-            set { SetTextureOffset("_MainTex", value); }
-        }
-
         private T Get<T>(string name, T fallback) => m_Properties.TryGetValue(name, out object v) && v is T t ? t : fallback;
-
-        public bool HasProperty(string name) => m_Properties.ContainsKey(name);
 
         public void SetFloat(string name, float value) => m_Properties[name] = value;
         public float GetFloat(string name) => Get(name, 0f);
         public void SetInt(string name, int value) => m_Properties[name] = (float)value;
-        public int GetInt(string name) => (int)Get(name, 0f);
         public void SetColor(string name, Color value) => m_Properties[name] = value;
         public Color GetColor(string name) => Get(name, Color.white);
-        public void SetVector(string name, Vector4 value) => m_Properties[name] = value;
-        public Vector4 GetVector(string name) => Get(name, default(Vector4));
-        public void SetTexture(string name, Texture value) => m_Properties[name] = value;
-        public Texture GetTexture(string name) => Get<Texture>(name, null);
         public void SetFloatArray(string name, float[] values) => m_Properties[name] = values.Clone();
-        public float[] GetFloatArray(string name) => (float[])Get<float[]>(name, null)?.Clone();
         public void SetVectorArray(string name, Vector4[] values) => m_Properties[name] = values.Clone();
-        public Vector4[] GetVectorArray(string name) => (Vector4[])Get<Vector4[]>(name, null)?.Clone();
         public void SetTextureOffset(string name, Vector2 value) => m_Properties[name + "_ST.offset"] = value;
         public Vector2 GetTextureOffset(string name) => Get(name + "_ST.offset", Vector2.zero);
-        public void SetTextureScale(string name, Vector2 value) => m_Properties[name + "_ST.scale"] = value;
-        public Vector2 GetTextureScale(string name) => Get(name + "_ST.scale", Vector2.one);
+        private void SetTextureScale(string name, Vector2 value) => m_Properties[name + "_ST.scale"] = value;
+        private Vector2 GetTextureScale(string name) => Get(name + "_ST.scale", Vector2.one);
 
         public void EnableKeyword(string keyword) => m_Keywords.Add(keyword);
         public void DisableKeyword(string keyword) => m_Keywords.Remove(keyword);
-        public bool IsKeywordEnabled(string keyword) => m_Keywords.Contains(keyword);
 
         public void SetOverrideTag(string tag, string value) => m_Tags[tag] = value;
-        public string GetTag(string tag, bool searchFallbacks) => m_Tags.TryGetValue(tag, out string v) ? v : "";
     }
 
     public sealed class MaterialPropertyBlock
@@ -91,9 +68,6 @@ namespace UnityEngine
         private readonly Dictionary<string, object> m_Properties = new Dictionary<string, object>();
 
         public void SetFloat(string name, float value) => m_Properties[name] = value;
-        public float GetFloat(string name) => m_Properties.TryGetValue(name, out object v) && v is float f ? f : 0f;
-        public bool isEmpty => m_Properties.Count == 0;
-        public void Clear() => m_Properties.Clear();
 
         internal void CopyFrom(MaterialPropertyBlock other)
         {
@@ -119,8 +93,6 @@ namespace UnityEngine
         public static float GetGlobalFloat(string name) => s_Globals.TryGetValue(name, out object v) && v is float f ? f : 0f;
         public static void SetGlobalVector(string name, Vector4 value) => s_Globals[name] = value;
         public static Vector4 GetGlobalVector(string name) => s_Globals.TryGetValue(name, out object v) && v is Vector4 f ? f : default(Vector4);
-        public static void SetGlobalColor(string name, Color value) => s_Globals[name] = value;
-        public static Color GetGlobalColor(string name) => s_Globals.TryGetValue(name, out object v) && v is Color c ? c : default(Color);
         public static void SetGlobalTexture(string name, Texture value) => s_Globals[name] = value;
         public static Texture GetGlobalTexture(string name) => s_Globals.TryGetValue(name, out object v) ? v as Texture : null;
 

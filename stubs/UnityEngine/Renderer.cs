@@ -45,13 +45,6 @@ namespace UnityEngine
         /// <summary>The renderer's own copy of its first material, made on first use.</summary>
         public Material material
         {
-            get { return materials.Length > 0 ? m_Materials[0] : null; }
-            set { sharedMaterial = value; }
-        }
-
-        /// <summary>The renderer's own copies of its materials, made on first use.</summary>
-        public Material[] materials
-        {
             get
             {
                 if (!m_OwnsMaterials)
@@ -62,9 +55,9 @@ namespace UnityEngine
                     }
                     m_OwnsMaterials = true;
                 }
-                return (Material[])m_Materials.Clone();
+                return m_Materials.Length > 0 ? m_Materials[0] : null;
             }
-            set { sharedMaterials = value; }
+            set { sharedMaterial = value; }
         }
 
         public void GetPropertyBlock(MaterialPropertyBlock properties)
@@ -86,7 +79,6 @@ namespace UnityEngine
     public class SkinnedMeshRenderer : Renderer
     {
         public bool updateWhenOffscreen { get; set; }
-        public Mesh sharedMesh { get; set; }
     }
 
     public class ParticleSystemRenderer : Renderer
@@ -99,15 +91,7 @@ namespace UnityEngine
 
         public float widthMultiplier { get; set; } = 1f;
 
-        public int positionCount
-        {
-            get { return m_Positions.Length; }
-            set { System.Array.Resize(ref m_Positions, value); }
-        }
-
         public void SetPosition(int index, Vector3 position) => m_Positions[index] = position;
-
-        public Vector3 GetPosition(int index) => m_Positions[index];
     }
 
     public class TrailRenderer : Renderer
@@ -148,12 +132,6 @@ namespace UnityEngine
     public class MeshFilter : Component
     {
         public Mesh sharedMesh { get; set; }
-
-        public Mesh mesh
-        {
-            get { return sharedMesh; }
-            set { sharedMesh = value; }
-        }
     }
 
     public class LODGroup : Component

@@ -14,16 +14,10 @@ namespace UnityEngine
         public Terrain topNeighbor { get; private set; }
         public Terrain bottomNeighbor { get; private set; }
 
+        // The neighbours of a tile are set by the engine's terrain grouping (none here).
+
         /// <summary>The enabled terrains of the active objects.</summary>
         public static Terrain[] activeTerrains => FindObjectsOfType<Terrain>().Where(t => t.enabled).ToArray();
-
-        public void SetNeighbors(Terrain left, Terrain top, Terrain right, Terrain bottom)
-        {
-            leftNeighbor = left;
-            topNeighbor = top;
-            rightNeighbor = right;
-            bottomNeighbor = bottom;
-        }
     }
 
     public sealed class TerrainData : Object
@@ -74,14 +68,14 @@ namespace UnityEngine
             return Heights[Mathf.Clamp(y, 0, last), Mathf.Clamp(x, 0, last)] * size.y;
         }
 
+        private int m_DetailResolutionPerPatch = 8;
+
         public int detailWidth { get; private set; } = 1024;
-        public int detailHeight { get; private set; } = 1024;
-        public int detailResolutionPerPatch { get; private set; } = 8;
 
         public void SetDetailResolution(int detailResolution, int resolutionPerPatch)
         {
-            detailWidth = detailHeight = detailResolution;
-            detailResolutionPerPatch = resolutionPerPatch;
+            detailWidth = detailResolution;
+            m_DetailResolutionPerPatch = resolutionPerPatch;
         }
 
         /// <summary>Copies of the prototypes: changes count once the array is assigned back.</summary>

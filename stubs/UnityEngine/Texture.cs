@@ -9,14 +9,11 @@ namespace UnityEngine
 {
     public enum TextureFormat
     {
-        ARGB32 = 5,
-        RGBA32 = 4,
         RGBAFloat = 20,
     }
 
     public enum RenderTextureFormat
     {
-        ARGB32 = 0,
         ARGBFloat = 11,
     }
 
@@ -50,22 +47,20 @@ namespace UnityEngine
     {
         private Color[] m_Pixels;
 
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
-
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
             base.width = width;
             base.height = height;
-            format = textureFormat;
+            m_Format = textureFormat;
         }
 
-        public TextureFormat format { get; }
+        private readonly TextureFormat m_Format;
 
         private Color[] Pixels => m_Pixels ?? (m_Pixels = new Color[width * height]);
 
-        public Color GetPixel(int x, int y) => Pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
+        private Color GetPixel(int x, int y) => Pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
 
-        public void SetPixel(int x, int y, Color color)
+        private void SetPixel(int x, int y, Color color)
         {
             if (x >= 0 && y >= 0 && x < width && y < height) Pixels[y * width + x] = color;
         }
@@ -155,18 +150,17 @@ namespace UnityEngine
         {
             base.width = width;
             base.height = height;
-            this.depth = depth;
+            m_Depth = depth;
         }
+
+        private readonly int m_Depth;
+        private bool m_Created;
 
         /// <summary>The render target that ReadPixels reads from.</summary>
         public static RenderTexture active { get; set; }
 
-        public int depth { get; set; }
         public RenderTextureFormat format { get; set; }
         public bool enableRandomWrite { get; set; }
-        public bool IsCreated() => m_Created;
-
-        private bool m_Created;
 
         public bool Create() => m_Created = true;
 
@@ -175,13 +169,5 @@ namespace UnityEngine
 
     public sealed class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-        {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot };
-        }
     }
 }
