@@ -1,4 +1,4 @@
-// UI jobs whose events rest on the UI stand-in: J01 queued dialogs.
+// Jobs that rest on the UI stand-in and UnityEvent: J01 queued dialogs, J46 event relays.
 using System.Reflection;
 using TMPro;
 using UnityEngine;
@@ -43,6 +43,21 @@ namespace Tests
             Assert.True(answered);
             Assert.Equal(0f, group.alpha);
             Assert.False(ok.Press());
+        }
+
+        [Fact]
+        public void RepeatingCountEventInvokesItsEventEachTimeItsSecondsRunOut()
+        {
+            var count = Make<CountEvent>();
+            count.repeating = true;
+            int fired = 0;
+            count.countEvent.AddListener(() => fired++);
+
+            Engine.RunSeconds(0.9f);
+            Assert.Equal(0, fired);
+
+            Engine.RunSeconds(1.2f);
+            Assert.Equal(2, fired);
         }
     }
 }
