@@ -16,15 +16,9 @@ namespace TMPro
         {
             [SerializeField] private string m_Text;
 
-            public OptionData() { }
-
             public OptionData(string text) { m_Text = text; }
 
-            public string text
-            {
-                get { return m_Text; }
-                set { m_Text = value; }
-            }
+            public string text => m_Text;
         }
 
         [Serializable]
@@ -50,17 +44,9 @@ namespace TMPro
             set { m_CaptionText = value; }
         }
 
-        public List<OptionData> options
-        {
-            get { return m_Options; }
-            set { m_Options = value; RefreshShownValue(); }
-        }
+        public List<OptionData> options => m_Options;
 
-        public DropdownEvent onValueChanged
-        {
-            get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
-        }
+        public DropdownEvent onValueChanged => m_OnValueChanged;
 
         public int value
         {

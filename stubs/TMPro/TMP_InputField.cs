@@ -26,23 +26,11 @@ namespace TMPro
         [SerializeField] private SubmitEvent m_OnEndEdit = new SubmitEvent();
         [SerializeField] private SubmitEvent m_OnSubmit = new SubmitEvent();
 
-        public OnChangeEvent onValueChanged
-        {
-            get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
-        }
+        public OnChangeEvent onValueChanged => m_OnValueChanged;
 
-        public SubmitEvent onEndEdit
-        {
-            get { return m_OnEndEdit; }
-            set { m_OnEndEdit = value; }
-        }
+        public SubmitEvent onEndEdit => m_OnEndEdit;
 
-        public SubmitEvent onSubmit
-        {
-            get { return m_OnSubmit; }
-            set { m_OnSubmit = value; }
-        }
+        public SubmitEvent onSubmit => m_OnSubmit;
 
         public string text
         {

@@ -1,5 +1,5 @@
 // Stand-in for TextMeshPro's TMPro.TMP_Text, TextMeshProUGUI and TextMeshPro: text elements that hold
-// their text and look (colour, spacing, size); nothing is drawn.
+// their text and look (colour, spacing); nothing is drawn.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -9,7 +9,6 @@ namespace TMPro
     {
         [SerializeField] private string m_text = "";
         [SerializeField] private float m_characterSpacing;
-        [SerializeField] private float m_fontSize = 36f;
 
         public virtual string text
         {
@@ -21,12 +20,6 @@ namespace TMPro
         {
             get { return m_characterSpacing; }
             set { m_characterSpacing = value; }
-        }
-
-        public float fontSize
-        {
-            get { return m_fontSize; }
-            set { m_fontSize = value; }
         }
     }
 
