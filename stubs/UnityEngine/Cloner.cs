@@ -16,8 +16,12 @@ namespace UnityEngine
         private static readonly Dictionary<Type, FieldInfo[]> s_Fields = new Dictionary<Type, FieldInfo[]>();
         private static readonly Assembly s_EngineAssembly = typeof(Object).Assembly;
 
-        /// <summary>True while a copy is being put together: no lifecycle runs until it is whole.</summary>
+        /// <summary>True while a copy or a scene is being put together: no lifecycle runs until it is whole.</summary>
         internal static bool Suspended => s_Suspended > 0;
+
+        internal static void Suspend() => s_Suspended++;
+
+        internal static void Resume() => s_Suspended--;
 
         internal static Object Instantiate(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
         {

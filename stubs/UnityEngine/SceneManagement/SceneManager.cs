@@ -107,7 +107,20 @@ namespace UnityEngine.SceneManagement
                 s_Loaded[scene.m_Handle] = scene;
                 Scene previous = s_Active;
                 s_Active = scene;
-                load.Builder.Build();
+                // As when a scene file loads: every object exists before the first Awake runs.
+                Cloner.Suspend();
+                try
+                {
+                    load.Builder.Build();
+                }
+                finally
+                {
+                    Cloner.Resume();
+                }
+                foreach (GameObject go in GameObject.SceneObjects())
+                {
+                    if (go.m_SceneHandle == scene.m_Handle && go.transform.parent == null) Engine.ActiveStateChanged(go, false);
+                }
                 if (load.Mode == LoadSceneMode.Additive) s_Active = previous;
                 load.Operation.isDone = true;
             }
