@@ -53,7 +53,7 @@ namespace UnityEngine.Events
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!typeof(UnityEventBase).IsAssignableFrom(f.FieldType) || f.FieldType.IsAbstract || f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0) continue;
+                    if (!typeof(UnityEventBase).IsAssignableFrom(f.FieldType) || f.FieldType.IsAbstract || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
                     if (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) fields.Add(f);
                 }
             }
