@@ -1,4 +1,4 @@
-// J45 force helpers, ground rays and J19 impact spawns, run through the frame loop and the physics step.
+// J45 force helpers (one driven by a collision message), ground rays and J19 impact spawns, run through the frame loop and the physics step.
 using UnityEngine;
 using Xunit;
 
@@ -135,6 +135,27 @@ namespace Tests
 
             Assert.True(body.velocity.x > 0f);
             Assert.Equal(0f, body.velocity.z, 4);
+        }
+
+        [Fact]
+        public void AddForceByCollisionPushesAlongTheContactNormalOnlyOffTheMapLayer()
+        {
+            Rigidbody body = Body("ball");
+            var bounce = body.gameObject.AddComponent<AddForceByCollision>();
+            bounce.rig = body;
+            bounce.amout = 2f;
+            BoxCollider floor = Box("floor", Vector3.zero, Vector3.one, "Map");
+            BoxCollider crate = Box("crate", Vector3.zero, Vector3.one, "Default");
+            var contact = new ContactPoint(Vector3.zero, Vector3.up);
+
+            Engine.CallMessage(bounce, "OnCollisionEnter", new Collision(crate, new Vector3(0f, -4f, 0f), Vector3.zero, contact));
+            Engine.RunFrame();
+            Engine.RunFrame();
+            Assert.Equal(Vector3.zero, body.velocity);
+
+            Engine.CallMessage(bounce, "OnCollisionEnter", new Collision(floor, new Vector3(0f, -4f, 0f), Vector3.zero, contact));
+            Engine.RunFrame();
+            Assert.Equal(4f * 2f * Time.fixedDeltaTime, body.velocity.y, 4);
         }
 
         [Fact]

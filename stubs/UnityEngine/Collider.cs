@@ -168,21 +168,56 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A mesh collider; the queries take it as its bounds box (empty: no mesh is held).</summary>
+    /// <summary>A mesh collider; the queries take it as its mesh's bounds box in the object's axes.</summary>
     public class MeshCollider : Collider
     {
         private bool m_Convex;
+        private Mesh m_SharedMesh;
 
         public bool convex
         {
             get { return m_Convex; }
             set { m_Convex = value; }
         }
+
+        public Mesh sharedMesh
+        {
+            get { return m_SharedMesh; }
+            set { m_SharedMesh = value; }
+        }
+
+        internal override PhysicsShape ShapeAt(Vector3 position, Quaternion rotation)
+        {
+            Vector3[] vertices = m_SharedMesh != null ? m_SharedMesh.vertices : new Vector3[0];
+            if (vertices.Length == 0) return base.ShapeAt(position, rotation);
+            var box = new Bounds(vertices[0], Vector3.zero);
+            foreach (Vector3 v in vertices) box.Encapsulate(v);
+            Vector3 scale = transform.lossyScale;
+            return PhysicsShape.Box(position + rotation * Vector3.Scale(box.center, scale), rotation, Vector3.Scale(box.extents, scale));
+        }
     }
 
-    /// <summary>A terrain collider; the queries take it as its bounds box (empty: no terrain data is held).</summary>
+    /// <summary>A terrain collider; the queries take it as the bounds box of the heights of the terrain on
+    /// its object (a terrain is neither turned nor scaled).</summary>
     public class TerrainCollider : Collider
     {
+        internal override PhysicsShape ShapeAt(Vector3 position, Quaternion rotation)
+        {
+            Terrain terrain = GetComponent<Terrain>();
+            TerrainData data = terrain != null ? terrain.terrainData : null;
+            if (data == null) return base.ShapeAt(position, rotation);
+            int n = data.heightmapResolution;
+            float low = 1f, high = 0f;
+            foreach (float h in data.GetHeights(0, 0, n, n))
+            {
+                low = Math.Min(low, h);
+                high = Math.Max(high, h);
+            }
+            Vector3 size = data.size;
+            var min = new Vector3(0f, low * size.y, 0f);
+            var max = new Vector3(size.x, high * size.y, size.z);
+            return PhysicsShape.Box(position + (min + max) * 0.5f, Quaternion.identity, (max - min) * 0.5f);
+        }
     }
 
     public class PhysicMaterial : Object
