@@ -47,9 +47,10 @@ namespace UnityEngine
         /// <summary>The body hit, or the collider when it has no body.</summary>
         public Component other => rigidbody != null ? (Component)rigidbody : m_Collider;
 
-        public GameObject gameObject => other != null ? other.gameObject : null;
+        /// <summary>The object of the collider hit.</summary>
+        public GameObject gameObject => m_Collider != null ? m_Collider.gameObject : null;
 
-        public Transform transform => other != null ? other.transform : null;
+        public Transform transform => m_Collider != null ? m_Collider.transform : null;
 
         public Vector3 relativeVelocity => m_RelativeVelocity;
 
