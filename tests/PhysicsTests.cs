@@ -74,13 +74,14 @@ namespace Tests
         public void ForceTowardsPushingOffCentreAlsoTurnsTheBody()
         {
             Rigidbody body = Body("boat");
+            body.transform.position = new Vector3(5f, 0f, 0f);
             body.gameObject.AddComponent<BoxCollider>();
             var point = new GameObject("point").AddComponent<ForcePosition>();
             point.transform.SetParent(body.transform);
             point.transform.localPosition = new Vector3(1f, 0f, 0f);
             var pull = body.gameObject.AddComponent<ForceTowards>();
             pull.target = new GameObject("target").transform;
-            pull.target.position = new Vector3(1f, 0f, 10f);
+            pull.target.position = new Vector3(6f, 0f, 10f);
             pull.force = 1f;
 
             Engine.RunSeconds(0.1f);

@@ -176,15 +176,16 @@ namespace UnityEngine
             Quaternion toLocal = Quaternion.Inverse(rotation);
             Vector3 origin = position;
             bool any = false;
-            var box = new Bounds(origin, Vector3.zero);
+            var box = new Bounds(Vector3.zero, Vector3.zero);
             foreach (Collider c in gameObject.GetComponentsInChildren<Collider>())
             {
                 if (!c.IsLive || c.attachedRigidbody != this) continue;
-                Bounds b = c.WorldShape.GetBounds();
+                PhysicsShape shape = c.WorldShape;
                 for (int i = 0; i < 8; i++)
                 {
-                    Vector3 corner = b.center + Vector3.Scale(b.extents, new Vector3((i & 1) == 0 ? -1f : 1f, (i & 2) == 0 ? -1f : 1f, (i & 4) == 0 ? -1f : 1f));
-                    Vector3 local = toLocal * (corner - origin);
+                    Vector3 local = shape.IsSphere
+                        ? toLocal * (shape.Center - origin) + shape.Radius * PhysicsShape.CornerSign(i)
+                        : toLocal * (shape.Corner(i) - origin);
                     if (!any) box = new Bounds(local, Vector3.zero);
                     else box.Encapsulate(local);
                     any = true;
