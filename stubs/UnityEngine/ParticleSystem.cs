@@ -7,8 +7,8 @@ namespace UnityEngine
 {
     public class ParticleSystem : Component
     {
-        private bool m_Playing;
-        private int m_ParticleCount;
+        [NonSerialized] private bool m_Playing;
+        [NonSerialized] private int m_ParticleCount;
         private MinMaxCurve m_StartSize = 1f;
         private MinMaxCurve m_RateOverTime = 10f;
 

@@ -1,6 +1,7 @@
 // Stand-in for the engine's renderers (Renderer, MeshRenderer, SkinnedMeshRenderer, LineRenderer,
 // TrailRenderer, ParticleSystemRenderer) and MeshFilter, LODGroup: holders of materials and
 // settings; nothing is drawn.
+using System;
 using UnityEngine.Rendering;
 
 namespace UnityEngine
@@ -8,8 +9,8 @@ namespace UnityEngine
     public class Renderer : Component
     {
         private bool m_Enabled = true;
-        private Material[] m_Materials = new Material[1];
-        private bool m_OwnsMaterials;
+        private Material[] m_Materials = new Material[0];
+        [NonSerialized] private bool m_OwnsMaterials;
         private MaterialPropertyBlock m_PropertyBlock;
 
         public bool enabled
@@ -51,7 +52,7 @@ namespace UnityEngine
                 {
                     for (int i = 0; i < m_Materials.Length; i++)
                     {
-                        if (m_Materials[i] != null) m_Materials[i] = new Material(m_Materials[i]);
+                        if (m_Materials[i] != null) m_Materials[i] = new Material(m_Materials[i]) { name = m_Materials[i].name + " (Instance)" };
                     }
                     m_OwnsMaterials = true;
                 }
