@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public sealed class Mesh : Object
     {
-        private Vector3[] m_Vertices = new Vector3[0];
+        internal Vector3[] m_Vertices = new Vector3[0];
         private Vector3[] m_Normals = new Vector3[0];
         private Vector4[] m_Tangents = new Vector4[0];
 

@@ -21,6 +21,21 @@ namespace UnityEngine
 
         public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
 
+        /// <summary>The world box around the vertices of the object's mesh (MeshFilter) as the
+        /// transform places them; an empty box at the object's position without a mesh.</summary>
+        public Bounds bounds
+        {
+            get
+            {
+                Transform t = transform;
+                Mesh mesh = GetComponent<MeshFilter>()?.sharedMesh;
+                Vector3[] vertices = mesh != null ? mesh.m_Vertices : new Vector3[0];
+                var box = new Bounds(vertices.Length > 0 ? t.TransformPoint(vertices[0]) : t.position, Vector3.zero);
+                foreach (Vector3 v in vertices) box.Encapsulate(t.TransformPoint(v));
+                return box;
+            }
+        }
+
         public Material sharedMaterial
         {
             get { return m_Materials.Length > 0 ? m_Materials[0] : null; }

@@ -30,6 +30,24 @@ namespace UnityEngine
         /// <summary>World size: x and z the extent, y the height of a height of 1.</summary>
         public Vector3 size { get; set; } = new Vector3(1000f, 600f, 1000f);
 
+        /// <summary>The box of the terrain in its own space: x and z over its size, y from the
+        /// lowest to the highest height.</summary>
+        public Bounds bounds
+        {
+            get
+            {
+                float low = 1f, high = 0f;
+                foreach (float h in Heights)
+                {
+                    low = Mathf.Min(low, h);
+                    high = Mathf.Max(high, h);
+                }
+                var min = new Vector3(0f, low * size.y, 0f);
+                var max = new Vector3(size.x, high * size.y, size.z);
+                return new Bounds((min + max) * 0.5f, max - min);
+            }
+        }
+
         public int heightmapResolution
         {
             get { return m_HeightmapResolution; }
