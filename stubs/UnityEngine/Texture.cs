@@ -25,20 +25,8 @@ namespace UnityEngine
 
     public class Texture : Object
     {
-        private int m_Width;
-        private int m_Height;
-
-        public virtual int width
-        {
-            get { return m_Width; }
-            set { m_Width = value; }
-        }
-
-        public virtual int height
-        {
-            get { return m_Height; }
-            set { m_Height = value; }
-        }
+        public int width { get; protected set; }
+        public int height { get; protected set; }
 
         public TextureWrapMode wrapMode { get; set; }
     }
