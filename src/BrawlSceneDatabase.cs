@@ -5,7 +5,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Sirenix.OdinInspector;
-using Sirenix.Serialization;
 
 [CreateAssetMenu()]
 public class BrawlSceneDatabase : SerializedScriptableObject

@@ -7,7 +7,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Sirenix.OdinInspector;
-using Sirenix.Serialization;
 using System.IO;
 
 [CreateAssetMenu]

@@ -1,6 +1,5 @@
 using Shapes;
 using UnityEngine;
-using VacuumShaders;
 
 public class GloriaHandler : MonoBehaviour
 {

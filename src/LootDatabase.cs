@@ -5,7 +5,6 @@
  * beneath it. AssignPickup sorts a pickup into a weapon type by the components it carries.
  */
 using Sirenix.OdinInspector;
-using Sirenix.Serialization;
 using System;
 using System.Collections.Generic;
 using System.IO;

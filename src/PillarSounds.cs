@@ -1,7 +1,6 @@
 using FMOD.Studio;
 using FMODUnity;
 using Landfall.TABG;
-using TheFantasticalFew;
 using UnityEngine;
 
 public class PillarSounds : MonoBehaviour

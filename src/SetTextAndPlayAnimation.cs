@@ -1,6 +1,5 @@
 using UnityEngine;
 using TMPro;
-using Sirenix.Serialization;
 
 [System.Serializable]
 public class String2

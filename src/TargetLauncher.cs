@@ -1,4 +1,3 @@
-using AudioShake;
 using FMODUnity;
 using System.Collections;
 using UnityEngine;

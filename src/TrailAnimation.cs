@@ -1,4 +1,3 @@
-using Smooth;
 using UnityEngine;
 
 public class TrailAnimation : MonoBehaviour

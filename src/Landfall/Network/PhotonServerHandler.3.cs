@@ -6,7 +6,6 @@ using Landfall.TABG;
 using Newtonsoft.Json;
 using Landfall.TABG.UI;
 using UnityEngine;
-using UnityEngine.UI.Extensions;
 using ExitGames.Client.Photon;
 using ExitGames.Client.Photon.LoadBalancing;
 using System.Text;

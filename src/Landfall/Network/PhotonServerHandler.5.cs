@@ -12,7 +12,6 @@ namespace Landfall.Network
 
     using Landfall.TABG;
     using Landfall;
-    using MoreMountains.Feedbacks;
     using Landfall.Modding;
     using Landfall.TABG.UI;
     using HealthStatus = Landfall.TABG.HealthStatus;
