@@ -1,7 +1,6 @@
 using FMODUnity;
 using System.Collections;
 using UnityEngine;
-using UnityEngine.Networking;
 
 public class TargetLauncher : MonoBehaviour
 {
