@@ -38,7 +38,7 @@ namespace FMODUnity
             PlayedOneShots.Add(new OneShot { path = path, position = position, volume = volume, pitch = pitch });
         }
 
-        public static void AttachInstanceToGameObject(EventInstance instance, Transform transform, Component rigidBody)
+        public static void AttachInstanceToGameObject(EventInstance instance, Transform transform, Rigidbody rigidBody)
         {
             if (transform != null) instance.set3DAttributes(RuntimeUtils.To3DAttributes(transform));
         }
