@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using TABGPhoton;
-using PicoGames;
 using Newtonsoft.Json;
 
 namespace Landfall.StockMarket

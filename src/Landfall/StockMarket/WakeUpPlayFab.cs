@@ -1,4 +1,3 @@
-using PicoGames;
 using Steamworks;
 using System;
 using System.Text;
