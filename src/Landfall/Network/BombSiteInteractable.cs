@@ -10,7 +10,7 @@ namespace Landfall.Network
 
         public override void Awake()
         {
-            BOMB_PLANT_PROMPT = $"PRESS [ {Landfall.TABGInput.PlayerActions.GetCurrentBinds(Landfall.TABGInput.PlayerActions.Instance.m_Interact)} ] TO PLANT BOMB";
+            BOMB_PLANT_PROMPT = $"PRESS [ {TABGInput.PlayerActions.GetCurrentBinds(TABGInput.PlayerActions.Instance.m_Interact)} ] TO PLANT BOMB";
         }
 
         private void Start()

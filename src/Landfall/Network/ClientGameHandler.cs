@@ -290,7 +290,7 @@ namespace Landfall.Network
             }
         }
 
-        public void OnMarkerAdded(TABGPhoton.TABGPlayerClient player, Vector3 pos, Vector3 normal)
+        public void OnMarkerAdded(TABGPlayerClient player, Vector3 pos, Vector3 normal)
         {
             m_MarkerHandler.AddNetworkMarker(player, pos, normal);
         }

@@ -1,4 +1,3 @@
-using Landfall.TABG.Gear;
 using UnityEngine;
 
 namespace Landfall.Network

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Lobby;
 using TMPro;
 using System.Collections.Generic;
 namespace Landfall.Network

@@ -1,4 +1,3 @@
-using Photon.Realtime;
 using TABGPhoton.Common;
 using TMPro;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Landfall.TABG;
 using TMPro;
 
 namespace Landfall.Network

@@ -7,7 +7,6 @@
  * SyncWatcherDataWrapper groups typed values by kind and serializes them into one byte array with
  * per-kind counts.
  */
-using NetworkPackages;
 using System.Collections.Generic;
 using System.IO;
 using TABGPhoton.Common;

@@ -97,8 +97,8 @@ namespace Landfall.Network
 		{
 			this.m_Hip = base.GetComponentInChildren<Hip>().transform;
 			this.m_Head = base.GetComponentInChildren<Head>().transform;
-			this.m_Yrot = base.transform.GetComponentInChildren<TABG.MouseYLook>().transform;
-			this.m_Xrot = base.transform.GetComponentInChildren<TABG.RotateByMouseInput>().transform;
+			this.m_Yrot = base.transform.GetComponentInChildren<global::TABG.MouseYLook>().transform;
+			this.m_Xrot = base.transform.GetComponentInChildren<global::TABG.RotateByMouseInput>().transform;
 			this.m_Camera = base.transform.GetComponentInChildren<PlayerCamera>(true).transform;
 			this.m_SpectateHaxRotator = base.transform.FindChildRecursively("SpectateHaxRotator");
 			this.m_PickupHandler = base.GetComponent<InteractionHandler>();
@@ -325,7 +325,7 @@ namespace Landfall.Network
 					{
 						if (specificAttacker != 255)
 						{
-							TABGPlayerClient player = this.m_NetworkManager.GetPlayer((int) specificAttacker);
+							TABGPlayerClient player = this.m_NetworkManager.GetPlayer(specificAttacker);
 							this.m_NetworkManager.ShowDownEvent("YOU WERE DOWNED BY " + player.PlayerName);
 							return;
 						}

@@ -2,7 +2,6 @@ namespace Landfall.Network
 {
 	using ExitGames.Client.Photon;
 	using ExitGames.Client.Photon.LoadBalancing;
-	using Landfall.TABG;
 	using System;
 	using System.Collections.Generic;
 	using TABGPhoton.Common;

@@ -1461,7 +1461,7 @@ namespace Landfall.Network
 
         public void CreateRoom()
         {
-            Singleton<GlobalCanvasSingleton>.Instance.UIMessageBox.QueueMessage("lol no", null);
+            Client.CreateRoom(m_MatchmakingSettings);
         }
 
         private void StartTimeOutHook(float time, Action a)
@@ -1508,7 +1508,12 @@ namespace Landfall.Network
 
         public void HandlePlayerRoomInit(EventData data)
         {
-            Singleton<GlobalCanvasSingleton>.Instance.UIMessageBox.QueueMessage("lol no", null);
+            using (BinaryReader reader = new BinaryReader(new MemoryStream((byte[])data.Parameters[17])))
+            {
+                PlayerIndex = reader.ReadByte();
+                GroupIndex = reader.ReadByte();
+            }
+            LoadGameScene();
         }
 
         public string[] GetTeamMates()

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using ExitGames.Client.Photon;
-using Landfall.TABG.UI.Leaderboard;
 using TABGPhoton.Common;
 using TMPro;
 using UnityEngine;
@@ -75,7 +74,7 @@ namespace Landfall.Network
                             byte playerIndex = reader.ReadByte();
                             byte rigIndex = reader.ReadByte();
                             // Find the player object
-                            TABGPlayerClient player = PhotonServerHandler.FindAlivePlayer(playerIndex);
+                            TABGPlayerClient player = FindAlivePlayer(playerIndex);
                             if (player != null		
 							   && player.NetworkPlayerHandler)
                             {		
@@ -91,7 +90,7 @@ namespace Landfall.Network
                                 Vector3 vector = new Vector3(reader.ReadSingle(), reader.ReadSingle(), reader.ReadSingle());
 
                                 // Find the player object
-                                TABGPlayerClient player2 = PhotonServerHandler.FindAlivePlayer(playerIndex2);
+                                TABGPlayerClient player2 = FindAlivePlayer(playerIndex2);
                                 if (player2 != null && player2.NetworkPlayerHandler)
                                 {
                                     // query their list for that rigidody and sync that shit

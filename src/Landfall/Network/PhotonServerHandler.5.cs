@@ -10,12 +10,7 @@ namespace Landfall.Network
 
     using UnityEngine;
 
-    using Landfall.TABG;
     using Landfall;
-    using MoreMountains.Feedbacks;
-    using Landfall.Modding;
-    using Landfall.TABG.UI;
-    using HealthStatus = Landfall.TABG.HealthStatus;
     using System.IO.Compression;
 
     //Handles all of the Server Operations (Photon)

@@ -1,10 +1,7 @@
-using IngameDebugConsole;
-using MeshExtension;
 using PlayFab;
 using PlayFab.ClientModels;
 using Shapes;
 using Sirenix.OdinInspector;
-using Sirenix.Utilities;
 using Steamworks;
 using System;
 using System.Collections.Generic;
@@ -15,7 +12,6 @@ using TABGPhoton.Common;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using UnityStandardAssets.ImageEffects;
 
 namespace Landfall.Network
 {

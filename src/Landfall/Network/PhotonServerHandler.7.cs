@@ -1,12 +1,10 @@
 using System.Collections.Generic;
-using Photon.Realtime;
 using UnityEngine;
 using System;
 using ExitGames.Client.Photon;
 using TABGPhoton.Common;
 using System.IO;
 using System.Collections;
-using Landfall.Network.Data;
 
 namespace Landfall.Network
 {

@@ -3,13 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using ExitGames.Client.Photon;
-using Landfall.DevGUI;
-using Landfall.TABG;
-using Landfall.TABG.AI;
-using Landfall.TABG.Databases;
-using Landfall.TABG.GameStates;
-using Landfall.TABG.Gear;
-using Landfall.TABG.UI;
 using PlayFab;
 using TABGPhoton.Common;
 using UnityEngine;
@@ -252,12 +245,12 @@ namespace Landfall.Network
                 if (Input.GetKeyDown(KeyCode.RightArrow))
                 {
                     bool onlyScoringTeam = CurrentGameMode == GameMode.Deception;
-                    SearchForNewSpectator(forward: true, onlyScoringTeam);
+                    SearchForNewSpectator(Additive: true, onlyScoringTeam);
                 }
                 else if (Input.GetKeyDown(KeyCode.LeftArrow))
                 {
                     bool onlyScoringTeam2 = CurrentGameMode == GameMode.Deception;
-                    SearchForNewSpectator(forward: false, onlyScoringTeam2);
+                    SearchForNewSpectator(Additive: false, onlyScoringTeam2);
                 }
             }
             if (m_Client.loadBalancingPeer.TrafficStatsEnabled && Input.GetKeyDown(KeyCode.H))
@@ -734,7 +727,7 @@ namespace Landfall.Network
             gameObject.name = "(LOCAL)" + playerIndex + " : " + PhotonServerConnector.PlayerName;
             LocalPlayer = new TABGPlayerClient(PhotonServerConnector.PlayerName, playerIndex, groupIndex, dev, num);
             LocalPlayer.UpdateObject(gameObject);
-            gameObject.FetchComponent<NetworkPlayer>().GetControl(this, root: true, LocalPlayer);
+            gameObject.FetchComponent<NetworkPlayer>().GetControl(this, control: true, LocalPlayer);
             PlayerMaterialSwapper component = gameObject.GetComponent<PlayerMaterialSwapper>();
             if (CurrentGameMode == GameMode.Deception)
             {

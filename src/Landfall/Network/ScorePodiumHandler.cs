@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Landfall.TABG.Gear;
 using TMPro;
 using UnityEngine;
 

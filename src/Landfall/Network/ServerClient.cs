@@ -1,7 +1,4 @@
-using Landfall.TABG.AI;
-using Landfall.TABG.Gear;
 using UnityEngine;
-using UnityEngine.AI;
 
 
 namespace Landfall.Network

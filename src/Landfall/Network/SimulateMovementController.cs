@@ -35,8 +35,8 @@ namespace Landfall.Network
         void InitReferences()
         {
             m_Hip = GetComponentInChildren<Hip>().transform;
-            m_Yrot = GetComponentInChildren<TABG.MouseYLook>().transform;
-            m_Xrot = GetComponentInChildren<TABG.RotateByMouseInput>().transform;
+            m_Yrot = GetComponentInChildren<global::TABG.MouseYLook>().transform;
+            m_Xrot = GetComponentInChildren<global::TABG.RotateByMouseInput>().transform;
             m_InputHandler = GetComponent<InputHandler>();
         }
 

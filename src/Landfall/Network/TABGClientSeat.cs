@@ -1,5 +1,4 @@
 using UnityEngine;
-using Lobby;
 
 
 namespace Landfall.Network

@@ -1,0 +1,80 @@
+// The network protocol's own rules (packing of directions and rotations, bit flags) and the match
+// flow through the client library and the in-process game-server stand-ins.
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class NetworkTests : EngineTest
+    {
+        /// <summary>Reads a rotation the way the match handlers do: one byte, six more when it is below 4.</summary>
+        private static Quaternion ReadRotation(byte[] packed)
+        {
+            using (var reader = new BinaryReader(new MemoryStream(packed)))
+            {
+                byte first = reader.ReadByte();
+                Quaternion rotation = first >= 4
+                    ? NetworkOptimizationHelper.ConstructQuaternion(first)
+                    : NetworkOptimizationHelper.ConstructQuaternion(first, reader.ReadBytes(6));
+                Assert.Equal(packed.Length, reader.BaseStream.Position);
+                return rotation;
+            }
+        }
+
+        [Fact]
+        public void DirectionsSurviveThePackingToThreeBytes()
+        {
+            foreach (Vector3 direction in new[] { Vector3.zero, new Vector3(1f, -1f, 0.5f), new Vector3(-0.3f, 0.77f, -0.01f) })
+            {
+                byte[] packed = NetworkOptimizationHelper.OptimizeDirection(direction);
+                Vector3 read = NetworkOptimizationHelper.ConstructDirection(packed);
+
+                Assert.Equal(3, packed.Length);
+                Assert.True(Vector3.Distance(direction, read) < 0.01f, $"{direction} came back as {read}");
+            }
+            Assert.Equal(Vector3.zero, NetworkOptimizationHelper.ConstructDirection(NetworkOptimizationHelper.OptimizeDirection(Vector3.zero)));
+        }
+
+        private static float Angle(System.Random random) => (float)(random.NextDouble() * 360.0 - 180.0);
+
+        [Fact]
+        public void RotationsSurviveThePackingToSevenBytes()
+        {
+            var random = new System.Random(5);
+            for (int i = 0; i < 200; i++)
+            {
+                Quaternion rotation = Quaternion.Euler(Angle(random), Angle(random), Angle(random));
+                byte[] packed = NetworkOptimizationHelper.OptimizeQuaternion(rotation);
+                Quaternion read = ReadRotation(packed);
+
+                Assert.Equal(7, packed.Length);
+                Assert.True(Quaternion.Angle(rotation, read) < 0.05f, $"{rotation} came back as {read}");
+            }
+        }
+
+        [Fact]
+        public void AnAxisRotationPacksToOneByte()
+        {
+            byte[] identity = NetworkOptimizationHelper.OptimizeQuaternion(Quaternion.identity);
+            byte[] halfTurn = NetworkOptimizationHelper.OptimizeQuaternion(new Quaternion(0f, -1f, 0f, 0f));
+
+            Assert.Single(identity);
+            Assert.Single(halfTurn);
+            Assert.Equal(Quaternion.identity, ReadRotation(identity));
+            Assert.True(Quaternion.Angle(Quaternion.Euler(0f, 180f, 0f), ReadRotation(halfTurn)) < 1e-3f);
+        }
+
+        [Fact]
+        public void BitFlagsSetAndReadOneBitEach()
+        {
+            byte flags = 0;
+            flags = flags.SetBit(0).SetBit(7).SetBit(0);
+
+            Assert.Equal(0b1000_0001, flags);
+            Assert.True(flags.IsBitSet(0));
+            Assert.True(flags.IsBitSet(7));
+            for (int bit = 1; bit < 7; bit++) Assert.False(flags.IsBitSet(bit));
+        }
+    }
+}
