@@ -1,5 +1,3 @@
-using Landfall.TABG.AI;
-using Landfall.TABG.Gear;
 using UnityEngine;
 
 
