@@ -58,7 +58,7 @@ public class Blessing_WeaponChargeUp : MonoBehaviour
         {
             if (p == Player.localPlayer)
             {
-                syncer.CallDoStuffWithInt(1, shouldBuffer: false, isArtificial: true);
+                syncer.CallDoStuffWithInt(1, everyone: false, includeSelf: true);
                 isCharged = true;
                 isCharging = false;
                 chargeAmount = 0;

@@ -63,7 +63,7 @@ public class BouncyRayCastTrail : MonoBehaviour
                         ParticlePlayer.PlayEffect(bounceEffectID, hits[i].point, hits[i].normal);
                         if (sfx)
                         {
-                            sfx.PlaySound(hits[i].collider.transform.tag.GetGroundID(), hits[i].point);
+                            sfx.PlaySound(TagToGroundID.GetGroundID(hits[i].collider.transform.tag), hits[i].point);
                         }
                     }
                 } 

@@ -43,8 +43,8 @@ public class Curse_RandomShooting : Curse
 		if (tilNextRandomShoot < 0f || alwaysShoot)
 		{
 			tilNextRandomShoot = UnityEngine.Random.Range(0f, 6f);
-			weaponHandler.PressAttack(left: true, secondary: false);
-			weaponHandler.PressAttack(left: false, secondary: false);
+			weaponHandler.PressAttack(shootWithRightGun: true, ADS: false);
+			weaponHandler.PressAttack(shootWithRightGun: false, ADS: false);
 		}
 	}
 }

@@ -20,12 +20,12 @@ public class DebugGun : MonoBehaviour
 		{
 			gun[i].counter += Time.deltaTime;
 			gun[i].counter_Burst += Time.deltaTime;
-			gun[i].Shoot(base.transform);
+			gun[i].Shoot(base.transform, false);
 		}
 		ProjectileHit[] array = UnityEngine.Object.FindObjectsOfType<ProjectileHit>();
 		foreach (ProjectileHit projectileHit in array)
 		{
-			projectileHit.SetOwnership(isMine: true);
+			projectileHit.SetOwnership(hasControl: true);
 		}
 	}
 }

@@ -241,11 +241,11 @@ public class InputHandler : MonoBehaviour
                     }
                     if (m_playerActions.Fire.WasPressed)
                     {
-                        weaponHandler.PressAttack(false);
+                        weaponHandler.PressAttack(false, false);
                     }
                     if (m_playerActions.Fire.IsPressed)
                     {
-                        weaponHandler.HoldAttack(false);
+                        weaponHandler.HoldAttack(false, false);
                     }
                     if (m_playerActions.NextFiringMode.WasPressed)
                     {

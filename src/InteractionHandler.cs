@@ -306,10 +306,10 @@ public class InteractionHandler : MonoBehaviour
 		{
 			objectToPickUp.GetComponent<Pickup>().canInteract = false;
 			weapon = objectToPickUp.GetComponent<Weapon>();
-			weaponHandler.SetWeapon(weapon, enableWeapons: false);
+			weaponHandler.SetWeapon(weapon, mainHand: false);
 			HoldableObject holdable = weapon.GetComponent<HoldableObject>();
 			holdable.holder = base.transform;
-			holding.StartHolding(holdable, hasOffhand: true);
+			holding.StartHolding(holdable, hasOffHand: true);
 		}
 	}
 
@@ -331,7 +331,7 @@ public class InteractionHandler : MonoBehaviour
 		{
 			objectToPickUp.GetComponent<Pickup>().canInteract = false;
 			weapon = objectToPickUp.GetComponent<Weapon>();
-			weaponHandler.SetWeapon(weapon, enableWeapons: true);
+			weaponHandler.SetWeapon(weapon, mainHand: true);
 			HoldableObject holdable = weapon.GetComponent<HoldableObject>();
 			holdable.holder = base.transform;
 			holding.StartHolding(holdable, hasOffhand);
@@ -675,7 +675,7 @@ public class InteractionHandler : MonoBehaviour
 			ProjectileSyncWatcher projectileSyncWatcher = thrownObject.FetchComponent<ProjectileSyncWatcher>();
 			if (projectileSyncWatcher != null)
 			{
-				projectileSyncWatcher.Init(networkIndex);
+				projectileSyncWatcher.Init(networkIndex, player == Player.localPlayer);
 			}
 			else
 			{

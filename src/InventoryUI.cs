@@ -306,7 +306,7 @@ public class InventoryUI : MonoBehaviour
 	/// </summary>
 	private void Toggle()
 	{
-		if (MenuState.CurrentMenuState != MenuState.State.Gameplay)
+		if (MenuState.CurrentMenuState != MenuState.TABGMenuState.Main)
 		{
 			return;
 		}

@@ -8,6 +8,6 @@ public class KillLocalPlayer : MonoBehaviour
 {
     public void Go()
     {
-        Player.localPlayer.m_playerDeath.TakeDamage(100000f * Vector3.up, Vector3.zero, false, null, sendEvent: false, feedbackOnly: false, null, null, showFeedback: true, headShot: true, onlyKill: false);
+        Player.localPlayer.m_playerDeath.TakeDamage(100000f * Vector3.up, Vector3.zero, false, null, shouldDamageTimer: false, dealSelfDamage: false, null, null, giveDMGFeedback: true, lethal: true, dontReturnToSender: false);
     }
 }

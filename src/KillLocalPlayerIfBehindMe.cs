@@ -8,6 +8,6 @@ public class KillLocalPlayerIfBehindMe : MonoBehaviour
 {
     public void Go()
     {
-        if (Player.localPlayer.Torso.transform.position.z < transform.position.z) Player.localPlayer.m_playerDeath.TakeDamage(Vector3.up * 10000f, Vector3.zero, false, null, sendEvent: false, feedbackOnly: false, null, null, showFeedback: true, headShot: true, onlyKill: false);
+        if (Player.localPlayer.Torso.transform.position.z < transform.position.z) Player.localPlayer.m_playerDeath.TakeDamage(Vector3.up * 10000f, Vector3.zero, false, null, shouldDamageTimer: false, dealSelfDamage: false, null, null, giveDMGFeedback: true, lethal: true, dontReturnToSender: false);
     }
 }

@@ -87,7 +87,7 @@ public class Lava : MonoBehaviour
             if (!death.isDown && !death.dead){
                 // Feedback-only damage with a small upward vector, applied only while the player
                 // is neither down nor dead.
-                death.TakeDamage(Vector3.up * 10f, Vector3.zero, false, null, sendEvent: false, feedbackOnly: true, null, null, showFeedback: true, headShot: true, onlyKill: false);
+                death.TakeDamage(Vector3.up * 10f, Vector3.zero, false, null, shouldDamageTimer: false, dealSelfDamage: true, null, null, giveDMGFeedback: true, lethal: true, dontReturnToSender: false);
             }
 
             System.Collections.Generic.List<Rigidbody> rigs = Player.localPlayer.GetComponent<RigidbodyHolder>().AllRigs;

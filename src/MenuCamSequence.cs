@@ -45,7 +45,7 @@ public class MenuCamSequence : MonoBehaviour
 			this.counter += Time.unscaledDeltaTime * 0.7f;
 		}
 		base.transform.Rotate(Vector3.up * 70f * Time.deltaTime, Space.World);
-		if (this.introCounter > 10f && Input.GetKey(KeyCode.Mouse0) && MenuState.CurrentMenuState == MenuState.State.Main && this.aaahSource.volume < 0.3f)
+		if (this.introCounter > 10f && Input.GetKey(KeyCode.Mouse0) && MenuState.CurrentMenuState == MenuState.TABGMenuState.Main && this.aaahSource.volume < 0.3f)
 		{
 			this.rotationSpeed += Input.GetAxis("Mouse X") * 0.2f;
 		}

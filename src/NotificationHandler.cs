@@ -30,6 +30,16 @@ public class NotificationHandler : MonoBehaviour
         OK,
     }
 
+    /// <summary>
+    /// Asks whether to rejoin the last match: Yes runs rejoin, No runs decline. join, the plain
+    /// join of the same room, has no button of its own on the notice.
+    /// </summary>
+    [Obsolete("Use AddNotification with a YesNo notice")]
+    public void RejoinLastMatch(Action rejoin, Action join, Action decline)
+    {
+        AddNotification("Rejoin your last match?", NotificationType.YesNo, rejoin, decline);
+    }
+
     public void AddNotification(string notificationText, NotificationType notificationType, Action a = null, Action b = null)
     {
         GameObject currentNotification = Instantiate(notificationObject, transform.position, transform.rotation);

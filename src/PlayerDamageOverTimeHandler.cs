@@ -48,7 +48,7 @@ public class PlayerDamageOverTimeHandler : MonoBehaviour
 				{
 					// Offline and outside boss fights, damage is applied directly with an upward
 					// force, using the effect's own lethality.
-					player.m_playerDeath.TakeDamage(Vector3.up * statusEffects[i].amount, ((Component)player.Torso).transform.position, showHitmarker: false, null, envDmg: false, sfx: false, null, null, callEvent: false, statusEffects[i].lethal);
+					player.m_playerDeath.TakeDamage(Vector3.up * statusEffects[i].amount, ((Component)player.Torso).transform.position, downDamage: false, null, shouldDamageTimer: false, dealSelfDamage: false, null, null, giveDMGFeedback: false, statusEffects[i].lethal);
 				}
 				else if (player == Player.localPlayer && (bool)player && (bool)player.m_hasControl && player.m_hasControl.hasControl && !statusEffects[i].sender.IsDead)
 				{
@@ -59,7 +59,7 @@ public class PlayerDamageOverTimeHandler : MonoBehaviour
 					Vector3 onUnitSphere = UnityEngine.Random.onUnitSphere;
 					onUnitSphere.y = 0f;
 					onUnitSphere = onUnitSphere.normalized;
-					player.m_playerDeath.TakeDamage(onUnitSphere * statusEffects[i].amount, ((Component)player.Torso).transform.position, showHitmarker: false, null, envDmg: false, sfx: true, null, owner, callEvent: false, statusEffects[i].lethal, overwriteEvent: true);
+					player.m_playerDeath.TakeDamage(onUnitSphere * statusEffects[i].amount, ((Component)player.Torso).transform.position, downDamage: false, null, shouldDamageTimer: false, dealSelfDamage: true, null, owner, giveDMGFeedback: false, statusEffects[i].lethal, dontReturnToSender: true);
 				}
 				EmitParts(statusEffects[i].effectType, statusEffects[i].amount);
 				// Hit sounds play only when the damaged player is someone else and is neither dead

@@ -263,7 +263,7 @@ public class PlayerDeath : MonoBehaviour
 				}
 				if (hasControll.hasControl & giveDMGFeedback)
 				{
-					damageEffects.TakeDamage(damage * 10f, amplify: true);
+					damageEffects.TakeDamage(damage * 10f, noPart: true);
 				}
 			}
 			else
@@ -387,7 +387,7 @@ public class PlayerDeath : MonoBehaviour
 		player.m_characterGearHandler.RemoveGear(Gear.GearType.HELMET);
 		if (player == Player.localPlayer)
 		{
-			damageEffects.TakeDamage(Vector3.up * 50f, amplify: true);
+			damageEffects.TakeDamage(Vector3.up * 50f, noPart: true);
 			if ((bool)SFX)
 			{
 				SFX.TakeDamage();
@@ -440,7 +440,7 @@ public class PlayerDeath : MonoBehaviour
 				if ((bool)equipmentInSlot)
 				{
 					player.m_inventory.RemoveAllAttatchmentsFromSlot(Pickup.EquipSlots.WeaponSlot01);
-					player.m_interactionHandler.Drop(equipmentInSlot.m_itemIndex, 1, forceDrop: true, Pickup.EquipSlots.WeaponSlot01);
+					player.m_interactionHandler.Drop(equipmentInSlot.m_itemIndex, 1, remove: true, Pickup.EquipSlots.WeaponSlot01);
 				}
 				player.m_weaponHandler.CurrentWeapon = Pickup.EquipSlots.WeaponSlot01;
 			}

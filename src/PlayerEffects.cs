@@ -31,7 +31,7 @@ public class PlayerEffects : UnityEngine.MonoBehaviour
 	{
 		switch (effectID)
 		{
-		case PlayerEffectType.Slow:
+		case PlayerEffectType.MovementSlow:
 			AddSlow(amount, duration, sender);
 			break;
 		case PlayerEffectType.Fire:

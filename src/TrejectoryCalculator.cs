@@ -110,7 +110,7 @@ public class TrejectoryCalculator : MonoBehaviour
         talkingRock = GetComponent<TalkingRock>();
         if (!rotationFollowMovement)
         {
-            torque = Random.insideUnitSphere.normalized * rotationAmount;
+            torque = UnityEngine.Random.insideUnitSphere.normalized * rotationAmount;
         }
         TrejectoryCalculatorOverride component = GetComponent<TrejectoryCalculatorOverride>();
         // An override on the same object replaces the launch and bounce settings; its gravity

@@ -18,6 +18,16 @@ public class VisualEffects : MonoBehaviour
         fadeToBlack = GetComponent<FadeToBlack>();
     }
 
+    public enum visualEffectType
+    {
+        BLIND = 1
+    }
+
+    public void AddVisualEffect(visualEffectType type, float strength, float maxAmount = 10f)
+    {
+        AddVisualEffect((int)type, strength, maxAmount);
+    }
+
     public void AddVisualEffect(int id, float strength, float maxAmount = 10f)
     {
         if (id == 1)

@@ -1,5 +1,6 @@
 public enum WeaponType : byte
 {
 	Gun = 0,
+	Ranged = Gun,
 	Melee,
 }

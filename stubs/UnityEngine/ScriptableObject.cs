@@ -19,5 +19,11 @@ namespace UnityEngine
             }
             return instance;
         }
+
+        /// <summary>Marks the asset changed for the editor to save; a running program saves no assets.</summary>
+        [Obsolete("Use EditorUtility.SetDirty instead")]
+        public void SetDirty()
+        {
+        }
     }
 }
