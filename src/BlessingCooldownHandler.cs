@@ -14,9 +14,9 @@ using UnityEngine.UI;
 
 public class BlessingCooldownHandler : MonoBehaviour
 {
-    public Image[] cooldownFills;
+    public Image[] cooldownFills = new Image[0];
 
-    public TextMeshProUGUI[] valueTexts;
+    public TextMeshProUGUI[] valueTexts = new TextMeshProUGUI[0];
 
     private class BlessingCooldown
     {

@@ -13,7 +13,7 @@ public class BlessingVisualizerInstance
 {
     public GameObject root;
 
-    public Renderer[] renderers;
+    public Renderer[] renderers = new Renderer[0];
 
     public float growTime = 0.5f;
 

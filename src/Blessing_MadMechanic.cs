@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Landfall.TABG.Gameplay;
 using UnityEngine;
 
 public class Blessing_MadMechanic : MonoBehaviour

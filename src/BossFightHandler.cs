@@ -2,7 +2,6 @@ using Landfall.Network;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using TABG.Gameplay;
 using TMPro;
 using UnityEngine;
 

@@ -7,7 +7,6 @@
  */
 using System;
 using System.Collections.Generic;
-using Landfall.TABG.Gameplay;
 using UnityEngine;
 using UnityEngine.UI;
 

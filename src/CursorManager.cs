@@ -3,7 +3,6 @@
  * hide is active, which ignoreScene0 bypasses. Elsewhere it shows only over an interface or the
  * minimap, and otherwise it is hidden and locked.
  */
-using UI;
 using UnityEngine;
 
 public class CursorManager : Singleton<CursorManager>

@@ -1,4 +1,3 @@
-using Landfall.TABG.UI;
 using System.Collections;
 using TMPro;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Landfall.TABG.Gameplay;
 using UnityEngine;
 
 public class PhysicsEffects : MonoBehaviour

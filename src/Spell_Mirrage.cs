@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Landfall.Network;
-using Landfall.TABG.UI.Loadout;
 using UnityEngine;
 
 public class Spell_Mirrage : MonoBehaviour

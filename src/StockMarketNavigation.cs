@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class StockMarketNavigation : MonoBehaviour
 {
-    public GameObject[] pages;
+    public GameObject[] pages = new GameObject[0];
 
     public static StockMarketNavigation Instance { get; private set; }
 
