@@ -1,7 +1,6 @@
 /*
  * Holds the inspector-assigned start weapon for the bomb game mode and returns it on request.
  */
-using Landfall.TABG;
 using UnityEngine;
 
 public class BombGameModeReferences : MonoBehaviour

@@ -1,7 +1,6 @@
 using UnityEngine;
 using TMPro;
 using Landfall.Network;
-using Landfall.TABG;
 
 public class CA_Scoreboard : MonoBehaviour
 {

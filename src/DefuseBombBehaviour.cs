@@ -6,7 +6,6 @@
  */
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Landfall.TABG;
 using PlayFab;
 using PlayFab.CloudScriptModels;
 using Landfall.Network;

@@ -1,6 +1,5 @@
 using FMOD.Studio;
 using FMODUnity;
-using Landfall.TABG;
 using TheFantasticalFew;
 using UnityEngine;
 

@@ -8,7 +8,6 @@
  */
 using Landfall.Network;
 using UnityEngine;
-using Landfall.Network.Data;
 
 public class Resurection : MonoBehaviour
 {
