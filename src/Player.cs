@@ -105,7 +105,7 @@ public class Player : MonoBehaviour
 	[HideInInspector]
 	public AltarReviveHandler m_altarSummon;
 
-	[HideInInspector]
+	[field: HideInInspector]
 	public BlessingsMenu BlessingMenu { get; private set; }
 
 	[HideInInspector]
