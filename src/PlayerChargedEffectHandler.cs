@@ -77,7 +77,7 @@ public class PlayerChargedEffectHandler : MonoBehaviour
 		{
 			// The force points against the camera's view direction, with a length of dmg divided
 			// by globalDmgMultiplier.
-			player.m_playerDeath.TakeDamage(zapCharge.dmg / PlayerDeath.globalDmgMultiplier * (0f - ((Component)player.m_playerCamera).transform.forward), Vector3.zero, downDamage: false, null, shouldDamageTimer: false, dealSelfDamage: true, null, null, giveDMGFeedback: true, lethal: true);
+			player.m_playerDeath.TakeDamage(zapCharge.dmg / PlayerDeath.globalDmgMultiplier * (-((Component)player.m_playerCamera).transform.forward), Vector3.zero, downDamage: false, null, shouldDamageTimer: false, dealSelfDamage: true, null, null, giveDMGFeedback: true, lethal: true);
 		}
 		if (zapCharge.torsoDownForce != 0f && (player.m_playerDeath.dead || player.m_playerDeath.isDown))
 		{
