@@ -37,6 +37,11 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
         public Component[] GetComponentsInChildren(Type type) => m_GameObject.GetComponentsInChildren(type);
+        public void GetComponentsInChildren<T>(List<T> results)
+        {
+            results.Clear();
+            results.AddRange(m_GameObject.GetComponentsInChildren<T>());
+        }
         public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
 
         internal override void DestroyNow()

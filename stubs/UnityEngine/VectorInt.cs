@@ -13,6 +13,8 @@ namespace UnityEngine
 
         public static Vector2Int zero => new Vector2Int(0, 0);
 
+        public static implicit operator Vector2(Vector2Int v) => new Vector2(v.x, v.y);
+
         public static Vector2Int operator +(Vector2Int a, Vector2Int b) => new Vector2Int(a.x + b.x, a.y + b.y);
         public static Vector2Int operator -(Vector2Int a, Vector2Int b) => new Vector2Int(a.x - b.x, a.y - b.y);
         public static bool operator ==(Vector2Int a, Vector2Int b) => a.x == b.x && a.y == b.y;
