@@ -99,6 +99,7 @@ public class TheRing : MonoBehaviour
         timeBetweenRings = ringTimes[0];
 
         Instance = this;
+        transformHelper = new GameObject("RingTransformHelper");
 
         ringGate = GetComponentInChildren<RingEffect>();
     }

@@ -1,0 +1,270 @@
+// The world's own parts as a scene builds them: J23 interactables and gadgets, J29 the ring, J39 the
+// ocean, J40 chunk streaming and the managed update loops.
+using System.Collections.Generic;
+using Host;
+using Landfall.Network;
+using PhysicsDressingSystem;
+using THOcean;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class WorldTests : EngineTest
+    {
+        private static Rigidbody Body(string name, Vector3 position, float mass = 1f)
+        {
+            var body = new GameObject(name).AddComponent<Rigidbody>();
+            body.transform.position = position;
+            body.mass = mass;
+            body.useGravity = false;
+            body.gameObject.AddComponent<BoxCollider>();
+            return body;
+        }
+
+        private static void Collide(MonoBehaviour target, Collider other)
+        {
+            Engine.CallMessage(target, "OnCollisionEnter", new Collision(other, Vector3.zero, Vector3.zero));
+        }
+
+        // ---- J23 interactables and gadgets ----
+
+        [Fact]
+        public void AnInteractableEventPromptsWithTheInteractKeyAndFiresOnlyOnceWhenOneUse()
+        {
+            var button = Make<InteractableEvent>("Button");
+            button.promt = "PRESS [ {0} ] TO OPEN";
+            int used = 0;
+            button.onInteract.AddListener(() => used++);
+            var lever = Make<InteractableEvent>("Lever");
+            lever.promt = "PULL";
+            lever.oneUse = false;
+            int pulled = 0;
+            lever.onInteract.AddListener(() => pulled++);
+
+            Engine.RunFrame();
+            button.Interact();
+            button.Interact();
+            lever.Interact();
+            lever.Interact();
+
+            Assert.Equal("PRESS [ F ] TO OPEN", button.GetPrompt());
+            Assert.Equal(1, used);
+            Assert.Equal(2, pulled);
+        }
+
+        [Fact]
+        public void APushPadShovesABodyAlongItsForwardOnEveryContact()
+        {
+            var pad = Make<LaunchPad>("Pad");
+            pad.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+            Rigidbody crate = Body("Crate", Vector3.up, mass: 1000f);
+
+            Engine.RunFrame();
+            Collide(pad, crate.GetComponent<Collider>());
+            Engine.CallMessage(pad, "OnCollisionStay", new Collision(crate.GetComponent<Collider>(), Vector3.zero, Vector3.zero));
+            Engine.RunFrame();
+
+            float expected = 2f * 2f * 100000f / 1000f * Time.fixedDeltaTime;
+            Assert.Equal(expected, crate.velocity.x, 2);
+            Assert.Equal(0f, crate.velocity.z, 3);
+        }
+
+        [Fact]
+        public void AWorldDropFiresOnlyTheEventOfItsRarity()
+        {
+            var drop = Make<WorldDrop>("Drop");
+            var fired = new List<string>();
+            drop.rareEvent.AddListener(() => fired.Add("rare"));
+            drop.epicEvent.AddListener(() => fired.Add("epic"));
+            drop.legendaryEvent.AddListener(() => fired.Add("legendary"));
+
+            drop.Init(Curse.Rarity.Common);
+            drop.Init(Curse.Rarity.Epic);
+            drop.Init(Curse.Rarity.Legendary);
+
+            Assert.Equal(new[] { "epic", "legendary" }, fired);
+        }
+
+        private static ElevatorHandler Elevators(int floors)
+        {
+            var handler = Make<ElevatorHandler>("Elevators");
+            for (int i = 0; i < floors; i++)
+            {
+                var floor = new GameObject("Floor" + i);
+                floor.transform.SetParent(handler.transform);
+                floor.transform.position = new Vector3(0f, i * 10f, 0f);
+                var door = new GameObject("Door").AddComponent<CurveAnimation>();
+                door.transform.SetParent(floor.transform, false);
+                var box = new GameObject("Box").AddComponent<BoxCollider>();
+                box.transform.SetParent(floor.transform, false);
+                box.isTrigger = true;
+                box.transform.localScale = new Vector3(4f, 4f, 4f);
+                floor.AddComponent<Elevator>();
+            }
+            return handler;
+        }
+
+        [Fact]
+        public void AnElevatorClosesCallsTheOtherFloorAndOpensItAfterTheCooldown()
+        {
+            ElevatorHandler handler = Elevators(3);
+            Elevator[] floors = handler.GetComponentsInChildren<Elevator>();
+
+            Engine.RunFrame();
+            Assert.True(floors[1].isOpen);
+
+            floors[1].ButtonPress(2);
+            Engine.RunSeconds(1f);
+            floors[2].ButtonPress(0);
+            Engine.RunSeconds(1f);
+
+            Assert.False(floors[1].isOpen);
+            Assert.Equal(Vector3.zero, floors[1].GetComponentInChildren<CurveAnimation>().transform.localScale);
+            Assert.False(floors[2].isOpen);
+            Assert.Equal(2, handler.currentOpenElevator);
+
+            Engine.RunSeconds(3.5f);
+
+            Assert.True(floors[2].isOpen);
+            Assert.False(floors[0].isOpen);
+            Assert.Equal(Vector3.one, floors[2].GetComponentInChildren<CurveAnimation>().transform.localScale);
+        }
+
+        [Fact]
+        public void ABalloonLiftsTheBodyItIsTiedToByItsDragAndFloatsFreeAtLessForce()
+        {
+            Rigidbody Balloon(string name, float force, float targetForce)
+            {
+                Rigidbody rig = Body(name, Vector3.zero);
+                rig.gameObject.AddComponent<ConfigurableJoint>();
+                var line = new GameObject("Line").AddComponent<LineRenderer>();
+                line.transform.SetParent(rig.transform);
+                var balloon = rig.gameObject.AddComponent<Balloon>();
+                balloon.force = force;
+                balloon.targetRigForce = targetForce;
+                return rig;
+            }
+            Rigidbody tied = Balloon("Tied", 10f, 4f);
+            Rigidbody free = Balloon("Free", 10f, 4f);
+            Rigidbody light = Body("Light", Vector3.one);
+            Rigidbody draggy = Body("Draggy", Vector3.one);
+            draggy.drag = 3f;
+            Rigidbody second = Balloon("Second", 10f, 4f);
+
+            tied.GetComponent<Balloon>().Stick(light);
+            second.GetComponent<Balloon>().Stick(draggy);
+            free.GetComponent<Balloon>().Stick(null);
+            Engine.RunSeconds(0.5f);
+
+            float step = Time.fixedDeltaTime;
+            int steps = Mathf.RoundToInt(Time.fixedTime / step);
+            Assert.Equal(4f * 0.5f * step * steps, light.velocity.y, 3);
+            Assert.Equal(10f * 0.5f * step * steps, tied.velocity.y, 3);
+            Assert.Equal(10f * 0.3f * step * steps, free.velocity.y, 3);
+            Assert.True(draggy.velocity.y > light.velocity.y);
+            Assert.Equal(tied.GetComponent<ConfigurableJoint>().connectedBody, light);
+        }
+
+        // ---- J29 the ring ----
+
+        /// <summary>The ring as its prefab holds it: the white and blue circles, and the gate effect with
+        /// its pillar template (a wall with its cube, ground probe and follower).</summary>
+        private static TheRing Ring(float[] sizes, float[] speeds, float baseTime)
+        {
+            var root = new GameObject("TheRing");
+            root.SetActive(false);
+            var white = new GameObject("White").transform;
+            white.SetParent(root.transform);
+            var blue = new GameObject("Blue").transform;
+            blue.SetParent(root.transform);
+            blue.localScale = Vector3.one * 4000f;
+            var gates = new GameObject("Gates");
+            gates.transform.SetParent(root.transform);
+            var template = new GameObject("Pillar");
+            template.transform.SetParent(gates.transform);
+            var wall = new GameObject("Wall");
+            wall.transform.SetParent(template.transform);
+            new GameObject("Cube").transform.SetParent(wall.transform);
+            new GameObject("Probe").AddComponent<Raycast>().transform.SetParent(wall.transform);
+            wall.AddComponent<FollowTransform>().target = template.transform;
+            wall.AddComponent<GroundMover>();
+            var anims = new GameObject("Anims");
+            anims.transform.SetParent(template.transform);
+            anims.SetActive(false);
+            var pillar = template.AddComponent<RingPillar>();
+            pillar.pillar = wall.transform;
+            pillar.pillarParent = new GameObject("Walls").transform;
+            pillar.anims = anims;
+            var effect = gates.AddComponent<RingEffect>();
+            effect.pillarBase = template;
+            effect.lava = new GameObject("Lava");
+            effect.lava.SetActive(false);
+            var ring = root.AddComponent<TheRing>();
+            ring.white = white;
+            ring.blue = blue;
+            ring.ringSizes = sizes;
+            ring.ringSpeeds = speeds;
+            ring.ringTimes = new float[] { 60f, 50f, 40f, 30f, 20f, 10f };
+            ring.ringCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+            ring.baseTimeToTravel = baseTime;
+            ring.currentWhiteSize = 4000f;
+            root.SetActive(true);
+            return ring;
+        }
+
+        private static int ActivePillars() => System.Array.FindAll(Object.FindObjectsOfType<RingPillar>(), p => p.isActive).Length;
+
+        [Fact]
+        public void TheRingShrinksTheBlueZoneOntoTheWhiteOneAsTheServerSetsItAndCountsDown()
+        {
+            TheRing ring = Ring(new[] { 4000f, 2000f, 1000f, 500f }, new[] { 1f, 1f, 2f, 2f }, 10f);
+            var counter = Make<RingCounter>("RingCounter");
+            counter.text = counter.gameObject.AddComponent<TextMeshProUGUI>();
+            Engine.RunFrame();
+            Assert.Equal(40, ActivePillars());
+
+            ring.SyncRing(2, new Vector3(300f, 0f, -200f), 1000f);
+            ring.StartMoving();
+            Engine.RunSeconds(2.5f);
+
+            Assert.Equal(60, ActivePillars());
+            Assert.True(ring.isMoving);
+            Assert.InRange(ring.currentBlueSize, 1001f, 3999f);
+            Assert.Equal("RING PROGRESS: " + (ring.timeTravelled / 55f * 100f).ToString("F0") + " %", counter.text.text);
+
+            Engine.RunSeconds(58f);
+
+            Assert.False(ring.isMoving);
+            Assert.True(Vector3.Distance(new Vector3(300f, 0f, -200f), ring.currentBluePosition) < 1f);
+            Assert.Equal(1000f, ring.currentBlueSize, 0);
+            Assert.True(Vector3.Distance(ring.currentBluePosition, Shader.GetGlobalVector("_TABGRingPos")) < 0.01f);
+            Assert.Equal(ring.currentBlueSize * 0.5f + 25f, Shader.GetGlobalFloat("_TABGRingRadius"), 2);
+            Assert.Equal(60f, ring.timeBetweenRings);
+            Assert.Equal((60f - (ring.timeTravelled - 5f)).ToString("F0") + " UNTIL NEXT RING", counter.text.text);
+        }
+
+        [Fact]
+        public void TheNextRingLiesOnHighGroundInsideTheLastOneAndRaisesItsGates()
+        {
+            var ground = new GameObject("Ground").AddComponent<BoxCollider>();
+            ground.size = new Vector3(20000f, 10f, 20000f);
+            ground.transform.position = new Vector3(0f, 195f, 0f);
+            TheRing ring = Ring(new[] { 4000f, 4000f, 1500f, 500f }, new[] { 1f, 1f, 1f, 1f }, 10f);
+            ring.groundMask = ~0;
+            ring.currentRingID = 1;
+            Engine.RunFrame();
+
+            ring.NextRing();
+
+            Assert.Equal(2, ring.currentRingID);
+            Assert.Equal(1500f, ring.GetCurrentRingSize());
+            Vector3 centre = ring.GetCurrentRingPosition();
+            Assert.Equal(200f, centre.y, 3);
+            Assert.True(new Vector2(centre.x, centre.z).magnitude <= 2000f - 750f - 100f + 0.01f);
+            Assert.Equal(Vector3.one * 1500f, ring.white.localScale);
+            Assert.Equal(60, ActivePillars());
+        }
+    }
+}
