@@ -7,6 +7,7 @@ using PhysicsDressingSystem;
 using THOcean;
 using TMPro;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Tests
@@ -265,6 +266,164 @@ namespace Tests
             Assert.True(new Vector2(centre.x, centre.z).magnitude <= 2000f - 750f - 100f + 0.01f);
             Assert.Equal(Vector3.one * 1500f, ring.white.localScale);
             Assert.Equal(60, ActivePillars());
+        }
+
+        // ---- J39 the ocean ----
+
+        /// <summary>A water setting of eight waves where only the first moves.</summary>
+        private static WaterSetting Waves(float amplitude, float wavelength, float direction, float phase, float steepness)
+        {
+            var setting = ScriptableObject.CreateInstance<WaterSetting>();
+            for (int i = 0; i < setting.Waves.Length; i++)
+            {
+                setting.Waves[i] = new WaterSetting.GerstnerWaveSetting();
+            }
+            WaterSetting.GerstnerWaveSetting wave = setting.Waves[0];
+            Fields.Set(wave, "_amplitude", amplitude);
+            Fields.Set(wave, "_steepness", steepness);
+            wave._wavelength = wavelength;
+            wave._direction = direction;
+            wave._phase = phase;
+            return setting;
+        }
+
+        private static OceanManager Ocean(WaterSetting setting, float height)
+        {
+            var root = new GameObject("Ocean");
+            root.SetActive(false);
+            root.transform.position = new Vector3(0f, height, 0f);
+            var surface = new GameObject("Surface").AddComponent<MeshRenderer>();
+            surface.transform.SetParent(root.transform);
+            surface.sharedMaterial = new Material(Shader.Find("Ocean"));
+            var ocean = root.AddComponent<OceanManager>();
+            Fields.Set(ocean, "_waterSetting", setting);
+            root.SetActive(true);
+            return ocean;
+        }
+
+        [Fact]
+        public void TheOceanFeedsItsWavesToTheShaderAndAFloaterRidesTheSameWave()
+        {
+            OceanManager ocean = Ocean(Waves(2f, 0.1f, 0f, 1f, 0f), 10f);
+            var floater = Make<MoveObjectWithOcean>("Buoy");
+            floater.transform.position = new Vector3(0f, 0f, 5f);
+            Fields.Set(floater, "_smoothingTime", 0.02f);
+
+            Engine.RunSeconds(3f);
+
+            Material surface = ocean.GetComponentInChildren<MeshRenderer>().sharedMaterial;
+            Assert.Equal(10f, surface.GetFloat("_WaterSurfaceHeight"));
+            Assert.Equal(1f, surface.GetFloat("_WaveAmountMultiplier"));
+            Assert.Equal(Time.time, Shader.GetGlobalFloat("_OceanTime"), 3);
+            float wave = 2f * Mathf.Sin(0.1f * 5f + Time.time);
+            Assert.Equal(wave, floater.transform.position.y, 1);
+            Assert.Equal(10f + wave, ocean.GetWaterSurfaceHeight(new Vector3(0f, 0f, 5f)), 3);
+        }
+
+        [Fact]
+        public void TheSurfaceHeightUnderAPointComesFromTheWaveCrestThatSteepnessCarriesThere()
+        {
+            OceanManager ocean = Ocean(Waves(1f, 0.5f, 90f, 0f, 1f), 10f);
+            ocean.OverrideTimeEvaluationFunction(() => 0f);
+
+            // The crest point x = 0 is carried by steepness to x = 0 + cos(0) = 1, at height sin(0).
+            Assert.Equal(10f, ocean.GetWaterSurfaceHeight(new Vector3(1f, 0f, 0f)), 1);
+        }
+
+        // ---- J40 streaming and update loops ----
+
+        private static SoltanixStreaming Streaming(Transform camera)
+        {
+            var go = new GameObject("Streaming");
+            go.SetActive(false);
+            var streaming = go.AddComponent<SoltanixStreaming>();
+            streaming.worldChunks = new SoltanixChunker();
+            streaming.midChunks = new SoltanixChunker { numberOfChunks = 16 };
+            streaming.propChunks = new SoltanixChunker { numberOfChunks = 32 };
+            go.SetActive(true);
+            streaming.SetNewCamera(camera);
+            return streaming;
+        }
+
+        private static ChunkObject Chunked(string name, Vector3 position, ChunkObject.ChunkType type = ChunkObject.ChunkType.World, bool far = false)
+        {
+            var chunked = Make<ChunkObject>(name);
+            chunked.transform.position = position;
+            chunked.chunkType = type;
+            if (far) chunked.chunkingBehaviour = ChunkObject.ChunkingBehaviour.ActiveWhenPlayerFar;
+            return chunked;
+        }
+
+        [Fact]
+        public void ChunkedObjectsShowOnlyInTheChunksAroundTheCameraAndFollowItAcrossTheMap()
+        {
+            var camera = new GameObject("Camera").transform;
+            camera.position = new Vector3(100f, 0f, 100f);
+            Streaming(camera);
+            ChunkObject here = Chunked("Here", new Vector3(90f, 0f, 120f));
+            ChunkObject nextDoor = Chunked("NextDoor", new Vector3(356f, 0f, 100f));
+            ChunkObject faraway = Chunked("Faraway", new Vector3(868f, 0f, 100f));
+            ChunkObject vista = Chunked("Vista", new Vector3(90f, 0f, 120f), far: true);
+            ChunkObject crate = Chunked("Crate", new Vector3(356f, 0f, 100f), ChunkObject.ChunkType.Prop);
+
+            Engine.RunFrame();
+
+            Assert.True(here.gameObject.activeSelf);
+            Assert.True(nextDoor.gameObject.activeSelf);
+            Assert.False(faraway.gameObject.activeSelf);
+            Assert.False(vista.gameObject.activeSelf);
+            Assert.False(crate.gameObject.activeSelf);
+
+            camera.position = new Vector3(868f, 0f, 100f);
+            Engine.RunFrame();
+
+            Assert.False(here.gameObject.activeSelf);
+            Assert.False(nextDoor.gameObject.activeSelf);
+            Assert.True(faraway.gameObject.activeSelf);
+            Assert.True(vista.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void LoadingTheWorldAreaAddsItsSceneAndRestreamsItsObjectsAroundTheCamera()
+        {
+            SceneManager.RegisterScene(0, "Match", () =>
+            {
+                var camera = new GameObject("Camera").transform;
+                camera.position = new Vector3(100f, 0f, 100f);
+                Streaming(camera);
+                new GameObject("Loader").AddComponent<LoadMainWorldSubScenesAsync>();
+            });
+            SceneManager.RegisterScene(1, "Assets/Scenes/Area", () => Chunked("House", new Vector3(120f, 0f, 80f)));
+            SceneManager.LoadScene(0);
+            Engine.RunFrame();
+
+            Object.FindObjectOfType<LoadMainWorldSubScenesAsync>().Go();
+            Engine.RunSeconds(0.2f);
+
+            var house = GameObject.Find("House");
+            Assert.NotNull(house);
+            Assert.Equal("Match", SceneManager.GetActiveScene().name);
+            Assert.Equal("Assets/Scenes/Area", house.scene.name);
+            Assert.True(house.activeSelf);
+        }
+
+        [Fact]
+        public void TheManagedUpdateLoopDrivesItsObjectsUntilTheyAreDestroyed()
+        {
+            Make<ManagedUpdateHandler>("Updates");
+            var badge = Make<PhysicsScaler>("Badge");
+            badge.targetScale = 2f;
+            badge.spring = 20f;
+            var gone = Make<PhysicsScaler>("Gone");
+            gone.targetScale = 3f;
+
+            Engine.RunSeconds(3f);
+            Object.Destroy(gone.gameObject);
+            badge.targetScale = 0.5f;
+            Engine.RunSeconds(3f);
+
+            Assert.Equal(0.5f, badge.transform.localScale.x, 1);
+            Assert.True(badge.transform.localScale.x < 1f);
         }
     }
 }

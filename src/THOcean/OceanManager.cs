@@ -92,7 +92,7 @@ namespace THOcean
 				// Shifts the sample point back by half the horizontal drift, so after eight passes
 				// the displaced point lands near worldPos horizontally; the last sampled height is
 				// returned.
-				height = worldPos - diff * 0.5f;
+				height -= diff * 0.5f;
 			}
 			return val.y;
 		}
