@@ -1,4 +1,4 @@
-// Jobs that rest on the UI stand-in and UnityEvent: J01 queued dialogs, J46 event relays.
+// Jobs that rest on the UI stand-in and UnityEvent: J01 queued dialogs, J03 options rows, J46 event relays.
 using Host;
 using TMPro;
 using UnityEngine;
@@ -52,6 +52,35 @@ namespace Tests
 
             Engine.RunSeconds(1.2f);
             Assert.Equal(2, fired);
+        }
+
+        [Fact]
+        public void MovingAnOptionsSliderSavesItsValueWithinItsRangeAndAppliesIt()
+        {
+            Engine.BuildingAssets = true;
+            GameObject sliderPrefab = Ui.Object(null, "SliderInput");
+            Ui.Add<Slider>(sliderPrefab.transform, "Slider");
+            Engine.BuildingAssets = false;
+            GameObject menu = Ui.Object(null, "Options");
+            menu.SetActive(false);
+            menu.AddComponent<OptionsInputHolder>().slider = sliderPrefab;
+            var row = Ui.Add<OptionsButton>(menu.transform, "Item_FOV");
+            row.inputType = OptionsButton.OptionsInputType.Slider;
+            row.sliderMin = 60f;
+            row.sliderMax = 120f;
+            TextMeshProUGUI shown = Ui.Text(row.transform, "Value");
+            menu.SetActive(true);
+
+            Engine.RunFrame();
+            Slider slider = row.GetComponentInChildren<Slider>();
+            Assert.Equal(90f, slider.value);
+
+            slider.value = 150f;
+            Engine.RunFrame();
+
+            Assert.Equal(120, PlayerPrefs.GetInt("Item_FOV"));
+            Assert.Equal(120, OptionsHolder.FOV);
+            Assert.Equal("120", shown.text);
         }
     }
 }

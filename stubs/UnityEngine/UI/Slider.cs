@@ -49,8 +49,7 @@ namespace UnityEngine.UI
 
         private void Set(float input)
         {
-            float low = Math.Min(m_MinValue, m_MaxValue), high = Math.Max(m_MinValue, m_MaxValue);
-            float clamped = Mathf.Clamp(input, low, high);
+            float clamped = Mathf.Clamp(input, m_MinValue, m_MaxValue);
             if (m_Value == clamped) return;
             m_Value = clamped;
             m_OnValueChanged.Invoke(clamped);
