@@ -47,7 +47,16 @@ namespace UnityEngine
 
         internal static IEnumerable<GameObject> SceneObjects() => s_SceneObjects.ToArray();
 
-        internal static void ForgetAll() => s_SceneObjects.Clear();
+        internal static void ForgetAll()
+        {
+            // What a reset forgets counts as destroyed, so that statics holding it compare equal to null.
+            foreach (GameObject go in s_SceneObjects)
+            {
+                go.m_Destroyed = true;
+                foreach (Component c in go.m_Components) c.m_Destroyed = true;
+            }
+            s_SceneObjects.Clear();
+        }
 
         public GameObject gameObject => this;
 
