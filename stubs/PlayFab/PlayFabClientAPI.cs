@@ -171,7 +171,7 @@ namespace PlayFab
                 foreach (ItemPurchaseRequest item in request.Items)
                 {
                     if (!catalog.Any(c => c.id == item.ItemId)) throw new Refusal("Item not found in the catalogue: " + item.ItemId);
-                    contents.Add(new CartItem { ItemId = item.ItemId, DisplayName = catalog.First(c => c.id == item.ItemId).name });
+                    contents.Add(new CartItem { DisplayName = catalog.First(c => c.id == item.ItemId).name });
                 }
                 string orderId = (s_NextOrder++).ToString("X16", CultureInfo.InvariantCulture);
                 s_Orders[orderId] = contents;

@@ -15,13 +15,7 @@ namespace PlayFab
 
     public class PlayFabApiSettings
     {
-        private string m_TitleId;
-
-        /// <summary>The title id from the settings file unless one is set.</summary>
-        public string TitleId
-        {
-            get { return m_TitleId ?? Internal.LocalSettings.TitleId; }
-            set { m_TitleId = value; }
-        }
+        /// <summary>The title id from the settings file.</summary>
+        public string TitleId => Internal.LocalSettings.TitleId;
     }
 }

@@ -14,7 +14,6 @@ namespace Steamworks
         public static bool operator !=(AppId_t x, AppId_t y) => !(x == y);
         public override bool Equals(object other) => other is AppId_t id && id == this;
         public override int GetHashCode() => m_AppId.GetHashCode();
-        public override string ToString() => m_AppId.ToString();
     }
 
     public struct CGameID

@@ -1,5 +1,5 @@
-// Stand-in for the Steamworks.NET integration's SteamManager: a component created on first use that
-// kept across scenes, starts the Steam client (SteamAPI.Init) and pumps its callbacks every frame.
+// Stand-in for the Steamworks.NET integration's SteamManager: a component, created on first use and
+// kept across scenes, that starts the Steam client (SteamAPI.Init) and pumps its callbacks every frame.
 using Steamworks;
 using UnityEngine;
 

@@ -40,7 +40,6 @@ namespace PlayFab.ClientModels
 
     public class CartItem
     {
-        public string ItemId;
         public string DisplayName;
     }
 
