@@ -46,7 +46,6 @@ namespace UnityEngine
         private T Get<T>(string name, T fallback) => m_Properties.TryGetValue(name, out object v) && v is T t ? t : fallback;
 
         public void SetFloat(string name, float value) => m_Properties[name] = value;
-        public float GetFloat(string name) => Get(name, 0f);
         public void SetInt(string name, int value) => m_Properties[name] = (float)value;
         public void SetColor(string name, Color value) => m_Properties[name] = value;
         public Color GetColor(string name) => Get(name, Color.white);
@@ -90,11 +89,8 @@ namespace UnityEngine
         }
 
         public static void SetGlobalFloat(string name, float value) => s_Globals[name] = value;
-        public static float GetGlobalFloat(string name) => s_Globals.TryGetValue(name, out object v) && v is float f ? f : 0f;
         public static void SetGlobalVector(string name, Vector4 value) => s_Globals[name] = value;
-        public static Vector4 GetGlobalVector(string name) => s_Globals.TryGetValue(name, out object v) && v is Vector4 f ? f : default(Vector4);
         public static void SetGlobalTexture(string name, Texture value) => s_Globals[name] = value;
-        public static Texture GetGlobalTexture(string name) => s_Globals.TryGetValue(name, out object v) ? v as Texture : null;
 
         internal static void Reset()
         {
