@@ -1,5 +1,5 @@
-// UI jobs whose events rest on the UI stand-in: J01 queued dialogs.
-using System.Reflection;
+// Jobs that rest on the UI stand-in and UnityEvent: J01 queued dialogs, J46 event relays.
+using Host;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -9,12 +9,6 @@ namespace Tests
 {
     public class UiTests : EngineTest
     {
-        /// <summary>Sets a serialized field as the scene file would.</summary>
-        private static void Set(object target, string field, object value)
-        {
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
-        }
-
         [Fact]
         public void MessageBoxShowsOneQueuedMessageAtATimeAndRunsTheCallbackOnOk()
         {
@@ -26,8 +20,8 @@ namespace Tests
             var ok = new GameObject("OK").AddComponent<Button>();
             ok.transform.SetParent(root.transform);
             var box = root.AddComponent<UIMessageBox>();
-            Set(box, "m_textBox", text);
-            Set(box, "m_Button", ok);
+            Fields.Set(box, "m_textBox", text);
+            Fields.Set(box, "m_Button", ok);
             root.SetActive(true);
             bool answered = false;
 
@@ -43,6 +37,21 @@ namespace Tests
             Assert.True(answered);
             Assert.Equal(0f, group.alpha);
             Assert.False(ok.Press());
+        }
+
+        [Fact]
+        public void RepeatingCountEventInvokesItsEventEachTimeItsSecondsRunOut()
+        {
+            var count = Make<CountEvent>();
+            count.repeating = true;
+            int fired = 0;
+            count.countEvent.AddListener(() => fired++);
+
+            Engine.RunSeconds(0.9f);
+            Assert.Equal(0, fired);
+
+            Engine.RunSeconds(1.2f);
+            Assert.Equal(2, fired);
         }
     }
 }
