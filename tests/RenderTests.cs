@@ -1,6 +1,8 @@
-// J41 terrain tools and J44 particle effects, through the project's components on the rendering
-// stand-ins.
+// J29 ring shader globals, J38 time of day, J41 terrain tools and J44 particle effects, through
+// the project's components on the rendering stand-ins.
+using DeepSky.Haze;
 using UnityEngine;
+using UnityEngine.PostProcessing;
 using Xunit;
 
 namespace Tests
@@ -41,6 +43,53 @@ namespace Tests
             Assert.Equal(2f, copy.main.startSize.constantMin);
             Assert.Equal(4f, copy.main.startSize.constantMax);
             Assert.Equal(1f, effect.main.startSize.constantMin);
+        }
+    
+        [Fact]
+        public void TheRingSharesItsBlueCircleWithTheShadersEachFrame()
+        {
+            var go = new GameObject("ring");
+            go.SetActive(false);
+            var ring = go.AddComponent<TheRing>();
+            ring.ringTimes = new[] { 60f };
+            ring.currentBluePosition = new Vector3(100f, 0f, 200f);
+            ring.currentBlueSize = 1000f;
+            go.SetActive(true);
+
+            Engine.RunFrame();
+
+            Vector4 position = Shader.GetGlobalVector("_TABGRingPos");
+            Assert.Equal(new Vector3(100f, 0f, 200f), new Vector3(position.x, position.y, position.z));
+            Assert.Equal(525f, Shader.GetGlobalFloat("_TABGRingRadius"));
+        }
+
+        [Fact]
+        public void DayAndNightCycleBlendsTheSunBetweenTheKeyframesAroundTheSyncedTime()
+        {
+            var cycle = new GameObject("sky").AddComponent<DayAndNightCycle>();
+            cycle.timeFrames = new[]
+            {
+                new DayAndNightCycle.TimeOfDay { time = 0f, lightStr = 0f, exposure = 0f, sunColor = Color.red },
+                new DayAndNightCycle.TimeOfDay { time = 1f, lightStr = 4f, exposure = 1f, sunColor = Color.blue },
+            };
+            cycle.ignoreRandom = true;
+            cycle.dayLenght = 1e6f;
+            cycle.light = Make<Light>();
+            cycle.defaultUI = ScriptableObject.CreateInstance<PostProcessingProfile>();
+            cycle.skyMat = new Material(Shader.Find("Sky"));
+            cycle.sunMat = new Material(Shader.Find("Sun"));
+            cycle.oceanMat = new Material(Shader.Find("Ocean"));
+            cycle.core = Make<DS_HazeCore>();
+            cycle.zone = Make<DS_HazeZone>();
+
+            cycle.SyncTimeOfDay(0.5f);
+            Engine.RunFrame();
+
+            Assert.Equal(2f, cycle.light.intensity, 3);
+            Assert.Equal(0.5f, cycle.light.color.r, 3);
+            Assert.Equal(0.5f, cycle.light.color.b, 3);
+            Assert.Equal(0.5f, cycle.defaultUI.colorGrading.settings.basic.postExposure, 3);
+            Assert.Equal(0.5f, cycle.core.Time, 3);
         }
     }
 }

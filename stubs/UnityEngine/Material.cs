@@ -89,7 +89,9 @@ namespace UnityEngine
         }
 
         public static void SetGlobalFloat(string name, float value) => s_Globals[name] = value;
+        public static float GetGlobalFloat(string name) => s_Globals.TryGetValue(name, out object v) && v is float f ? f : 0f;
         public static void SetGlobalVector(string name, Vector4 value) => s_Globals[name] = value;
+        public static Vector4 GetGlobalVector(string name) => s_Globals.TryGetValue(name, out object v) && v is Vector4 f ? f : default(Vector4);
         public static void SetGlobalTexture(string name, Texture value) => s_Globals[name] = value;
 
         internal static void Reset()
