@@ -9,15 +9,10 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         private int m_Samples;
-        private int m_Frequency;
+        private int m_Frequency = 44100;
 
-        /// <summary>Seconds.</summary>
-        public float length => m_Frequency > 0 ? (float)m_Samples / m_Frequency : 0f;
-
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-        {
-            return new AudioClip { name = name, m_Samples = lengthSamples, m_Frequency = frequency };
-        }
+        /// <summary>Seconds: a placeholder clip holds no samples.</summary>
+        public float length => (float)m_Samples / m_Frequency;
     }
 
     public class AudioSource : AudioBehaviour
