@@ -293,22 +293,24 @@ namespace ExitGames.Client.Photon
             if (room == null || !(parameters.TryGetValue(OperationCode.PLAYER_INIT_TOKEN, out object token) && token is byte b && b == InitToken)) return;
             if (!(parameters.TryGetValue(OperationCode.PLAYER_INIT_DATA, out object data) && data is byte[] bytes)) return;
             ulong loginKey;
-            using (var reader = new BinaryReader(new MemoryStream(bytes)))
             try
             {
-                reader.ReadString(); // player name
-                reader.ReadString(); // user id
-                reader.ReadString(); // grave stone text
-                loginKey = reader.ReadUInt64();
-                reader.ReadBoolean(); // squad leader
-                reader.ReadByte(); // number of teammates
-                int gearCount = reader.ReadInt32();
-                for (int i = 0; i < gearCount; i++) reader.ReadInt32();
-                reader.ReadString(); // Steam ticket
-                reader.ReadBoolean(); // rejoining
-                reader.ReadString(); // PlayFab id
-                reader.ReadInt32(); // colour
-                reader.ReadBoolean(); // fill up squad
+                using (var reader = new BinaryReader(new MemoryStream(bytes)))
+                {
+                    reader.ReadString(); // player name
+                    reader.ReadString(); // user id
+                    reader.ReadString(); // grave stone text
+                    loginKey = reader.ReadUInt64();
+                    reader.ReadBoolean(); // squad leader
+                    reader.ReadByte(); // number of teammates
+                    int gearCount = reader.ReadInt32();
+                    for (int i = 0; i < gearCount; i++) reader.ReadInt32();
+                    reader.ReadString(); // Steam ticket
+                    reader.ReadBoolean(); // rejoining
+                    reader.ReadString(); // PlayFab id
+                    reader.ReadInt32(); // colour
+                    reader.ReadBoolean(); // fill up squad
+                }
             }
             catch (EndOfStreamException)
             {
