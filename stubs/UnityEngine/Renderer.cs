@@ -1,6 +1,7 @@
 // Stand-in for the engine's renderers (Renderer, MeshRenderer, SkinnedMeshRenderer, LineRenderer,
 // TrailRenderer, ParticleSystemRenderer) and MeshFilter, LODGroup: holders of materials and
 // settings; nothing is drawn.
+using System;
 using UnityEngine.Rendering;
 
 namespace UnityEngine
@@ -8,8 +9,8 @@ namespace UnityEngine
     public class Renderer : Component
     {
         private bool m_Enabled = true;
-        private Material[] m_Materials = new Material[1];
-        private bool m_OwnsMaterials;
+        private Material[] m_Materials = new Material[0];
+        [NonSerialized] private bool m_OwnsMaterials;
         private MaterialPropertyBlock m_PropertyBlock;
 
         public bool enabled
@@ -19,6 +20,21 @@ namespace UnityEngine
         }
 
         public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
+
+        /// <summary>The world box around the vertices of the object's mesh (MeshFilter) as the
+        /// transform places them; an empty box at the object's position without a mesh.</summary>
+        public Bounds bounds
+        {
+            get
+            {
+                Transform t = transform;
+                Mesh mesh = GetComponent<MeshFilter>()?.sharedMesh;
+                Vector3[] vertices = mesh != null ? mesh.m_Vertices : new Vector3[0];
+                var box = new Bounds(vertices.Length > 0 ? t.TransformPoint(vertices[0]) : t.position, Vector3.zero);
+                foreach (Vector3 v in vertices) box.Encapsulate(t.TransformPoint(v));
+                return box;
+            }
+        }
 
         public Material sharedMaterial
         {
@@ -51,7 +67,7 @@ namespace UnityEngine
                 {
                     for (int i = 0; i < m_Materials.Length; i++)
                     {
-                        if (m_Materials[i] != null) m_Materials[i] = new Material(m_Materials[i]);
+                        if (m_Materials[i] != null) m_Materials[i] = new Material(m_Materials[i]) { name = m_Materials[i].name + " (Instance)" };
                     }
                     m_OwnsMaterials = true;
                 }
