@@ -1,13 +1,194 @@
-// The network protocol's own rules (packing of directions and rotations, bit flags) and the match
-// flow through the client library and the in-process game-server stand-ins.
+// J05 matchmaking and the match's events: the menu's connector and its client go through the client
+// library and the in-process game-server stand-ins from connect to a joined (or created) room and the
+// loaded game scene, where the server handler takes the server's events. Then the protocol's own rules:
+// the packing of directions and rotations, and bit flags.
+using System;
+using System.Collections.Generic;
 using System.IO;
+using ExitGames.Client.Photon;
+using ExitGames.Client.Photon.LoadBalancing;
+using Host;
+using Landfall.Network;
+using PlayFab;
+using TMPro;
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
 {
     public class NetworkTests : EngineTest
     {
+        private const string Settings = @"{
+  ""Steam"": { ""SteamId"": 76561197960265729, ""PersonaName"": ""Tester"" },
+  ""PlayFab"": { ""TitleId"": ""TEST"", ""PlayFabId"": ""00000000000000F1"", ""TitleData"": { ""SERVER_IP_TEST"": ""Test=127.0.0.1"" } }
+}";
+
+        private readonly string m_PreviousSettingsPath;
+
+        public NetworkTests()
+        {
+            m_PreviousSettingsPath = PlayFabSettings.LocalSettingsPath;
+            PlayFabSettings.LocalSettingsPath = Path.Combine(DataFolder, "backend-settings.json");
+            Directory.CreateDirectory(DataFolder);
+            File.WriteAllText(PlayFabSettings.LocalSettingsPath, Settings);
+            PhotonServerConnector.SetPlayfabID(string.Empty);
+            LocalGameServer.Reset();
+        }
+
+        public override void Dispose()
+        {
+            PhotonServerConnector.GoOffline();
+            LocalGameServer.Reset();
+            PlayFabSettings.LocalSettingsPath = m_PreviousSettingsPath;
+            base.Dispose();
+        }
+
+        /// <summary>The main menu as the start builds it, with the matchmaking part: the connector and
+        /// the objects its serialized fields point at.</summary>
+        private static void BuildMenu()
+        {
+            Scenes.BuildMainMenu();
+            Transform canvas = GameObject.Find("Canvas").transform;
+            var visibility = Ui.Add<PlayerVisibility>(canvas, "Squad");
+            visibility.players = new Transform[4];
+            visibility.playerNames = new TextMeshProUGUI[4];
+            visibility.playerBalls = new GameObject[4];
+            for (int i = 0; i < 4; i++)
+            {
+                visibility.players[i] = Ui.Object(visibility.transform, "Player" + i).transform;
+                visibility.playerNames[i] = Ui.Text(visibility.players[i], "Name");
+                visibility.playerBalls[i] = Ui.Object(visibility.players[i], "Ready");
+            }
+
+            PhotonServerConnector connector = Ui.Add<PhotonServerConnector>(canvas, "Connector");
+            foreach (string button in new[] { "m_ConnectButton", "m_ConnectEuropeButton", "m_ConnectLocalButton", "m_LeaveGroupButton" })
+            {
+                Fields.Set(connector, button, Ui.Button(canvas, button.Substring(2)));
+            }
+            Button start = Ui.Button(canvas, "Start");
+            Ui.Add<Image>(start.transform, "ReadyImage");
+            CodeAnimationTABG pulse = Ui.Add<CodeAnimationTABG>(start.transform, "Animation");
+            pulse.curve = AnimationCurve.Constant(0f, 0.5f, 0f);
+            pulse.endAnimationEvent = new UnityEngine.Events.UnityEvent();
+            Fields.Set(connector, "m_StartButton", start);
+            Fields.Set(connector, "m_RegionDropdown", Dropdown(canvas, "Region"));
+            Fields.Set(connector, "m_MatchModeDropdown", Dropdown(canvas, "MatchMode"));
+            Fields.Set(connector, "m_IPAddressField", Ui.Add<InputField>(canvas, "IPAddress"));
+            Fields.Set(connector, "m_PlayersInLobbyText", Ui.Text(canvas, "PlayersInLobby"));
+            Fields.Set(connector, "m_NumberOfPlayersOnRegionText", Ui.Text(canvas, "PlayersOnRegion"));
+            Fields.Set(connector, "m_LocalPlayerGear", Ui.Add<CharacterGearHandler>(canvas, "LocalPlayer"));
+            GameObject selector = Ui.Object(canvas, "GameModes");
+            Transform grid = Ui.Object(selector.transform, "Grid").transform;
+            foreach (GameMode mode in Enum.GetValues(typeof(GameMode)))
+            {
+                Ui.Button(grid, mode.ToString());
+            }
+            selector.SetActive(false);
+            Fields.Set(connector, "m_GameModeSelectorObject", selector);
+            Toggle fill = Ui.Add<Toggle>(canvas, "FillUpSquad");
+            Ui.Add<Image>(fill.transform, "Checkmark");
+            Fields.Set(connector, "m_FillUpSquadToggle", fill);
+        }
+
+        private static TMP_Dropdown Dropdown(Transform parent, string name)
+        {
+            TMP_Dropdown dropdown = Ui.Add<TMP_Dropdown>(parent, name);
+            RectTransform template = Ui.Object(dropdown.transform, "Template").GetComponent<RectTransform>();
+            Ui.Object(template, "Content");
+            dropdown.template = template;
+            return dropdown;
+        }
+
+        private static void Click(string name)
+        {
+            GameObject.Find(name).GetComponent<Button>().onClick.Invoke();
+        }
+
+        private static Hashtable RoomProperties(MatchMode matchMode, GameMode gameMode)
+        {
+            return new Hashtable
+            {
+                [TABGKeys.MATCHMODE_KEY] = (byte)matchMode,
+                [TABGKeys.GAMEMODE_KEY] = (byte)gameMode,
+                [TABGKeys.PLAYER_COUNT_KEY] = 50
+            };
+        }
+
+        /// <summary>Loads the menu and runs frames until its client has joined the lobby of the region.</summary>
+        private static void ConnectFromTheMenu(Action buildMatch)
+        {
+            SceneManager.RegisterScene(0, "MainMenu", BuildMenu);
+            SceneManager.RegisterScene(1, "BattleRoyale", buildMatch);
+            SceneManager.LoadScene(0);
+            for (int i = 0; i < 600 && GameObject.Find("PlayersOnRegion").GetComponent<TMP_Text>().text != "CONNECTED TO REGION"; i++)
+            {
+                Engine.RunFrame();
+            }
+            Assert.Equal("CONNECTED TO REGION", GameObject.Find("PlayersOnRegion").GetComponent<TMP_Text>().text);
+        }
+
+        /// <summary>A match scene with the server handler and the pick-up prefabs it reads on Awake.</summary>
+        private static void BuildMatch()
+        {
+            PhotonServerHandler handler = new GameObject("ServerHandler").AddComponent<PhotonServerHandler>();
+            Engine.BuildingAssets = true;
+            Pickup soul = new GameObject("Soul").AddComponent<Pickup>();
+            Pickup bomb = new GameObject("Bomb").AddComponent<Pickup>();
+            Engine.BuildingAssets = false;
+            Fields.Set(handler, "m_SoulDrop", soul);
+            Fields.Set(handler, "m_BombDrop", bomb);
+        }
+
+        [Fact]
+        public void TheMenuJoinsTheFullestMatchingRoomAndLoadsItsScene()
+        {
+            LocalGameServer.OpenRoom("squads", RoomProperties(MatchMode.SQUAD, GameMode.BattleRoyale), 45);
+            LocalGameServer.OpenRoom("half", RoomProperties(MatchMode.SOLO, GameMode.BattleRoyale), 25);
+            LocalGameServer.OpenRoom("fullest", RoomProperties(MatchMode.SOLO, GameMode.BattleRoyale), 40);
+            LocalGameServer.OpenRoom("brawl", RoomProperties(MatchMode.SOLO, GameMode.Brawl), 48);
+            ConnectFromTheMenu(() => { });
+
+            Click("Start");
+            Click("BattleRoyale");
+            Engine.RunFrame();
+
+            Assert.Equal("BattleRoyale", SceneManager.GetActiveScene().name);
+            Assert.Equal("fullest", PhotonServerConnector.Client.CurrentRoom.Name);
+            Assert.Equal(41, LocalGameServer.PlayersIn("fullest"));
+            Assert.Equal(40, PhotonServerConnector.PlayerIndex);
+            Assert.Equal(40, PhotonServerConnector.GroupIndex);
+        }
+
+        [Fact]
+        public void WithNoRoomTheMenuCreatesOneAndTheMatchTakesTheServersEvents()
+        {
+            ConnectFromTheMenu(BuildMatch);
+
+            Click("Start");
+            Click("BattleRoyale");
+            Engine.RunSeconds(12f);
+
+            Assert.Equal("BattleRoyale", SceneManager.GetActiveScene().name);
+            Room room = PhotonServerConnector.Client.CurrentRoom;
+            Assert.Equal((byte)GameMode.BattleRoyale, room.CustomProperties[TABGKeys.GAMEMODE_KEY]);
+            Assert.Equal((byte)MatchMode.SOLO, room.CustomProperties[TABGKeys.MATCHMODE_KEY]);
+            Assert.Equal(1, LocalGameServer.PlayersIn(room.Name));
+            Assert.Equal(GameMode.BattleRoyale, PhotonServerHandler.instance.CurrentGameMode);
+
+            var countDown = new MemoryStream();
+            using (var writer = new BinaryWriter(countDown))
+            {
+                writer.Write((byte)GameState.CountDown);
+                writer.Write(20f);
+            }
+            LocalGameServer.SendEvent((byte)TABGPhoton.Common.EventCode.GameStateChanged, new Dictionary<byte, object> { { 17, countDown.ToArray() } });
+            Engine.RunFrame();
+
+            Assert.Equal(GameState.CountDown, ClientGameHandler.CurrentGameState);
+        }
+
         /// <summary>Reads a rotation the way the match handlers do: one byte, six more when it is below 4.</summary>
         private static Quaternion ReadRotation(byte[] packed)
         {
