@@ -1,5 +1,8 @@
-// Jobs that rest on the UI stand-in and UnityEvent: J01 queued dialogs, J03 options rows, J46 event relays.
+// Jobs that rest on the UI stand-in and UnityEvent: J01 queued dialogs, J03 options rows, J37 kill feed,
+// J46 event relays.
+using System.Linq;
 using Host;
+using Landfall.Network;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -81,6 +84,40 @@ namespace Tests
             Assert.Equal(120, PlayerPrefs.GetInt("Item_FOV"));
             Assert.Equal(120, OptionsHolder.FOV);
             Assert.Equal("120", shown.text);
+        }
+
+        [Fact]
+        public void AKillAddsAFeedRowWithTheAttackerAndTheVictimInTheirColours()
+        {
+            var colours = ScriptableObject.CreateInstance<TABGColourDatabase>();
+            Fields.Set(colours, "m_LevelColors", new[] { new LevelColors { UIColor = Color.red }, new LevelColors { UIColor = Color.blue } });
+            Resources.Register("TABGColourDatabase", colours);
+            Transform list = Ui.Object(Ui.Object(null, "HUD").transform, "KillFeed").transform;
+            GameObject source = Ui.Object(list, "FeedItem");
+            var sourceItem = source.AddComponent<KillFeedItem>();
+            Transform row = Ui.Object(source.transform, "Row").transform;
+            sourceItem.text1 = Ui.Text(row, "Attacker");
+            sourceItem.text2 = Ui.Text(row, "Victim");
+            sourceItem.iconImage = Ui.Add<Image>(row, "Icon");
+            source.SetActive(false);
+            var feed = Ui.Add<KillFeedUI>(list, "Feed");
+            feed.sourceItem = source;
+            feed.deadSprite = new Sprite();
+            var attacker = new TABGPlayerClient("Ann", 1, 1, false, 0);
+            var victim = new TABGPlayerClient("Bob", 2, 2, false, 1);
+            // The match's local player, which Start takes from the server handler.
+            Fields.Set(feed, "m_LocalPlayer", attacker);
+
+            feed.AddFeedObject(attacker, victim, 0);
+
+            KillFeedItem added = list.GetComponentsInChildren<KillFeedItem>().Single();
+            Assert.NotSame(sourceItem, added);
+            Assert.Equal("Ann", added.text1.text);
+            Assert.Equal("Bob", added.text2.text);
+            Assert.Equal(attacker.Colour, added.text1.color);
+            Assert.Equal(victim.Colour, added.text2.color);
+            Assert.Same(feed.deadSprite, added.iconImage.sprite);
+            Assert.Equal("", sourceItem.text1.text);
         }
     }
 }
