@@ -235,7 +235,8 @@ namespace Tests
             Assert.InRange(ring.currentBlueSize, 1001f, 3999f);
             Assert.Equal("RING PROGRESS: " + (ring.timeTravelled / 55f * 100f).ToString("F0") + " %", counter.text.text);
 
-            Engine.RunSeconds(58f);
+            ring.SyncTime(52f);
+            Engine.RunSeconds(6f);
 
             Assert.False(ring.isMoving);
             Assert.True(Vector3.Distance(new Vector3(300f, 0f, -200f), ring.currentBluePosition) < 1f);

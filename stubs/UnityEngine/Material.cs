@@ -46,6 +46,7 @@ namespace UnityEngine
         private T Get<T>(string name, T fallback) => m_Properties.TryGetValue(name, out object v) && v is T t ? t : fallback;
 
         public void SetFloat(string name, float value) => m_Properties[name] = value;
+        public float GetFloat(string name) => Get(name, 0f);
         public void SetInt(string name, int value) => m_Properties[name] = (float)value;
         public void SetColor(string name, Color value) => m_Properties[name] = value;
         public Color GetColor(string name) => Get(name, Color.white);
