@@ -13,7 +13,7 @@ public class CA_ScoreboardRoundCounter : MonoBehaviour
 		Go(new bool[0], new bool[0]);
 	}
 
-	public void Go(bool[] redPoints, bool[] bluePoints) {
+	public void Go(bool[] bluePoints, bool[] redPoints) {
 		for (int i = transform.childCount - 1; i >= 0; i--) {
 			DestroyImmediate(transform.GetChild(0).gameObject);
 		}

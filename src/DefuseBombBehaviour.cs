@@ -71,7 +71,7 @@ public class DefuseBombBehaviour : MonoBehaviour
                 if (dist < 3)
                 {
                     float timeCounted = Time.time - m_StartTime;
-                    Progress = m_BombDefuseTimer / timeCounted;
+                    Progress = timeCounted / m_BombDefuseTimer;
 
                     if (Time.time >= m_CompletionTime)
                     {

@@ -59,7 +59,9 @@ public class GM_PointCounter : MonoBehaviour
 
     public void SetPoints(bool[] newBlue, bool[] newRed)
     {
-
+        bluePoints = newBlue;
+        redPoints = newRed;
+        WasUpdates();
     }
 
     private void WasUpdates()

@@ -101,12 +101,12 @@ namespace Tests
             return dropdown;
         }
 
-        private static void Click(string name)
+        internal static void Click(string name)
         {
             GameObject.Find(name).GetComponent<Button>().onClick.Invoke();
         }
 
-        private static Hashtable RoomProperties(MatchMode matchMode, GameMode gameMode)
+        internal static Hashtable RoomProperties(MatchMode matchMode, GameMode gameMode)
         {
             return new Hashtable
             {
@@ -117,7 +117,7 @@ namespace Tests
         }
 
         /// <summary>Loads the menu and runs frames until its client has joined the lobby of the region.</summary>
-        private static void ConnectFromTheMenu(Action buildMatch)
+        internal static void ConnectFromTheMenu(Action buildMatch)
         {
             SceneManager.RegisterScene(0, "MainMenu", BuildMenu);
             SceneManager.RegisterScene(1, "BattleRoyale", buildMatch);
@@ -130,7 +130,7 @@ namespace Tests
         }
 
         /// <summary>A match scene with the server handler and the pick-up prefabs it reads on Awake.</summary>
-        private static void BuildMatch()
+        internal static void BuildMatch()
         {
             PhotonServerHandler handler = new GameObject("ServerHandler").AddComponent<PhotonServerHandler>();
             Engine.BuildingAssets = true;

@@ -1,0 +1,322 @@
+// The game modes as a match runs them: J31 the per-scene hooks (GM_*) the server's states fire, J32 bomb
+// mode (plant, defuse, money, buy menu), J33 brawl mode (team points, arena walls) and J34 deception
+// mode's per-player materials.
+using System.Collections.Generic;
+using System.Linq;
+using Host;
+using Landfall.Network;
+using TABGPhoton.Common;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Events;
+using Xunit;
+
+namespace Tests
+{
+    public class GameModeTests : MatchTest
+    {
+        private static UnityEvent Counted(List<string> fired, string name)
+        {
+            var e = new UnityEvent();
+            e.AddListener(() => fired.Add(name));
+            return e;
+        }
+
+        // ---- J31 game-mode hooks ----
+
+        [Fact]
+        public void TheSceneHooksFireAsTheServerTakesTheMatchThroughItsStates()
+        {
+            var fired = new List<string>();
+            JoinMatch(() =>
+            {
+                var custom = new GameObject("Events").AddComponent<GM_CustomEvent>();
+                custom.events = new[]
+                {
+                    new GM_CustomEventInstance { eventTag = "enterLobby", unityEvent = Counted(fired, "lobby") },
+                    new GM_CustomEventInstance { eventTag = "Plant", unityEvent = Counted(fired, "plant") }
+                };
+                new GameObject("RoundStart").AddComponent<GM_RoundStart>().unityEvent = Counted(fired, "round");
+                new GameObject("ActionStart").AddComponent<GM_ActionStart>().unityEvent = Counted(fired, "action");
+            });
+
+            SendState(GameState.WaitingForPlayers);
+            Assert.Equal(new[] { "lobby" }, fired);
+            SendState(GameState.CountDown, w => w.Write(20f));
+            Assert.Equal(GameState.CountDown, ClientGameHandler.CurrentGameState);
+            SendState(GameState.Started);
+
+            Assert.Equal(new[] { "lobby", "round", "action" }, fired);
+            Assert.Equal(GameState.Started, ClientGameHandler.CurrentGameState);
+        }
+
+        [Fact]
+        public void APlayerSpawnGetsTheHeadMultiplierOnlyWhileTheSpawnHookIsActive()
+        {
+            var hooks = Make<GM_SpawnPlayerAction>("Hooks");
+            var multiplier = Make<GM_BodyPartMultiplier>("Headshots");
+            multiplier.headMultiplier = 3f;
+            GameObject Spawned()
+            {
+                var player = new GameObject("Player");
+                var head = new GameObject("Head").AddComponent<Head>();
+                head.transform.SetParent(player.transform);
+                head.gameObject.AddComponent<Damagable>();
+                return player;
+            }
+            GameObject first = Spawned();
+            GameObject second = Spawned();
+
+            hooks.SpawnPlayer(first);
+            hooks.gameObject.SetActive(false);
+            hooks.SpawnPlayer(second);
+
+            Assert.Equal(3f, first.GetComponentInChildren<Damagable>().multiplier);
+            Assert.Equal(1f, second.GetComponentInChildren<Damagable>().multiplier);
+        }
+
+        [Fact]
+        public void TheUiTogglerHidesObjectsWithADisabledKeyAndRunsTheCustomOnes()
+        {
+            Make<GM_UI_Toggler>("Toggler").KeysToDisable = new[] { "Ring", "Map" };
+            GM_UI_TogglerObject Tagged(string name, params string[] keys)
+            {
+                var tagged = Make<GM_UI_TogglerObject>(name);
+                tagged.keys = keys;
+                tagged.turnOffEvent = new UnityEvent();
+                return tagged;
+            }
+            GM_UI_TogglerObject map = Tagged("MapButton", "Hud", "Map");
+            GM_UI_TogglerObject ammo = Tagged("Ammo", "Hud");
+            GM_UI_TogglerObject custom = Tagged("Compass", "Ring");
+            custom.disableType = GM_UI_TogglerObject.DisableType.Custom;
+            bool customRan = false;
+            custom.turnOffEvent.AddListener(() => customRan = true);
+
+            Engine.RunFrame();
+
+            Assert.False(map.gameObject.activeSelf);
+            Assert.True(ammo.gameObject.activeSelf);
+            Assert.True(custom.gameObject.activeSelf);
+            Assert.True(customRan);
+        }
+
+        // ---- J32 bomb mode ----
+
+        [Fact]
+        public void APlantedBombAppearsWhereTheServerSaysAndTheTimerCountsDownItsFuse()
+        {
+            var fired = new List<string>();
+            TextMeshProUGUI label = null;
+            PhotonServerHandler handler = JoinMatch(() =>
+            {
+                var custom = new GameObject("Events").AddComponent<GM_CustomEvent>();
+                custom.events = new[] { new GM_CustomEventInstance { eventTag = "plant", unityEvent = Counted(fired, "plant") } };
+                var timer = new GameObject("Timer").AddComponent<GM_Timer>();
+                label = new GameObject("TimerText").AddComponent<TextMeshProUGUI>();
+                timer.testsToUpdate.Add(label);
+            });
+            Engine.BuildingAssets = true;
+            var bombPrefab = new GameObject("PlantedBomb");
+            Engine.BuildingAssets = false;
+            Fields.Set(handler, "m_BombPlantedDrop", bombPrefab);
+
+            Send(EventCode.BombPlanted, ParameterCode.Data, w =>
+            {
+                w.Write((byte)3);
+                w.Write(10f);
+                w.Write(0f);
+                w.Write(-4f);
+                w.Write(130.5f);
+            });
+
+            Assert.Equal(new[] { "plant" }, fired);
+            GameObject bomb = GameObject.Find("PlantedBomb(Clone)");
+            Assert.Equal(new Vector3(10f, 0f, -4f), bomb.transform.position);
+            Assert.Equal("02:11", label.text);
+            Engine.RunSeconds(100f);
+            Assert.Equal("00:31", label.text);
+            Engine.RunSeconds(35f);
+            Assert.Equal("00:00", label.text);
+        }
+
+        [Fact]
+        public void MoneyShowsOnItsLabelAndABuyOnlyGoesThroughWhenItIsAffordable()
+        {
+            var money = Make<GM_Money>("Money");
+            var label = Make<TextMeshProUGUI>("MoneyText");
+            label.gameObject.AddComponent<GM_MoneyText>();
+            Engine.RunFrame();
+            Assert.Equal("$100000", label.text);
+
+            money.MoneyChanged(1000);
+            Assert.True(money.Buy(800));
+            Assert.False(money.Buy(300));
+
+            Assert.Equal(200, money.Money);
+            Assert.Equal("$200", label.text);
+        }
+
+        [Fact]
+        public void TheBuyMenuOpensOnBAndClosesOnEscapeButNotWhileChatting()
+        {
+            var menu = Make<CA_BuyMenu>("BuyMenu");
+            var canvas = new GameObject("Canvas");
+            canvas.transform.SetParent(menu.transform);
+            var panel = new GameObject("Panel");
+            panel.transform.SetParent(canvas.transform);
+            panel.SetActive(false);
+            CA_BuyMenu.IsOpen = false;
+
+            Input.Press(KeyCode.Escape);
+            Engine.RunFrame();
+            Assert.False(panel.activeSelf);
+            Input.Press(KeyCode.B);
+            Engine.RunFrame();
+            Assert.True(panel.activeSelf);
+            TABGChat.inChat = true;
+            Input.Press(KeyCode.Escape);
+            Engine.RunFrame();
+            Assert.True(panel.activeSelf);
+            TABGChat.inChat = false;
+            Engine.RunFrame();
+            Input.Press(KeyCode.Escape);
+            Engine.RunFrame();
+
+            Assert.False(panel.activeSelf);
+            Assert.False(CA_BuyMenu.IsOpen);
+        }
+
+        [Fact]
+        public void ADefuseFillsItsProgressOverItsTimeAndEndsWhenDone()
+        {
+            var player = new GameObject("Player");
+            player.SetActive(false);
+            player.AddComponent<HasControl>();
+            var hand = new GameObject("HandR").AddComponent<HandRight>();
+            hand.transform.SetParent(player.transform);
+            hand.gameObject.AddComponent<Rigidbody>().useGravity = false;
+            new GameObject("Grip").AddComponent<ForcePosition>().transform.SetParent(hand.transform);
+            player.AddComponent<ReachOutBehaviour>();
+            var defuse = player.AddComponent<DefuseBombBehaviour>();
+            player.SetActive(true);
+            var bomb = new GameObject("Bomb").transform;
+            bomb.position = new Vector3(0.5f, 0f, 0f);
+            Engine.RunFrame();
+
+            defuse.NetworkStartDefusing(bomb, 2f);
+            Engine.RunSeconds(1f);
+
+            Assert.True(defuse.isDefusing);
+            Assert.InRange(defuse.Progress, 0.45f, 0.55f);
+            Engine.RunSeconds(1.1f);
+            Assert.False(defuse.isDefusing);
+        }
+
+        // ---- J33 brawl mode ----
+
+        private static (GM_PointCounter, TextMeshProUGUI, TextMeshProUGUI) PointCounter()
+        {
+            var counter = new GameObject("Points").AddComponent<GM_PointCounter>();
+            counter.bluePoints = new bool[0];
+            counter.redPoints = new bool[0];
+            var blue = new GameObject("BlueText").AddComponent<TextMeshProUGUI>();
+            var red = new GameObject("RedText").AddComponent<TextMeshProUGUI>();
+            counter.bluePointCounterTexts.Add(blue);
+            counter.redPointCounterTexts.Add(red);
+            return (counter, blue, red);
+        }
+
+        private static (GameObject team, GameObject solo) Walls()
+        {
+            var selector = new GameObject("Arena");
+            selector.SetActive(false);
+            var team = new GameObject("TeamWalls");
+            var solo = new GameObject("SoloWalls");
+            Fields.Set(selector.AddComponent<TeamSoloSelectorBrawl>(), "m_TeamWalls", team);
+            Fields.Set(selector.GetComponent<TeamSoloSelectorBrawl>(), "m_SoloWalls", solo);
+            selector.SetActive(true);
+            return (team, solo);
+        }
+
+        [Fact]
+        public void OfflineTheArenaRaisesTheTeamWallsAndCountsEachSidesPoints()
+        {
+            (GameObject team, GameObject solo) = Walls();
+            (GM_PointCounter counter, TextMeshProUGUI blue, TextMeshProUGUI red) = PointCounter();
+
+            counter.AddBlue();
+            counter.AddRed();
+            counter.AddBlue();
+
+            Assert.True(team.activeSelf);
+            Assert.False(solo.activeSelf);
+            Assert.Equal(2, counter.GetBluePoints());
+            Assert.Equal("2", blue.text);
+            Assert.Equal("1", red.text);
+        }
+
+        [Fact]
+        public void TheServersTeamScoresReachThePointLabelsAndTheRoundBoard()
+        {
+            TextMeshProUGUI blue = null, red = null;
+            GameObject team = null, solo = null;
+            Transform board = null;
+            JoinMatch(() =>
+            {
+                (_, blue, red) = PointCounter();
+                (team, solo) = Walls();
+                var rows = new GameObject("RoundBoard").AddComponent<CA_ScoreboardRoundCounter>();
+                board = rows.transform;
+                rows.totalPoints = 3;
+                Engine.BuildingAssets = true;
+                rows.playerItem = new GameObject("Round");
+                new GameObject("Red").transform.SetParent(rows.playerItem.transform);
+                new GameObject("Blue").transform.SetParent(rows.playerItem.transform);
+                foreach (Transform side in rows.playerItem.transform) side.gameObject.SetActive(false);
+                Engine.BuildingAssets = false;
+            });
+
+            Send(EventCode.LootScores, w =>
+            {
+                w.Write((byte)2);
+                w.Write((byte)2);
+                w.Write(true);
+                w.Write(true);
+                w.Write((byte)3);
+                w.Write(false);
+                w.Write(true);
+                w.Write(false);
+            });
+
+            Assert.True(solo.activeSelf);
+            Assert.False(team.activeSelf);
+            Assert.Equal("2", blue.text);
+            Assert.Equal("1", red.text);
+            Assert.Equal(3, board.childCount);
+            bool Shown(int round, string side) => board.GetChild(round).Find(side).gameObject.activeSelf;
+            Assert.True(Shown(0, "Blue"));
+            Assert.False(Shown(0, "Red"));
+            Assert.True(Shown(1, "Blue"));
+            Assert.True(Shown(1, "Red"));
+            Assert.False(Shown(2, "Blue") || Shown(2, "Red"));
+        }
+
+        // ---- J34 deception mode ----
+
+        [Fact]
+        public void EachDeceptionColourIndexGetsAMaterialAndOutOfRangeOnesFallBackToTheFirst()
+        {
+            var materials = ScriptableObject.CreateInstance<TABGMaterialDatabase>();
+            Material[] colours = Enumerable.Range(0, 3).Select(i => new Material(Shader.Find("Player")) { name = "Colour" + i }).ToArray();
+            Fields.Set(materials, "m_DeceptionPlayerMaterials", colours);
+            Resources.Register("TABGMaterialDatabase", materials);
+
+            TABGMaterialDatabase database = TABGMaterialDatabase.Instance;
+
+            Assert.Same(colours[2], database.GetDeceptionMaterial(2));
+            Assert.Same(colours[0], database.GetDeceptionMaterial(-1));
+            Assert.Same(colours[0], database.GetDeceptionMaterial(3));
+        }
+    }
+}
