@@ -1,5 +1,9 @@
-// What one input line does, in place of the keyboard, the mouse and the screen.
+// What one input line does, in place of the keyboard, the mouse and the screen. A control is named by
+// its GameObject's name (a copy's "(Clone)" left off), or by a path "A/B" (B with an ancestor named A),
+// e.g. Item_VSync/Right.
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using TMPro;
@@ -34,6 +38,9 @@ namespace Host
                 case "type":
                     if (parts.Length < 3 || !Type(parts[1], parts[2])) output.WriteLine($"nothing to type into: {line}");
                     return 1;
+                case "set":
+                    if (parts.Length < 3 || !Set(parts[1], parts[2].Trim())) output.WriteLine($"nothing to set: {line}");
+                    return 1;
                 default:
                     if (Enum.TryParse(parts[0], true, out KeyCode key) && parts.Length == 1) Input.Press(key);
                     else output.WriteLine($"unknown input: {line}");
@@ -49,46 +56,104 @@ namespace Host
             return false;
         }
 
-        /// <summary>Clicks the active, interactable button (or toggle) on the object of that name.</summary>
+        /// <summary>Whether the component's object has this name, or this path of names up its parents.</summary>
+        private static bool Named(Component component, string name)
+        {
+            string[] path = name.Split('/');
+            Transform at = component.transform;
+            if (Plain(at.name) != path[path.Length - 1]) return false;
+            for (int i = path.Length - 2; i >= 0; i--)
+            {
+                do at = at.parent; while (at != null && Plain(at.name) != path[i]);
+                if (at == null) return false;
+            }
+            return true;
+        }
+
+        private static string Plain(string name) => name.Replace("(Clone)", "");
+
+        private static IEnumerable<T> Find<T>(string name) where T : Component
+        {
+            return UnityEngine.Object.FindObjectsOfType<T>().Where(c => Named(c, name));
+        }
+
+        /// <summary>Clicks the active, interactable button (or toggle) of that name, or else the button
+        /// that shows that text (a list's cell).</summary>
         private static bool Click(string name)
         {
-            foreach (Button button in UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.name == name))
-            {
-                if (button.Press()) return true;
-            }
-            foreach (Toggle toggle in UnityEngine.Object.FindObjectsOfType<Toggle>().Where(t => t.name == name))
-            {
-                if (toggle.Press()) return true;
-            }
-            return false;
+            if (Find<Button>(name).Any(b => b.Press())) return true;
+            if (Find<Toggle>(name).Any(t => t.Press())) return true;
+            return UnityEngine.Object.FindObjectsOfType<Button>()
+                .Where(b => b.GetComponentsInChildren<TMP_Text>().Any(t => t.text == name))
+                .Any(b => b.Press());
         }
 
         /// <summary>Types a text into the input field of that name and ends its edit.</summary>
         private static bool Type(string name, string text)
         {
-            foreach (TMP_InputField field in UnityEngine.Object.FindObjectsOfType<TMP_InputField>().Where(f => f.name == name))
+            if (Find<TMP_InputField>(name).Any(f => f.EnterText(text))) return true;
+            return Find<InputField>(name).Any(f => f.EnterText(text));
+        }
+
+        /// <summary>Moves the active, interactable slider to a value, picks a dropdown's option (by its
+        /// text or index), or switches a toggle on or off.</summary>
+        private static bool Set(string name, string value)
+        {
+            foreach (Slider slider in Find<Slider>(name).Where(Usable))
             {
-                if (field.EnterText(text)) return true;
+                if (!float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out float number)) return false;
+                slider.value = number;
+                return true;
             }
-            foreach (InputField field in UnityEngine.Object.FindObjectsOfType<InputField>().Where(f => f.name == name))
+            foreach (TMP_Dropdown dropdown in Find<TMP_Dropdown>(name).Where(Usable))
             {
-                if (field.EnterText(text)) return true;
+                int index = dropdown.options.FindIndex(o => o.text == value);
+                if (index < 0 && !int.TryParse(value, out index)) return false;
+                dropdown.value = index;
+                return true;
+            }
+            foreach (Toggle toggle in Find<Toggle>(name).Where(Usable))
+            {
+                if (!bool.TryParse(value, out bool on)) return false;
+                toggle.isOn = on;
+                return true;
             }
             return false;
         }
 
-        /// <summary>Prints the active scene and every active text element (name: text), in place of the screen.</summary>
+        private static bool Usable(Selectable control) => control.IsActive() && control.IsInteractable();
+
+        /// <summary>Prints the active scene, every active text element (name: text; parent/name where
+        /// the name is not unique), the gear each character wears and the buttons that can be clicked,
+        /// in place of the screen.</summary>
         private static void Show(TextWriter output)
         {
             output.WriteLine($"scene: {SceneManager.GetActiveScene().name}");
-            foreach (TMP_Text text in UnityEngine.Object.FindObjectsOfType<TMP_Text>())
+            var texts = new List<(Component element, string text)>();
+            texts.AddRange(UnityEngine.Object.FindObjectsOfType<TMP_Text>().Select(t => ((Component)t, t.text)));
+            texts.AddRange(UnityEngine.Object.FindObjectsOfType<Text>().Select(t => ((Component)t, t.text)));
+            texts.RemoveAll(t => string.IsNullOrEmpty(t.text));
+            foreach ((Component element, string text) in texts)
             {
-                if (!string.IsNullOrEmpty(text.text)) output.WriteLine($"{text.name}: {text.text}");
+                bool unique = texts.Count(t => t.element.name == element.name) == 1;
+                string name = unique || element.transform.parent == null ? element.name : element.transform.parent.name + "/" + element.name;
+                output.WriteLine($"{name}: {text}");
             }
-            foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
+            foreach (var worn in UnityEngine.Object.FindObjectsOfType<Gear>().GroupBy(g => g.GetComponentInParent<CharacterGearHandler>()).Where(w => w.Key != null))
             {
-                if (!string.IsNullOrEmpty(text.text)) output.WriteLine($"{text.name}: {text.text}");
+                output.WriteLine($"{worn.Key.name} wears: " + string.Join(", ", worn.Select(Describe).Distinct()));
             }
+            IEnumerable<Selectable> clickable = UnityEngine.Object.FindObjectsOfType<Button>().Cast<Selectable>()
+                .Concat(UnityEngine.Object.FindObjectsOfType<Toggle>()).Where(Usable);
+            output.WriteLine("buttons: " + string.Join(", ", clickable.Select(c => Plain(c.name)).Distinct()));
+        }
+
+        /// <summary>A worn piece of gear: its name, and its colour when it wears another than its own.</summary>
+        private static string Describe(Gear gear)
+        {
+            string name = Plain(gear.name);
+            Material colour = gear.GetComponentInChildren<Renderer>()?.sharedMaterial;
+            return colour == null || colour.name == name ? name : $"{name} ({colour.name})";
         }
     }
 }

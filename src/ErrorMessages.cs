@@ -36,7 +36,7 @@ public static class ErrorMessages
     /// </summary>
     static ErrorMessages()
     {
-        TEST_VERSION = "black ppl lol";
+        TEST_VERSION = "This is a test version of the game: some things may not work yet.";
         VAC_BANNED = "You're VAC banned. This means that you are not allowed to play TABG online.";
         AC_LAUNCH_FAILURE = "Failed to launch Anti Cheat. Please restart the game in order to reboot Anti Cheat!";
         KICK_INVALID_AUTH = "Failed authentication! Please try again.";

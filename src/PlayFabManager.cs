@@ -551,8 +551,8 @@ public static class PlayFabManager
         });
     }
     /// <summary>
-    /// Listing no keys requests all title data. The two messages are stored with Add, which needs
-    /// the key to be absent from the cache, so this runs once per process, from login.
+    /// Listing no keys requests all title data. The two messages are stored by key, so a later
+    /// sign-in (WakeUpPlayFab's) replaces them.
     /// </summary>
     static void GetTitleData()
     {
@@ -567,7 +567,7 @@ public static class PlayFabManager
                 string messageOfTheDay = result.Data[PlayfabKeys.MESSAGE_OF_THE_DAY_KEY];
                 Debug.Log("MESSAGE_OF_THE_DAY_KEY: " + messageOfTheDay);
                 MessageOfTheDayHandler.Instance.SetMessageOfTheDay(messageOfTheDay);
-                m_CurrentTitleData.Add(PlayfabKeys.MESSAGE_OF_THE_DAY_KEY, messageOfTheDay);
+                m_CurrentTitleData[PlayfabKeys.MESSAGE_OF_THE_DAY_KEY] = messageOfTheDay;
 
                 if (m_OnKeyUpdatedAction.ContainsKey(PlayfabKeys.MESSAGE_OF_THE_DAY_KEY))
                 {
@@ -583,7 +583,7 @@ public static class PlayFabManager
             else
             {
                 string messageOfTheDay = result.Data[PlayfabKeys.NOTIFICATION_OF_THE_DAY_KEY];
-                m_CurrentTitleData.Add(PlayfabKeys.NOTIFICATION_OF_THE_DAY_KEY, messageOfTheDay);
+                m_CurrentTitleData[PlayfabKeys.NOTIFICATION_OF_THE_DAY_KEY] = messageOfTheDay;
                 Debug.Log("NOTIFICATION_OF_THE_DAY_KEY: " + messageOfTheDay);
 
                 if (m_OnKeyUpdatedAction.ContainsKey(PlayfabKeys.NOTIFICATION_OF_THE_DAY_KEY))

@@ -142,6 +142,7 @@ namespace Landfall.StockMarket
         {
             Dictionary<string, string> dict =
           JsonConvert.DeserializeObject<Dictionary<string, string>>(PlayFabManager.GetPlayerTitleData(PlayfabKeys.OWNED_STOCK_KEY));
+            _stocksInPossession.Clear();
             foreach (var kvPairs in dict)
             {
                 AddOwnedStock("Stock", kvPairs.Key, int.Parse(kvPairs.Value));

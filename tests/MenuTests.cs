@@ -1,0 +1,215 @@
+// The menu jobs through the start, as a user types them: J02 navigation, J03 options, J04 profile,
+// J05 matchmaking, J06 squad lobby, J08 stock market, J09 anti-cheat. (J01's dialogs and J07's saved
+// loadout have their tests in UiTests and CustomisationTests.) The project's classes keep state in
+// static fields, which a real restart starts afresh; so each test starts, and restarts, as a new
+// process would: the statics of the project's types back at their first values.
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Reflection.Emit;
+using ExitGames.Client.Photon;
+using Landfall.Network;
+using Landfall.StockMarket.UI;
+using PlayFab;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    public class MenuTests : EngineTest
+    {
+        /// <summary>Skips the intro and dismisses the test-version notice once signed in and connected.</summary>
+        private const string PastTheIntro = "Escape\nwait 30\nclick OK\n";
+
+        public MenuTests()
+        {
+            NewProcess();
+        }
+
+        public override void Dispose()
+        {
+            base.Dispose();
+            NewProcess();
+        }
+
+        /// <summary>Sets every static field of the project's types back as a new process has it: unset,
+        /// then as their static constructors set them; empties the local game server, and lets the
+        /// collector end the Steam callback registrations of the objects the engine forgot.</summary>
+        private static void NewProcess()
+        {
+            LocalGameServer.Reset();
+            foreach (Type type in typeof(PhotonServerConnector).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
+            {
+                ResetStatics(type);
+                if (type.BaseType != null && type.BaseType.IsConstructedGenericType && type.BaseType.Assembly == type.Assembly) ResetStatics(type.BaseType);
+            }
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+        }
+
+        private static void ResetStatics(Type type)
+        {
+            FieldInfo[] fields = type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                .Where(f => !f.IsLiteral && !f.IsInitOnly).ToArray();
+            if (fields.Length == 0) return;
+            foreach (FieldInfo field in fields) field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+            if (type.TypeInitializer == null) return;
+            // Reflection does not run a static constructor twice; a call from a dynamic method does.
+            var rerun = new DynamicMethod("Rerun" + type.Name, null, Type.EmptyTypes, type.Module, true);
+            ILGenerator il = rerun.GetILGenerator();
+            il.Emit(System.Reflection.Emit.OpCodes.Call, type.TypeInitializer);
+            il.Emit(System.Reflection.Emit.OpCodes.Ret);
+            ((Action)rerun.CreateDelegate(typeof(Action)))();
+        }
+
+        private void Start()
+        {
+            Host.Program.Start(DataFolder);
+        }
+
+        private void Restart()
+        {
+            Engine.Reset();
+            NewProcess();
+            Start();
+        }
+
+        private static string Run(string script)
+        {
+            var output = new StringWriter();
+            Host.Program.Run(new StringReader(script), output);
+            return output.ToString();
+        }
+
+        private static GameObject Find(string name) => UnityEngine.Object.FindObjectsOfType<Transform>().FirstOrDefault(t => t.name == name)?.gameObject;
+
+        private static string Text(string name) => Find(name).GetComponent<TMP_Text>().text;
+
+        private static string RowValue(string row) => Find(row).transform.Find("Value").GetComponent<TMP_Text>().text;
+
+        [Fact]
+        public void OptionsOpenInPlaceOfTheMainScreenAndBackReturnsToIt()
+        {
+            Start();
+            Run(PastTheIntro + "click Options\nwait 1\n");
+
+            Assert.Equal(MenuState.TABGMenuState.Options, MenuState.CurrentMenuState);
+            Assert.NotNull(Find("OptionsPanel"));
+            Assert.Null(Find("MainPanel"));
+            Assert.True(Cursor.visible);
+
+            Assert.DoesNotContain("nothing to click", Run("click Back\nwait 1\n"));
+            Assert.Equal(MenuState.TABGMenuState.Main, MenuState.CurrentMenuState);
+            Assert.Null(Find("OptionsPanel"));
+            Assert.NotNull(Find("MainPanel"));
+        }
+
+        [Fact]
+        public void AChangedSettingIsAppliedAndStillThereAfterARestart()
+        {
+            Start();
+            Run(PastTheIntro + "click Options\nwait 1\nset Item_FOV/Slider 110\nclick Item_VSync/Right\nwait 2\nclick Back\nclick Quit\n");
+            Assert.Equal(110, OptionsHolder.FOV);
+            Engine.Shutdown();
+
+            Restart();
+            Assert.Equal(110, OptionsHolder.FOV);
+            Assert.Equal(1, QualitySettings.vSyncCount);
+            Run(PastTheIntro + "click Options\nwait 2\n");
+            Assert.Equal("110", RowValue("Item_FOV"));
+            Assert.Equal("ON", RowValue("Item_VSync"));
+        }
+
+        [Fact]
+        public void TheProfileSignsInShowsTheLevelAndUnlocksOnlyTheColoursOfThatLevel()
+        {
+            Start();
+            Run(PastTheIntro + "click Colours\n");
+
+            Assert.True(PlayFabClientAPI.IsClientLoggedIn());
+            Assert.Equal("0000000000000001", PhotonServerConnector.PlayFabID);
+            Assert.Equal("Player", Text("PlayerName"));
+            Assert.Equal("LVL.1", Text("Level"));
+            Assert.Equal("Every service of this build runs on this machine.", Text("MOTD"));
+            Assert.True(Find("Colour0").GetComponent<Button>().interactable);
+            Assert.False(Find("Colour1").GetComponent<Button>().interactable);
+            Assert.False(Find("Colour3").GetComponent<Button>().interactable);
+        }
+
+        [Fact]
+        public void StartingBattleRoyaleJoinsTheFullestOpenRoomAndLoadsItsScene()
+        {
+            var properties = new Hashtable { { TABGKeys.MATCHMODE_KEY, (byte)MatchMode.SOLO }, { TABGKeys.GAMEMODE_KEY, (byte)GameMode.BattleRoyale }, { TABGKeys.PLAYER_COUNT_KEY, 50 } };
+            LocalGameServer.OpenRoom("Quiet", properties, 3);
+            LocalGameServer.OpenRoom("Busy", properties, 12);
+            Start();
+
+            Run(PastTheIntro + "click Ready\nclick BattleRoyale\nwait 10\n");
+
+            Assert.Equal(Host.MatchScenes.BattleRoyale, SceneManager.GetActiveScene().name);
+            Assert.Equal(13, LocalGameServer.PlayersIn("Busy"));
+            Assert.Equal(3, LocalGameServer.PlayersIn("Quiet"));
+            Assert.Equal(12, PhotonServerConnector.PlayerIndex);
+            Assert.NotNull(PhotonServerHandler.instance);
+        }
+
+        [Fact]
+        public void TheSquadLobbyOpensOnConnectWithTheLocalPlayerReady()
+        {
+            Start();
+            Run(PastTheIntro);
+
+            Assert.Equal("CONNECTED TO REGION", Text("RegionStatus"));
+            Assert.Contains("Member: 0 : Player Key: " + PhotonServerConnector.Client.UserId, Text("PlayersInLobby"));
+            Assert.True(Find("Ready").GetComponent<Button>().interactable);
+            Assert.Null(Find("LeaveGroup"));
+        }
+
+        [Fact]
+        public void AStockIsBoughtAndSoldOnItsPage()
+        {
+            Start();
+            Run(PastTheIntro + "click Stocks\nwait 5\nclick NewStock\nwait 10\nclick Quit\n");
+            Engine.Shutdown();
+
+            Restart();
+            Run(PastTheIntro + "click Stocks\nwait 5\nclick 00000000000000A1\nclick ViewStock\nwait 5\n");
+            Assert.Equal("Example Trader", Text("StockName"));
+            Assert.Equal("Owners\n4", Text("Owners"));
+
+            Run("type Count 2\nclick Buy\nwait 5\n");
+            Assert.NotNull(Find("Portfolio"));
+            Run("click 00000000000000A1\nclick ViewStock\nwait 5\ntype Count 3\nclick Sell\nwait 5\nclick 00000000000000A1\nclick ViewStock\nwait 5\n");
+            Assert.Equal("Owners\n3", Text("Owners"));
+        }
+
+        [Fact]
+        public void AnAntiCheatHandshakeWithoutAnAgentEndsTheMatchWithTheLaunchFailureAndItsOkQuits()
+        {
+            LocalGameServer.OpenRoom("Match", new Hashtable { { TABGKeys.MATCHMODE_KEY, (byte)MatchMode.SOLO }, { TABGKeys.GAMEMODE_KEY, (byte)GameMode.BattleRoyale }, { TABGKeys.PLAYER_COUNT_KEY, 50 } }, 5);
+            Start();
+            Run(PastTheIntro + "click Ready\nclick BattleRoyale\nwait 10\n");
+            Assert.Equal(Host.MatchScenes.BattleRoyale, SceneManager.GetActiveScene().name);
+
+            var handshake = new MemoryStream();
+            using (var writer = new BinaryWriter(handshake))
+            {
+                writer.Write(4);
+                writer.Write(new byte[] { 1, 2, 3, 4 });
+                writer.Write(7UL);
+            }
+            LocalGameServer.SendEvent((byte)TABGPhoton.Common.EventCode.AntiCheat, new System.Collections.Generic.Dictionary<byte, object> { { 17, handshake.ToArray() } });
+            Run("wait 3\n");
+
+            Assert.Equal(Host.Scenes.MainMenu, SceneManager.GetActiveScene().name);
+            Assert.Equal(ErrorMessages.AC_LAUNCH_FAILURE, Text("Message"));
+            Assert.Equal(5, LocalGameServer.PlayersIn("Match"));
+            Run("click OK\n");
+            Assert.True(Engine.QuitRequested);
+        }
+    }
+}
