@@ -1,6 +1,6 @@
 // The menu jobs through the start, as a user types them: J02 navigation, J03 options, J04 profile,
-// J05 matchmaking, J06 squad lobby, J08 stock market, J09 anti-cheat. (J01's dialogs and J07's saved
-// loadout have their tests in UiTests and CustomisationTests.) The project's classes keep state in
+// J06 squad lobby, J08 stock market, J09 anti-cheat. (J01's dialogs, J05's matchmaking and J07's saved
+// loadout have their tests in UiTests, NetworkTests and CustomisationTests.) The project's classes keep state in
 // static fields, which a real restart starts afresh; so each test starts, and restarts, as a new
 // process would: the statics of the project's types back at their first values.
 using System;
@@ -10,7 +10,6 @@ using System.Reflection;
 using System.Reflection.Emit;
 using ExitGames.Client.Photon;
 using Landfall.Network;
-using Landfall.StockMarket.UI;
 using PlayFab;
 using TMPro;
 using UnityEngine;
@@ -138,23 +137,6 @@ namespace Tests
             Assert.True(Find("Colour0").GetComponent<Button>().interactable);
             Assert.False(Find("Colour1").GetComponent<Button>().interactable);
             Assert.False(Find("Colour3").GetComponent<Button>().interactable);
-        }
-
-        [Fact]
-        public void StartingBattleRoyaleJoinsTheFullestOpenRoomAndLoadsItsScene()
-        {
-            var properties = new Hashtable { { TABGKeys.MATCHMODE_KEY, (byte)MatchMode.SOLO }, { TABGKeys.GAMEMODE_KEY, (byte)GameMode.BattleRoyale }, { TABGKeys.PLAYER_COUNT_KEY, 50 } };
-            LocalGameServer.OpenRoom("Quiet", properties, 3);
-            LocalGameServer.OpenRoom("Busy", properties, 12);
-            Start();
-
-            Run(PastTheIntro + "click Ready\nclick BattleRoyale\nwait 10\n");
-
-            Assert.Equal(Host.MatchScenes.BattleRoyale, SceneManager.GetActiveScene().name);
-            Assert.Equal(13, LocalGameServer.PlayersIn("Busy"));
-            Assert.Equal(3, LocalGameServer.PlayersIn("Quiet"));
-            Assert.Equal(12, PhotonServerConnector.PlayerIndex);
-            Assert.NotNull(PhotonServerHandler.instance);
         }
 
         [Fact]
