@@ -137,7 +137,7 @@ namespace Host
             {
                 bool unique = texts.Count(t => t.element.name == element.name) == 1;
                 string name = unique || element.transform.parent == null ? element.name : element.transform.parent.name + "/" + element.name;
-                output.WriteLine($"{name}: {text}");
+                output.WriteLine($"{name}: {string.Join(" ", text.Split('\n', StringSplitOptions.RemoveEmptyEntries))}");
             }
             foreach (var worn in UnityEngine.Object.FindObjectsOfType<Gear>().GroupBy(g => g.GetComponentInParent<CharacterGearHandler>()).Where(w => w.Key != null))
             {

@@ -1,4 +1,4 @@
-// The main menu's options screen: one OptionsButton row per setting, each named by the PlayerPrefs
+// The options screen (the main menu's, and the match's in-game one): one OptionsButton row per setting, each named by the PlayerPrefs
 // key it keeps (Item_FOV, Item_MasterVolume, ...), under the OptionsInputHolder that holds the slider
 // and arrows controls the rows clone; the screen rows (resolution, full screen, display) with their
 // apply button, and the way back to the main screen.
@@ -11,7 +11,7 @@ namespace Host
     {
         private static readonly string[] OffOn = { "OFF", "ON" };
 
-        private static GameObject BuildOptions(Transform canvas, MenuTransitions transitions)
+        internal static GameObject BuildOptions(Transform canvas, MenuTransitions transitions)
         {
             GameObject panel = Ui.Object(canvas, "OptionsPanel", false);
             var holder = panel.AddComponent<OptionsInputHolder>();

@@ -40,12 +40,12 @@ namespace Host
             MenuCamSequence intro = BuildIntroWorld(out Transform world);
             CharacterGearHandler character = BuildSquad(world);
             BuildCharacterMenus(world, character);
-            Transform menuUi = BuildMenuUi(world, transitions, reload, out GameObject mainPanel);
+            Transform mainPanel = BuildMenuUi(world, transitions, reload);
             BuildLockedOut(canvas, intro);
-            BuildConnector(menuUi, character);
-            BuildStockMarket(canvas, menuUi);
+            BuildConnector(mainPanel, character);
+            BuildStockMarket(canvas, mainPanel);
 
-            menu.AddComponent<TransitionMain>().obj = mainPanel;
+            menu.AddComponent<TransitionMain>().obj = mainPanel.gameObject;
             menu.AddComponent<TransitionOptions>().obj = options;
             menu.AddComponent<TransitionInvite>().obj = invite;
         }
@@ -93,13 +93,12 @@ namespace Host
 
         /// <summary>The menu's own UI in the intro world, faded in by EnableUIAfterTime (Escape skips):
         /// the main screen with its buttons, the connector's controls and the game-mode selector.</summary>
-        private static Transform BuildMenuUi(Transform world, MenuTransitions transitions, ReloadScene reload, out GameObject mainPanel)
+        private static Transform BuildMenuUi(Transform world, MenuTransitions transitions, ReloadScene reload)
         {
             GameObject menuUi = Ui.Object(world, "MenuUI");
             menuUi.AddComponent<EnableUIAfterTime>();
             menuUi.AddComponent<InputEvent>().keyCode = KeyCode.None;
-            mainPanel = Ui.Object(menuUi.transform, "MainPanel");
-            Transform main = mainPanel.transform;
+            Transform main = Ui.Object(menuUi.transform, "MainPanel").transform;
             Scenes.Wire(Ui.Button(main, "Options"), transitions.GoToOptions);
             Scenes.Wire(Ui.Button(main, "Invite"), transitions.GoToInvite);
             Scenes.Wire(Ui.Button(main, "ReloadMenu"), reload.Reload);

@@ -1,9 +1,10 @@
 // The match scenes the menu's connector loads once it has joined a room: scene 1 (Battle Royale), the
 // Brawl arenas of BrawlSceneDatabase, "DevTest" (Test), "TABG_CS" (Bomb) and "Deception_Network".
-// Each holds only the match's network object: the PhotonServerHandler with the drop pickups its Awake
-// reads. Its Awake takes over the connector's client and creates the ClientGameHandler and the update
-// queue; its Start asks the server for the world state. The world, the players, the HUD and the loot
-// that the server's events would then spawn are not part of these scenes.
+// Each holds the match's network object, the PhotonServerHandler with the drop pickups its Awake reads
+// (its Awake takes over the connector's client and creates the ClientGameHandler and the update
+// queue; its Start asks the server for the world state), and the in-game menu: Escape opens the
+// escape screen (Resume, Options, Leave, which leaves the match for the menu). The world, the
+// players, the HUD and the loot that the server's events would then spawn are not part of these scenes.
 using Landfall.Network;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -32,6 +33,18 @@ namespace Host
             var handler = new GameObject("ServerHandler").AddComponent<PhotonServerHandler>();
             Fields.Set(handler, "m_SoulDrop", Prefabs.Pickup("SoulDrop", SoulItemIndex));
             Fields.Set(handler, "m_BombDrop", Prefabs.Pickup("BombDrop", BombItemIndex));
+
+            GameObject menu = new GameObject("GameMenu");
+            menu.AddComponent<MenuState>();
+            var transitions = menu.AddComponent<MenuTransitions>();
+            menu.AddComponent<InGameMenuTransitions>();
+            Transform canvas = Ui.Object(null, "Canvas").transform;
+            GameObject escape = Ui.Object(canvas, "EscapePanel", false);
+            Scenes.Wire(Ui.Button(escape.transform, "Resume"), transitions.GoToMain);
+            Scenes.Wire(Ui.Button(escape.transform, "Options"), transitions.GoToOptions);
+            Scenes.Wire(Ui.Button(escape.transform, "Leave"), () => handler.Disconnect(true));
+            menu.AddComponent<TransitionEscape>().obj = escape;
+            menu.AddComponent<TransitionOptions>().obj = MainMenuScene.BuildOptions(canvas, transitions);
         }
     }
 }
