@@ -3,7 +3,6 @@
 // and arrows controls the rows clone; the screen rows (resolution, full screen, display) with their
 // apply button, and the way back to the main screen.
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace Host
 {

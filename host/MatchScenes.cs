@@ -2,9 +2,10 @@
 // Brawl arenas of BrawlSceneDatabase, "DevTest" (Test), "TABG_CS" (Bomb) and "Deception_Network".
 // Each holds the match's network object, the PhotonServerHandler with the drop pickups its Awake reads
 // (its Awake takes over the connector's client and creates the ClientGameHandler and the update
-// queue; its Start asks the server for the world state), and the in-game menu: Escape opens the
-// escape screen (Resume, Options, Leave, which leaves the match for the menu). The world, the
-// players, the HUD and the loot that the server's events would then spawn are not part of these scenes.
+// queue; its Start asks the server for the world state), the player actions' edge keeper (HaxInput),
+// and the in-game menu: Escape opens the escape screen (Resume, Options, Leave, which leaves the
+// match for the menu). The world, the players, the HUD and the loot that the server's events would
+// then spawn are not part of these scenes.
 using Landfall.Network;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -38,6 +39,7 @@ namespace Host
             menu.AddComponent<MenuState>();
             var transitions = menu.AddComponent<MenuTransitions>();
             menu.AddComponent<InGameMenuTransitions>();
+            menu.AddComponent<HaxInput>();
             Transform canvas = Ui.Object(null, "Canvas").transform;
             GameObject escape = Ui.Object(canvas, "EscapePanel", false);
             Scenes.Wire(Ui.Button(escape.transform, "Resume"), transitions.GoToMain);
