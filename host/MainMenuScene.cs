@@ -3,7 +3,6 @@
 // and the network connector. This file builds the frame of the scene, its presentation and its
 // navigation; the options, profile and connection, character and stock-market parts have files of
 // their own. Objects are created in the order their Awake and Start must run.
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -111,16 +111,15 @@ namespace Tests
         public void AChangedSettingIsAppliedAndStillThereAfterARestart()
         {
             Start();
-            Run(PastTheIntro + "click Options\nwait 1\nset Item_FOV/Slider 110\nclick Item_VSync/Right\nwait 2\nclick Back\nclick Quit\n");
-            Assert.Equal(110, OptionsHolder.FOV);
+            Run(PastTheIntro + "click Options\nwait 1\nclick Item_ShadowQuality/Right\nwait 2\nclick Back\nclick Quit\n");
+            Assert.Equal(ShadowResolution.Medium, QualitySettings.shadowResolution);
             Engine.Shutdown();
 
             Restart();
-            Assert.Equal(110, OptionsHolder.FOV);
-            Assert.Equal(1, QualitySettings.vSyncCount);
+            Assert.Equal(ShadowResolution.Medium, QualitySettings.shadowResolution);
+            Assert.Equal(2, QualitySettings.shadowCascades);
             Run(PastTheIntro + "click Options\nwait 2\n");
-            Assert.Equal("110", RowValue("Item_FOV"));
-            Assert.Equal("ON", RowValue("Item_VSync"));
+            Assert.Equal("MEDIUM", RowValue("Item_ShadowQuality"));
         }
 
         [Fact]
