@@ -1,13 +1,19 @@
-// Test helper: a match joined from the menu through the client library and the in-process game-server
-// stand-in (as NetworkTests does), whose scene the test adds to, and the server's events sent to it.
+// Test helper: a match joined from the menu the start builds, through the client library and the
+// in-process game-server stand-in (as NetworkTests does), the test's parts added to its scene, and the
+// server's events sent to it.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using ExitGames.Client.Photon;
+using Host;
 using Landfall.Network;
 using PlayFab;
 using TABGPhoton.Common;
+using TMPro;
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
 
 namespace Tests
 {
@@ -27,6 +33,7 @@ namespace Tests
             Directory.CreateDirectory(DataFolder);
             File.WriteAllText(PlayFabSettings.LocalSettingsPath, Settings);
             PhotonServerConnector.SetPlayfabID(string.Empty);
+            PhotonServerConnector.GoOffline();
             LocalGameServer.Reset();
         }
 
@@ -38,19 +45,27 @@ namespace Tests
             base.Dispose();
         }
 
-        /// <summary>Joins a solo battle-royale room of other players from the menu; the match scene holds the
-        /// server handler and what buildScene adds.</summary>
-        protected static PhotonServerHandler JoinMatch(Action buildScene)
+        /// <summary>Joins a solo battle-royale room of other players from the menu the start builds, then
+        /// adds the test's parts (addToScene) to the match scene it loads.</summary>
+        protected static PhotonServerHandler JoinMatch(Action addToScene)
         {
-            LocalGameServer.OpenRoom("match", NetworkTests.RoomProperties(MatchMode.SOLO, GameMode.BattleRoyale), 10);
-            NetworkTests.ConnectFromTheMenu(() =>
+            LocalGameServer.OpenRoom("match", new Hashtable
             {
-                NetworkTests.BuildMatch();
-                buildScene();
-            });
-            NetworkTests.Click("Start");
-            NetworkTests.Click("BattleRoyale");
+                [TABGKeys.MATCHMODE_KEY] = (byte)MatchMode.SOLO,
+                [TABGKeys.GAMEMODE_KEY] = (byte)GameMode.BattleRoyale,
+                [TABGKeys.PLAYER_COUNT_KEY] = 50
+            }, 10);
+            Scenes.Register();
+            SceneManager.LoadScene(0);
+            for (int i = 0; i < 600 && GameObject.Find("RegionStatus").GetComponent<TMP_Text>().text != "CONNECTED TO REGION"; i++)
+            {
+                Engine.RunFrame();
+            }
+            GameObject.Find("Ready").GetComponent<Button>().onClick.Invoke();
+            GameObject.Find("BattleRoyale").GetComponent<Button>().onClick.Invoke();
             Engine.RunFrame();
+            Assert.Equal(MatchScenes.BattleRoyale, SceneManager.GetActiveScene().name);
+            addToScene();
             return PhotonServerHandler.instance;
         }
 

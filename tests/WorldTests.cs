@@ -14,6 +14,11 @@ namespace Tests
 {
     public class WorldTests : EngineTest
     {
+        public WorldTests()
+        {
+            PhotonServerConnector.GoOffline();
+        }
+
         private static Rigidbody Body(string name, Vector3 position, float mass = 1f)
         {
             var body = new GameObject(name).AddComponent<Rigidbody>();
