@@ -48,5 +48,40 @@ namespace Tests
             standings.GetTopTeams(5, 9, out int missingPlace);
             Assert.Equal(2, missingPlace);
         }
+
+        // ---- J36 map, markers and compass ----
+
+        [Fact]
+        public void TheOpenMapZoomsWithTheWheelAndDragsOnlyAsFarAsItsZoomAllows()
+        {
+            var control = Make<MapControl>("MapControl");
+            control.xScale = 100f;
+            control.yScale = 50f;
+            var map = new GameObject("Map").transform;
+            map.SetParent(control.transform);
+            var moving = new GameObject("Move").transform;
+            moving.SetParent(map);
+            map.gameObject.SetActive(false);
+            Engine.RunFrame();
+
+            Input.SetAxis("Mouse ScrollWheel", 1f);
+            Engine.RunSeconds(0.2f);
+            Assert.Equal(Vector3.one, map.localScale);
+
+            map.gameObject.SetActive(true);
+            Engine.RunSeconds(0.2f);
+            Input.SetAxis("Mouse ScrollWheel", 0f);
+            Engine.RunSeconds(2f);
+            float zoom = map.localScale.x;
+            Assert.InRange(zoom, 15f, 25f);
+
+            Input.Hold(KeyCode.Mouse0);
+            Input.SetAxis("Mouse X", 5f);
+            Input.SetAxis("Mouse Y", -5f);
+            Engine.RunSeconds(3f);
+
+            Assert.Equal(Mathf.Sqrt(map.localScale.x - 1f) * 100f, moving.localPosition.x, 2);
+            Assert.Equal(-Mathf.Sqrt(map.localScale.x - 1f) * 50f, moving.localPosition.y, 2);
+        }
     }
 }
