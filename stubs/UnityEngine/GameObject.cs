@@ -47,7 +47,16 @@ namespace UnityEngine
 
         internal static IEnumerable<GameObject> SceneObjects() => s_SceneObjects.ToArray();
 
-        internal static void ForgetAll() => s_SceneObjects.Clear();
+        /// <summary>Forgets the scene's objects; they count as destroyed for whoever still holds one.</summary>
+        internal static void ForgetAll()
+        {
+            foreach (GameObject go in s_SceneObjects)
+            {
+                go.m_Destroyed = true;
+                foreach (Component c in go.m_Components) c.m_Destroyed = true;
+            }
+            s_SceneObjects.Clear();
+        }
 
         public GameObject gameObject => this;
 

@@ -14,6 +14,11 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object => Load(path) as T;
 
-        internal static void Reset() => s_Assets.Clear();
+        /// <summary>Forgets the registered assets; they count as destroyed for whoever still holds one.</summary>
+        internal static void Reset()
+        {
+            foreach (Object asset in s_Assets.Values) asset.m_Destroyed = true;
+            s_Assets.Clear();
+        }
     }
 }

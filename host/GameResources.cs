@@ -1,0 +1,59 @@
+// The in-match resources the player's code loads by name, built as data assets with their tables
+// filled from the host's prefabs: "Loot Database", "CurseDatabase", "TABGMaterialDatabase".
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Host
+{
+    public static class GameResources
+    {
+        /// <summary>Registers the in-match databases under the names the code loads them by.</summary>
+        public static void Register()
+        {
+            Resources.Register("Loot Database", BuildLootDatabase());
+            Resources.Register("CurseDatabase", BuildCurseDatabase());
+            Resources.Register("TABGMaterialDatabase", BuildMaterialDatabase());
+        }
+
+        private static LootDatabase BuildLootDatabase()
+        {
+            var database = ScriptableObject.CreateInstance<LootDatabase>();
+            database.name = "Loot Database";
+            var items = new Dictionary<int, ItemDataEntry>();
+            List<GameObject> loot = LootPrefabs.Build();
+            for (int i = 0; i < loot.Count; i++)
+            {
+                items.Add(i, new ItemDataEntry(loot[i], Blank(loot[i].name), Blank(loot[i].name), new ReviewData()));
+            }
+            Fields.Set(database, "items", items);
+            return database;
+        }
+
+        private static CurseDatabase BuildCurseDatabase()
+        {
+            var database = ScriptableObject.CreateInstance<CurseDatabase>();
+            database.name = "CurseDatabase";
+            Fields.Set(database, "m_Curses", new Dictionary<int, CurseDataEntry>());
+            Fields.Set(database, "m_Blessings", new Dictionary<int, CurseDataEntry>());
+            return database;
+        }
+
+        private static TABGMaterialDatabase BuildMaterialDatabase()
+        {
+            var database = ScriptableObject.CreateInstance<TABGMaterialDatabase>();
+            database.name = "TABGMaterialDatabase";
+            Fields.Set(database, "m_CommonMaterial", BlankMaterial("Common"));
+            Fields.Set(database, "m_RareMaterial", BlankMaterial("Rare"));
+            Fields.Set(database, "m_EpicMaterial", BlankMaterial("Epic"));
+            Fields.Set(database, "m_LegendaryMaterial", BlankMaterial("Legendary"));
+            Fields.Set(database, "m_DeceptionPlayerMaterials", new[] { BlankMaterial("Deception") });
+            return database;
+        }
+
+        /// <summary>A blank icon.</summary>
+        private static Sprite Blank(string name) => new Sprite { name = name };
+
+        /// <summary>A blank material.</summary>
+        private static Material BlankMaterial(string name) => new Material(Shader.Find("Standard")) { name = name };
+    }
+}

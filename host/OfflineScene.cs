@@ -1,0 +1,37 @@
+// An offline training scene: the update managers, a ground, the local player from the player prefab
+// (its HasControl set, so it initialises itself as the local player) and a few weapons and ammo
+// lying in front of it.
+using UnityEngine;
+
+namespace Host
+{
+    public static class OfflineScene
+    {
+        /// <summary>Builds the scene; registers the in-match resources first if nobody has.</summary>
+        public static void Build()
+        {
+            if (Resources.Load("Loot Database") == null) GameResources.Register();
+            new GameObject("ManagedUpdateHandler").AddComponent<ManagedUpdateHandler>();
+            new GameObject("ManagedFixedUpdateHandler").AddComponent<ManagedFixedUpdateHandler>();
+            var ground = new GameObject("Ground");
+            ground.layer = LayerMask.NameToLayer("Map");
+            ground.AddComponent<BoxCollider>().size = new Vector3(200f, 1f, 200f);
+            ground.transform.position = new Vector3(0f, -0.5f, 0f);
+
+            GameObject prefab = PlayerPrefab.Build(InventoryUiPrefab.Build());
+            Object.Instantiate(prefab, Vector3.zero, Quaternion.identity);
+
+            LootDatabase loot = LootDatabase.Instance;
+            Spawn(loot, LootPrefabs.Rifle, new Vector3(0f, 0.2f, 2f));
+            Spawn(loot, LootPrefabs.RifleAmmo, new Vector3(1f, 0.2f, 2f));
+        }
+
+        /// <summary>Puts a loot item into the scene as a world pickup at rest.</summary>
+        public static Pickup Spawn(LootDatabase loot, int index, Vector3 position)
+        {
+            GameObject item = Object.Instantiate(loot.GetDataEntry(index).prefab, position, Quaternion.identity);
+            item.GetComponent<Rigidbody>().isKinematic = true;
+            return item.GetComponent<Pickup>();
+        }
+    }
+}

@@ -1,0 +1,276 @@
+// The player prefab: the ragdoll body, the camera rig and the components on the root that the
+// player's code looks up, with the serialized values a prefab file would hold.
+using FMODUnity;
+using UnityEngine;
+using UnityEngine.PostProcessing;
+
+namespace Host
+{
+    public static class PlayerPrefab
+    {
+        // Animation states (SetAnimationByInput): 0 idle, 1 sprint, 2 walk, 3 air, 4 strafe/back,
+        // 5 prone, 6 crouch, 7 downed.
+        private const int States = 8;
+
+        /// <summary>Builds the player prefab (an asset); inventoryUi is the InventoryUI prefab the
+        /// local player instantiates outside the main menu.</summary>
+        public static GameObject Build(GameObject inventoryUi) => AssetScope.Of(() =>
+        {
+            var root = new GameObject("Player");
+            root.AddComponent<HasControl>().objectsToRemove = new GameObject[0];
+            var player = root.AddComponent<Player>();
+            player.stats = new CharacterStatMods();
+            Fields.Set(player, "m_inventoryPrefab", inventoryUi);
+
+            Transform model = AssetScope.Child(root.transform, "TabsUnit").transform;
+            Body body = BuildBody(root.transform);
+            Transform hip = body.Hip.transform;
+            player.bodyDamagable = body.Torso.GetComponent<Damagable>();
+            player.headDamagable = body.Head.GetComponent<Damagable>();
+            BuildCameraRig(root.transform, body);
+            BuildEffects(root.transform);
+            AssetScope.Child(model, "Eyes").AddComponent<Eyes>();
+            BuildArmature(model);
+            BuildLootArm(root.transform, body);
+
+            root.AddComponent<StandingDataHandler>();
+            root.AddComponent<MovementDataHandler>();
+            root.AddComponent<AnimationHandler>().animationStates = new IntString[0];
+            root.AddComponent<InputHandler>();
+            root.AddComponent<Strength>();
+            root.AddComponent<Swimming>();
+            var sitting = root.AddComponent<Sitting>();
+            root.AddComponent<Holding>().grabForce = 1f;
+            root.AddComponent<WeaponHandler>();
+            var interaction = root.AddComponent<InteractionHandler>();
+            interaction.groundLayerMask = LayerMask.GetMask("Default", "Map", "Terrain");
+            interaction.m_throwingMask = LayerMask.GetMask("Default", "Map", "Terrain");
+            root.AddComponent<Healing>();
+            var gear = root.AddComponent<CharacterGearHandler>();
+            Fields.Set(gear, "m_transformHead", body.Head.transform);
+            Fields.Set(gear, "m_transformTorso", body.Torso.transform);
+            Fields.Set(gear, "m_transformFootLeft", root.GetComponentInChildren<FootLeft>().transform);
+            Fields.Set(gear, "m_transformFootRight", root.GetComponentInChildren<FootRight>().transform);
+            root.AddComponent<PlayerDeath>();
+            root.AddComponent<ReachOutBehaviour>();
+            root.AddComponent<Resurection>();
+            root.AddComponent<AltarReviveHandler>();
+            root.AddComponent<RigidbodyHolder>();
+            root.AddComponent<SetRigidbodySettings>().maxAngular = 20f;
+            root.AddComponent<RagdollHandler>();
+            root.AddComponent<PlayerSounds>();
+            root.AddComponent<DamageEffects>();
+
+            var movement = root.AddComponent<MovementHandler>();
+            // The push per step for each animation state, as an acceleration on every body part.
+            movement.animationForceAmounts = new[] { 0f, 9f, 6f, 2f, 4f, 1.5f, 3f, 1f };
+            movement.jumpCurve = AssetScope.Curve(0f, 1f, 0.25f, 0f);
+            movement.jumpForce = 1200f;
+            movement.movementDamageCurve = AssetScope.Curve(0f, 1f, 100f, 0.2f);
+
+            root.AddComponent<Gravity>().scalingGravity = 40f;
+            var balance = root.AddComponent<Balance>();
+            balance.balanceForce = Filled(States, 10f);
+            balance.footCenterForces = Filled(States, 5f);
+            var standing = root.AddComponent<Standing>();
+            standing.rigsToLift = new[]
+            {
+                new RigidbodyMovment { rig = body.Head, force = 20f },
+                new RigidbodyMovment { rig = body.Torso, force = 20f },
+                new RigidbodyMovment { rig = body.Hip.GetComponent<Rigidbody>(), force = 20f }
+            };
+            standing.animationLiftCurves = new AnimationCurve[States];
+            for (int i = 0; i < States; i++) standing.animationLiftCurves[i] = AssetScope.Curve(0f, 2f, 1f, 1f, 2f, 0f);
+            standing.forceCapCurve = AssetScope.Curve(0f, 1f);
+            var steps = root.AddComponent<StepHandler>();
+            steps.steps = new Step[States];
+            for (int i = 0; i < States; i++) steps.steps[i] = new Step { minTime = 0.3f, minAngle = 0f };
+            var rotation = root.AddComponent<RotationHandler>();
+            rotation.rotationTorque = 50f;
+            rotation.clamp = 1f;
+            root.AddComponent<SetAnimationByInput>();
+            var skydiving = root.AddComponent<Skydiving>();
+            skydiving.rigs = new RigidbodyMovment[0];
+            skydiving.rigsToMove = new RigidbodyMovment[0];
+            skydiving.rigsToLift = new RigidbodyMovment[0];
+            skydiving.downwardsControlCurve = AssetScope.Curve(0f, 0f, 1f, 1f);
+            skydiving.enabled = false;
+            root.AddComponent<CurseHandler>();
+            root.AddComponent<PlayerKnockback>();
+            return root;
+        });
+
+        private sealed class Body
+        {
+            public Hip Hip;
+            public Rigidbody Torso;
+            public Rigidbody Head;
+        }
+
+        /// <summary>Body/Rigidbodies: the ragdoll's parts, side by side, each with its body,
+        /// collider, drag handler and damagable.</summary>
+        private static Body BuildBody(Transform root)
+        {
+            Transform parts = AssetScope.Child(AssetScope.Child(root, "Body").transform, "Rigidbodies").transform;
+            var body = new Body();
+            body.Hip = Part<Hip>(parts, new Vector3(0f, 1f, 0f), 10f, new Vector3(0.35f, 0.25f, 0.25f));
+            body.Hip.gameObject.AddComponent<Damagable>();
+            body.Torso = Part<Torso>(parts, new Vector3(0f, 1.4f, 0f), 15f, new Vector3(0.4f, 0.45f, 0.25f)).GetComponent<Rigidbody>();
+            body.Torso.gameObject.AddComponent<Damagable>().isMainDamagableOnBody = true;
+            body.Head = Part<Head>(parts, new Vector3(0f, 1.85f, 0f), 5f, new Vector3(0.3f, 0.3f, 0.3f)).GetComponent<Rigidbody>();
+            body.Head.gameObject.AddComponent<Damagable>().multiplier = 2f;
+            Part<ArmLeft>(parts, new Vector3(-0.35f, 1.45f, 0f), 3f, new Vector3(0.12f, 0.35f, 0.12f));
+            Part<ArmRight>(parts, new Vector3(0.35f, 1.45f, 0f), 3f, new Vector3(0.12f, 0.35f, 0.12f));
+            Hand<HandLeft>(parts, new Vector3(-0.35f, 1.1f, 0f));
+            Hand<HandRight>(parts, new Vector3(0.35f, 1.1f, 0f));
+            Part<LegLeft>(parts, new Vector3(-0.15f, 0.7f, 0f), 5f, new Vector3(0.15f, 0.4f, 0.15f));
+            Part<LegRight>(parts, new Vector3(0.15f, 0.7f, 0f), 5f, new Vector3(0.15f, 0.4f, 0.15f));
+            Part<KneeLeft>(parts, new Vector3(-0.15f, 0.35f, 0f), 4f, new Vector3(0.13f, 0.35f, 0.13f));
+            Part<KneeRight>(parts, new Vector3(0.15f, 0.35f, 0f), 4f, new Vector3(0.13f, 0.35f, 0.13f));
+            Foot<FootLeft>(parts, new Vector3(-0.15f, 0.08f, 0.05f));
+            Foot<FootRight>(parts, new Vector3(0.15f, 0.08f, 0.05f));
+            return body;
+        }
+
+        private static T Part<T>(Transform parent, Vector3 position, float mass, Vector3 size) where T : Component
+        {
+            GameObject go = AssetScope.Child(parent, typeof(T).Name, position);
+            T part = go.AddComponent<T>();
+            var rig = go.AddComponent<Rigidbody>();
+            rig.mass = mass;
+            rig.drag = 7f;
+            rig.angularDrag = 7f;
+            go.AddComponent<BoxCollider>().size = size;
+            go.AddComponent<DragHandler>();
+            return part;
+        }
+
+        /// <summary>A hand: its first child is the grab point that holding and reaching pull at;
+        /// it punches when nothing is held.</summary>
+        private static void Hand<T>(Transform parent, Vector3 position) where T : Component
+        {
+            T hand = Part<T>(parent, position, 1f, new Vector3(0.1f, 0.1f, 0.1f));
+            AssetScope.Child(hand.transform, "GrabPoint", new Vector3(0f, -0.08f, 0f)).AddComponent<ForcePosition>();
+            var punch = hand.gameObject.AddComponent<MeleeWeapon>();
+            punch.animationCurve = AssetScope.Curve(0f, 0f, 0.2f, 1f, 1f, 0f);
+            punch.force = 30f;
+            punch.damageOnHit = 10f;
+            punch.forceOnHit = 500f;
+            punch.cd = 0.4f;
+            punch.swingTime = 0.3f;
+            hand.gameObject.AddComponent<MeleeSFX>();
+        }
+
+        private static void Foot<T>(Transform parent, Vector3 position) where T : Component
+        {
+            T foot = Part<T>(parent, position, 2f, new Vector3(0.12f, 0.1f, 0.25f));
+            foot.gameObject.AddComponent<CollisionChecker>().playFootSound = true;
+        }
+
+        /// <summary>The camera rig: CameraMovement follows the head; the yaw (RotateByMouseInput)
+        /// and pitch (MouseYLook) pivots carry the movement direction, the holding points and the
+        /// camera with its listener and post-processing.</summary>
+        private static void BuildCameraRig(Transform root, Body body)
+        {
+            GameObject rig = AssetScope.Child(root, "CameraRig", body.Head.transform.localPosition);
+            var movement = rig.AddComponent<CameraMovement>();
+            movement.bobberTarget = body.Head.transform;
+            movement.positionTarget = body.Head.transform;
+            movement.m_truckMask = LayerMask.GetMask("Default");
+            rig.AddComponent<GodCam>().enabled = false;
+            Transform pivot = AssetScope.Child(rig.transform, "Pivot").transform;
+            movement.pivot = pivot;
+
+            GameObject yaw = AssetScope.Child(pivot, "XRot");
+            var x = yaw.AddComponent<TABG.RotateByMouseInput>();
+            x.useX = true;
+            x.xSpace = TABG.RotateByMouseInput.XSpace.world;
+            x.xVector = Vector3.up;
+            x.needControl = true;
+            x.needAlive = true;
+            yaw.AddComponent<IgnoreLocalAxis>();
+            AssetScope.Child(yaw.transform, "RotationTarget", new Vector3(0f, 0f, 1f)).AddComponent<RotationTarget>();
+
+            GameObject pitch = AssetScope.Child(yaw.transform, "YRot");
+            pitch.AddComponent<TABG.MouseYLook>();
+            AssetScope.Child(pitch.transform, "HoldingBase", new Vector3(0f, -0.3f, 0f)).AddComponent<HoldingBaseTransform>();
+            AssetScope.Child(pitch.transform, "GrabbingBase", new Vector3(0f, -0.3f, 0f)).AddComponent<GrabbingBaseTransform>();
+
+            var recoil = pivot.gameObject.AddComponent<TABG.CameraRecoil>();
+            recoil.xRotation = yaw.transform;
+            recoil.yRotation = pitch.transform;
+
+            GameObject shake = AssetScope.Child(pitch.transform, "Shake");
+            shake.AddComponent<PositionShake>();
+            shake.AddComponent<WobbleShake>();
+            GameObject cameraObject = AssetScope.Child(shake.transform, "PlayerCamera");
+            cameraObject.AddComponent<Camera>();
+            cameraObject.AddComponent<StudioListener>();
+            cameraObject.AddComponent<PostProcessingBehaviour>();
+            var playerCamera = cameraObject.AddComponent<PlayerCamera>();
+            Fields.Set(playerCamera, "defaultPost", ScriptableObject.CreateInstance<PostProcessingProfile>());
+            Fields.Set(playerCamera, "uiPost", ScriptableObject.CreateInstance<PostProcessingProfile>());
+            Fields.Set(playerCamera, "waterPost", ScriptableObject.CreateInstance<PostProcessingProfile>());
+
+            GameObject characterCamera = AssetScope.Child(rig.transform, "UICharacterCamera", new Vector3(0f, 0f, 2f));
+            characterCamera.AddComponent<Camera>().enabled = false;
+            characterCamera.AddComponent<UICharacterCamera>();
+        }
+
+        /// <summary>The model's bones that skinned gear is stitched onto, by name.</summary>
+        private static void BuildArmature(Transform model)
+        {
+            Transform armature = AssetScope.Child(model, "Armature").transform;
+            Transform hips = AssetScope.Child(armature, "Hips", new Vector3(0f, 1f, 0f)).transform;
+            Transform spine = AssetScope.Child(hips, "Spine", new Vector3(0f, 0.4f, 0f)).transform;
+            AssetScope.Child(spine, "Head", new Vector3(0f, 0.45f, 0f));
+            AssetScope.Child(hips, "Leg.L", new Vector3(-0.15f, -0.3f, 0f));
+            AssetScope.Child(hips, "Leg.R", new Vector3(0.15f, -0.3f, 0f));
+        }
+
+        /// <summary>The arm that reaches for a pickup and drags it home before it goes into the inventory.</summary>
+        private static void BuildLootArm(Transform root, Body body)
+        {
+            GameObject arm = AssetScope.Child(root, "LootArm", body.Torso.transform.localPosition);
+            var lootArm = arm.AddComponent<PlayerLootArm>();
+            GameObject armObject = AssetScope.Child(arm.transform, "Arm");
+            armObject.AddComponent<KeepRelativePos>().target = body.Torso.transform;
+            lootArm.armObject = armObject;
+            lootArm.shoulder = armObject.transform;
+            lootArm.handTransform = AssetScope.Child(armObject.transform, "Hand", new Vector3(0.35f, -0.3f, 0f)).transform;
+            lootArm.armParts = new Transform[0];
+        }
+
+        /// <summary>The sound and effect holders under the root.</summary>
+        private static void BuildEffects(Transform root)
+        {
+            GameObject sfx = AssetScope.Child(root, "Player2dSFX");
+            sfx.AddComponent<StudioEventEmitter>().enabled = false;
+            sfx.AddComponent<Player2dSFX>().hpToPitchCurve = AssetScope.Curve(0f, 2f, 100f, 1f);
+
+            GameObject flight = AssetScope.Child(root, "FlightLoop");
+            flight.AddComponent<FlightLoopTag>();
+            flight.AddComponent<StudioEventEmitter>();
+            flight.SetActive(false);
+
+            GameObject effects = AssetScope.Child(root, "PlayerEffects");
+            effects.AddComponent<PlayerEffects>();
+            effects.AddComponent<PlayerMovementSlowHandler>();
+            effects.AddComponent<PlayerDamageOverTimeHandler>();
+            effects.AddComponent<PlayerChargedEffectHandler>().zapCharge = new PlayerChargeEffectInstance
+            {
+                toggleObjects = new GameObject[0],
+                discObjects = new Shapes.Disc[0]
+            };
+
+            AssetScope.Child(root, "AltFire").AddComponent<PlayerAltFireHandler>();
+        }
+
+        private static float[] Filled(int count, float value)
+        {
+            var values = new float[count];
+            for (int i = 0; i < count; i++) values[i] = value;
+            return values;
+        }
+    }
+}
