@@ -1,5 +1,7 @@
-// The InventoryUI prefab the local player instantiates in a match: the inventory and drag canvases
-// (children 0 and 1), the in-game HUD ("GameUI") with the progress bar, the slots and the drag image.
+// The InventoryUI prefab the local player instantiates in a match: the inventory canvas (child 0:
+// backpack and nearby rows, weapon, throw, gear and blessing slots), the drag canvas (child 1: drop
+// areas and the drag image) and the in-game HUD ("GameUI": progress bar, kill feedback, key prompt).
+using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -13,8 +15,6 @@ namespace Host
             Transform inventory = Ui.Object(root.transform, "InventoryCanvas").transform;
             Transform drag = Ui.Object(root.transform, "DragCanvas").transform;
             Transform game = Ui.Object(root.transform, "GameUI").transform;
-            inventory.gameObject.SetActive(false);
-            drag.gameObject.SetActive(false);
 
             var progress = Ui.Add<ProgressBar>(game, "ProgressBar");
             progress.fill = Ui.Add<Image>(progress.transform, "Fill");
@@ -22,23 +22,158 @@ namespace Host
             GameObject downed = Ui.Object(game, "Downed");
             downed.AddComponent<Downedtexttag>();
             downed.AddComponent<SendImpulse>();
+            BuildKillFeedback(game);
 
             root.AddComponent<InterfaceSoundHandler>();
             root.AddComponent<PickupManager>().m_Pickups = new System.Collections.Generic.List<Pickup>();
             var ui = root.AddComponent<InventoryUI>();
             Fields.Set(ui, "m_inventoryContent", Ui.Object(inventory, "InventoryContent").GetComponent<RectTransform>());
             Fields.Set(ui, "m_nearbyContent", Ui.Object(inventory, "NearbyContent").GetComponent<RectTransform>());
-            Fields.Set(ui, "m_inventoryRaycast", Ui.Object(drag, "InventoryRaycast").GetComponent<RectTransform>());
-            Fields.Set(ui, "m_nearbyRaycast", Ui.Object(drag, "NearbyRaycast").GetComponent<RectTransform>());
-            Fields.Set(ui, "m_angleBar", Ui.Object(game, "AngleBar"));
+            Fields.Set(ui, "m_itemPrefab", ItemRow());
+            ui.m_slots = new UIItemSlot[]
+            {
+                WeaponSlot(inventory, "Weapon01", InventoryUI.DragDropSlot.Weapon01),
+                WeaponSlot(inventory, "Weapon02", InventoryUI.DragDropSlot.Weapon02),
+                WeaponSlot(inventory, "Weapon03", InventoryUI.DragDropSlot.Weapon03)
+            };
+            Fields.Set(ui, "m_throwSlot", ThrowSlot(inventory));
+            Fields.Set(ui, "m_armorSlot", GearSlot(inventory, "Armor", InventoryUI.DragDropSlot.Armor));
+            Fields.Set(ui, "m_helmetSlot", GearSlot(inventory, "Helmet", InventoryUI.DragDropSlot.Helmet));
+            Fields.Set(ui, "m_blessing01Slot", BlessingSlot(inventory, "Blessing01", InventoryUI.DragDropSlot.Blessing01));
+            Fields.Set(ui, "m_blessing02Slot", BlessingSlot(inventory, "Blessing02", InventoryUI.DragDropSlot.Blessing02));
+            Fields.Set(ui, "m_blessing03Slot", BlessingSlot(inventory, "Blessing03", InventoryUI.DragDropSlot.Blessing03));
+            var dual = Ui.Add<UIDualWieldButton>(inventory, "DualWield");
+            dual.m_backgroundImages = new[] { dual.gameObject.AddComponent<Image>() };
+            dual.m_lines = new RawImage[0];
+            dual.m_onColor = Color.white;
+            dual.m_offColor = new Color(0.5f, 0.5f, 0.5f, 1f);
+            Fields.Set(ui, "m_dualWieldButton", dual);
+
+            Fields.Set(ui, "m_inventoryRaycast", DropArea(drag, "InventoryRaycast", InventoryUI.DragDropSlot.Inventory));
+            Fields.Set(ui, "m_nearbyRaycast", DropArea(drag, "NearbyRaycast", InventoryUI.DragDropSlot.Ground));
             GameObject dragging = Ui.Object(drag, "Dragging");
             Ui.Add<Image>(dragging.transform, "Icon");
-            dragging.SetActive(false);
             ui.m_dragging = dragging;
             ui.m_draggingAmout = Ui.Text(dragging.transform, "Amount");
+            dragging.SetActive(false);
+
+            Fields.Set(ui, "m_angleBar", Ui.Object(game, "AngleBar"));
             ui.m_keyPrompt = Ui.Text(game, "KeyPrompt");
             ui.gameUIReal = game.gameObject;
+            Fields.Set(ui, "m_lockedOutScreen", LockedOutScreen());
+            inventory.gameObject.SetActive(false);
+            drag.gameObject.SetActive(false);
             return root;
         });
+
+        /// <summary>A row of the backpack or nearby column: background, name, count and icon.</summary>
+        private static GameObject ItemRow()
+        {
+            GameObject row = Ui.Object(null, "Item");
+            row.AddComponent<Image>();
+            var item = row.AddComponent<UIItem>();
+            item.m_itemName = Ui.Text(row.transform, "Name");
+            item.m_itemCount = Ui.Text(row.transform, "Count");
+            item.m_image = Ui.Add<Image>(row.transform, "Icon");
+            return row;
+        }
+
+        private static WeaponSlot WeaponSlot(Transform parent, string name, InventoryUI.DragDropSlot slot)
+        {
+            var weapon = Ui.Add<WeaponSlot>(parent, name);
+            weapon.slot = slot;
+            Fields.Set(weapon, "m_backgroundImage", weapon.gameObject.AddComponent<RawImage>());
+            Transform contents = Ui.Object(weapon.transform, "Contents").transform;
+            weapon.turnOffWhenEmpty = new[] { contents };
+            Fields.Set(weapon, "weaponName", Ui.Text(contents, "WeaponName"));
+            Fields.Set(weapon, "ammoType", Ui.Text(contents, "AmmoType"));
+            Fields.Set(weapon, "ammoCount", Ui.Text(contents, "AmmoCount"));
+            Fields.Set(weapon, "extraCount", Ui.Text(contents, "ExtraCount"));
+            foreach (string attachment in new[] { "scopeSlot", "barrelSlot", "sideBarrelSlot" })
+            {
+                Image holder = Ui.Add<Image>(contents, attachment);
+                Ui.Add<Image>(holder.transform, "Icon");
+                Fields.Set(weapon, attachment, holder);
+            }
+            return weapon;
+        }
+
+        private static UIThrowSlot ThrowSlot(Transform parent)
+        {
+            var throwSlot = Ui.Add<UIThrowSlot>(parent, "ThrowSlot");
+            Fields.Set(throwSlot, "m_backgroundImage", throwSlot.gameObject.AddComponent<RawImage>());
+            Fields.Set(throwSlot, "m_itemName", Ui.Text(throwSlot.transform, "Name"));
+            Fields.Set(throwSlot, "m_itemCount", Ui.Text(throwSlot.transform, "Count"));
+            Fields.Set(throwSlot, "m_icon", Ui.Add<Image>(throwSlot.transform, "Icon"));
+            return throwSlot;
+        }
+
+        private static UIGearSlot GearSlot(Transform parent, string name, InventoryUI.DragDropSlot slot)
+        {
+            var gear = Ui.Add<UIGearSlot>(parent, name);
+            gear.slot = slot;
+            Fields.Set(gear, "m_backgroundImage", gear.gameObject.AddComponent<RawImage>());
+            Fields.Set(gear, "m_icon", Ui.Add<Image>(gear.transform, "Icon"));
+            Fields.Set(gear, "levelText", Ui.Text(gear.transform, "Level"));
+            return gear;
+        }
+
+        private static UIBlessingSlot BlessingSlot(Transform parent, string name, InventoryUI.DragDropSlot slot)
+        {
+            var blessing = Ui.Add<UIBlessingSlot>(parent, name);
+            blessing.slot = slot;
+            Fields.Set(blessing, "m_backgroundImage", blessing.gameObject.AddComponent<RawImage>());
+            Fields.Set(blessing, "m_icon", Ui.Add<Image>(blessing.transform, "Icon"));
+            Fields.Set(blessing, "levelText", Ui.Text(blessing.transform, "Level"));
+            return blessing;
+        }
+
+        /// <summary>An area that reports itself as the drop target while the pointer is over it.</summary>
+        private static RectTransform DropArea(Transform parent, string name, InventoryUI.DragDropSlot slot)
+        {
+            var area = Ui.Add<UIItemSlot>(parent, name);
+            area.slot = slot;
+            area.isSlot = false;
+            area.turnOffWhenEmpty = new Transform[0];
+            area.gameObject.SetActive(false);
+            return area.GetComponent<RectTransform>();
+        }
+
+        private static void BuildKillFeedback(Transform game)
+        {
+            GameObject kills = Ui.Object(game, "KillFeedback");
+            kills.AddComponent<OneShotSFX>();
+            var feedback = kills.AddComponent<KillFeedback>();
+            feedback.youKilledText = Ui.Text(kills.transform, "YouKilled");
+            feedback.totalKillText = Ui.Text(kills.transform, "TotalKills");
+            feedback.killTextCurve = AssetScope.Curve(0f, 20f, 0.3f, 0f);
+            feedback.totalKillsCurve = AssetScope.Curve(0f, 20f, 0.3f, 0f);
+            feedback.alphaCurve = AssetScope.Curve(0f, 1f, 3f, 1f, 4f, 0f);
+        }
+
+        /// <summary>The doors that close over the screen on death or win: a scaled canvas whose
+        /// children are the two doors, with the texts written on them.</summary>
+        private static GameObject LockedOutScreen()
+        {
+            GameObject root = Ui.Object(null, "LockedOutScreen");
+            root.AddComponent<Canvas>();
+            root.AddComponent<CanvasScaler>().referenceResolution = new Vector2(1920f, 1080f);
+            var screen = root.AddComponent<UILockedOutScreen>();
+            foreach (string side in new[] { "Left", "Right" })
+            {
+                GameObject door = Ui.Object(root.transform, "Door" + side);
+                door.AddComponent<PhysicsLerpToLocalScale>().enabled = false;
+                Fields.Set(screen, "m_text" + side, Ui.Text(door.transform, "Text" + side));
+            }
+            var death = new[] { new UILockedOutScreen.TextInfo { m_textLeft = "GAME", m_textRight = "OVER" } };
+            var win = new[] { new UILockedOutScreen.TextInfo { m_textLeft = "YOU", m_textRight = "WON" } };
+            Fields.Set(screen, "m_textsWin", win);
+            Fields.Set(screen, "m_textsDeath", death);
+            Fields.Set(screen, "m_textsLockedOut", death);
+            Fields.Set(screen, "m_textsBrawlDefeat", death);
+            Fields.Set(screen, "m_winTextColor", Color.yellow);
+            screen.curve = AssetScope.Curve(0f, 0.2f, 1f, 1f);
+            return root;
+        }
     }
 }

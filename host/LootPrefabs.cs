@@ -9,6 +9,9 @@ namespace Host
     {
         public const int RifleAmmo = 0;
         public const int Rifle = 1;
+        public const int Bandage = 2;
+        public const int Grenade = 3;
+        public const int Knife = 4;
 
         /// <summary>The loot table in index order.</summary>
         public static List<GameObject> Build() => AssetScope.Of(() =>
@@ -17,6 +20,9 @@ namespace Host
             GameObject ammo = Ammo("Rifle Ammo", RifleAmmo, 30);
             loot.Add(ammo);
             loot.Add(Gun("Rifle", Rifle, ammo, Bullet("Rifle Bullet", 25f, 300f)));
+            loot.Add(Healing("Bandage", Bandage, 30f, 2f));
+            loot.Add(Throwable("Grenade", Grenade, GrenadeExplosion()));
+            loot.Add(Melee("Knife", Knife));
             return loot;
         });
 
@@ -51,20 +57,7 @@ namespace Host
             pickup.prefredSlot = Pickup.EquipSlots.WeaponSlot02;
             pickup.stackable = false;
             GameObject go = pickup.gameObject;
-            go.AddComponent<DragHandler>();
-            var pid = go.AddComponent<PID>();
-            pid.maxForce = 500f;
-            pid.proportionalGain = 100f;
-            pid.differentialGain = 5f;
-            pid.maxTorque = 200f;
-            pid.proportionalGainTorque = 50f;
-            pid.differentialGainTorque = 2f;
-            var holdable = go.AddComponent<HoldableObject>();
-            holdable.holdingPosition = new Vector3(0.25f, 0f, 0.5f);
-            holdable.holdingRotation = Vector3.forward;
-            holdable.holdingUpRotation = Vector3.up;
-            holdable.swingAngles = new Vector2(10f, 10f);
-            holdable.twistAngles = new Vector2(-10f, 10f);
+            Holdable(go, new Vector3(0.25f, 0f, 0.5f));
             go.AddComponent<GunSFX>();
             var recoil = go.AddComponent<Recoil>();
             recoil.recoil = new Vector2(0f, 1f);
@@ -78,12 +71,104 @@ namespace Host
             gun.m_ammoType = ammo;
             go.AddComponent<Weapon>();
             AssetScope.Child(go.transform, "ShootPosition", new Vector3(0f, 0.05f, 0.45f)).AddComponent<ShootPosition>();
+            Hands(go);
+            return go;
+        }
+
+        /// <summary>A healing item: used from the inventory, heals its amount after its time.</summary>
+        private static GameObject Healing(string name, int index, float amount, float time)
+        {
+            Pickup pickup = Item(name, index, 1, Pickup.WeaponType.Health, new Vector3(0.15f, 0.1f, 0.15f));
+            pickup.canExistInInventory = true;
+            var healing = pickup.gameObject.AddComponent<HealingItem>();
+            healing.healingAmount = amount;
+            healing.healingTime = time;
+            return pickup.gameObject;
+        }
+
+        /// <summary>A grenade: goes into the throw slot; once thrown, its count starts and at the
+        /// end it spawns its explosion and removes itself.</summary>
+        private static GameObject Throwable(string name, int index, GameObject explosion)
+        {
+            Pickup pickup = Item(name, index, 1, Pickup.WeaponType.Grenade, new Vector3(0.1f, 0.1f, 0.1f));
+            pickup.canExistInInventory = true;
+            pickup.equipSlots = Pickup.EquipSlots.ThrowableSlot;
+            pickup.prefredSlot = Pickup.EquipSlots.ThrowableSlot;
+            GameObject go = pickup.gameObject;
+            go.AddComponent<Grenade>();
+            var spawn = go.AddComponent<SpawnObject>();
+            spawn.objectToSpawn = explosion;
+            spawn.destroyThisObject = true;
+            var count = go.AddComponent<CountEvent>();
+            count.secondsToCount = 2f;
+            count.countEvent.AddListener(spawn.Spawn);
+            count.enabled = false;
+            return go;
+        }
+
+        /// <summary>The blast a grenade leaves: explodes on its first frame, then goes away.</summary>
+        private static GameObject GrenadeExplosion()
+        {
+            var go = new GameObject("Grenade Explosion");
+            var explosion = go.AddComponent<Explosion>();
+            explosion.auto = true;
+            explosion.radius = 6f;
+            explosion.damage = 100f;
+            explosion.force = 200f;
+            go.AddComponent<RemoveAfterSeconds>().seconds = 2f;
+            return go;
+        }
+
+        /// <summary>A melee weapon: held like a gun, swings forward on attack and hurts what the
+        /// blade hits while it swings.</summary>
+        private static GameObject Melee(string name, int index)
+        {
+            Pickup pickup = Item(name, index, 1, Pickup.WeaponType.Weapon, new Vector3(0.05f, 0.05f, 0.5f));
+            pickup.equipSlots = Pickup.EquipSlots.WeaponSlot01 | Pickup.EquipSlots.WeaponSlot02 | Pickup.EquipSlots.WeaponSlot03;
+            pickup.prefredSlot = Pickup.EquipSlots.WeaponSlot03;
+            pickup.stackable = false;
+            GameObject go = pickup.gameObject;
+            Holdable(go, new Vector3(0.3f, 0f, 0.4f));
+            go.AddComponent<MeleeSFX>();
+            var melee = go.AddComponent<MeleeWeapon>();
+            melee.animationCurve = AssetScope.Curve(0f, 0f, 0.2f, 1f, 1f, 0f);
+            melee.force = 40f;
+            melee.damageOnHit = 40f;
+            melee.forceOnHit = 1000f;
+            melee.cd = 0.6f;
+            melee.swingTime = 0.4f;
+            go.AddComponent<Weapon>();
+            Hands(go);
+            return go;
+        }
+
+        /// <summary>What holding a weapon needs: a body steered by PID to the holding point.</summary>
+        private static void Holdable(GameObject go, Vector3 holdingPosition)
+        {
+            go.AddComponent<DragHandler>();
+            var pid = go.AddComponent<PID>();
+            pid.maxForce = 500f;
+            pid.proportionalGain = 100f;
+            pid.differentialGain = 5f;
+            pid.maxTorque = 200f;
+            pid.proportionalGainTorque = 50f;
+            pid.differentialGainTorque = 2f;
+            var holdable = go.AddComponent<HoldableObject>();
+            holdable.holdingPosition = holdingPosition;
+            holdable.holdingRotation = Vector3.forward;
+            holdable.holdingUpRotation = Vector3.up;
+            holdable.swingAngles = new Vector2(10f, 10f);
+            holdable.twistAngles = new Vector2(-10f, 10f);
+        }
+
+        /// <summary>The hand points and the camera that draws the weapon's slot picture.</summary>
+        private static void Hands(GameObject go)
+        {
             AssetScope.Child(go.transform, "RightHandPos", new Vector3(0f, -0.05f, -0.1f)).AddComponent<RightHandPos>();
             AssetScope.Child(go.transform, "LeftHandPos", new Vector3(0f, -0.05f, 0.2f)).AddComponent<LeftHandPos>();
             GameObject view = AssetScope.Child(go.transform, "EquipableCamera", new Vector3(0f, 0f, -1f));
             view.AddComponent<Camera>().enabled = false;
             view.AddComponent<EquipableCamera>();
-            return go;
         }
 
         /// <summary>A bullet: moves along its forward and rays from its last position for a hit.</summary>

@@ -11,6 +11,8 @@ namespace Host
         public static void Build()
         {
             if (Resources.Load("Loot Database") == null) GameResources.Register();
+            new GameObject("HaxInput").AddComponent<HaxInput>();
+            new GameObject("Options").AddComponent<OptionsHolder>().post = ScriptableObject.CreateInstance<UnityEngine.PostProcessing.PostProcessingProfile>();
             new GameObject("ManagedUpdateHandler").AddComponent<ManagedUpdateHandler>();
             new GameObject("ManagedFixedUpdateHandler").AddComponent<ManagedFixedUpdateHandler>();
             var ground = new GameObject("Ground");
@@ -20,6 +22,12 @@ namespace Host
 
             GameObject prefab = PlayerPrefab.Build(InventoryUiPrefab.Build());
             Object.Instantiate(prefab, Vector3.zero, Quaternion.identity);
+
+            var dummies = new GameObject("DummySpawner").AddComponent<PlayerDummySpawner>();
+            dummies.transform.position = new Vector3(0f, 0f, 10f);
+            dummies.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+            dummies.insideSpawn = true;
+            dummies.player = PlayerPrefab.BuildDummy();
 
             LootDatabase loot = LootDatabase.Instance;
             Spawn(loot, LootPrefabs.Rifle, new Vector3(0f, 0.2f, 2f));

@@ -14,10 +14,18 @@ namespace Host
 
         /// <summary>Builds the player prefab (an asset); inventoryUi is the InventoryUI prefab the
         /// local player instantiates outside the main menu.</summary>
-        public static GameObject Build(GameObject inventoryUi) => AssetScope.Of(() =>
+        public static GameObject Build(GameObject inventoryUi) => Build("Player", inventoryUi, true);
+
+        /// <summary>A training dummy: the same player, never controlled.</summary>
+        public static GameObject BuildDummy() => Build("Dummy", null, false);
+
+        private static GameObject Build(string name, GameObject inventoryUi, bool control) => AssetScope.Of(() =>
         {
-            var root = new GameObject("Player");
-            root.AddComponent<HasControl>().objectsToRemove = new GameObject[0];
+            var root = new GameObject(name);
+            var hasControl = root.AddComponent<HasControl>();
+            hasControl.objectsToRemove = new GameObject[0];
+            hasControl.hasControl = control;
+            hasControl.isDummy = !control;
             var player = root.AddComponent<Player>();
             player.stats = new CharacterStatMods();
             Fields.Set(player, "m_inventoryPrefab", inventoryUi);
@@ -111,12 +119,15 @@ namespace Host
         /// collider, drag handler and damagable.</summary>
         private static Body BuildBody(Transform root)
         {
-            Transform parts = AssetScope.Child(AssetScope.Child(root, "Body").transform, "Rigidbodies").transform;
+            GameObject bodyObject = AssetScope.Child(root, "Body");
+            bodyObject.AddComponent<PlayerStaticAnimations>();
+            Transform parts = AssetScope.Child(bodyObject.transform, "Rigidbodies").transform;
             var body = new Body();
             body.Hip = Part<Hip>(parts, new Vector3(0f, 1f, 0f), 10f, new Vector3(0.35f, 0.25f, 0.25f));
             body.Hip.gameObject.AddComponent<Damagable>();
             body.Torso = Part<Torso>(parts, new Vector3(0f, 1.4f, 0f), 15f, new Vector3(0.4f, 0.45f, 0.25f)).GetComponent<Rigidbody>();
             body.Torso.gameObject.AddComponent<Damagable>().isMainDamagableOnBody = true;
+            body.Torso.gameObject.AddComponent<GroundPickup>().layerMask = LayerMask.GetMask("Default");
             body.Head = Part<Head>(parts, new Vector3(0f, 1.85f, 0f), 5f, new Vector3(0.3f, 0.3f, 0.3f)).GetComponent<Rigidbody>();
             body.Head.gameObject.AddComponent<Damagable>().multiplier = 2f;
             Part<ArmLeft>(parts, new Vector3(-0.35f, 1.45f, 0f), 3f, new Vector3(0.12f, 0.35f, 0.12f));
@@ -181,7 +192,14 @@ namespace Host
             Transform pivot = AssetScope.Child(rig.transform, "Pivot").transform;
             movement.pivot = pivot;
 
-            GameObject yaw = AssetScope.Child(pivot, "XRot");
+            // The shake rests at the rig's own rotation (world forward and up), so it sits above the
+            // look pivots and turns the view with it.
+            GameObject shake = AssetScope.Child(pivot, "Shake");
+            shake.AddComponent<PositionShake>();
+            // A soft spring: at 50 steps a second the default pull overshoots more each swing.
+            shake.AddComponent<WobbleShake>().movementMultiplier = 0.2f;
+
+            GameObject yaw = AssetScope.Child(shake.transform, "XRot");
             var x = yaw.AddComponent<TABG.RotateByMouseInput>();
             x.useX = true;
             x.xSpace = TABG.RotateByMouseInput.XSpace.world;
@@ -200,10 +218,7 @@ namespace Host
             recoil.xRotation = yaw.transform;
             recoil.yRotation = pitch.transform;
 
-            GameObject shake = AssetScope.Child(pitch.transform, "Shake");
-            shake.AddComponent<PositionShake>();
-            shake.AddComponent<WobbleShake>();
-            GameObject cameraObject = AssetScope.Child(shake.transform, "PlayerCamera");
+            GameObject cameraObject = AssetScope.Child(pitch.transform, "PlayerCamera");
             cameraObject.AddComponent<Camera>();
             cameraObject.AddComponent<StudioListener>();
             cameraObject.AddComponent<PostProcessingBehaviour>();

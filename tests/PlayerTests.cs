@@ -1,77 +1,129 @@
-// scratch
-using System.Collections.Generic;
+// J13-J15, J20, J21: the player from the prefab in the offline scene of the start: spawn and
+// control, ragdoll locomotion, camera and aim, health/down/death, revive.
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Tests
 {
-    public class PlayerTests : EngineTest
+    public class PlayerTests : PlayerSceneTest
     {
-        private readonly ITestOutputHelper m_Out;
-        private readonly List<string> m_Log = new List<string>();
-
-        public PlayerTests(ITestOutputHelper output)
-        {
-            m_Out = output;
-            Debug.LogHandler = (t, m) => m_Log.Add(t + ": " + m);
-        }
-
-        private static Player Spawn()
-        {
-            Host.OfflineScene.Build();
-            Engine.RunFrame();
-            return Player.localPlayer;
-        }
-
         [Fact]
-        public void J13()
+        public void TheControlledPlayerBecomesTheLocalPlayerWithItsInventoryScreenAndTheDummyDoesNot()
         {
             Player player = Spawn();
-            Assert.NotNull(player);
-            Assert.True(InventoryUI.instance != null);
+            Frames(1);
+
+            Assert.Equal("Player(Clone)", player.name);
+            Assert.Equal("InventoryUI(Clone)", InventoryUI.instance.name);
             Assert.True(player.m_studioListener.enabled);
-            Dump();
+            Assert.Equal(LayerMask.NameToLayer("LocalPlayer"), player.m_head.gameObject.layer);
+            Player dummy = OtherPlayer(player);
+            Assert.Equal("Dummy(Clone)", dummy.name);
+            Assert.False(dummy.m_studioListener.enabled);
+            Assert.Single(Object.FindObjectsOfType<InventoryUI>());
+            AssertNoErrors();
         }
 
         [Fact]
-        public void J14()
+        public void HoldingForwardPushesTheRagdollAlongTheWayThePlayerLooks()
         {
             Player player = Spawn();
+            player.xRot.rotation = Quaternion.Euler(0f, 90f, 0f);
             Vector3 start = player.m_hip.transform.position;
-            Input.Hold(KeyCode.W);
-            for (int i = 0; i < 60; i++) Engine.RunFrame();
-            Vector3 end = player.m_hip.transform.position;
-            m_Out.WriteLine(start + " -> " + end);
-            Dump();
-            Assert.True(end.z > start.z + 0.5f);
-        }
 
-        private void Dump()
-        {
-            var seen = new HashSet<string>();
-            foreach (string l in m_Log)
-            {
-                string[] lines = l.Split('\n');
-                string key = string.Join("\n", lines, 0, System.Math.Min(3, lines.Length));
-                if (seen.Add(key)) m_Out.WriteLine(key);
-            }
-            Assert.Empty(m_Log);
+            Input.Hold(KeyCode.W);
+            Engine.RunSeconds(1f);
+
+            Vector3 moved = player.m_hip.transform.position - start;
+            Assert.True(moved.x > 1f, moved.ToString());
+            Assert.True(Mathf.Abs(moved.z) < 0.1f, moved.ToString());
+            AssertNoErrors();
         }
 
         [Fact]
-        public void Scratch()
+        public void AJumpRightAfterTouchingTheGroundLiftsTheBodyAndOneInTheAirDoesNot()
         {
-            Host.OfflineScene.Build();
-            for (int i = 0; i < 10; i++) Engine.RunFrame();
-            var seen = new HashSet<string>();
-            foreach (string l in m_Log)
-            {
-                string[] lines = l.Split('\n');
-                string key = string.Join("\n", lines, 0, System.Math.Min(3, lines.Length));
-                if (seen.Add(key)) m_Out.WriteLine(key);
-            }
-            Assert.Empty(m_Log);
+            Player player = Spawn();
+            Engine.RunSeconds(0.5f);
+            Input.Press(KeyCode.Space);
+            Frames(2);
+            Assert.True(player.m_hip.GetComponent<Rigidbody>().velocity.y < 0f);
+
+            TouchGround(player);
+            Input.Press(KeyCode.Space);
+            Frames(3);
+
+            Assert.True(player.m_hip.GetComponent<Rigidbody>().velocity.y > 0f);
+            Assert.Equal(0, player.GetComponent<MovementHandler>().jumps);
+            AssertNoErrors();
+        }
+
+        [Fact]
+        public void MovingTheMouseTurnsTheViewAndAHitShakesTheCameraUntilItSettles()
+        {
+            Player player = Spawn();
+            Transform shake = player.GetComponentInChildren<WobbleShake>().transform;
+
+            Input.SetAxis("Mouse X", 2f);
+            Input.SetAxis("Mouse Y", 1f);
+            Frames(10);
+            Input.SetAxis("Mouse X", 0f);
+            Input.SetAxis("Mouse Y", 0f);
+            Assert.True(player.xRot.eulerAngles.y > 20f && player.xRot.eulerAngles.y < 180f);
+            Assert.True(player.yRot.GetComponent<TABG.MouseYLook>().rotation < -5f);
+
+            player.m_playerDeath.TakeDamage(Vector3.right * 40f, player.m_hip.transform.position);
+            Frames(3);
+            float shaken = Quaternion.Angle(shake.localRotation, Quaternion.identity);
+            Engine.RunSeconds(3f);
+            float settled = Quaternion.Angle(shake.localRotation, Quaternion.identity);
+            Assert.True(shaken > 1f, shaken.ToString());
+            Assert.True(settled < shaken / 4f, settled + " of " + shaken);
+            AssertNoErrors();
+        }
+
+        [Fact]
+        public void DamageAndHealingMoveHealthAndALethalHitDownsThenKillsTheOfflinePlayer()
+        {
+            Player player = Spawn();
+            PlayerDeath death = player.m_playerDeath;
+
+            death.TakeDamage(Vector3.up * 30f, player.m_hip.transform.position);
+            Assert.Equal(100f - 30f * PlayerDeath.globalDmgMultiplier, death.health, 3);
+            death.Heal(10f);
+            Assert.Equal(100f - 30f * PlayerDeath.globalDmgMultiplier + 10f, death.health, 3);
+
+            death.TakeDamage(Vector3.up * 500f, player.m_hip.transform.position);
+            Assert.True(death.isDown);
+            Assert.False(death.dead);
+            Frames(3);
+
+            Assert.True(death.dead);
+            Assert.Equal(-2, player.anim.animationState);
+            Assert.NotNull(Object.FindObjectOfType<UILockedOutScreen>());
+            AssertNoErrors();
+        }
+
+        [Fact]
+        public void ADownedTeammateInFrontIsRevivedByInteractingWithIt()
+        {
+            Player player = Spawn();
+            Player mate = Teammate(player, 1.5f);
+            mate.m_playerDeath.TakeDamage(Vector3.up * 60f, mate.m_hip.transform.position);
+            mate.m_playerDeath.GetDowned();
+            Aim(player, mate.m_torso.transform.position);
+            Frames(1);
+
+            Input.Press(KeyCode.F);
+            Frames(2);
+            Assert.True(player.m_resurection.isRessing);
+            Assert.True(mate.m_playerDeath.isBeingHelpedUp);
+            Engine.RunSeconds(7f);
+
+            Assert.False(mate.m_playerDeath.isDown);
+            Assert.False(player.m_resurection.isRessing);
+            Assert.Equal(15f, mate.m_playerDeath.health);
+            AssertNoErrors();
         }
     }
 }
