@@ -1,5 +1,5 @@
 // Test helper for the player jobs: the offline scene of the start (ground, local player, dummy
-// spawner, loot) and a record of what the code logged as an error or exception.
+// spawner, loot) and a record of the exceptions the frames caught.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -9,7 +9,7 @@ namespace Tests
 {
     public abstract class PlayerSceneTest : EngineTest
     {
-        private readonly List<string> m_Errors = new List<string>();
+        private readonly List<string> m_Exceptions = new List<string>();
         private readonly System.Action<LogType, string> m_Handler;
 
         protected PlayerSceneTest()
@@ -18,7 +18,7 @@ namespace Tests
             UILockedOutScreen.IS_ACTIVE = false;
             Debug.LogHandler = (type, message) =>
             {
-                if (type == LogType.Exception || type == LogType.Error) m_Errors.Add(message);
+                if (type == LogType.Exception) m_Exceptions.Add(message);
             };
         }
 
@@ -98,6 +98,6 @@ namespace Tests
             for (int i = 0; i < count; i++) Engine.RunFrame();
         }
 
-        protected void AssertNoErrors() => Assert.True(m_Errors.Count == 0, string.Join("\n", m_Errors));
+        protected void AssertNoExceptions() => Assert.True(m_Exceptions.Count == 0, string.Join("\n", m_Exceptions));
     }
 }

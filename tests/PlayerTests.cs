@@ -21,7 +21,7 @@ namespace Tests
             Assert.Equal("Dummy(Clone)", dummy.name);
             Assert.False(dummy.m_studioListener.enabled);
             Assert.Single(Object.FindObjectsOfType<InventoryUI>());
-            AssertNoErrors();
+            AssertNoExceptions();
         }
 
         [Fact]
@@ -37,7 +37,7 @@ namespace Tests
             Vector3 moved = player.m_hip.transform.position - start;
             Assert.True(moved.x > 1f, moved.ToString());
             Assert.True(Mathf.Abs(moved.z) < 0.1f, moved.ToString());
-            AssertNoErrors();
+            AssertNoExceptions();
         }
 
         [Fact]
@@ -55,7 +55,7 @@ namespace Tests
 
             Assert.True(player.m_hip.GetComponent<Rigidbody>().velocity.y > 0f);
             Assert.Equal(0, player.GetComponent<MovementHandler>().jumps);
-            AssertNoErrors();
+            AssertNoExceptions();
         }
 
         [Fact]
@@ -79,7 +79,7 @@ namespace Tests
             float settled = Quaternion.Angle(shake.localRotation, Quaternion.identity);
             Assert.True(shaken > 1f, shaken.ToString());
             Assert.True(settled < shaken / 4f, settled + " of " + shaken);
-            AssertNoErrors();
+            AssertNoExceptions();
         }
 
         [Fact]
@@ -101,7 +101,7 @@ namespace Tests
             Assert.True(death.dead);
             Assert.Equal(-2, player.anim.animationState);
             Assert.NotNull(Object.FindObjectOfType<UILockedOutScreen>());
-            AssertNoErrors();
+            AssertNoExceptions();
         }
 
         [Fact]
@@ -123,7 +123,7 @@ namespace Tests
             Assert.False(mate.m_playerDeath.isDown);
             Assert.False(player.m_resurection.isRessing);
             Assert.Equal(15f, mate.m_playerDeath.health);
-            AssertNoErrors();
+            AssertNoExceptions();
         }
     }
 }

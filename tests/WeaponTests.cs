@@ -29,7 +29,7 @@ namespace Tests
 
             Assert.Equal(30, gun.bullets);
             Assert.Equal(29, player.m_inventory.HowManyExistsInInventoryOfType(Host.LootPrefabs.RifleAmmo));
-            AssertNoErrors();
+            AssertNoExceptions();
         }
 
         [Fact]
@@ -46,7 +46,7 @@ namespace Tests
             // 25 damage, less its drop-off over about 7.5 m (to 0.5 at 300 m).
             Assert.InRange(target.CurrentHealth, 75f, 75.1f);
             Assert.Empty(Object.FindObjectsOfType<ProjectileHit>());
-            AssertNoErrors();
+            AssertNoExceptions();
         }
 
         [Fact]
@@ -66,7 +66,7 @@ namespace Tests
             Frames(5);
 
             Assert.Equal(100f - 25f * PlayerDeath.globalDmgMultiplier, dummy.m_playerDeath.health, 1);
-            AssertNoErrors();
+            AssertNoExceptions();
         }
 
         /// <summary>Holds a player's body parts still (the static pose a seat uses).</summary>
@@ -94,7 +94,7 @@ namespace Tests
 
             Assert.Equal(100f - fist.damageOnHit, target.CurrentHealth);
             Assert.True(target.GetComponent<Rigidbody>().velocity.z > 0f);
-            AssertNoErrors();
+            AssertNoExceptions();
         }
 
         [Fact]
@@ -116,7 +116,7 @@ namespace Tests
             Assert.Equal(100f - damage * (radius - 1f) / radius, near.CurrentHealth, 3);
             Assert.Equal(100f - damage * (radius - 4f) / radius, far.CurrentHealth, 3);
             Assert.Equal(100f, outside.CurrentHealth);
-            AssertNoErrors();
+            AssertNoExceptions();
         }
 
         [Fact]
@@ -141,7 +141,7 @@ namespace Tests
 
             Assert.NotNull(GameObject.Find("Grenade Explosion(Clone)"));
             Assert.True(flying == null);
-            AssertNoErrors();
+            AssertNoExceptions();
         }
     }
 }
