@@ -16,6 +16,8 @@ namespace Tests
         {
             m_Handler = Debug.LogHandler;
             UILockedOutScreen.IS_ACTIVE = false;
+            // Offline play: a menu scene of an earlier test may have left the match marked as online.
+            Landfall.Network.PhotonServerConnector.SetNetworkMatch(false);
             Debug.LogHandler = (type, message) =>
             {
                 if (type == LogType.Exception) m_Exceptions.Add(message);

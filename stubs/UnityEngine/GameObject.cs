@@ -47,9 +47,9 @@ namespace UnityEngine
 
         internal static IEnumerable<GameObject> SceneObjects() => s_SceneObjects.ToArray();
 
-        /// <summary>Forgets the scene's objects; they count as destroyed for whoever still holds one.</summary>
         internal static void ForgetAll()
         {
+            // What a reset forgets counts as destroyed, so that statics holding it compare equal to null.
             foreach (GameObject go in s_SceneObjects)
             {
                 go.m_Destroyed = true;
