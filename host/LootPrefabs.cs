@@ -66,6 +66,8 @@ namespace Host
             var gun = go.AddComponent<Gun>();
             gun.bulletsInMag = 30;
             gun.rateOfFire = 0.1f;
+            gun.burst = 3;
+            gun.rateOfBurst = 0.05f;
             gun.reloadTime = 1f;
             gun.projectile = projectile;
             gun.m_ammoType = ammo;

@@ -94,6 +94,8 @@ public class Healing : MonoBehaviour
 
             if (movementAmount > 0.5f)
             {
+                isHealing = false;
+                progress = 0;
                 progressBar.StopAllProgress("Canceled");
                 yield break;
             }

@@ -38,6 +38,32 @@ namespace Tests
         }
 
         [Fact]
+        public void ARiflePickedUpWhileOneIsHeldTakesItsPlaceAndTheOldOneDropsToTheWorld()
+        {
+            Player player = Spawn();
+            player.m_interactionHandler.PickUp(Lying(Host.LootPrefabs.Rifle));
+            Frames(1);
+            GameObject held = player.m_weaponHandler.rightWeapon.gameObject;
+
+            player.m_interactionHandler.PickUp(Drop(Host.LootPrefabs.Rifle, new Vector3(5f, 0f, 0f)));
+            Frames(1);
+
+            Assert.Equal(1, player.m_inventory.items[Host.LootPrefabs.Rifle].m_quanitity);
+            Assert.Equal(Pickup.EquipSlots.WeaponSlot02, player.m_inventory.GetAllEquipedSlots());
+            Assert.True(held == null);
+            Assert.NotNull(player.m_weaponHandler.rightWeapon);
+            Assert.Single(Object.FindObjectsOfType<Pickup>(), p => p.m_itemIndex == Host.LootPrefabs.Rifle && p.canInteract);
+
+            Input.Press(KeyCode.Alpha1);
+            Frames(1);
+            Assert.Null(player.m_weaponHandler.rightWeapon);
+            Input.Press(KeyCode.Alpha2);
+            Frames(1);
+            Assert.NotNull(player.m_weaponHandler.rightWeapon);
+            AssertNoExceptions();
+        }
+
+        [Fact]
         public void TheOpenInventoryListsTheBackpackAndARightClickedBandageHealsAfterItsTime()
         {
             Player player = Spawn();
@@ -45,7 +71,7 @@ namespace Tests
             player.m_interactionHandler.PickUp(Drop(Host.LootPrefabs.Bandage, Vector3.zero));
             player.m_playerDeath.TakeDamage(Vector3.up * 80f, player.m_hip.transform.position);
             float hurt = player.m_playerDeath.health;
-            Hold(player);
+            HoldStill(player);
 
             Input.Press(KeyCode.Tab);
             Frames(1);
@@ -94,7 +120,5 @@ namespace Tests
             Assert.True(Vector3.Distance(dropped.transform.position, player.m_torso.transform.position) < 2f);
             AssertNoExceptions();
         }
-
-        private static void Hold(Player player) => player.GetComponentInChildren<PlayerStaticAnimations>().EnableStaticAnims();
     }
 }

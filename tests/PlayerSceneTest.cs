@@ -53,6 +53,10 @@ namespace Tests
             return player.m_weaponHandler.rightWeapon.gun;
         }
 
+        /// <summary>Holds a player's body parts still (the static pose a seat uses), so that it does
+        /// not sink through a ground that the engine stand-in reports no contacts with.</summary>
+        protected static void HoldStill(Player player) => player.GetComponentInChildren<PlayerStaticAnimations>().EnableStaticAnims();
+
         /// <summary>A static target with health in front of a point, facing it.</summary>
         protected static Damagable Target(Vector3 position, Vector3 size, bool withBody = false)
         {

@@ -33,6 +33,50 @@ namespace Tests
         }
 
         [Fact]
+        public void FullAutoFiresAtItsRateWhileHeldAndBurstFiresItsBurstPerClick()
+        {
+            Player player = Spawn();
+            Gun gun = Arm(player);
+            Input.Hold(KeyCode.Mouse0);
+            Engine.RunSeconds(0.5f);
+            Input.Release(KeyCode.Mouse0);
+            Frames(1);
+            Assert.Equal(30 - 5, gun.bullets);
+
+            Input.Press(KeyCode.V);
+            Frames(1);
+            Assert.Equal(1, gun.currentFireMode);
+            Assert.Equal(1, player.m_inventory.GetWeaponFireMode(Pickup.EquipSlots.WeaponSlot02));
+            Engine.RunSeconds(0.2f);
+            Input.Hold(KeyCode.Mouse0);
+            Engine.RunSeconds(0.5f);
+            Input.Release(KeyCode.Mouse0);
+            Frames(1);
+
+            Assert.Equal(25 - gun.burst, gun.bullets);
+            AssertNoExceptions();
+        }
+
+        [Fact]
+        public void AnEmptyRifleWithNoAmmoInTheBackpackNeitherFiresNorReloads()
+        {
+            Player player = Spawn();
+            player.m_interactionHandler.PickUp(Lying(Host.LootPrefabs.Rifle));
+            Engine.RunSeconds(1f);
+            Gun gun = player.m_weaponHandler.rightWeapon.gun;
+            Assert.Equal(0, gun.bullets);
+
+            Input.Press(KeyCode.Mouse0);
+            Frames(2);
+            Input.Press(KeyCode.R);
+            Frames(2);
+
+            Assert.Empty(Object.FindObjectsOfType<ProjectileHit>());
+            Assert.False(gun.reloading);
+            AssertNoExceptions();
+        }
+
+        [Fact]
         public void ABulletThatFliesIntoATargetTakesItsDamageOffTheTargetsHealth()
         {
             Player player = Spawn();
@@ -55,8 +99,8 @@ namespace Tests
             Player player = Spawn();
             Gun gun = Arm(player);
             Player dummy = OtherPlayer(player);
-            Hold(player);
-            Hold(dummy);
+            HoldStill(player);
+            HoldStill(dummy);
             Frames(20);
             Transform muzzle = gun.GetComponentInChildren<ShootPosition>().transform;
             dummy.MovePlayer(muzzle.position + muzzle.forward * 6f + (dummy.m_hip.transform.position - dummy.m_torso.transform.position));
@@ -68,9 +112,6 @@ namespace Tests
             Assert.Equal(100f - 25f * PlayerDeath.globalDmgMultiplier, dummy.m_playerDeath.health, 1);
             AssertNoExceptions();
         }
-
-        /// <summary>Holds a player's body parts still (the static pose a seat uses).</summary>
-        private static void Hold(Player player) => player.GetComponentInChildren<PlayerStaticAnimations>().EnableStaticAnims();
 
         [Fact]
         public void APunchThatLandsWhileTheFistSwingsHurtsAndPushesWhatItHits()
@@ -116,6 +157,27 @@ namespace Tests
             Assert.Equal(100f - damage * (radius - 1f) / radius, near.CurrentHealth, 3);
             Assert.Equal(100f - damage * (radius - 4f) / radius, far.CurrentHealth, 3);
             Assert.Equal(100f, outside.CurrentHealth);
+            AssertNoExceptions();
+        }
+
+        [Fact]
+        public void ABlastDoesNotReachATargetBehindAWallOfTheMap()
+        {
+            Spawn();
+            GameObject blast = LootDatabase.Instance.GetDataEntry(Host.LootPrefabs.Grenade).prefab.GetComponent<SpawnObject>().objectToSpawn;
+            Vector3 at = new Vector3(30f, 0f, 0f);
+            Damagable behind = Target(at + Vector3.right * 3f, Vector3.one, true);
+            Damagable beside = Target(at + Vector3.forward * 3f, Vector3.one, true);
+            var wall = new GameObject("Wall");
+            wall.layer = LayerMask.NameToLayer("Map");
+            wall.transform.position = at + Vector3.right * 1.5f;
+            wall.AddComponent<BoxCollider>().size = new Vector3(0.2f, 5f, 5f);
+
+            Object.Instantiate(blast, at, Quaternion.identity);
+            Frames(1);
+
+            Assert.Equal(100f, behind.CurrentHealth);
+            Assert.True(beside.CurrentHealth < 100f);
             AssertNoExceptions();
         }
 
