@@ -1,5 +1,6 @@
 // The in-match resources the player's code loads by name, built as data assets with their tables
-// filled from the host's prefabs: "Loot Database", "CurseDatabase", "TABGMaterialDatabase".
+// filled from the host's prefabs: "Loot Database", "CurseDatabase", "TABGMaterialDatabase", and the
+// render targets of the weapon-slot cameras ("WeaponTexture01" to "03").
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -13,6 +14,10 @@ namespace Host
             Resources.Register("Loot Database", BuildLootDatabase());
             Resources.Register("CurseDatabase", BuildCurseDatabase());
             Resources.Register("TABGMaterialDatabase", BuildMaterialDatabase());
+            for (int i = 1; i <= 3; i++)
+            {
+                Resources.Register("WeaponTexture0" + i, new RenderTexture(256, 128, 16) { name = "WeaponTexture0" + i });
+            }
         }
 
         private static LootDatabase BuildLootDatabase()

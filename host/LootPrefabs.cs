@@ -22,7 +22,7 @@ namespace Host
             loot.Add(Gun("Rifle", Rifle, ammo, Bullet("Rifle Bullet", 25f, 300f)));
             loot.Add(Healing("Bandage", Bandage, 30f, 2f));
             loot.Add(Throwable("Grenade", Grenade, GrenadeExplosion()));
-            loot.Add(Melee("Knife", Knife));
+            loot.Add(Melee("Knife", Knife, HitEffect()));
             return loot;
         });
 
@@ -123,7 +123,7 @@ namespace Host
 
         /// <summary>A melee weapon: held like a gun, swings forward on attack and hurts what the
         /// blade hits while it swings.</summary>
-        private static GameObject Melee(string name, int index)
+        private static GameObject Melee(string name, int index, GameObject hitEffect)
         {
             Pickup pickup = Item(name, index, 1, Pickup.WeaponType.Weapon, new Vector3(0.05f, 0.05f, 0.5f));
             pickup.equipSlots = Pickup.EquipSlots.WeaponSlot01 | Pickup.EquipSlots.WeaponSlot02 | Pickup.EquipSlots.WeaponSlot03;
@@ -139,10 +139,19 @@ namespace Host
             melee.forceOnHit = 1000f;
             melee.cd = 0.6f;
             melee.swingTime = 0.4f;
+            melee.playerHitEffect = hitEffect;
             go.AddComponent<Weapon>();
             Hands(go);
             return go;
         }
+
+        /// <summary>The blank effect a melee hit on a player leaves for a moment.</summary>
+        public static GameObject HitEffect() => AssetScope.Of(() =>
+        {
+            var go = new GameObject("Hit Effect");
+            go.AddComponent<RemoveAfterSeconds>().seconds = 1f;
+            return go;
+        });
 
         /// <summary>What holding a weapon needs: a body steered by PID to the holding point.</summary>
         private static void Holdable(GameObject go, Vector3 holdingPosition)

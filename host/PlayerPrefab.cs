@@ -31,12 +31,13 @@ namespace Host
             Fields.Set(player, "m_inventoryPrefab", inventoryUi);
 
             Transform model = AssetScope.Child(root.transform, "TabsUnit").transform;
-            Body body = BuildBody(root.transform);
+            Body body = BuildBody(root.transform, LootPrefabs.HitEffect());
             Transform hip = body.Hip.transform;
             player.bodyDamagable = body.Torso.GetComponent<Damagable>();
             player.headDamagable = body.Head.GetComponent<Damagable>();
             BuildCameraRig(root.transform, body);
             BuildEffects(root.transform);
+            BuildBlessingsMenu(root.transform);
             AssetScope.Child(model, "Eyes").AddComponent<Eyes>();
             BuildArmature(model);
             BuildLootArm(root.transform, body);
@@ -105,6 +106,7 @@ namespace Host
             skydiving.enabled = false;
             root.AddComponent<CurseHandler>();
             root.AddComponent<PlayerKnockback>();
+            root.AddComponent<WeaponDebugger>().ammo = new GameObject[0];
             return root;
         });
 
@@ -117,7 +119,7 @@ namespace Host
 
         /// <summary>Body/Rigidbodies: the ragdoll's parts, side by side, each with its body,
         /// collider, drag handler and damagable.</summary>
-        private static Body BuildBody(Transform root)
+        private static Body BuildBody(Transform root, GameObject hitEffect)
         {
             GameObject bodyObject = AssetScope.Child(root, "Body");
             bodyObject.AddComponent<PlayerStaticAnimations>();
@@ -132,12 +134,12 @@ namespace Host
             body.Head.gameObject.AddComponent<Damagable>().multiplier = 2f;
             Part<ArmLeft>(parts, new Vector3(-0.35f, 1.45f, 0f), 3f, new Vector3(0.12f, 0.35f, 0.12f));
             Part<ArmRight>(parts, new Vector3(0.35f, 1.45f, 0f), 3f, new Vector3(0.12f, 0.35f, 0.12f));
-            Hand<HandLeft>(parts, new Vector3(-0.35f, 1.1f, 0f));
-            Hand<HandRight>(parts, new Vector3(0.35f, 1.1f, 0f));
+            Hand<HandLeft>(parts, new Vector3(-0.35f, 1.1f, 0f), hitEffect);
+            Hand<HandRight>(parts, new Vector3(0.35f, 1.1f, 0f), hitEffect);
             Part<LegLeft>(parts, new Vector3(-0.15f, 0.7f, 0f), 5f, new Vector3(0.15f, 0.4f, 0.15f));
             Part<LegRight>(parts, new Vector3(0.15f, 0.7f, 0f), 5f, new Vector3(0.15f, 0.4f, 0.15f));
-            Part<KneeLeft>(parts, new Vector3(-0.15f, 0.35f, 0f), 4f, new Vector3(0.13f, 0.35f, 0.13f));
-            Part<KneeRight>(parts, new Vector3(0.15f, 0.35f, 0f), 4f, new Vector3(0.13f, 0.35f, 0.13f));
+            Stepping(Part<KneeLeft>(parts, new Vector3(-0.15f, 0.35f, 0f), 4f, new Vector3(0.13f, 0.35f, 0.13f)), true);
+            Stepping(Part<KneeRight>(parts, new Vector3(0.15f, 0.35f, 0f), 4f, new Vector3(0.13f, 0.35f, 0.13f)), false);
             Foot<FootLeft>(parts, new Vector3(-0.15f, 0.08f, 0.05f));
             Foot<FootRight>(parts, new Vector3(0.15f, 0.08f, 0.05f));
             return body;
@@ -156,9 +158,27 @@ namespace Host
             return part;
         }
 
+        /// <summary>A lower leg that steps: while moving, the leg whose turn it is (StepHandler)
+        /// swings along the input direction and lifts, the other pushes back.</summary>
+        private static void Stepping(Component knee, bool left)
+        {
+            var step = knee.gameObject.AddComponent<AnimationObject>();
+            step.isLeft = left;
+            step.animations = new PhysicsAnimation[States];
+            for (int i = 0; i < States; i++)
+            {
+                step.animations[i] = new PhysicsAnimation
+                {
+                    forwardForce = new Vector3(0f, 5f, 20f),
+                    backwardsForce = new Vector3(0f, 0f, -10f),
+                    forceSpace = PhysicsAnimation.ForceSpace.InputDirection
+                };
+            }
+        }
+
         /// <summary>A hand: its first child is the grab point that holding and reaching pull at;
         /// it punches when nothing is held.</summary>
-        private static void Hand<T>(Transform parent, Vector3 position) where T : Component
+        private static void Hand<T>(Transform parent, Vector3 position, GameObject hitEffect) where T : Component
         {
             T hand = Part<T>(parent, position, 1f, new Vector3(0.1f, 0.1f, 0.1f));
             AssetScope.Child(hand.transform, "GrabPoint", new Vector3(0f, -0.08f, 0f)).AddComponent<ForcePosition>();
@@ -169,6 +189,7 @@ namespace Host
             punch.forceOnHit = 500f;
             punch.cd = 0.4f;
             punch.swingTime = 0.3f;
+            punch.playerHitEffect = hitEffect;
             hand.gameObject.AddComponent<MeleeSFX>();
         }
 
@@ -254,6 +275,38 @@ namespace Host
             lootArm.shoulder = armObject.transform;
             lootArm.handTransform = AssetScope.Child(armObject.transform, "Hand", new Vector3(0.35f, -0.3f, 0f)).transform;
             lootArm.armParts = new Transform[0];
+        }
+
+        /// <summary>The altar menu (blessings, cleansing, team revive): its first child is the
+        /// panel that opens; the menus under it fill in from the network player when shown.</summary>
+        private static void BuildBlessingsMenu(Transform root)
+        {
+            Transform menuRoot = Ui.Object(root, "BlessingsMenu").transform;
+            var menu = menuRoot.gameObject.AddComponent<BlessingsMenu>();
+            Transform panel = Ui.Object(menuRoot, "Panel").transform;
+            menu.menuObject = Ui.Object(panel, "Menu");
+            menu.blessingsObject = Ui.Object(panel, "Blessings");
+            menu.slotsObject = Ui.Object(panel, "Slots");
+            menu.gridObject = Ui.Object(menu.blessingsObject.transform, "Grid");
+            menu.slotsGrid = Ui.Object(menu.slotsObject.transform, "Grid");
+            menu.cleanseObject = Ui.Object(panel, "Cleanse");
+            var cleanse = menu.cleanseObject.AddComponent<CleansingMenuUI>();
+            Fields.Set(cleanse, "m_Grid", Ui.Object(menu.cleanseObject.transform, "Grid").transform);
+            Fields.Set(menu, "m_CleansingGrid", menu.cleanseObject.transform.Find("Grid"));
+            menu.reviveObject = Ui.Object(panel, "Revive");
+            var revive = menu.reviveObject.AddComponent<RessurcetPlayerMenuUI>();
+            Fields.Set(revive, "m_Grid", Ui.Object(menu.reviveObject.transform, "Grid").transform);
+            var hover = Ui.Add<BlessingStatsHover>(panel, "StatsHover");
+            hover.lineTemplate = Ui.Text(hover.transform, "Line");
+            menu.blessingStatsHover = hover;
+            Fields.Set(menu, "m_BlessButton", Ui.Button(menu.menuObject.transform, "Bless"));
+            Fields.Set(menu, "m_CleanseButton", Ui.Button(menu.menuObject.transform, "Cleanse"));
+            Fields.Set(menu, "m_ReviveButton", Ui.Button(menu.menuObject.transform, "Revive"));
+            foreach (GameObject page in new[] { menu.blessingsObject, menu.slotsObject, menu.cleanseObject, menu.reviveObject })
+            {
+                page.SetActive(false);
+            }
+            panel.gameObject.SetActive(false);
         }
 
         /// <summary>The sound and effect holders under the root.</summary>

@@ -114,6 +114,30 @@ namespace Tests
         }
 
         [Fact]
+        public void ShootingTheTrainingDummyDownCountsAKillAndTheSpawnerBringsANewDummy()
+        {
+            Player player = Spawn();
+            Gun gun = Arm(player);
+            Player dummy = OtherPlayer(player);
+            HoldStill(player);
+            HoldStill(dummy);
+            Frames(20);
+            Transform muzzle = gun.GetComponentInChildren<ShootPosition>().transform;
+            dummy.MovePlayer(muzzle.position + muzzle.forward * 6f + (dummy.m_hip.transform.position - dummy.m_torso.transform.position));
+
+            Input.Hold(KeyCode.Mouse0);
+            Engine.RunSeconds(1.5f);
+            Input.Release(KeyCode.Mouse0);
+
+            Assert.True(dummy.m_playerDeath.isDown);
+            Assert.Equal(1, PlayerDummySpawner.CurrentKills);
+            Assert.Equal("YOU KILLED A TARGET DUMMY", InventoryUI.instance.GetComponentInChildren<KillFeedback>().youKilledText.text);
+            Engine.RunSeconds(3.5f);
+            Assert.Contains(Object.FindObjectsOfType<Player>(), p => p != player && p != dummy && !p.m_playerDeath.isDown);
+            AssertNoExceptions();
+        }
+
+        [Fact]
         public void APunchThatLandsWhileTheFistSwingsHurtsAndPushesWhatItHits()
         {
             Player player = Spawn();
@@ -135,6 +159,27 @@ namespace Tests
 
             Assert.Equal(100f - fist.damageOnHit, target.CurrentHealth);
             Assert.True(target.GetComponent<Rigidbody>().velocity.z > 0f);
+            AssertNoExceptions();
+        }
+
+        [Fact]
+        public void AHeldKnifeSwingsOnClickAndItsHitOnAnotherPlayerGoesToThatPlayersHealth()
+        {
+            Player player = Spawn();
+            player.m_interactionHandler.PickUp(Drop(Host.LootPrefabs.Knife, Vector3.zero));
+            Engine.RunSeconds(1f);
+            MeleeWeapon knife = player.m_weaponHandler.rightWeapon.GetComponent<MeleeWeapon>();
+            Player dummy = OtherPlayer(player);
+            Collider torso = dummy.m_torso.GetComponent<Collider>();
+            var hit = new Collision(torso, new Vector3(0f, 0f, 10f), Vector3.zero, new ContactPoint(torso.transform.position, Vector3.back));
+
+            Input.Press(KeyCode.Mouse0);
+            Frames(5);
+            Engine.CallMessage(knife, "OnCollisionEnter", hit);
+            Engine.CallMessage(knife, "OnCollisionEnter", hit);
+
+            Assert.Equal(100f - knife.damageOnHit * PlayerDeath.globalDmgMultiplier, dummy.m_playerDeath.health, 3);
+            Assert.NotNull(GameObject.Find("Hit Effect(Clone)"));
             AssertNoExceptions();
         }
 
