@@ -32,13 +32,16 @@ namespace Host
 
             Transform model = AssetScope.Child(root.transform, "TabsUnit").transform;
             Body body = BuildBody(root.transform, LootPrefabs.HitEffect());
-            Transform hip = body.Hip.transform;
             player.bodyDamagable = body.Torso.GetComponent<Damagable>();
             player.headDamagable = body.Head.GetComponent<Damagable>();
             BuildCameraRig(root.transform, body);
             BuildEffects(root.transform);
             BuildBlessingsMenu(root.transform);
             AssetScope.Child(model, "Eyes").AddComponent<Eyes>();
+            var swapper = root.AddComponent<PlayerMaterialSwapper>();
+            Fields.Set(swapper, "m_normalRenderer", Skin(model, "Unit"));
+            Fields.Set(swapper, "m_buffRenderer", Skin(model, "BuffUnit"));
+            model.Find("BuffUnit").gameObject.SetActive(false);
             BuildArmature(model);
             BuildLootArm(root.transform, body);
 
@@ -48,7 +51,7 @@ namespace Host
             root.AddComponent<InputHandler>();
             root.AddComponent<Strength>();
             root.AddComponent<Swimming>();
-            var sitting = root.AddComponent<Sitting>();
+            root.AddComponent<Sitting>();
             root.AddComponent<Holding>().grabForce = 1f;
             root.AddComponent<WeaponHandler>();
             var interaction = root.AddComponent<InteractionHandler>();
@@ -124,6 +127,7 @@ namespace Host
             GameObject bodyObject = AssetScope.Child(root, "Body");
             bodyObject.AddComponent<PlayerStaticAnimations>();
             Transform parts = AssetScope.Child(bodyObject.transform, "Rigidbodies").transform;
+            parts.gameObject.AddComponent<RigidbodyToggler>().scaleCurve = AssetScope.Curve(0f, 0.5f, 1f, 1f);
             var body = new Body();
             body.Hip = Part<Hip>(parts, new Vector3(0f, 1f, 0f), 10f, new Vector3(0.35f, 0.25f, 0.25f));
             body.Hip.gameObject.AddComponent<Damagable>();
@@ -251,6 +255,14 @@ namespace Host
             GameObject characterCamera = AssetScope.Child(rig.transform, "UICharacterCamera", new Vector3(0f, 0f, 2f));
             characterCamera.AddComponent<Camera>().enabled = false;
             characterCamera.AddComponent<UICharacterCamera>();
+        }
+
+        /// <summary>A skinned body mesh of the model, blank.</summary>
+        private static SkinnedMeshRenderer Skin(Transform model, string name)
+        {
+            var skin = AssetScope.Child(model, name).AddComponent<SkinnedMeshRenderer>();
+            skin.sharedMaterial = new Material(Shader.Find("Standard")) { name = name };
+            return skin;
         }
 
         /// <summary>The model's bones that skinned gear is stitched onto, by name.</summary>

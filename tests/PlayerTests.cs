@@ -25,6 +25,25 @@ namespace Tests
         }
 
         [Fact]
+        public void ACurseThatDoublesThePlayersSizeRescalesTheRagdollAroundItsHip()
+        {
+            Player player = Spawn();
+            HoldStill(player);
+            float reach = Vector3.Distance(player.m_hip.transform.position, player.m_head.transform.position);
+            Engine.BuildingAssets = true;
+            var giant = new GameObject("Giant").AddComponent<Blessing_CharacterStats>();
+            giant.statMods = new CharacterStatMods { sizeMultiplier = 2f };
+            Engine.BuildingAssets = false;
+
+            player.GetComponent<CurseHandler>().ApplyCurse(giant, shouldPlayVisual: false);
+            Frames(8);
+
+            Assert.Equal(Vector3.one * 2f, player.transform.localScale);
+            Assert.Equal(2f * reach, Vector3.Distance(player.m_hip.transform.position, player.m_head.transform.position), 3);
+            AssertNoExceptions();
+        }
+
+        [Fact]
         public void HoldingForwardPushesTheRagdollAlongTheWayThePlayerLooks()
         {
             Player player = Spawn();

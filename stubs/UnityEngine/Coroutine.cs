@@ -46,7 +46,9 @@ namespace UnityEngine
                 while (m_Stack.Count > 0)
                 {
                     IEnumerator top = m_Stack.Peek();
-                    if (!top.MoveNext())
+                    bool more = top.MoveNext();
+                    if (Finished) return; // stopped while it ran (its object was deactivated)
+                    if (!more)
                     {
                         m_Stack.Pop();
                         continue;
