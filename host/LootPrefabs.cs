@@ -12,6 +12,8 @@ namespace Host
         public const int Bandage = 2;
         public const int Grenade = 3;
         public const int Knife = 4;
+        public const int Soul = 5;
+        public const int Bomb = 6;
 
         /// <summary>The loot table in index order.</summary>
         public static List<GameObject> Build() => AssetScope.Of(() =>
@@ -23,6 +25,8 @@ namespace Host
             loot.Add(Healing("Bandage", Bandage, 30f, 2f));
             loot.Add(Throwable("Grenade", Grenade, GrenadeExplosion()));
             loot.Add(Melee("Knife", Knife, HitEffect()));
+            loot.Add(Carried("Soul", Soul, Pickup.WeaponType.OtherConsumable));
+            loot.Add(Carried("Bomb", Bomb, Pickup.WeaponType.OtherConsumable));
             return loot;
         });
 
@@ -75,6 +79,14 @@ namespace Host
             AssetScope.Child(go.transform, "ShootPosition", new Vector3(0f, 0.05f, 0.45f)).AddComponent<ShootPosition>();
             Hands(go);
             return go;
+        }
+
+        /// <summary>An item that is only carried in the backpack (the match's soul and bomb drops).</summary>
+        private static GameObject Carried(string name, int index, Pickup.WeaponType type)
+        {
+            Pickup pickup = Item(name, index, 1, type, new Vector3(0.2f, 0.2f, 0.2f));
+            pickup.canExistInInventory = true;
+            return pickup.gameObject;
         }
 
         /// <summary>A healing item: used from the inventory, heals its amount after its time.</summary>
