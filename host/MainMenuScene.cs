@@ -101,6 +101,10 @@ namespace Host
             Scenes.Wire(Ui.Button(main, "Options"), transitions.GoToOptions);
             Scenes.Wire(Ui.Button(main, "Invite"), transitions.GoToInvite);
             Scenes.Wire(Ui.Button(main, "ReloadMenu"), reload.Reload);
+            GoToScene sandbox = Ui.Button(main, "Sandbox").gameObject.AddComponent<GoToScene>();
+            sandbox.sceneName = Scenes.Sandbox;
+            sandbox.goOffline = true;
+            Scenes.Wire(sandbox.GetComponent<Button>(), sandbox.GoToSceneByName);
             Button quit = Ui.Button(main, "Quit");
             Scenes.Wire(quit, quit.gameObject.AddComponent<QuitGame>().Quit);
             return main;

@@ -1,11 +1,12 @@
 // The match scenes the menu's connector loads once it has joined a room: scene 1 (Battle Royale), the
 // Brawl arenas of BrawlSceneDatabase, "DevTest" (Test), "TABG_CS" (Bomb) and "Deception_Network".
-// Each holds the match's network object, the PhotonServerHandler with the drop pickups its Awake reads
+// Each holds the options and update managers, the match's network object, the PhotonServerHandler with
+// the player prefab it spawns players from and the drop pickups its Awake reads
 // (its Awake takes over the connector's client and creates the ClientGameHandler and the update
 // queue; its Start asks the server for the world state), the player actions' edge keeper (HaxInput),
 // and the in-game menu: Escape opens the escape screen (Resume, Options, Leave, which leaves the
-// match for the menu). The world, the players, the HUD and the loot that the server's events would
-// then spawn are not part of these scenes.
+// match for the menu). The players, the HUD and the loot come from the server's events; the world
+// itself is not part of these scenes.
 using Landfall.Network;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -15,10 +16,6 @@ namespace Host
     public static class MatchScenes
     {
         public const string BattleRoyale = "BattleRoyale";
-
-        /// <summary>The loot indexes of the soul and bomb drops; no loot database ships with the
-        /// host, so they name no loot entry.</summary>
-        private const int SoulItemIndex = 1000, BombItemIndex = 1001;
 
         public static void Register()
         {
@@ -31,9 +28,14 @@ namespace Host
 
         private static void Build()
         {
+            new GameObject("Options").AddComponent<OptionsHolder>().post = ScriptableObject.CreateInstance<UnityEngine.PostProcessing.PostProcessingProfile>();
+            new GameObject("ManagedUpdateHandler").AddComponent<ManagedUpdateHandler>();
+            new GameObject("ManagedFixedUpdateHandler").AddComponent<ManagedFixedUpdateHandler>();
             var handler = new GameObject("ServerHandler").AddComponent<PhotonServerHandler>();
-            Fields.Set(handler, "m_SoulDrop", Prefabs.Pickup("SoulDrop", SoulItemIndex));
-            Fields.Set(handler, "m_BombDrop", Prefabs.Pickup("BombDrop", BombItemIndex));
+            Fields.Set(handler, "m_PlayerObject", PlayerPrefab.Build(InventoryUiPrefab.Build()));
+            LootDatabase loot = LootDatabase.Instance;
+            Fields.Set(handler, "m_SoulDrop", loot.GetDataEntry(LootPrefabs.Soul).pickup);
+            Fields.Set(handler, "m_BombDrop", loot.GetDataEntry(LootPrefabs.Bomb).pickup);
 
             GameObject menu = new GameObject("GameMenu");
             menu.AddComponent<MenuState>();

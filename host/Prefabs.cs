@@ -87,13 +87,5 @@ namespace Host
             Fields.Set(gear, "m_type", type);
             return root;
         });
-
-        /// <summary>A pickup as the match's server handler knows it: only its loot index is read.</summary>
-        public static Pickup Pickup(string name, int itemIndex) => Asset(() =>
-        {
-            var root = new GameObject(name);
-            root.AddComponent<Pickup>().m_itemIndex = itemIndex;
-            return root;
-        }).GetComponent<Pickup>();
     }
 }
