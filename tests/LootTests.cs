@@ -154,15 +154,6 @@ namespace Tests
         [Fact]
         public void TheServersLootDropsSpawnFromTheItemDatabaseAndARepeatedNetworkIndexReplacesTheOld()
         {
-            var items = ScriptableObject.CreateInstance<LootDatabase>();
-            GameObject rifle = Prefab("Rifle");
-            GameObject bandage = Prefab("Bandage");
-            Fields.Set(items, "items", new Dictionary<int, ItemDataEntry>
-            {
-                { 4, new ItemDataEntry(rifle, null, null, new ReviewData()) },
-                { 9, new ItemDataEntry(bandage, null, null, new ReviewData()) }
-            });
-            Resources.Register("Loot Database", items);
             JoinMatch(() => { });
 
             void Drop(Vector3 at, int item, int networkIndex) => Send(EventCode.LootDrop, w =>
@@ -173,15 +164,15 @@ namespace Tests
                 w.Write(item);
                 w.Write(networkIndex);
             });
-            Drop(new Vector3(1f, 2f, 3f), 4, 100);
-            Drop(new Vector3(5f, 2f, 3f), 9, 101);
-            Drop(new Vector3(7f, 2f, 3f), 9, 100);
+            Drop(new Vector3(1f, 2f, 3f), Host.LootPrefabs.Rifle, 100);
+            Drop(new Vector3(5f, 2f, 3f), Host.LootPrefabs.Bandage, 101);
+            Drop(new Vector3(7f, 2f, 3f), Host.LootPrefabs.Bandage, 100);
             Engine.RunFrame();
 
             Pickup[] spawned = Object.FindObjectsOfType<Pickup>();
             Assert.Equal(2, spawned.Length);
             Pickup replaced = spawned.Single(p => p.NetworkIndex == 100);
-            Assert.Equal("Bandage(Clone)", replaced.name);
+            Assert.Equal(Host.LootPrefabs.Bandage, replaced.m_itemIndex);
             Assert.Equal(new Vector3(7f, 2f, 3f), replaced.transform.position);
             Assert.True(replaced.GetComponent<Rigidbody>().isKinematic);
             Assert.Equal(new Vector3(5f, 2f, 3f), spawned.Single(p => p.NetworkIndex == 101).transform.position);

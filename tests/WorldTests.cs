@@ -93,7 +93,7 @@ namespace Tests
             Assert.Equal(new[] { "epic", "legendary" }, fired);
         }
 
-        private static ElevatorHandler Elevators(int floors)
+        internal static ElevatorHandler Elevators(int floors)
         {
             var handler = Make<ElevatorHandler>("Elevators");
             for (int i = 0; i < floors; i++)
@@ -176,8 +176,9 @@ namespace Tests
         // ---- J29 the ring ----
 
         /// <summary>The ring as its prefab holds it: the white and blue circles, and the gate effect with
-        /// its pillar template (a wall with its cube, ground probe and follower).</summary>
-        private static TheRing Ring(float[] sizes, float[] speeds, float baseTime)
+        /// its pillar template (a wall facing the centre at the wall radius, with its cube, ground probe
+        /// and follower).</summary>
+        internal static TheRing Ring(float[] sizes, float[] speeds, float baseTime, float wallRadius = 1000f)
         {
             var root = new GameObject("TheRing");
             root.SetActive(false);
@@ -192,9 +193,13 @@ namespace Tests
             template.transform.SetParent(gates.transform);
             var wall = new GameObject("Wall");
             wall.transform.SetParent(template.transform);
+            wall.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
             new GameObject("Cube").transform.SetParent(wall.transform);
             new GameObject("Probe").AddComponent<Raycast>().transform.SetParent(wall.transform);
-            wall.AddComponent<FollowTransform>().target = template.transform;
+            var follow = wall.AddComponent<FollowTransform>();
+            follow.target = template.transform;
+            follow.local = true;
+            follow.offset = new Vector3(0f, 0f, wallRadius);
             wall.AddComponent<GroundMover>();
             var anims = new GameObject("Anims");
             anims.transform.SetParent(template.transform);

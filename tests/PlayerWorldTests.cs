@@ -1,0 +1,420 @@
+// The world's parts that act on the player, in the offline scene of the start with the player from its
+// prefab: J23 interactables and gadgets, J29 the ring's and the lava's harm, J30 a chasing enemy, J32
+// buying in bomb mode, J36 markers and the compass, J40 pickup culling, J47 the free camera and the
+// screenshot tool.
+using System.Linq;
+using Landfall.Network;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class PlayerWorldTests : PlayerSceneTest
+    {
+        private static void Collide(MonoBehaviour target, Collider other, string message = "OnCollisionEnter")
+        {
+            Engine.CallMessage(target, message, new Collision(other, Vector3.zero, Vector3.zero));
+        }
+
+        private static Collider Part<T>(Player player) where T : Component => player.GetComponentInChildren<T>().GetComponent<Collider>();
+
+        // ---- J23 interactables and gadgets ----
+
+        [Fact]
+        public void LookingAtAButtonShowsItsPromptAndTheInteractKeyPressesIt()
+        {
+            Player player = Spawn();
+            HoldStill(player);
+            var prompts = new GameObject("KeyPrompt").AddComponent<KeyPrompts>();
+            prompts.text = prompts.gameObject.AddComponent<TextMeshProUGUI>();
+            Transform camera = player.m_playerCamera.transform;
+            var button = new GameObject("Button").AddComponent<BoxCollider>();
+            button.size = new Vector3(0.3f, 0.3f, 0.1f);
+            button.transform.position = camera.position + player.xRot.forward * 1.2f;
+            var interactable = button.gameObject.AddComponent<InteractableEvent>();
+            interactable.promt = "PRESS [ {0} ] TO CALL THE LIFT";
+            int looked = 0, used = 0, left = 0;
+            interactable.onLookEnter.AddListener(() => looked++);
+            interactable.onInteract.AddListener(() => used++);
+            interactable.onLookExit.AddListener(() => left++);
+            Aim(player, button.transform.position);
+            Frames(2);
+
+            Assert.Equal("PRESS [ F ] TO CALL THE LIFT", prompts.text.text);
+            Assert.Equal(1, looked);
+
+            Input.Press(KeyCode.F);
+            Frames(2);
+            Assert.Equal(1, used);
+            Aim(player, camera.position - player.xRot.forward * 5f + Vector3.up * 5f);
+            Frames(2);
+
+            Assert.Equal(looked, left);
+            Assert.Equal("", prompts.text.text);
+            AssertNoExceptions();
+        }
+
+        [Fact]
+        public void AKillBoxHurtsThePlayerInItOncePerCooldownUntilTheyDie()
+        {
+            Player player = Spawn();
+            HoldStill(player);
+            var box = new GameObject("KillBox").AddComponent<KillBox>();
+            box.cooldown = 1f;
+            box.dmg = 60f;
+            float hit = 60f * PlayerDeath.globalDmgMultiplier;
+            Engine.RunSeconds(1.1f);
+
+            Engine.CallMessage(box, "OnTriggerStay", Part<Torso>(player));
+            Assert.Equal(100f - hit, player.m_playerDeath.health, 3);
+            Engine.RunSeconds(0.5f);
+            Engine.CallMessage(box, "OnTriggerStay", Part<Head>(player));
+            Assert.Equal(100f - hit, player.m_playerDeath.health, 3);
+            Engine.RunSeconds(0.6f);
+            Engine.CallMessage(box, "OnTriggerStay", Part<Head>(player));
+            Assert.Equal(100f - 2f * hit, player.m_playerDeath.health, 3);
+            Assert.False(player.m_playerDeath.isDown);
+
+            Engine.RunSeconds(1.1f);
+            Engine.CallMessage(box, "OnTriggerStay", Part<Hip>(player));
+            Assert.True(player.m_playerDeath.isDown);
+            Engine.RunSeconds(0.1f);
+            Assert.True(player.m_playerDeath.dead);
+            AssertNoExceptions();
+        }
+
+        [Fact]
+        public void AJumpPlatformThrowsThePlayerUpOnlyOnceInItsShortRecovery()
+        {
+            Player player = Spawn();
+            var platform = new GameObject("JumpPlatform").AddComponent<JumpPlatform>();
+            platform.force = 50f;
+            Engine.RunSeconds(0.4f);
+            Rigidbody hip = player.m_hip.GetComponent<Rigidbody>();
+            float before = hip.velocity.y;
+
+            Collide(platform, Part<FootLeft>(player));
+            Collide(platform, Part<FootRight>(player));
+            Engine.RunFrame();
+
+            Assert.True(hip.velocity.y - before > 10f, hip.velocity.ToString());
+            Assert.True(hip.velocity.y - before < 30f, hip.velocity.ToString());
+            AssertNoExceptions();
+        }
+
+        [Fact]
+        public void AnElevatorCarriesThePlayerStandingInItToTheCalledFloor()
+        {
+            Player player = Spawn();
+            HoldStill(player);
+            ElevatorHandler elevators = WorldTests.Elevators(2);
+            Elevator[] floors = elevators.GetComponentsInChildren<Elevator>();
+            floors[1].transform.position = player.m_hip.transform.position + Vector3.down;
+            floors[0].transform.position = floors[1].transform.position + new Vector3(5f, 30f, 0f);
+            Frames(1);
+            Vector3 start = player.m_hip.transform.position;
+
+            floors[1].ComeHere();
+            floors[1].ButtonPress(0);
+            Engine.RunSeconds(1.2f);
+
+            Assert.True(Vector3.Distance(start + new Vector3(5f, 30f, 0f), player.m_hip.transform.position) < 0.5f, player.m_hip.transform.position.ToString());
+            AssertNoExceptions();
+        }
+
+        // ---- J29 ring and lava ----
+
+        [Fact]
+        public void RisingLavaHurtsThePlayerOnceItReachesTheTorsoAndLiftsTheBody()
+        {
+            Player player = Spawn();
+            HoldStill(player);
+            var lava = new GameObject("Lava").AddComponent<Lava>();
+            lava.velocity = 50f;
+            lava.mask = LayerMask.GetMask("Map");
+            Engine.RunSeconds(0.5f);
+            float lavaStart = -1f - 100f;
+
+            Assert.Equal(100f, player.m_playerDeath.health);
+            Engine.RunSeconds(2.2f);
+
+            Assert.True(lava.transform.position.y > player.m_torso.transform.position.y);
+            Assert.True(lava.transform.position.y > lavaStart + 100f);
+            Assert.True(player.m_playerDeath.health < 100f);
+            Assert.True(player.m_torso.GetComponent<Rigidbody>().velocity.y > 0f);
+            AssertNoExceptions();
+        }
+
+        [Fact]
+        public void TheFinalRingsCheckKillsThePlayerOutsideItsWallButNotInside()
+        {
+            Player player = Spawn();
+            HoldStill(player);
+            TheRing ring = WorldTests.Ring(new[] { 4000f, 2000f, 1000f, 500f }, new[] { 1f, 1f, 1f, 1f }, 10f, wallRadius: 40f);
+            int deaths = 0;
+            ring.AddOnRingDeathAction(() => deaths++);
+            ring.transform.position = player.m_hip.transform.position + new Vector3(0f, 0f, 10f);
+            Frames(2);
+
+            ring.SyncRing(2, ring.transform.position, 80f);
+            ring.StartMoving();
+            ring.SyncTime(100f);
+            Engine.RunSeconds(6f);
+            Assert.Equal(0, deaths);
+
+            player.MovePlayer(new Vector3(0f, 0f, -60f), true);
+            Engine.RunSeconds(6f);
+
+            Assert.Equal(1, deaths);
+            AssertNoExceptions();
+        }
+
+        // ---- J30 enemies ----
+
+        [Fact]
+        public void AnEnemyThatReachesThePlayerBitesFifteenEveryThirdOfASecond()
+        {
+            Player player = Spawn();
+            HoldStill(player);
+            Player enemy = Teammate(player, 0.4f);
+            var ai = enemy.gameObject.AddComponent<EnemyAI>();
+            ai.target = player.m_hip.transform;
+            ai.rotationTarget = enemy.GetComponentInChildren<RotationTarget>().transform;
+            HoldStill(enemy);
+            enemy.MovePlayer(player.m_hip.transform.position + Vector3.forward * 0.4f);
+            Frames(1);
+
+            Engine.RunSeconds(0.4f);
+            float bite = 100f - player.m_playerDeath.health;
+            Engine.RunSeconds(0.6f);
+
+            Assert.Equal(15f * PlayerDeath.globalDmgMultiplier, bite, 3);
+            Assert.Equal(100f - 3f * bite, player.m_playerDeath.health, 3);
+            Assert.True(enemy.GetComponent<InputHandler>().isSpringting);
+            AssertNoExceptions();
+        }
+
+        // ---- J32 bomb mode ----
+
+        [Fact]
+        public void BuyingAGunOfflineSpendsTheMoneyAndPutsTheGunInTheInventory()
+        {
+            Player player = Spawn();
+            HoldStill(player);
+            var money = new GameObject("Money").AddComponent<GM_Money>();
+            var button = new GameObject("BuyRifle").AddComponent<CA_ItemButton>();
+            button.item = new CA_ShopItem { item = LootDatabase.Instance.GetDataEntry(Host.LootPrefabs.Rifle).prefab, cost = 99500 };
+            Frames(2);
+
+            button.Buy();
+            Frames(2);
+            button.Buy();
+            Frames(2);
+
+            Assert.Equal(500, money.Money);
+            Assert.Equal(Host.LootPrefabs.Rifle, player.m_weaponHandler.rightWeapon.GetComponent<Pickup>().m_itemIndex);
+            AssertNoExceptions();
+        }
+
+        // ---- J36 markers, map and compass ----
+
+        /// <summary>The match's marker parts: the world pins (one per team mate) with the marker handler and
+        /// its raycaster, the compass bar, and the map on the player's HUD.</summary>
+        private static (MarkerHandler, AngleBarHandler, MapHandler) Markers(Player player)
+        {
+            var handlerObject = new GameObject("Markers");
+            handlerObject.SetActive(false);
+            var handler = handlerObject.AddComponent<MarkerHandler>();
+            handler.markers = new Marker[4];
+            for (int i = 0; i < 4; i++)
+            {
+                var pin = new GameObject("Marker" + i);
+                pin.transform.SetParent(handlerObject.transform);
+                var visual = new GameObject("Pin");
+                visual.transform.SetParent(pin.transform);
+                visual.AddComponent<MarkerVisuals>();
+                visual.AddComponent<TextMeshPro>();
+                new GameObject("Bob").AddComponent<LocalPositionShake>().transform.SetParent(visual.transform);
+                new GameObject("Pulse").AddComponent<ScaleShake>().transform.SetParent(visual.transform);
+                handler.markers[i] = new Marker { markerObject = pin.transform };
+            }
+            handlerObject.AddComponent<MarkerRaycaster>().mask = LayerMask.GetMask("Map");
+            handlerObject.SetActive(true);
+
+            var compassObject = new GameObject("AngleBar");
+            compassObject.SetActive(false);
+            var compass = compassObject.AddComponent<AngleBarHandler>();
+            compass.angleObject = new GameObject("Needle").transform;
+            compass.angleObject.SetParent(compassObject.transform);
+            compass.angleText = new GameObject("Angle").AddComponent<TextMeshProUGUI>();
+            compass.angleText.transform.SetParent(compassObject.transform);
+            for (int i = 0; i < 2; i++) new GameObject("Tick" + i).AddComponent<PhysicsScaler>().transform.SetParent(compassObject.transform);
+            compass.markerObjects = Enumerable.Range(0, 4).Select(i =>
+            {
+                var initial = new GameObject("MarkerInitial" + i).AddComponent<TextMeshProUGUI>();
+                initial.transform.SetParent(compassObject.transform);
+                return initial.transform;
+            }).ToArray();
+            compass.markers = new Marker[0];
+            compassObject.SetActive(true);
+
+            var mapObject = new GameObject("Map");
+            mapObject.SetActive(false);
+            mapObject.transform.SetParent(InventoryUI.instance.transform);
+            var images = new GameObject("Images");
+            images.transform.SetParent(mapObject.transform);
+            images.SetActive(false);
+            var pins = new GameObject("Pins");
+            pins.transform.SetParent(mapObject.transform);
+            var map = mapObject.AddComponent<MapHandler>();
+            map.mapScale = 0.5f;
+            map.playerBalls = Enumerable.Range(0, 4).Select(i => Ball(images.transform, "Player" + i)).ToArray();
+            map.markerBalls = Enumerable.Range(0, 4).Select(i => Ball(pins.transform, "Pin" + i)).ToArray();
+            mapObject.SetActive(true);
+            return (handler, compass, map);
+        }
+
+        private static Transform Ball(Transform parent, string name)
+        {
+            var ball = new GameObject(name).AddComponent<UnityEngine.UI.Image>();
+            ball.transform.SetParent(parent);
+            return ball.transform;
+        }
+
+        [Fact]
+        public void APlacedMarkerShowsInTheWorldOnTheMapAndOnTheCompassUntilItIsTakenAway()
+        {
+            Player player = Spawn();
+            HoldStill(player);
+            (MarkerHandler handler, AngleBarHandler compass, MapHandler map) = Markers(player);
+            Vector3 spot = player.m_hip.transform.position + new Vector3(20f, -1f, 0f);
+            spot.y = 0f;
+            Aim(player, spot);
+            Frames(2);
+
+            Input.Press(KeyCode.E);
+            Frames(2);
+
+            Marker marker = handler.markers[0];
+            Assert.True(marker.active);
+            Ray aim = new Ray(player.m_playerCamera.transform.position, spot - player.m_playerCamera.transform.position);
+            Vector3 onAim = marker.position - Vector3.up;
+            Assert.True(Vector3.Cross(aim.direction, onAim - aim.origin).magnitude < 0.01f, marker.position.ToString());
+            Assert.InRange(onAim.x - aim.origin.x, 5f, 20f);
+            Assert.True(marker.markerObject.gameObject.activeSelf);
+            Assert.Equal(marker.position, marker.markerObject.GetChild(0).position);
+            Assert.Equal("Player", marker.markerObject.GetComponentInChildren<TextMeshPro>().text);
+            Assert.True(map.markerBalls[0].gameObject.activeSelf);
+            Assert.Equal(new Vector3(marker.position.x, marker.position.z, 0f) * 0.5f, map.markerBalls[0].localPosition);
+            Assert.True(compass.markerObjects[0].gameObject.activeSelf);
+            Assert.Equal("Z", compass.markerObjects[0].GetComponent<TextMeshProUGUI>().text);
+            Assert.Equal("90", compass.angleText.text);
+
+            Input.Press(KeyCode.M);
+            Frames(2);
+            Assert.True(map.transform.GetChild(0).gameObject.activeSelf);
+            Vector3 torso = player.m_torso.transform.position;
+            Assert.Equal(new Vector3(torso.x, torso.z, 0f) * 0.5f, map.playerBalls[0].localPosition);
+            Input.Press(KeyCode.Escape);
+            Frames(2);
+            Assert.False(map.transform.GetChild(0).gameObject.activeSelf);
+
+            Aim(player, player.m_playerCamera.transform.position + Vector3.up * 10f + player.xRot.forward);
+            Frames(1);
+            Input.Press(KeyCode.E);
+            Frames(2);
+
+            Assert.False(marker.active);
+            Assert.False(marker.markerObject.gameObject.activeSelf);
+            Assert.False(map.markerBalls[0].gameObject.activeSelf);
+            Assert.False(compass.markerObjects[0].gameObject.activeSelf);
+            AssertNoExceptions();
+        }
+
+        // ---- J40 pickup culling ----
+
+        [Fact]
+        public void PickupsFarFromThePlayerAreSwitchedOffAndComeBackWhenNear()
+        {
+            Player player = Spawn();
+            HoldStill(player);
+            Pickup far = Drop(Host.LootPrefabs.RifleAmmo, player.m_hip.transform.position + new Vector3(30f, 0f, 0f));
+            Pickup near = Drop(Host.LootPrefabs.RifleAmmo, player.m_hip.transform.position + new Vector3(3f, 0f, 0f));
+            far.shouldNotBeCulled = false;
+            Engine.RunSeconds(0.5f);
+
+            Assert.False(far.gameObject.activeSelf);
+            Assert.True(near.gameObject.activeSelf);
+
+            player.MovePlayer(new Vector3(27f, 0f, 0f), true);
+            Engine.RunSeconds(0.5f);
+
+            Assert.True(far.gameObject.activeSelf);
+            AssertNoExceptions();
+        }
+
+        // ---- J47 debug tools ----
+
+        [Fact]
+        public void TheFreeCameraTakesControlFromThePlayerFliesAlongTheViewAndGivesControlBack()
+        {
+            Player player = Spawn();
+            HoldStill(player);
+            GodCam cam = player.GetComponentInChildren<GodCam>(true);
+            player.xRot.rotation = Quaternion.Euler(0f, 90f, 0f);
+            Frames(1);
+
+            cam.enabled = true;
+            Assert.False(player.GetComponent<HasControl>().hasControl);
+            Vector3 start = cam.transform.position;
+            Input.Hold(KeyCode.W);
+            Engine.RunSeconds(1f);
+            Input.Release(KeyCode.W);
+            Vector3 flown = cam.transform.position - start;
+            cam.enabled = false;
+
+            Assert.True(flown.x > 0.5f, flown.ToString());
+            Assert.True(Mathf.Abs(flown.z) < 0.05f * flown.x, flown.ToString());
+            Assert.True(player.GetComponent<HasControl>().hasControl);
+            AssertNoExceptions();
+        }
+
+        [Fact]
+        public void TheScreenshotToolFreezesTimeHidesTheHudAndCyclesItsCameras()
+        {
+            Player player = Spawn();
+            HoldStill(player);
+            var tool = new GameObject("ScreenShotTool").AddComponent<ScreenShotTool>();
+            var rig = new GameObject("Rig");
+            rig.transform.SetParent(tool.transform);
+            rig.SetActive(false);
+            Camera[] cameras = Enumerable.Range(0, 3).Select(i =>
+            {
+                var c = new GameObject("Cam" + i).AddComponent<Camera>();
+                c.transform.SetParent(i == 0 ? rig.transform : tool.transform);
+                return c;
+            }).ToArray();
+            Frames(1);
+            Assert.Equal(new[] { true, false, false }, cameras.Select(c => c.gameObject.activeSelf));
+
+            Input.Press(KeyCode.B);
+            Frames(1);
+            Assert.Equal(0f, Time.timeScale);
+            Assert.True(rig.activeSelf);
+            Assert.False(InventoryUI.instance.gameObject.activeSelf);
+            Assert.Equal(player.m_playerCamera.transform.position - rig.transform.forward * 5f, rig.transform.position);
+            Input.Press(KeyCode.LeftArrow);
+            Frames(1);
+            Assert.Equal(new[] { false, false, true }, cameras.Select(c => c.gameObject.activeSelf));
+
+            Frames(1);
+            Input.Press(KeyCode.B);
+            Frames(1);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.False(rig.activeSelf);
+            Assert.True(InventoryUI.instance.gameObject.activeSelf);
+            AssertNoExceptions();
+        }
+    }
+}
