@@ -51,6 +51,29 @@ namespace Tests
         }
 
         [Fact]
+        public void RoundsAndTheMatchEndAsWinsOrLossesForTheLocalPlayersGroup()
+        {
+            var fired = new List<string>();
+            JoinMatch(() =>
+            {
+                new GameObject("WinRound").AddComponent<GM_WinRound>().unityEvent = Counted(fired, "won round");
+                new GameObject("LoseRound").AddComponent<GM_LoseRound>().unityEvent = Counted(fired, "lost round");
+                new GameObject("WinGame").AddComponent<GM_WinGame>().unityEvent = Counted(fired, "won game");
+                new GameObject("LoseGame").AddComponent<GM_LoseGame>().unityEvent = Counted(fired, "lost game");
+                new GameObject("Timer").AddComponent<GM_Timer>();
+            });
+            JoinAsLocalPlayer(3, 3, Vector3.up);
+            OtherPlayerJoins(7, 7, "Ann");
+
+            SendState(GameState.RoundOver, w => { w.Write((byte)7); w.Write((byte)RoundOverCause.Kill); });
+            SendState(GameState.RoundOver, w => { w.Write((byte)3); w.Write((byte)RoundOverCause.Kill); });
+            SendState(GameState.Ended, w => w.Write((byte)7));
+
+            Assert.Equal(new[] { "lost round", "won round", "lost game" }, fired);
+            Assert.True(PhotonServerHandler.instance.GameEnded);
+        }
+
+        [Fact]
         public void APlayerSpawnGetsTheHeadMultiplierOnlyWhileTheSpawnHookIsActive()
         {
             var hooks = Make<GM_SpawnPlayerAction>("Hooks");
@@ -138,6 +161,49 @@ namespace Tests
             Assert.Equal("00:31", label.text);
             Engine.RunSeconds(35f);
             Assert.Equal("00:00", label.text);
+        }
+
+        [Fact]
+        public void TheServerSetsOnlyTheLocalPlayersMoneyAndABombThatGoesOffEndsTheRoundWithABlast()
+        {
+            TextMeshProUGUI label = null;
+            PhotonServerHandler handler = JoinMatch(() =>
+            {
+                new GameObject("Money").AddComponent<GM_Money>();
+                label = new GameObject("MoneyText").AddComponent<TextMeshProUGUI>();
+                label.gameObject.AddComponent<GM_MoneyText>();
+                new GameObject("Timer").AddComponent<GM_Timer>();
+            });
+            Engine.BuildingAssets = true;
+            Fields.Set(handler, "m_BombPlantedDrop", new GameObject("PlantedBomb"));
+            Fields.Set(handler, "m_BombExplosion", new GameObject("Blast"));
+            Engine.BuildingAssets = false;
+            JoinAsLocalPlayer(3, 3, Vector3.up);
+
+            Send(EventCode.MoneyChanged, w =>
+            {
+                w.Write((byte)2);
+                w.Write((byte)7);
+                w.Write(500);
+                w.Write((byte)3);
+                w.Write(1200);
+            });
+            Assert.Equal("$1200", label.text);
+
+            Send(EventCode.BombPlanted, ParameterCode.Data, w =>
+            {
+                w.Write((byte)7);
+                w.Write(4f);
+                w.Write(0f);
+                w.Write(6f);
+                w.Write(40f);
+            });
+            GameObject bomb = GameObject.Find("PlantedBomb(Clone)");
+            SendState(GameState.RoundOver, w => { w.Write((byte)7); w.Write((byte)RoundOverCause.BombExploded); });
+
+            Assert.False(bomb);
+            Assert.Equal(new Vector3(4f, 0f, 6f), GameObject.Find("Blast(Clone)").transform.position);
+            Assert.Equal("00:00", GameObject.Find("Timer").GetComponent<GM_Timer>().displayTime);
         }
 
         [Fact]

@@ -92,5 +92,70 @@ namespace Tests
                 write?.Invoke(w);
             });
         }
+
+        /// <summary>The server's answer to the match's world-state request: the local player (at that index
+        /// and group, at the spawn point, alive on foot with full health), no other players, loot or
+        /// vehicles, no rings, endless lives, the kills to win, and the game state.</summary>
+        protected static Player JoinAsLocalPlayer(byte index, byte group, Vector3 spawn, GameState state = GameState.WaitingForPlayers, ushort killsToWin = 10)
+        {
+            // The ring prefab the handler spawns from the answer's ring settings (the start's match scene has none).
+            Engine.BuildingAssets = true;
+            GameObject ring = WorldTests.Ring(new[] { 4000f, 2000f }, new[] { 1f, 1f }, 10f).gameObject;
+            Engine.BuildingAssets = false;
+            Host.Fields.Set(PhotonServerHandler.instance, "m_TheRing", ring);
+            LocalGameServer.SendEvent((byte)EventCode.PlayerJoined, new Dictionary<byte, object> { { ClientActions.SwedishDataKey, Payload(w =>
+            {
+                w.Write(index);
+                w.Write(group);
+                w.Write("Tester");
+                w.Write(PhotonServerConnector.Client.UserId);
+                w.Write(false);
+                w.Write(spawn.x);
+                w.Write(spawn.y);
+                w.Write(spawn.z);
+                w.Write(0f);
+                w.Write(false);
+                w.Write(false);
+                w.Write(100f);
+                w.Write(false);
+                w.Write((byte)0);
+                w.Write(0);
+                w.Write(0);
+                w.Write(0.5f);
+                w.Write(0f);
+                w.Write(0f);
+                w.Write((byte)0);
+                w.Write(int.MaxValue);
+                w.Write(killsToWin);
+                w.Write((byte)state);
+            }) } });
+            Engine.RunFrame();
+            Engine.RunFrame();
+            return Player.localPlayer;
+        }
+
+        /// <summary>Another player joining the match after the local one.</summary>
+        protected static void OtherPlayerJoins(byte index, byte group, string name)
+        {
+            Send(EventCode.PlayerJoined, ClientActions.SwedishDataKey, w =>
+            {
+                w.Write(index);
+                w.Write(group);
+                w.Write(name);
+                w.Write("other-" + index);
+                w.Write(0);
+                w.Write(false);
+            });
+        }
+
+        private static byte[] Payload(Action<BinaryWriter> write)
+        {
+            var payload = new MemoryStream();
+            using (var writer = new BinaryWriter(payload))
+            {
+                write(writer);
+            }
+            return payload.ToArray();
+        }
     }
 }
