@@ -195,6 +195,77 @@ namespace Tests
             AssertNoExceptions();
         }
 
+        [Fact]
+        public void TheBossChasesThePlayerInItsFirstPhaseThenBleedsOutInTheNextAndItsDeathIsAnnounced()
+        {
+            Player player = Spawn();
+            HoldStill(player);
+            // The boss unit's prefab: the dummy with its model where the boss controller paints it.
+            Engine.BuildingAssets = true;
+            GameObject unit = Object.Instantiate(Object.FindObjectOfType<PlayerDummySpawner>().player);
+            var model = new GameObject("Model").transform;
+            model.SetParent(unit.transform.Find("Body"));
+            unit.transform.Find("TabsUnit").SetParent(model);
+            model.Find("TabsUnit").gameObject.AddComponent<SkinnedMeshRenderer>();
+            Engine.BuildingAssets = false;
+
+            var root = new GameObject("Boss");
+            root.SetActive(false);
+            var boss = root.AddComponent<BossController>();
+            boss.playerPrefab = unit.GetComponent<Player>();
+            boss.gear = new Gear[0];
+            boss.stats = new CharacterStatMods();
+            boss.bodyMat = new Material(Shader.Find("Boss"));
+            boss.deathEvent = new UnityEngine.Events.UnityEvent();
+            bool announced = false;
+            boss.deathEvent.AddListener(() => announced = true);
+            BossControllerAction_Combination Phase(string name, PhaseCondition condition, BossControllerAction_CombinationInstance action, float time)
+            {
+                var phaseObject = new GameObject(name);
+                phaseObject.transform.SetParent(root.transform);
+                var phase = phaseObject.AddComponent<BossControllerActionPhase>();
+                phase.conditions = new[] { condition };
+                phase.groupInteraction = BossControllerActionPhase.MultipleConditionInteraction.Or;
+                var actionObject = new GameObject(name + "Action");
+                actionObject.transform.SetParent(phase.transform);
+                var combination = actionObject.AddComponent<BossControllerAction_Combination>();
+                combination.actions = new[] { action };
+                combination.completionType = BossControllerAction_Combination.CompletionType.Time;
+                combination.completionTime = time;
+                return combination;
+            }
+            var chase = new BossControllerAction_CombinationInstance { actionType = BossControllerAction_CombinationInstance.ActionType.GoToPlayer, sprint = true };
+            Phase("Chase", new PhaseCondition { conditionType = PhaseCondition.ConditionType.TimesCompleted, numberOfTimes = 1 }, chase, 1f);
+            var bleed = new BossControllerAction_CombinationInstance { actionType = BossControllerAction_CombinationInstance.ActionType.TakeDamagePerSecond, dmgPerSecond = 150f };
+            Phase("Bleed", new PhaseCondition { conditionType = PhaseCondition.ConditionType.Time, time = 100f }, bleed, 100f);
+            root.SetActive(true);
+            Frames(1);
+
+            Vector3 lair = player.m_hip.transform.position + new Vector3(8f, 0f, 0f);
+            boss.StartBoss(lair, Vector3.left);
+            Player unitSpawned = boss.bossUnit;
+            HoldStill(unitSpawned);
+            Engine.RunSeconds(0.5f);
+
+            Assert.False(unitSpawned.GetComponent<HasControl>().hasControl);
+            Assert.False(unitSpawned.isFriendly);
+            Assert.Same(boss.bodyMat, unitSpawned.transform.Find("Body/Model/TabsUnit").GetComponent<SkinnedMeshRenderer>().sharedMaterial);
+            InputHandler input = unitSpawned.GetComponent<InputHandler>();
+            Assert.True(input.isSpringting);
+            Assert.True(Vector3.Dot(input.inputMovementDirection.normalized, Vector3.left) > 0.95f, input.inputMovementDirection.ToString());
+            Assert.Equal(100f, unitSpawned.m_playerDeath.health);
+
+            Engine.RunSeconds(0.8f);
+            Assert.False(input.isSpringting);
+            Assert.True(unitSpawned.m_playerDeath.health < 100f);
+            Assert.False(announced);
+
+            Engine.RunSeconds(3f);
+            Assert.True(unitSpawned.m_playerDeath.dead);
+            Assert.True(announced);
+            AssertNoExceptions();
+        }
+
         // ---- J32 bomb mode ----
 
         [Fact]
