@@ -1,7 +1,10 @@
-// The project's own classes that were missing, through the code that uses them: J25 blessing
-// cooldowns, J35 chat censor, and the presentation helpers of menus (J01, J02) and doors (J23).
+// The project's own classes that were missing, through the code that uses them: J25 blessings
+// (slots, glorias, cooldowns, the fortification shield), J35 chat (talking rocks, the censor), and
+// the presentation helpers of menus (J01, J02) and doors (J23).
+using FMODUnity;
 using TMPro;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using Xunit;
 
@@ -14,6 +17,28 @@ namespace Tests
             var handler = new GameObject("Cooldowns").AddComponent<BlessingCooldownHandler>();
             handler.transform.SetParent(player);
             return handler;
+        }
+
+        /// <summary>Builds a prefab: an object outside any scene, as an asset file holds it.</summary>
+        private static GameObject Asset(System.Func<GameObject> build)
+        {
+            Engine.BuildingAssets = true;
+            try
+            {
+                return build();
+            }
+            finally
+            {
+                Engine.BuildingAssets = false;
+            }
+        }
+
+        /// <summary>A component on a new child, added after parenting so its Awake sees the root.</summary>
+        private static T Child<T>(Transform parent, string name) where T : Component
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent);
+            return go.AddComponent<T>();
         }
 
         private static Blessing_Object Blessing(Transform player, float cooldown)
@@ -100,6 +125,129 @@ namespace Tests
             Engine.RunSeconds(1f);
             Assert.InRange(fill.fillAmount, 0.7f, 0.8f);
             Assert.StartsWith("3.", text.text);
+        }
+
+        [Fact]
+        public void AnAppliedBlessingTakesItsSlotWithAGloriaAndItsTriggerFiresOnlyOffCooldown()
+        {
+            var player = new GameObject("Player").transform;
+            player.gameObject.AddComponent<PlayCatchphrase>();
+            Cooldowns(player);
+            var glorias = Child<GloriaHandler>(player, "Glorias");
+            for (int i = 0; i < 3; i++)
+            {
+                var gloria = new GameObject("Gloria" + i);
+                gloria.transform.SetParent(glorias.transform);
+                gloria.SetActive(false);
+                var renderer = gloria.AddComponent<MeshRenderer>();
+                renderer.sharedMaterial = new Material((Shader)null);
+                glorias.blessings[i] = new BlessingVisualizerInstance { root = gloria, renderers = new Renderer[] { renderer } };
+            }
+            var curses = Child<CurseHandler>(player, "Curses");
+            GameObject prefab = Asset(() =>
+            {
+                var go = new GameObject("Blessing of words2");
+                var blessing = go.AddComponent<Blessing_Object>();
+                blessing.cooldown = 3f;
+                blessing.rarity = Curse.Rarity.Rare;
+                go.AddComponent<Blessing_Trigger_CatchPhrase>().eventToCall = new UnityEvent();
+                return go;
+            });
+
+            curses.ApplyCurse(prefab.GetComponent<Curse>(), false, isCurse: false, blessingIndex: 1);
+            Engine.RunSeconds(1f);
+
+            Curse applied = curses.currentBlessings[1];
+            Assert.Equal(1, applied.GetComponent<PublicInt>().publicInt);
+            Assert.True(glorias.blessings[1].root.activeSelf);
+            Assert.Equal(Curse.rareColor, glorias.blessings[1].renderers[0].material.color);
+            int fired = 0;
+            var trigger = applied.GetComponent<Blessing_Trigger_CatchPhrase>();
+            trigger.eventToCall.AddListener(() => fired++);
+            trigger.TryDoBlessing();
+            trigger.TryDoBlessing();
+            Assert.Equal(1, fired);
+            Engine.RunSeconds(3.1f);
+            trigger.TryDoBlessing();
+            Assert.Equal(2, fired);
+
+            curses.ClearBlessing(1);
+            Engine.RunFrame();
+            Assert.False(glorias.blessings[1].root.activeSelf);
+            Assert.False(applied);
+        }
+
+        [Fact]
+        public void AFortificationShieldSoaksBulletsOnceEachAndPutsItsBlessingOnCooldownWhenBroken()
+        {
+            var player = new GameObject("Player").transform;
+            BlessingCooldownHandler cooldowns = Cooldowns(player);
+            Blessing_Object fortification = Blessing(player, 5f);
+            var shield = Child<ProjectileHitSurfaceShield>(fortification.transform, "Shield");
+            shield.gameObject.AddComponent<BoxCollider>();
+            shield.health = 50f;
+            shield.Reset();
+            Engine.RunFrame();
+
+            Fire(30f);
+            Assert.Equal(20f, shield.GetCurrentHealth());
+            Assert.False(cooldowns.IsOnCD(fortification));
+
+            Fire(30f);
+            Assert.Equal(0f, shield.GetCurrentHealth());
+            Assert.True(cooldowns.IsOnCD(fortification));
+        }
+
+        /// <summary>A bullet from 5 m in front of the shield at the origin, hitting it along +z.</summary>
+        private static void Fire(float damage)
+        {
+            var bullet = new GameObject("Bullet").AddComponent<ProjectileHit>();
+            bullet.damage = damage;
+            bullet.damageDropOffCurve = AnimationCurve.Constant(0f, 1000f, 1f);
+            bullet.objectsToSpawnOnHit = new ProjectileHitSpawn[0];
+            bullet.hitEvent = new UnityEvent();
+            Engine.RunFrame();
+            Assert.True(Physics.Raycast(new Vector3(0f, 0f, -5f), Vector3.forward, out RaycastHit hit, 10f));
+            bullet.Hit(hit);
+            Engine.RunFrame();
+            Assert.False(bullet);
+        }
+
+        [Fact]
+        public void ATalkingRockSpeaksItsTextInABubbleLetterByLetter()
+        {
+            GameObject bubble = Asset(() =>
+            {
+                var go = new GameObject("ChatPopup");
+                go.AddComponent<FollowTransform>();
+                go.AddComponent<TABGChatPopup>();
+                var text = new GameObject("Text").AddComponent<TextMeshPro>();
+                text.transform.SetParent(go.transform);
+                return go;
+            });
+            var rock = new GameObject("TalkingRock");
+            var particles = new GameObject("Particles").AddComponent<ParticleSystem>();
+            particles.transform.SetParent(rock.transform);
+            particles.gameObject.SetActive(false);
+            var talkingRock = rock.AddComponent<TalkingRock>();
+            talkingRock.m_chatPopup = bubble;
+            int sounds = RuntimeManager.PlayedOneShots.Count;
+
+            talkingRock.Init("hi you");
+            Engine.RunSeconds(4.9f);
+            Assert.Null(Object.FindObjectOfType<TABGChatPopup>());
+
+            for (int i = 0; i < 30 && !Object.FindObjectOfType<TABGChatPopup>(); i++)
+            {
+                Engine.RunFrame();
+            }
+            TMP_Text shown = Object.FindObjectOfType<TABGChatPopup>().GetComponentInChildren<TMP_Text>();
+            Assert.Equal("", shown.text);
+            Engine.RunSeconds(0.5f);
+            Assert.Equal("hi you", shown.text);
+            Assert.True(particles.gameObject.activeSelf);
+            Assert.Equal(5, RuntimeManager.PlayedOneShots.Count - sounds);
+            Assert.Equal("event:/Player/ParrotTalk", RuntimeManager.PlayedOneShots[RuntimeManager.PlayedOneShots.Count - 1].path);
         }
 
         [Fact]
