@@ -178,6 +178,29 @@ namespace Tests
         }
 
         [Fact]
+        public void CleansingACurseRemovesOneCurseOfThatNamePerCall()
+        {
+            var player = new GameObject("Player").transform;
+            Child<GloriaHandler>(player, "Glorias");
+            var curses = Child<CurseHandler>(player, "Curses");
+            GameObject prefab = Asset(() =>
+            {
+                var go = new GameObject("Curse of dust");
+                go.AddComponent<Blessing_Object>().curseName = "Curse of dust";
+                return go;
+            });
+            Curse curse = prefab.GetComponent<Curse>();
+            curses.ApplyCurse(curse, false);
+            curses.ApplyCurse(curse, false);
+
+            curses.RemoveCurse(curse);
+            Engine.RunFrame();
+
+            Assert.Single(curses.currentCurses);
+            Assert.Single(curses.GetComponentsInChildren<Curse>());
+        }
+
+        [Fact]
         public void AFortificationShieldSoaksBulletsOnceEachAndPutsItsBlessingOnCooldownWhenBroken()
         {
             var player = new GameObject("Player").transform;
