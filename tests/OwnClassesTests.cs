@@ -178,6 +178,49 @@ namespace Tests
         }
 
         [Fact]
+        public void AnAppliedBlessingPlaysItsBannerWithItsNameAndASparkleBurst()
+        {
+            var player = new GameObject("Player").transform;
+            Child<GloriaHandler>(player, "Glorias");
+            var visual = new GameObject("Banner");
+            visual.transform.SetParent(player);
+            var blessingBanner = new GameObject("Blessing");
+            blessingBanner.transform.SetParent(visual.transform);
+            blessingBanner.SetActive(false);
+            CurveAnimation bannerAnimation = blessingBanner.AddComponent<CurveAnimation>();
+            Child<TextMeshProUGUI>(blessingBanner.transform, "Name");
+            var sparkles = Child<GeneralParticleSystem>(blessingBanner.transform, "Sparkles");
+            sparkles.particle = new GameObject("Sparkle");
+            sparkles.particle.transform.SetParent(sparkles.transform);
+            sparkles.particle.SetActive(false);
+            sparkles.amount = 4;
+            var curseBanner = new GameObject("Curse");
+            curseBanner.transform.SetParent(visual.transform);
+            var curseVisual = visual.AddComponent<CurseVisual>();
+            curseVisual.blessingObject = blessingBanner;
+            curseVisual.curseObject = curseBanner;
+            var curses = Child<CurseHandler>(player, "Curses");
+            GameObject prefab = Asset(() =>
+            {
+                var go = new GameObject("Blessing of speed1");
+                go.AddComponent<Blessing_Object>().curseName = "Blessing of speed";
+                return go;
+            });
+
+            curses.ApplyCurse(prefab.GetComponent<Curse>(), true, isCurse: false);
+            Engine.RunSeconds(0.5f);
+
+            Assert.False(curseBanner.activeSelf);
+            Assert.Equal("Blessing of speed", blessingBanner.GetComponentInChildren<TextMeshProUGUI>().text);
+            Assert.Equal(CurveAnimationUse.In, bannerAnimation.currentState);
+            Assert.Equal(1, sparkles.transform.childCount);
+            Engine.RunSeconds(1.2f);
+            Assert.Equal(5, sparkles.transform.childCount);
+            Engine.RunSeconds(1.5f);
+            Assert.Equal(1, sparkles.transform.childCount);
+        }
+
+        [Fact]
         public void CleansingACurseRemovesOneCurseOfThatNamePerCall()
         {
             var player = new GameObject("Player").transform;
@@ -271,6 +314,30 @@ namespace Tests
             Assert.True(particles.gameObject.activeSelf);
             Assert.Equal(5, RuntimeManager.PlayedOneShots.Count - sounds);
             Assert.Equal("event:/Player/ParrotTalk", RuntimeManager.PlayedOneShots[RuntimeManager.PlayedOneShots.Count - 1].path);
+        }
+
+        [Fact]
+        public void TheDropVehicleChainsCopiesOfItsWormSegmentBehindItsBase()
+        {
+            var dropper = new GameObject("Dropper");
+            var dropperBase = Child<DropperBaseTag>(dropper.transform, "Base");
+            dropperBase.transform.position = new Vector3(0f, 100f, 0f);
+            var segment = Child<WormSegment>(dropperBase.transform, "Segment");
+            new GameObject("Body").transform.SetParent(segment.transform);
+            Child<Raycast>(segment.transform, "Ground");
+            Child<FollowUpNormal>(segment.transform, "Up");
+            Child<Seat>(segment.transform, "Seat");
+
+            dropper.AddComponent<SpawnDropperSegments>();
+            Engine.RunFrame();
+
+            WormSegment[] chain = dropperBase.GetComponentsInChildren<WormSegment>(true);
+            Assert.Equal(10, chain.Length);
+            float[] behind = System.Array.ConvertAll(chain, s => s.transform.position.z);
+            System.Array.Sort(behind);
+            Assert.Equal(new[] { -225f, -200f, -175f, -150f, -125f, -100f, -75f, -50f, -25f, 0f }, behind);
+            Assert.Same(segment, System.Array.Find(chain, s => s.transform.position.z == -125f));
+            Assert.Single(dropperBase.GetComponentsInChildren<Seat>(true));
         }
 
         [Fact]
