@@ -45,62 +45,6 @@ namespace Tests
             base.Dispose();
         }
 
-        /// <summary>The main menu as the start builds it, with the matchmaking part: the connector and
-        /// the objects its serialized fields point at.</summary>
-        private static void BuildMenu()
-        {
-            Scenes.BuildMainMenu();
-            Transform canvas = GameObject.Find("Canvas").transform;
-            var visibility = Ui.Add<PlayerVisibility>(canvas, "Squad");
-            visibility.players = new Transform[4];
-            visibility.playerNames = new TextMeshProUGUI[4];
-            visibility.playerBalls = new GameObject[4];
-            for (int i = 0; i < 4; i++)
-            {
-                visibility.players[i] = Ui.Object(visibility.transform, "Player" + i).transform;
-                visibility.playerNames[i] = Ui.Text(visibility.players[i], "Name");
-                visibility.playerBalls[i] = Ui.Object(visibility.players[i], "Ready");
-            }
-
-            PhotonServerConnector connector = Ui.Add<PhotonServerConnector>(canvas, "Connector");
-            foreach (string button in new[] { "m_ConnectButton", "m_ConnectEuropeButton", "m_ConnectLocalButton", "m_LeaveGroupButton" })
-            {
-                Fields.Set(connector, button, Ui.Button(canvas, button.Substring(2)));
-            }
-            Button start = Ui.Button(canvas, "Start");
-            Ui.Add<Image>(start.transform, "ReadyImage");
-            CodeAnimationTABG pulse = Ui.Add<CodeAnimationTABG>(start.transform, "Animation");
-            pulse.curve = AnimationCurve.Constant(0f, 0.5f, 0f);
-            pulse.endAnimationEvent = new UnityEngine.Events.UnityEvent();
-            Fields.Set(connector, "m_StartButton", start);
-            Fields.Set(connector, "m_RegionDropdown", Dropdown(canvas, "Region"));
-            Fields.Set(connector, "m_MatchModeDropdown", Dropdown(canvas, "MatchMode"));
-            Fields.Set(connector, "m_IPAddressField", Ui.Add<InputField>(canvas, "IPAddress"));
-            Fields.Set(connector, "m_PlayersInLobbyText", Ui.Text(canvas, "PlayersInLobby"));
-            Fields.Set(connector, "m_NumberOfPlayersOnRegionText", Ui.Text(canvas, "PlayersOnRegion"));
-            Fields.Set(connector, "m_LocalPlayerGear", Ui.Add<CharacterGearHandler>(canvas, "LocalPlayer"));
-            GameObject selector = Ui.Object(canvas, "GameModes");
-            Transform grid = Ui.Object(selector.transform, "Grid").transform;
-            foreach (GameMode mode in Enum.GetValues(typeof(GameMode)))
-            {
-                Ui.Button(grid, mode.ToString());
-            }
-            selector.SetActive(false);
-            Fields.Set(connector, "m_GameModeSelectorObject", selector);
-            Toggle fill = Ui.Add<Toggle>(canvas, "FillUpSquad");
-            Ui.Add<Image>(fill.transform, "Checkmark");
-            Fields.Set(connector, "m_FillUpSquadToggle", fill);
-        }
-
-        private static TMP_Dropdown Dropdown(Transform parent, string name)
-        {
-            TMP_Dropdown dropdown = Ui.Add<TMP_Dropdown>(parent, name);
-            RectTransform template = Ui.Object(dropdown.transform, "Template").GetComponent<RectTransform>();
-            Ui.Object(template, "Content");
-            dropdown.template = template;
-            return dropdown;
-        }
-
         private static void Click(string name)
         {
             GameObject.Find(name).GetComponent<Button>().onClick.Invoke();
@@ -116,29 +60,17 @@ namespace Tests
             };
         }
 
-        /// <summary>Loads the menu and runs frames until its client has joined the lobby of the region.</summary>
-        private static void ConnectFromTheMenu(Action buildMatch)
+        /// <summary>Loads the menu the start builds and runs frames until its client has joined the
+        /// lobby of the region.</summary>
+        private static void ConnectFromTheMenu()
         {
-            SceneManager.RegisterScene(0, "MainMenu", BuildMenu);
-            SceneManager.RegisterScene(1, "BattleRoyale", buildMatch);
+            Scenes.Register();
             SceneManager.LoadScene(0);
-            for (int i = 0; i < 600 && GameObject.Find("PlayersOnRegion").GetComponent<TMP_Text>().text != "CONNECTED TO REGION"; i++)
+            for (int i = 0; i < 600 && GameObject.Find("RegionStatus").GetComponent<TMP_Text>().text != "CONNECTED TO REGION"; i++)
             {
                 Engine.RunFrame();
             }
-            Assert.Equal("CONNECTED TO REGION", GameObject.Find("PlayersOnRegion").GetComponent<TMP_Text>().text);
-        }
-
-        /// <summary>A match scene with the server handler and the pick-up prefabs it reads on Awake.</summary>
-        private static void BuildMatch()
-        {
-            PhotonServerHandler handler = new GameObject("ServerHandler").AddComponent<PhotonServerHandler>();
-            Engine.BuildingAssets = true;
-            Pickup soul = new GameObject("Soul").AddComponent<Pickup>();
-            Pickup bomb = new GameObject("Bomb").AddComponent<Pickup>();
-            Engine.BuildingAssets = false;
-            Fields.Set(handler, "m_SoulDrop", soul);
-            Fields.Set(handler, "m_BombDrop", bomb);
+            Assert.Equal("CONNECTED TO REGION", GameObject.Find("RegionStatus").GetComponent<TMP_Text>().text);
         }
 
         [Fact]
@@ -148,9 +80,9 @@ namespace Tests
             LocalGameServer.OpenRoom("half", RoomProperties(MatchMode.SOLO, GameMode.BattleRoyale), 25);
             LocalGameServer.OpenRoom("fullest", RoomProperties(MatchMode.SOLO, GameMode.BattleRoyale), 40);
             LocalGameServer.OpenRoom("brawl", RoomProperties(MatchMode.SOLO, GameMode.Brawl), 48);
-            ConnectFromTheMenu(() => { });
+            ConnectFromTheMenu();
 
-            Click("Start");
+            Click("Ready");
             Click("BattleRoyale");
             Engine.RunFrame();
 
@@ -164,9 +96,9 @@ namespace Tests
         [Fact]
         public void WithNoRoomTheMenuCreatesOneAndTheMatchTakesTheServersEvents()
         {
-            ConnectFromTheMenu(BuildMatch);
+            ConnectFromTheMenu();
 
-            Click("Start");
+            Click("Ready");
             Click("BattleRoyale");
             Engine.RunSeconds(12f);
 

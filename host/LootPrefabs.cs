@@ -1,0 +1,213 @@
+// The loot prefabs the "Loot Database" lists (indices from 0, as the inventory expects) and the
+// projectiles they spawn: plain shapes with the components the code looks up, no art.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Host
+{
+    public static class LootPrefabs
+    {
+        public const int RifleAmmo = 0;
+        public const int Rifle = 1;
+        public const int Bandage = 2;
+        public const int Grenade = 3;
+        public const int Knife = 4;
+        public const int Soul = 5;
+        public const int Bomb = 6;
+
+        /// <summary>The loot table in index order.</summary>
+        public static List<GameObject> Build() => AssetScope.Of(() =>
+        {
+            var loot = new List<GameObject>();
+            GameObject ammo = Ammo("Rifle Ammo", RifleAmmo, 30);
+            loot.Add(ammo);
+            loot.Add(Gun("Rifle", Rifle, ammo, Bullet("Rifle Bullet", 25f, 300f)));
+            loot.Add(Healing("Bandage", Bandage, 30f, 2f));
+            loot.Add(Throwable("Grenade", Grenade, GrenadeExplosion()));
+            loot.Add(Melee("Knife", Knife, HitEffect()));
+            loot.Add(Carried("Soul", Soul, Pickup.WeaponType.OtherConsumable));
+            loot.Add(Carried("Bomb", Bomb, Pickup.WeaponType.OtherConsumable));
+            return loot;
+        });
+
+        /// <summary>A world pickup: a body, a box to look at and the Pickup.</summary>
+        private static Pickup Item(string name, int index, int quantity, Pickup.WeaponType type, Vector3 size)
+        {
+            var go = new GameObject(name);
+            var rig = go.AddComponent<Rigidbody>();
+            rig.mass = 2f;
+            go.AddComponent<BoxCollider>().size = size;
+            var pickup = go.AddComponent<Pickup>();
+            pickup.itemName = name;
+            pickup.m_itemIndex = index;
+            pickup.m_quanitity = quantity;
+            pickup.weaponType = type;
+            return pickup;
+        }
+
+        private static GameObject Ammo(string name, int index, int quantity)
+        {
+            Pickup pickup = Item(name, index, quantity, Pickup.WeaponType.Ammo, new Vector3(0.2f, 0.1f, 0.1f));
+            pickup.canExistInInventory = true;
+            return pickup.gameObject;
+        }
+
+        /// <summary>A gun: held by the hand points, fires the projectile from its shoot position,
+        /// reloads from the ammo item.</summary>
+        private static GameObject Gun(string name, int index, GameObject ammo, GameObject projectile)
+        {
+            Pickup pickup = Item(name, index, 1, Pickup.WeaponType.Weapon, new Vector3(0.08f, 0.15f, 0.8f));
+            pickup.equipSlots = Pickup.EquipSlots.WeaponSlot01 | Pickup.EquipSlots.WeaponSlot02 | Pickup.EquipSlots.WeaponSlot03;
+            pickup.prefredSlot = Pickup.EquipSlots.WeaponSlot02;
+            pickup.stackable = false;
+            GameObject go = pickup.gameObject;
+            Holdable(go, new Vector3(0.25f, 0f, 0.5f));
+            go.AddComponent<GunSFX>();
+            var recoil = go.AddComponent<Recoil>();
+            recoil.recoil = new Vector2(0f, 1f);
+            recoil.recoilCurve = AssetScope.Curve(0f, 0f, 0.1f, 1f);
+            recoil.gunForce = new Vector3(0f, 0f, -1f);
+            var gun = go.AddComponent<Gun>();
+            gun.bulletsInMag = 30;
+            gun.rateOfFire = 0.1f;
+            gun.burst = 3;
+            gun.rateOfBurst = 0.05f;
+            gun.reloadTime = 1f;
+            gun.projectile = projectile;
+            gun.m_ammoType = ammo;
+            go.AddComponent<Weapon>();
+            AssetScope.Child(go.transform, "ShootPosition", new Vector3(0f, 0.05f, 0.45f)).AddComponent<ShootPosition>();
+            Hands(go);
+            return go;
+        }
+
+        /// <summary>An item that is only carried in the backpack (the match's soul and bomb drops).</summary>
+        private static GameObject Carried(string name, int index, Pickup.WeaponType type)
+        {
+            Pickup pickup = Item(name, index, 1, type, new Vector3(0.2f, 0.2f, 0.2f));
+            pickup.canExistInInventory = true;
+            return pickup.gameObject;
+        }
+
+        /// <summary>A healing item: used from the inventory, heals its amount after its time.</summary>
+        private static GameObject Healing(string name, int index, float amount, float time)
+        {
+            Pickup pickup = Item(name, index, 1, Pickup.WeaponType.Health, new Vector3(0.15f, 0.1f, 0.15f));
+            pickup.canExistInInventory = true;
+            var healing = pickup.gameObject.AddComponent<HealingItem>();
+            healing.healingAmount = amount;
+            healing.healingTime = time;
+            return pickup.gameObject;
+        }
+
+        /// <summary>A grenade: goes into the throw slot; once thrown, its count starts and at the
+        /// end it spawns its explosion and removes itself.</summary>
+        private static GameObject Throwable(string name, int index, GameObject explosion)
+        {
+            Pickup pickup = Item(name, index, 1, Pickup.WeaponType.Grenade, new Vector3(0.1f, 0.1f, 0.1f));
+            pickup.canExistInInventory = true;
+            pickup.equipSlots = Pickup.EquipSlots.ThrowableSlot;
+            pickup.prefredSlot = Pickup.EquipSlots.ThrowableSlot;
+            GameObject go = pickup.gameObject;
+            go.AddComponent<Grenade>();
+            var spawn = go.AddComponent<SpawnObject>();
+            spawn.objectToSpawn = explosion;
+            spawn.destroyThisObject = true;
+            var count = go.AddComponent<CountEvent>();
+            count.secondsToCount = 2f;
+            count.countEvent.AddListener(spawn.Spawn);
+            count.enabled = false;
+            return go;
+        }
+
+        /// <summary>The blast a grenade leaves: explodes on its first frame, then goes away.</summary>
+        private static GameObject GrenadeExplosion()
+        {
+            var go = new GameObject("Grenade Explosion");
+            var explosion = go.AddComponent<Explosion>();
+            explosion.auto = true;
+            explosion.radius = 6f;
+            explosion.damage = 100f;
+            explosion.force = 200f;
+            go.AddComponent<RemoveAfterSeconds>().seconds = 2f;
+            return go;
+        }
+
+        /// <summary>A melee weapon: held like a gun, swings forward on attack and hurts what the
+        /// blade hits while it swings.</summary>
+        private static GameObject Melee(string name, int index, GameObject hitEffect)
+        {
+            Pickup pickup = Item(name, index, 1, Pickup.WeaponType.Weapon, new Vector3(0.05f, 0.05f, 0.5f));
+            pickup.equipSlots = Pickup.EquipSlots.WeaponSlot01 | Pickup.EquipSlots.WeaponSlot02 | Pickup.EquipSlots.WeaponSlot03;
+            pickup.prefredSlot = Pickup.EquipSlots.WeaponSlot03;
+            pickup.stackable = false;
+            GameObject go = pickup.gameObject;
+            Holdable(go, new Vector3(0.3f, 0f, 0.4f));
+            go.AddComponent<MeleeSFX>();
+            var melee = go.AddComponent<MeleeWeapon>();
+            melee.animationCurve = AssetScope.Curve(0f, 0f, 0.2f, 1f, 1f, 0f);
+            melee.force = 40f;
+            melee.damageOnHit = 40f;
+            melee.forceOnHit = 1000f;
+            melee.cd = 0.6f;
+            melee.swingTime = 0.4f;
+            melee.playerHitEffect = hitEffect;
+            go.AddComponent<Weapon>();
+            Hands(go);
+            return go;
+        }
+
+        /// <summary>The blank effect a melee hit on a player leaves for a moment.</summary>
+        public static GameObject HitEffect() => AssetScope.Of(() =>
+        {
+            var go = new GameObject("Hit Effect");
+            go.AddComponent<RemoveAfterSeconds>().seconds = 1f;
+            return go;
+        });
+
+        /// <summary>What holding a weapon needs: a body steered by PID to the holding point.</summary>
+        private static void Holdable(GameObject go, Vector3 holdingPosition)
+        {
+            go.AddComponent<DragHandler>();
+            var pid = go.AddComponent<PID>();
+            pid.maxForce = 500f;
+            pid.proportionalGain = 100f;
+            pid.differentialGain = 5f;
+            pid.maxTorque = 200f;
+            pid.proportionalGainTorque = 50f;
+            pid.differentialGainTorque = 2f;
+            var holdable = go.AddComponent<HoldableObject>();
+            holdable.holdingPosition = holdingPosition;
+            holdable.holdingRotation = Vector3.forward;
+            holdable.holdingUpRotation = Vector3.up;
+            holdable.swingAngles = new Vector2(10f, 10f);
+            holdable.twistAngles = new Vector2(-10f, 10f);
+        }
+
+        /// <summary>The hand points and the camera that draws the weapon's slot picture.</summary>
+        private static void Hands(GameObject go)
+        {
+            AssetScope.Child(go.transform, "RightHandPos", new Vector3(0f, -0.05f, -0.1f)).AddComponent<RightHandPos>();
+            AssetScope.Child(go.transform, "LeftHandPos", new Vector3(0f, -0.05f, 0.2f)).AddComponent<LeftHandPos>();
+            GameObject view = AssetScope.Child(go.transform, "EquipableCamera", new Vector3(0f, 0f, -1f));
+            view.AddComponent<Camera>().enabled = false;
+            view.AddComponent<EquipableCamera>();
+        }
+
+        /// <summary>A bullet: moves along its forward and rays from its last position for a hit.</summary>
+        private static GameObject Bullet(string name, float damage, float speed)
+        {
+            var go = new GameObject(name);
+            var hit = go.AddComponent<ProjectileHit>();
+            hit.damage = damage;
+            hit.force = 100f;
+            hit.damageDropOffCurve = AssetScope.Curve(0f, 1f, 300f, 0.5f);
+            hit.objectsToSpawnOnHit = new ProjectileHitSpawn[0];
+            go.AddComponent<MoveTransform>().startForce = new Vector3(0f, 0f, speed);
+            go.AddComponent<RaycastTrail>();
+            go.AddComponent<RandomizeRotation>();
+            go.AddComponent<RemoveAfterSeconds>().seconds = 5f;
+            return go;
+        }
+    }
+}

@@ -1,0 +1,54 @@
+// The match scenes the menu's connector loads once it has joined a room: scene 1 (Battle Royale), the
+// Brawl arenas of BrawlSceneDatabase, "DevTest" (Test), "TABG_CS" (Bomb) and "Deception_Network".
+// Each holds the options and update managers, the match's network object, the PhotonServerHandler with
+// the player prefab it spawns players from and the drop pickups its Awake reads
+// (its Awake takes over the connector's client and creates the ClientGameHandler and the update
+// queue; its Start asks the server for the world state), the player actions' edge keeper (HaxInput),
+// and the in-game menu: Escape opens the escape screen (Resume, Options, Leave, which leaves the
+// match for the menu). The players, the HUD and the loot come from the server's events; the world
+// itself is not part of these scenes.
+using Landfall.Network;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Host
+{
+    public static class MatchScenes
+    {
+        public const string BattleRoyale = "BattleRoyale";
+
+        public static void Register()
+        {
+            SceneManager.RegisterScene(1, BattleRoyale, Build);
+            string[] named = { "DevTest", "TABG_CS", "Deception_Network" };
+            int index = 2;
+            foreach (string scene in named) SceneManager.RegisterScene(index++, scene, Build);
+            foreach (string scene in Databases.BrawlScenes) SceneManager.RegisterScene(index++, scene, Build);
+        }
+
+        private static void Build()
+        {
+            new GameObject("Options").AddComponent<OptionsHolder>().post = ScriptableObject.CreateInstance<UnityEngine.PostProcessing.PostProcessingProfile>();
+            new GameObject("ManagedUpdateHandler").AddComponent<ManagedUpdateHandler>();
+            new GameObject("ManagedFixedUpdateHandler").AddComponent<ManagedFixedUpdateHandler>();
+            var handler = new GameObject("ServerHandler").AddComponent<PhotonServerHandler>();
+            Fields.Set(handler, "m_PlayerObject", PlayerPrefab.Build(InventoryUiPrefab.Build()));
+            LootDatabase loot = LootDatabase.Instance;
+            Fields.Set(handler, "m_SoulDrop", loot.GetDataEntry(LootPrefabs.Soul).pickup);
+            Fields.Set(handler, "m_BombDrop", loot.GetDataEntry(LootPrefabs.Bomb).pickup);
+
+            GameObject menu = new GameObject("GameMenu");
+            menu.AddComponent<MenuState>();
+            var transitions = menu.AddComponent<MenuTransitions>();
+            menu.AddComponent<InGameMenuTransitions>();
+            menu.AddComponent<HaxInput>();
+            Transform canvas = Ui.Object(null, "Canvas").transform;
+            GameObject escape = Ui.Object(canvas, "EscapePanel", false);
+            Scenes.Wire(Ui.Button(escape.transform, "Resume"), transitions.GoToMain);
+            Scenes.Wire(Ui.Button(escape.transform, "Options"), transitions.GoToOptions);
+            Scenes.Wire(Ui.Button(escape.transform, "Leave"), () => handler.Disconnect(true));
+            menu.AddComponent<TransitionEscape>().obj = escape;
+            menu.AddComponent<TransitionOptions>().obj = MainMenuScene.BuildOptions(canvas, transitions);
+        }
+    }
+}
