@@ -1,0 +1,274 @@
+// The project's own classes that were missing, on the offline player of the start: J25 the
+// fortification blessing, J35 chat, J16 blessings that ride on bullets, J20 the progress bar of a
+// heal, J26 status effects through the mended damage calls, J44 a blinding light.
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    public class OwnPlayerTests : PlayerSceneTest
+    {
+        private static T Part<T>(Transform parent, string name) where T : Component
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent, false);
+            return go.AddComponent<T>();
+        }
+
+        /// <summary>Builds a prefab: an object outside any scene, as an asset file holds it.</summary>
+        private static GameObject Asset(System.Func<GameObject> build)
+        {
+            Engine.BuildingAssets = true;
+            try
+            {
+                return build();
+            }
+            finally
+            {
+                Engine.BuildingAssets = false;
+            }
+        }
+
+        /// <summary>
+        /// The offline scene of the start (ground, managers, rifle and ammo), with a player prefab
+        /// that also holds the parts these jobs look up: the blessing cooldowns and glorias, the chat
+        /// (its input under the inventory screen) and the screen effects; an event system for the chat.
+        /// </summary>
+        private static Player SpawnWithOwnParts()
+        {
+            if (Resources.Load("Loot Database") == null) Host.GameResources.Register();
+            new GameObject("HaxInput").AddComponent<HaxInput>();
+            new GameObject("Options").AddComponent<OptionsHolder>().post = ScriptableObject.CreateInstance<UnityEngine.PostProcessing.PostProcessingProfile>();
+            new GameObject("ManagedUpdateHandler").AddComponent<ManagedUpdateHandler>();
+            new GameObject("ManagedFixedUpdateHandler").AddComponent<ManagedFixedUpdateHandler>();
+            new GameObject("EventSystem").AddComponent<EventSystem>();
+            var ground = new GameObject("Ground");
+            ground.layer = LayerMask.NameToLayer("Map");
+            ground.AddComponent<BoxCollider>().size = new Vector3(200f, 1f, 200f);
+            ground.transform.position = new Vector3(0f, -0.5f, 0f);
+
+            GameObject inventory = Host.InventoryUiPrefab.Build();
+            GameObject prefab = Host.PlayerPrefab.Build(inventory);
+            Asset(() =>
+            {
+                var chatInput = Part<TABGInputTag>(inventory.transform.Find("GameUI"), "Chat");
+                chatInput.gameObject.AddComponent<PhysicsScaler>();
+                Part<TMP_InputField>(chatInput.transform, "ChatInput");
+
+                Transform blessings = Part<BlessingCooldownHandler>(prefab.transform, "Blessings").transform;
+                var glorias = blessings.gameObject.AddComponent<GloriaHandler>();
+                for (int i = 0; i < 3; i++)
+                {
+                    var renderer = Part<MeshRenderer>(blessings, "Gloria" + i);
+                    renderer.sharedMaterial = new Material((Shader)null);
+                    renderer.gameObject.SetActive(false);
+                    glorias.blessings[i] = new BlessingVisualizerInstance { root = renderer.gameObject, renderers = new Renderer[] { renderer } };
+                }
+
+                var bubble = new GameObject("ChatPopup");
+                bubble.AddComponent<FollowTransform>();
+                bubble.AddComponent<TABGChatPopup>();
+                Part<TextMeshPro>(bubble.transform, "Text");
+                prefab.AddComponent<TABGChat>().m_preChatPopup = bubble;
+
+                var effects = Part<StunEffect>(prefab.transform, "ScreenEffects");
+                effects.overlay = Part<Image>(effects.transform, "Overlay");
+                effects.gameObject.AddComponent<VisualEffects>();
+                return prefab;
+            });
+            Object.Instantiate(prefab, Vector3.zero, Quaternion.identity);
+            LootDatabase loot = LootDatabase.Instance;
+            Host.OfflineScene.Spawn(loot, Host.LootPrefabs.Rifle, new Vector3(0f, 0.2f, 2f));
+            Host.OfflineScene.Spawn(loot, Host.LootPrefabs.RifleAmmo, new Vector3(1f, 0.2f, 2f));
+            Engine.RunFrame();
+            return Player.localPlayer;
+        }
+
+        [Fact]
+        public void ChatTypedByThePlayerShowsOverItsHeadWithoutTagsAndCensored()
+        {
+            Player player = SpawnWithOwnParts();
+            TMP_InputField input = InventoryUI.instance.GetComponentInChildren<TMP_InputField>();
+
+            Input.Press(KeyCode.Return);
+            Frames(2);
+            Assert.True(TABGChat.inChat);
+            input.text = "<b>gg, sh1t aim";
+            Input.Press(KeyCode.Return);
+            Frames(2);
+            Assert.False(TABGChat.inChat);
+            Assert.Equal("", input.text);
+            Engine.RunSeconds(1f);
+
+            TMP_Text bubble = player.GetComponentInChildren<TABGChatPopup>().GetComponentInChildren<TMP_Text>();
+            Assert.Equal("b>gg, **** aim", bubble.text);
+            AssertNoExceptions();
+        }
+
+        [Fact]
+        public void AFortificationShieldRisesWhileThePlayerStandsAndBreaksIntoCooldownUnderFire()
+        {
+            Player player = SpawnWithOwnParts();
+            HoldStill(player);
+            GameObject prefab = Asset(() =>
+            {
+                var go = new GameObject("Blessing of fortification2");
+                go.AddComponent<Blessing_Object>().cooldown = 2f;
+                var fortification = go.AddComponent<Blessing_Fortification>();
+                fortification.chargeTime = 0.5f;
+                fortification.rimRend = Part<MeshRenderer>(go.transform, "Rim");
+                fortification.rimRend.sharedMaterial = new Material((Shader)null);
+                Transform pivot = new GameObject("Pivot").transform;
+                pivot.SetParent(go.transform, false);
+                pivot.localPosition = new Vector3(0f, 1f, 3f);
+                var shield = Part<ProjectileHitSurfaceShield>(pivot, "Shield");
+                shield.health = 50f;
+                shield.gameObject.AddComponent<BoxCollider>().size = new Vector3(3f, 3f, 0.2f);
+                shield.gameObject.AddComponent<CurveAnimation>();
+                return go;
+            });
+            var curses = player.GetComponent<CurseHandler>();
+            curses.ApplyCurse(prefab.GetComponent<Curse>(), false, isCurse: false);
+            Curse blessing = curses.currentBlessings[0];
+            var shield = blessing.GetComponentInChildren<ProjectileHitSurfaceShield>();
+
+            for (int i = 0; i < 60; i++)
+            {
+                Engine.RunFrame();
+                TouchGround(player);
+            }
+            Assert.Equal(CurveAnimationUse.In, shield.GetComponent<CurveAnimation>().currentState);
+            Assert.Equal(Vector3.one, shield.transform.localScale);
+            Assert.Equal(50f, shield.GetCurrentHealth());
+
+            Shoot(shield.transform.position, 30f);
+            Assert.True(shield.gameObject.activeSelf);
+            Shoot(shield.transform.position, 30f);
+            Frames(1);
+            Assert.False(shield.gameObject.activeSelf);
+
+            Engine.RunSeconds(2.1f);
+            Assert.True(shield.gameObject.activeSelf);
+            Assert.InRange(shield.GetCurrentHealth(), 49f, 50f);
+            AssertNoExceptions();
+        }
+
+        /// <summary>A bullet hitting the point from 5 m further along +z.</summary>
+        private static void Shoot(Vector3 point, float damage)
+        {
+            var bullet = new GameObject("Bullet").AddComponent<ProjectileHit>();
+            bullet.damage = damage;
+            bullet.damageDropOffCurve = AnimationCurve.Constant(0f, 1000f, 1f);
+            bullet.objectsToSpawnOnHit = new ProjectileHitSpawn[0];
+            bullet.hitEvent = new UnityEngine.Events.UnityEvent();
+            Frames(1);
+            Assert.True(Physics.Raycast(point + Vector3.forward * 5f, Vector3.back, out RaycastHit hit, 10f));
+            bullet.Hit(hit);
+        }
+
+        [Fact]
+        public void BlessingsPutTheirObjectOnTheNextBulletAndTheirHitSpawnsOnEveryBullet()
+        {
+            Player player = SpawnWithOwnParts();
+            Gun gun = Arm(player);
+            GameObject rider = Asset(() => new GameObject("Rider"));
+            GameObject spark = Asset(() => new GameObject("Spark"));
+            GameObject prefab = Asset(() =>
+            {
+                var go = new GameObject("Blessing of riders3");
+                go.AddComponent<Blessing_Object>();
+                var toBullet = go.AddComponent<Blessing_AddObjectToBullet>();
+                toBullet.objectToAdd = rider;
+                toBullet.onlyOnce = true;
+                go.AddComponent<Blessing_AddObjectToBulletHit>().objectsToAdd = new[] { new ProjectileHitSpawn { effectObject = spark, any = true } };
+                return go;
+            });
+            player.GetComponent<CurseHandler>().ApplyCurse(prefab.GetComponent<Curse>(), false, isCurse: false);
+
+            Input.Press(KeyCode.Mouse0);
+            Frames(1);
+            ProjectileHit first = Object.FindObjectOfType<ProjectileHit>();
+            Assert.Equal("Rider", first.transform.GetChild(first.transform.childCount - 1).name.Replace("(Clone)", ""));
+            Assert.Contains(first.objectsToSpawnOnHit, s => s.effectObject == spark);
+            int childrenOfABullet = first.transform.childCount - 1;
+
+            Frames(30);
+            Input.Press(KeyCode.Mouse0);
+            Frames(1);
+            ProjectileHit second = System.Array.Find(Object.FindObjectsOfType<ProjectileHit>(), b => b != first);
+            Assert.Equal(childrenOfABullet, second.transform.childCount);
+            Assert.Contains(second.objectsToSpawnOnHit, s => s.effectObject == spark);
+            Assert.Equal(28, gun.bullets);
+            AssertNoExceptions();
+        }
+
+        [Fact]
+        public void TheProgressBarFillsWhileAHealRunsAndStaysEmptyOnceItIsCanceled()
+        {
+            Player player = SpawnWithOwnParts();
+            HoldStill(player);
+            var bar = InventoryUI.instance.GetComponentInChildren<ProgressBar>();
+            player.m_playerDeath.TakeDamage(Vector3.up * 80f, player.m_hip.transform.position);
+
+            player.m_healing.StartHealing(30f, 2f);
+            Engine.RunSeconds(0.5f);
+            Assert.True(bar.isProgressing);
+            Assert.InRange(bar.fill.fillAmount, 0.2f, 0.3f);
+
+            player.MovePlayer(Vector3.forward * 2f, true);
+            Frames(5);
+            Assert.False(bar.isProgressing);
+            Assert.Equal(0f, bar.fill.fillAmount);
+            Assert.Equal("Canceled", bar.messageText.text);
+            Engine.RunSeconds(1.1f);
+            Assert.Equal("", bar.messageText.text);
+            AssertNoExceptions();
+        }
+
+        [Fact]
+        public void ASlowEffectSlowsThePlayerForItsTimeAndFireBurnsItsDamageOverItsTime()
+        {
+            Player player = SpawnWithOwnParts();
+            HoldStill(player);
+            var effects = player.GetComponentInChildren<PlayerEffects>();
+
+            effects.CallNetworkedMiscEffect(PlayerEffectType.MovementSlow, 0.5f, 1f);
+            effects.CallNetworkedMiscEffect(PlayerEffectType.Fire, 30f, 2f);
+            Engine.RunSeconds(0.5f);
+            Assert.Equal(0.5f, player.stats.speedMultiplier);
+
+            Engine.RunSeconds(2f);
+            Assert.Equal(1f, player.stats.speedMultiplier);
+            // Eight ticks of an eighth each, the last of which may fall after the end of the time.
+            Assert.InRange(player.m_playerDeath.health, 100f - 30f * PlayerDeath.globalDmgMultiplier, 100f - 30f * 7f / 8f * PlayerDeath.globalDmgMultiplier + 0.01f);
+            AssertNoExceptions();
+        }
+
+        [Fact]
+        public void ABlindingLightWhitesOutTheViewOfAPlayerFacingItAndTheGlareWearsOff()
+        {
+            Player player = SpawnWithOwnParts();
+            Transform view = player.m_playerCamera.transform;
+            var light = new GameObject("Flashbang").AddComponent<BlindingLightEffect>();
+            light.transform.position = view.position + view.forward * 4f;
+            light.transform.rotation = Quaternion.LookRotation(-view.forward);
+            light.aoeCurve = AnimationCurve.Constant(0f, 180f, 1f);
+            light.lookAtCurve = AnimationCurve.Constant(0f, 180f, 1f);
+            light.rangeCurve = AnimationCurve.Linear(0f, 1f, 8f, 0f);
+            light.amount = 4f;
+            Image overlay = player.GetComponentInChildren<StunEffect>().overlay;
+
+            light.Blind();
+            Frames(1);
+            Assert.True(overlay.enabled);
+            Assert.Equal(1f, overlay.color.a);
+
+            Engine.RunSeconds(2.2f);
+            Assert.False(overlay.enabled);
+            AssertNoExceptions();
+        }
+    }
+}
