@@ -77,6 +77,10 @@ namespace Tests
                 var effects = Part<StunEffect>(prefab.transform, "ScreenEffects");
                 effects.overlay = Part<Image>(effects.transform, "Overlay");
                 effects.gameObject.AddComponent<VisualEffects>();
+                var blackScreen = Part<BlackScreen>(prefab.transform, "BlackScreen");
+                blackScreen.img = Part<Image>(blackScreen.transform, "Black");
+                blackScreen.img.enabled = false;
+                blackScreen.curve = AnimationCurve.Linear(0f, 1f, 1f, 0f);
                 return prefab;
             });
             Object.Instantiate(prefab, Vector3.zero, Quaternion.identity);
@@ -202,6 +206,86 @@ namespace Tests
             Assert.Equal(childrenOfABullet, second.transform.childCount);
             Assert.Contains(second.objectsToSpawnOnHit, s => s.effectObject == spark);
             Assert.Equal(28, gun.bullets);
+            AssertNoExceptions();
+        }
+
+        [Fact]
+        public void TheRiflesBoltKicksBackOnEachShotAndItsScopeRailStaysHiddenWithoutAScope()
+        {
+            Host.GameResources.Register();
+            GameObject rifle = LootDatabase.Instance.GetDataEntry(Host.LootPrefabs.Rifle).pickup.gameObject;
+            Asset(() =>
+            {
+                var bolt = Part<MovingWeaponPart>(rifle.transform, "Bolt");
+                bolt.movement = new Vector3(0f, 0f, -0.1f);
+                bolt.curve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.05f, 1f), new Keyframe(0.2f, 0f));
+                Part<Railing>(rifle.transform, "Rail");
+                return rifle;
+            });
+            Player player = SpawnWithOwnParts();
+            Gun gun = Arm(player);
+            Transform bolt = gun.GetComponentInChildren<MovingWeaponPart>().transform;
+            Assert.False(gun.GetComponentInChildren<Railing>(true).gameObject.activeSelf);
+
+            Input.Press(KeyCode.Mouse0);
+            Frames(4);
+            Assert.True(bolt.localPosition.z < -0.05f);
+            Engine.RunSeconds(0.3f);
+            Assert.Equal(0f, bolt.localPosition.z, 4);
+            AssertNoExceptions();
+        }
+
+        [Fact]
+        public void ARemotePlayersSemiShotFiresOnceAndAFullAutoStopFiresNothing()
+        {
+            SpawnWithOwnParts();
+            Player remote = Object.Instantiate(Host.PlayerPrefab.BuildDummy(), new Vector3(3f, 0f, 0f), Quaternion.identity).GetComponent<Player>();
+            Frames(1);
+            remote.m_interactionHandler.PickUp(Drop(Host.LootPrefabs.RifleAmmo, new Vector3(3f, 0.2f, 1f)));
+            remote.m_interactionHandler.PickUp(Drop(Host.LootPrefabs.Rifle, new Vector3(3f, 0.2f, 2f)));
+            Engine.RunSeconds(1f);
+            Gun gun = remote.m_weaponHandler.rightWeapon.gun;
+            int loaded = gun.bullets;
+
+            remote.input.NetworkShoot(FiringMode.Semi | FiringMode.UseBulletEffect);
+            Frames(1);
+            Assert.Equal(loaded - 1, gun.bullets);
+
+            Engine.RunSeconds(0.5f);
+            remote.input.NetworkShoot(FiringMode.FullAutoStop);
+            Frames(1);
+            Assert.Equal(loaded - 1, gun.bullets);
+            AssertNoExceptions();
+        }
+
+        [Fact]
+        public void APlayerForcedThroughAWallFrameAfterFrameIsPutDownBehindABlackScreen()
+        {
+            Player player = SpawnWithOwnParts();
+            Transform hip = player.m_hip.transform;
+            hip.gameObject.AddComponent<MakeSureIDontGoThroughThings>().mask = LayerMask.GetMask("Map");
+            var wall = new GameObject("Wall");
+            wall.layer = LayerMask.NameToLayer("Map");
+            wall.AddComponent<BoxCollider>().size = new Vector3(4f, 4f, 0.2f);
+            wall.transform.position = hip.position + Vector3.forward * 0.5f;
+            Image black = player.GetComponentInChildren<BlackScreen>().img;
+            Frames(1);
+
+            for (int i = 0; i < 15; i++)
+            {
+                hip.position = wall.transform.position + Vector3.forward * 0.5f;
+                Engine.RunFrame();
+            }
+            Assert.True(hip.position.z < wall.transform.position.z);
+            Assert.False(player.m_playerDeath.isDown);
+            Assert.False(black.enabled);
+
+            hip.position = wall.transform.position + Vector3.forward * 0.5f;
+            Engine.RunFrame();
+            Assert.True(player.m_playerDeath.isDown);
+            Assert.True(black.enabled);
+            Engine.RunSeconds(1.2f);
+            Assert.False(black.enabled);
             AssertNoExceptions();
         }
 
