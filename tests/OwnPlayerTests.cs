@@ -290,6 +290,52 @@ namespace Tests
         }
 
         [Fact]
+        public void LookingAtABlessingPickupShowsItsStatLinesColouredByTheirSign()
+        {
+            Player player = SpawnWithOwnParts();
+            GameObject blessing = Asset(() =>
+            {
+                var go = new GameObject("Blessing of haste2");
+                go.AddComponent<Blessing_Object>().statDescriptions = new[]
+                {
+                    new CurseStatDescription { amount = "+20%", value = "speed" },
+                    new CurseStatDescription { specificText = "Slower reloads", isPositive = false },
+                };
+                return go;
+            });
+            Pickup pickup = Drop(Host.LootPrefabs.Bandage, player.m_playerCamera.transform.position + player.xRot.forward * 1.5f);
+            pickup.gameObject.AddComponent<BlessingPickup>().currentBlessing = blessing.GetComponent<Curse>();
+
+            GameObject info = Host.Ui.Object(null, "PickupInfo", active: false);
+            Transform panel = Host.Ui.Object(info.transform, "Panel").transform;
+            Host.Ui.Object(panel, "Target");
+            Host.Ui.Add<CurveAnimation>(info.transform, "Card");
+            var stats = Host.Ui.Add<BlessingStatsHover>(info.transform, "Stats");
+            stats.lineTemplate = Host.Ui.Text(stats.transform, "Line");
+            stats.lineTemplate.gameObject.SetActive(false);
+            var pickupInfo = info.AddComponent<PickupInfoObject>();
+            pickupInfo.interaction = player.m_interactionHandler;
+            pickupInfo.mainPanel = panel.GetComponent<RectTransform>();
+            pickupInfo.nameText = Host.Ui.Text(info.transform, "Name");
+            pickupInfo.reviewText = Host.Ui.Text(info.transform, "Review");
+            pickupInfo.ammoText = Host.Ui.Text(info.transform, "Ammo");
+            pickupInfo.ammoIcon = Host.Ui.Add<Image>(info.transform, "AmmoIcon");
+            pickupInfo.itemIcon = Host.Ui.Add<Image>(info.transform, "ItemIcon");
+            pickupInfo.starParent = Host.Ui.Object(info.transform, "Stars").transform;
+            info.SetActive(true);
+
+            Aim(player, pickup.transform.position);
+            Frames(2);
+
+            TextMeshProUGUI[] lines = System.Array.FindAll(stats.GetComponentsInChildren<TextMeshProUGUI>(), l => l != stats.lineTemplate);
+            Assert.Equal(new[] { "+20% speed", "Slower reloads" }, System.Array.ConvertAll(lines, l => l.text));
+            Assert.Equal(stats.positiveColor, lines[0].color);
+            Assert.Equal(stats.negativeColor, lines[1].color);
+            Assert.False(pickupInfo.reviewText.gameObject.activeSelf);
+            AssertNoExceptions();
+        }
+
+        [Fact]
         public void TheProgressBarFillsWhileAHealRunsAndStaysEmptyOnceItIsCanceled()
         {
             Player player = SpawnWithOwnParts();
