@@ -336,6 +336,63 @@ namespace Tests
         }
 
         [Fact]
+        public void TheAltarsBlessingGridShowsTheRolledBlessingsAndPointingAtOneShowsItsStats()
+        {
+            SpawnWithOwnParts();
+            var menuObject = Host.Ui.Object(null, "BlessingsMenu", active: false);
+            var menu = menuObject.AddComponent<BlessingsMenu>();
+            Transform screen = Host.Ui.Object(menuObject.transform, "Screen").transform;
+            menu.menuObject = Host.Ui.Object(screen, "Menu");
+            menu.slotsObject = Host.Ui.Object(screen, "Slots");
+            menu.reviveObject = Host.Ui.Object(screen, "Revive");
+            menu.cleanseObject = Host.Ui.Object(screen, "Cleanse");
+            menu.blessingsObject = Host.Ui.Object(screen, "Blessings");
+            menu.gridObject = Host.Ui.Object(menu.blessingsObject.transform, "Grid");
+            menu.rareColor = Color.blue;
+            BlessingButton[] cells = new BlessingButton[2];
+            for (int i = 0; i < cells.Length; i++)
+            {
+                Button cell = Host.Ui.Add<Button>(menu.gridObject.transform, "Cell" + i);
+                cell.gameObject.AddComponent<Image>();
+                Host.Ui.Add<Image>(Host.Ui.Object(cell.transform, "Ball").transform, "BGRID");
+                Host.Ui.Text(cell.transform, "Rarity");
+                Host.Ui.Text(cell.transform, "BlessingName");
+                cells[i] = cell.gameObject.AddComponent<BlessingButton>();
+            }
+            menu.blessingStatsHover = Host.Ui.Add<BlessingStatsHover>(screen, "Stats");
+            menu.blessingStatsHover.lineTemplate = Host.Ui.Text(menu.blessingStatsHover.transform, "Line");
+            menu.blessingStatsHover.lineTemplate.gameObject.SetActive(false);
+            Curse swift = Asset(() =>
+            {
+                var go = new GameObject("Blessing of swiftness2");
+                var curse = go.AddComponent<Blessing_Object>();
+                curse.curseName = "Rare swiftness";
+                curse.rarity = Curse.Rarity.Rare;
+                curse.statDescriptions = new[] { new CurseStatDescription { amount = "+10%", value = "speed" } };
+                return go;
+            }).GetComponent<Curse>();
+            menu.randomRolledBlessings = new Curse[] { null, swift };
+            menuObject.SetActive(true);
+            Frames(1);
+
+            menu.GoToBlessings();
+            Assert.Null(cells[0].myBlessing);
+            Assert.Same(swift, cells[1].myBlessing);
+            Assert.Equal("Rare", cells[1].transform.Find("Rarity").GetComponent<TextMeshProUGUI>().text);
+            Assert.Equal(Color.blue, cells[1].GetComponent<Image>().color);
+
+            cells[0].OnPointerEnter(null);
+            Assert.False(menu.blessingStatsHover.gameObject.activeSelf);
+            cells[1].OnPointerEnter(null);
+            Assert.True(menu.blessingStatsHover.gameObject.activeSelf);
+            Assert.Equal(cells[1].transform.position, menu.blessingStatsHover.transform.position);
+            Assert.Contains(menu.blessingStatsHover.GetComponentsInChildren<TextMeshProUGUI>(), l => l.text == "+10% speed");
+            cells[1].OnPointerExit(null);
+            Assert.False(menu.blessingStatsHover.gameObject.activeSelf);
+            AssertNoExceptions();
+        }
+
+        [Fact]
         public void TheProgressBarFillsWhileAHealRunsAndStaysEmptyOnceItIsCanceled()
         {
             Player player = SpawnWithOwnParts();
