@@ -341,6 +341,27 @@ namespace Tests
         }
 
         [Fact]
+        public void ALineEffectJoinsItsObjectToThePublicObjectUntilThatIsGone()
+        {
+            var owner = new GameObject("Owner").AddComponent<PublicGameObject>();
+            owner.publicGameObject = new GameObject("Target");
+            var line = new GameObject("Line");
+            line.transform.SetParent(owner.transform);
+            LineRenderer renderer = line.AddComponent<LineRenderer>();
+            renderer.enabled = false;
+            line.AddComponent<LineEffect>();
+            line.AddComponent<LineEffectPublicGameObject>();
+
+            Engine.RunFrame();
+            Assert.True(renderer.enabled);
+
+            Object.Destroy(owner.publicGameObject);
+            Engine.RunFrame();
+            Engine.RunFrame();
+            Assert.False(renderer.enabled);
+        }
+
+        [Fact]
         public void TheChatCensorStarsWholeRudeWordsEvenWrittenWithLookAlikeDigits()
         {
             string text = "you SH1TTY n00b, gg";
