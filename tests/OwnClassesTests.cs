@@ -1,6 +1,7 @@
 // The project's own classes that were missing, through the code that uses them: J25 blessings
-// (slots, glorias, cooldowns, the fortification shield), J35 chat (talking rocks, the censor), and
-// the presentation helpers of menus (J01, J02) and doors (J23).
+// (slots, glorias, banners, cooldowns, the fortification shield), J35 chat (talking rocks, the
+// censor), the rejoin notice (J05), the drop vehicle's segments (J28), and the presentation helpers
+// of menus (J01, J02), doors (J23) and lines (J44).
 using FMODUnity;
 using TMPro;
 using UnityEngine;
@@ -359,6 +360,29 @@ namespace Tests
             Engine.RunFrame();
             Engine.RunFrame();
             Assert.False(renderer.enabled);
+        }
+
+        [Fact]
+        public void TheRejoinNoticeRejoinsOnYesAndDropsTheMatchOnNo()
+        {
+            var canvas = Host.Ui.Object(null, "Canvas");
+            GameObject holder = Host.Ui.Object(canvas.transform, "Notifications", active: false);
+            holder.AddComponent<NotificationHandler>().notificationObject = Host.Prefabs.Notification();
+            holder.SetActive(true);
+            int rejoined = 0, declined = 0;
+
+            NotificationHandler.Instance.RejoinLastMatch(() => rejoined++, () => { }, () => declined++);
+            NotificationHandler.Instance.RejoinLastMatch(() => rejoined++, () => { }, () => declined++);
+            Engine.RunFrame();
+            Button[] accept = System.Array.FindAll(Object.FindObjectsOfType<Button>(), b => b.name == "Accept");
+            Button[] decline = System.Array.FindAll(Object.FindObjectsOfType<Button>(), b => b.name == "Decline");
+            Assert.Equal(2, accept.Length);
+
+            Assert.True(accept[0].Press());
+            Assert.True(decline[1].Press());
+
+            Assert.Equal(1, rejoined);
+            Assert.Equal(1, declined);
         }
 
         [Fact]
