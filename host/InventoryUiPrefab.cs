@@ -23,6 +23,9 @@ namespace Host
             downed.AddComponent<Downedtexttag>();
             downed.AddComponent<SendImpulse>();
             BuildKillFeedback(game);
+            var chat = Ui.Add<TABGInputTag>(game, "Chat");
+            chat.gameObject.AddComponent<PhysicsScaler>();
+            Ui.Add<TMPro.TMP_InputField>(chat.transform, "ChatInput");
 
             root.AddComponent<InterfaceSoundHandler>();
             root.AddComponent<PickupManager>().m_Pickups = new System.Collections.Generic.List<Pickup>();

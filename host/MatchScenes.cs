@@ -31,6 +31,7 @@ namespace Host
             new GameObject("Options").AddComponent<OptionsHolder>().post = ScriptableObject.CreateInstance<UnityEngine.PostProcessing.PostProcessingProfile>();
             new GameObject("ManagedUpdateHandler").AddComponent<ManagedUpdateHandler>();
             new GameObject("ManagedFixedUpdateHandler").AddComponent<ManagedFixedUpdateHandler>();
+            new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
             var handler = new GameObject("ServerHandler").AddComponent<PhotonServerHandler>();
             Fields.Set(handler, "m_PlayerObject", PlayerPrefab.Build(InventoryUiPrefab.Build()));
             LootDatabase loot = LootDatabase.Instance;

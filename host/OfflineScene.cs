@@ -15,6 +15,7 @@ namespace Host
             new GameObject("Options").AddComponent<OptionsHolder>().post = ScriptableObject.CreateInstance<UnityEngine.PostProcessing.PostProcessingProfile>();
             new GameObject("ManagedUpdateHandler").AddComponent<ManagedUpdateHandler>();
             new GameObject("ManagedFixedUpdateHandler").AddComponent<ManagedFixedUpdateHandler>();
+            new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
             var ground = new GameObject("Ground");
             ground.layer = LayerMask.NameToLayer("Map");
             ground.AddComponent<BoxCollider>().size = new Vector3(200f, 1f, 200f);

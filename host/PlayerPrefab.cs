@@ -321,7 +321,8 @@ namespace Host
             panel.gameObject.SetActive(false);
         }
 
-        /// <summary>The sound and effect holders under the root.</summary>
+        /// <summary>The sound and effect holders under the root, the blessings' cooldowns and glorias,
+        /// the chat and the screen effects.</summary>
         private static void BuildEffects(Transform root)
         {
             GameObject sfx = AssetScope.Child(root, "Player2dSFX");
@@ -344,6 +345,34 @@ namespace Host
             };
 
             AssetScope.Child(root, "AltFire").AddComponent<PlayerAltFireHandler>();
+
+            // The blessings' cooldowns and the three glorias that show the blessings worn.
+            GameObject blessings = AssetScope.Child(root, "Blessings");
+            blessings.AddComponent<BlessingCooldownHandler>();
+            var glorias = blessings.AddComponent<GloriaHandler>();
+            for (int i = 0; i < glorias.blessings.Length; i++)
+            {
+                var gloria = AssetScope.Child(blessings.transform, "Gloria" + i).AddComponent<MeshRenderer>();
+                gloria.sharedMaterial = new Material((Shader)null);
+                gloria.gameObject.SetActive(false);
+                glorias.blessings[i] = new BlessingVisualizerInstance { root = gloria.gameObject, renderers = new Renderer[] { gloria } };
+            }
+
+            // The chat bubble shown over the player's head.
+            GameObject bubble = AssetScope.Child(null, "ChatPopup");
+            bubble.AddComponent<FollowTransform>();
+            bubble.AddComponent<TABGChatPopup>();
+            AssetScope.Child(bubble.transform, "Text").AddComponent<TMPro.TextMeshPro>();
+            root.gameObject.AddComponent<TABGChat>().m_preChatPopup = bubble;
+
+            // The screen effects: stun and blinding overlay, and the black screen of the wall guard.
+            var screen = Ui.Add<StunEffect>(root, "ScreenEffects");
+            screen.overlay = Ui.Add<UnityEngine.UI.Image>(screen.transform, "Overlay");
+            screen.gameObject.AddComponent<VisualEffects>();
+            var blackScreen = Ui.Add<BlackScreen>(root, "BlackScreen");
+            blackScreen.img = Ui.Add<UnityEngine.UI.Image>(blackScreen.transform, "Black");
+            blackScreen.img.enabled = false;
+            blackScreen.curve = AnimationCurve.Linear(0f, 1f, 1f, 0f);
         }
 
         private static float[] Filled(int count, float value)

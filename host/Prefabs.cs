@@ -6,19 +6,7 @@ namespace Host
 {
     public static class Prefabs
     {
-        public static GameObject Asset(System.Func<GameObject> build)
-        {
-            bool before = Engine.BuildingAssets;
-            Engine.BuildingAssets = true;
-            try
-            {
-                return build();
-            }
-            finally
-            {
-                Engine.BuildingAssets = before;
-            }
-        }
+        public static GameObject Asset(System.Func<GameObject> build) => AssetScope.Of(build);
 
         /// <summary>One pop-up notice: its first child is the panel with the text; OK closes it, as do Accept and Decline.</summary>
         public static GameObject Notification() => Asset(() =>

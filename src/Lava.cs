@@ -85,7 +85,7 @@ public class Lava : MonoBehaviour
             // kill
             PlayerDeath death = Player.localPlayer.GetComponent<PlayerDeath>();
             if (!death.isDown && !death.dead){
-                // Feedback-only damage with a small upward vector, applied only while the player
+                // Damage the player deals itself, a small upward vector, applied only while the player
                 // is neither down nor dead.
                 death.TakeDamage(Vector3.up * 10f, Vector3.zero, false, null, shouldDamageTimer: false, dealSelfDamage: true, null, null, giveDMGFeedback: true, lethal: true, dontReturnToSender: false);
             }

@@ -32,61 +32,12 @@ namespace Tests
             }
         }
 
-        /// <summary>
-        /// The offline scene of the start (ground, managers, rifle and ammo), with a player prefab
-        /// that also holds the parts these jobs look up: the blessing cooldowns and glorias, the chat
-        /// (its input under the inventory screen) and the screen effects; an event system for the chat.
-        /// </summary>
+        /// <summary>The offline scene of the start: its player prefab holds the parts these jobs look up
+        /// (the blessing cooldowns and glorias, the chat with its input under the inventory screen, the
+        /// screen effects).</summary>
         private static Player SpawnWithOwnParts()
         {
-            if (Resources.Load("Loot Database") == null) Host.GameResources.Register();
-            new GameObject("HaxInput").AddComponent<HaxInput>();
-            new GameObject("Options").AddComponent<OptionsHolder>().post = ScriptableObject.CreateInstance<UnityEngine.PostProcessing.PostProcessingProfile>();
-            new GameObject("ManagedUpdateHandler").AddComponent<ManagedUpdateHandler>();
-            new GameObject("ManagedFixedUpdateHandler").AddComponent<ManagedFixedUpdateHandler>();
-            new GameObject("EventSystem").AddComponent<EventSystem>();
-            var ground = new GameObject("Ground");
-            ground.layer = LayerMask.NameToLayer("Map");
-            ground.AddComponent<BoxCollider>().size = new Vector3(200f, 1f, 200f);
-            ground.transform.position = new Vector3(0f, -0.5f, 0f);
-
-            GameObject inventory = Host.InventoryUiPrefab.Build();
-            GameObject prefab = Host.PlayerPrefab.Build(inventory);
-            Asset(() =>
-            {
-                var chatInput = Part<TABGInputTag>(inventory.transform.Find("GameUI"), "Chat");
-                chatInput.gameObject.AddComponent<PhysicsScaler>();
-                Part<TMP_InputField>(chatInput.transform, "ChatInput");
-
-                Transform blessings = Part<BlessingCooldownHandler>(prefab.transform, "Blessings").transform;
-                var glorias = blessings.gameObject.AddComponent<GloriaHandler>();
-                for (int i = 0; i < 3; i++)
-                {
-                    var renderer = Part<MeshRenderer>(blessings, "Gloria" + i);
-                    renderer.sharedMaterial = new Material((Shader)null);
-                    renderer.gameObject.SetActive(false);
-                    glorias.blessings[i] = new BlessingVisualizerInstance { root = renderer.gameObject, renderers = new Renderer[] { renderer } };
-                }
-
-                var bubble = new GameObject("ChatPopup");
-                bubble.AddComponent<FollowTransform>();
-                bubble.AddComponent<TABGChatPopup>();
-                Part<TextMeshPro>(bubble.transform, "Text");
-                prefab.AddComponent<TABGChat>().m_preChatPopup = bubble;
-
-                var effects = Part<StunEffect>(prefab.transform, "ScreenEffects");
-                effects.overlay = Part<Image>(effects.transform, "Overlay");
-                effects.gameObject.AddComponent<VisualEffects>();
-                var blackScreen = Part<BlackScreen>(prefab.transform, "BlackScreen");
-                blackScreen.img = Part<Image>(blackScreen.transform, "Black");
-                blackScreen.img.enabled = false;
-                blackScreen.curve = AnimationCurve.Linear(0f, 1f, 1f, 0f);
-                return prefab;
-            });
-            Object.Instantiate(prefab, Vector3.zero, Quaternion.identity);
-            LootDatabase loot = LootDatabase.Instance;
-            Host.OfflineScene.Spawn(loot, Host.LootPrefabs.Rifle, new Vector3(0f, 0.2f, 2f));
-            Host.OfflineScene.Spawn(loot, Host.LootPrefabs.RifleAmmo, new Vector3(1f, 0.2f, 2f));
+            Host.OfflineScene.Build();
             Engine.RunFrame();
             return Player.localPlayer;
         }
