@@ -1,7 +1,11 @@
-// The project's own classes that were missing, through the code that uses them: J25 blessing
-// cooldowns, J35 chat censor, and the presentation helpers of menus (J01, J02) and doors (J23).
+// The project's own classes that were missing, through the code that uses them: J25 blessings
+// (slots, glorias, banners, cooldowns, the fortification shield), J35 chat (talking rocks, the
+// censor), the rejoin notice (J05), the drop vehicle's segments (J28), and the presentation helpers
+// of menus (J01, J02), doors (J23) and lines (J44).
+using FMODUnity;
 using TMPro;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using Xunit;
 
@@ -14,6 +18,28 @@ namespace Tests
             var handler = new GameObject("Cooldowns").AddComponent<BlessingCooldownHandler>();
             handler.transform.SetParent(player);
             return handler;
+        }
+
+        /// <summary>Builds a prefab: an object outside any scene, as an asset file holds it.</summary>
+        private static GameObject Asset(System.Func<GameObject> build)
+        {
+            Engine.BuildingAssets = true;
+            try
+            {
+                return build();
+            }
+            finally
+            {
+                Engine.BuildingAssets = false;
+            }
+        }
+
+        /// <summary>A component on a new child, added after parenting so its Awake sees the root.</summary>
+        private static T Child<T>(Transform parent, string name) where T : Component
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent);
+            return go.AddComponent<T>();
         }
 
         private static Blessing_Object Blessing(Transform player, float cooldown)
@@ -100,6 +126,263 @@ namespace Tests
             Engine.RunSeconds(1f);
             Assert.InRange(fill.fillAmount, 0.7f, 0.8f);
             Assert.StartsWith("3.", text.text);
+        }
+
+        [Fact]
+        public void AnAppliedBlessingTakesItsSlotWithAGloriaAndItsTriggerFiresOnlyOffCooldown()
+        {
+            var player = new GameObject("Player").transform;
+            player.gameObject.AddComponent<PlayCatchphrase>();
+            Cooldowns(player);
+            var glorias = Child<GloriaHandler>(player, "Glorias");
+            for (int i = 0; i < 3; i++)
+            {
+                var gloria = new GameObject("Gloria" + i);
+                gloria.transform.SetParent(glorias.transform);
+                gloria.SetActive(false);
+                var renderer = gloria.AddComponent<MeshRenderer>();
+                renderer.sharedMaterial = new Material((Shader)null);
+                glorias.blessings[i] = new BlessingVisualizerInstance { root = gloria, renderers = new Renderer[] { renderer } };
+            }
+            var curses = Child<CurseHandler>(player, "Curses");
+            GameObject prefab = Asset(() =>
+            {
+                var go = new GameObject("Blessing of words2");
+                var blessing = go.AddComponent<Blessing_Object>();
+                blessing.cooldown = 3f;
+                blessing.rarity = Curse.Rarity.Rare;
+                go.AddComponent<Blessing_Trigger_CatchPhrase>().eventToCall = new UnityEvent();
+                return go;
+            });
+
+            curses.ApplyCurse(prefab.GetComponent<Curse>(), false, isCurse: false, blessingIndex: 1);
+            Engine.RunSeconds(1f);
+
+            Curse applied = curses.currentBlessings[1];
+            Assert.Equal(1, applied.GetComponent<PublicInt>().publicInt);
+            Assert.True(glorias.blessings[1].root.activeSelf);
+            Assert.Equal(Curse.rareColor, glorias.blessings[1].renderers[0].material.color);
+            int fired = 0;
+            var trigger = applied.GetComponent<Blessing_Trigger_CatchPhrase>();
+            trigger.eventToCall.AddListener(() => fired++);
+            trigger.TryDoBlessing();
+            trigger.TryDoBlessing();
+            Assert.Equal(1, fired);
+            Engine.RunSeconds(3.1f);
+            trigger.TryDoBlessing();
+            Assert.Equal(2, fired);
+
+            curses.ClearBlessing(1);
+            Engine.RunFrame();
+            Assert.False(glorias.blessings[1].root.activeSelf);
+            Assert.False(applied);
+        }
+
+        [Fact]
+        public void AnAppliedBlessingPlaysItsBannerWithItsNameAndASparkleBurst()
+        {
+            var player = new GameObject("Player").transform;
+            Child<GloriaHandler>(player, "Glorias");
+            var visual = new GameObject("Banner");
+            visual.transform.SetParent(player);
+            var blessingBanner = new GameObject("Blessing");
+            blessingBanner.transform.SetParent(visual.transform);
+            blessingBanner.SetActive(false);
+            CurveAnimation bannerAnimation = blessingBanner.AddComponent<CurveAnimation>();
+            Child<TextMeshProUGUI>(blessingBanner.transform, "Name");
+            var sparkles = Child<GeneralParticleSystem>(blessingBanner.transform, "Sparkles");
+            sparkles.particle = new GameObject("Sparkle");
+            sparkles.particle.transform.SetParent(sparkles.transform);
+            sparkles.particle.SetActive(false);
+            sparkles.amount = 4;
+            var curseBanner = new GameObject("Curse");
+            curseBanner.transform.SetParent(visual.transform);
+            var curseVisual = visual.AddComponent<CurseVisual>();
+            curseVisual.blessingObject = blessingBanner;
+            curseVisual.curseObject = curseBanner;
+            var curses = Child<CurseHandler>(player, "Curses");
+            GameObject prefab = Asset(() =>
+            {
+                var go = new GameObject("Blessing of speed1");
+                go.AddComponent<Blessing_Object>().curseName = "Blessing of speed";
+                return go;
+            });
+
+            curses.ApplyCurse(prefab.GetComponent<Curse>(), true, isCurse: false);
+            Engine.RunSeconds(0.5f);
+
+            Assert.False(curseBanner.activeSelf);
+            Assert.Equal("Blessing of speed", blessingBanner.GetComponentInChildren<TextMeshProUGUI>().text);
+            Assert.Equal(CurveAnimationUse.In, bannerAnimation.currentState);
+            Assert.Equal(1, sparkles.transform.childCount);
+            Engine.RunSeconds(1.2f);
+            Assert.Equal(5, sparkles.transform.childCount);
+            Engine.RunSeconds(1.5f);
+            Assert.Equal(1, sparkles.transform.childCount);
+        }
+
+        [Fact]
+        public void CleansingACurseRemovesOneCurseOfThatNamePerCall()
+        {
+            var player = new GameObject("Player").transform;
+            Child<GloriaHandler>(player, "Glorias");
+            var curses = Child<CurseHandler>(player, "Curses");
+            GameObject prefab = Asset(() =>
+            {
+                var go = new GameObject("Curse of dust");
+                go.AddComponent<Blessing_Object>().curseName = "Curse of dust";
+                return go;
+            });
+            Curse curse = prefab.GetComponent<Curse>();
+            curses.ApplyCurse(curse, false);
+            curses.ApplyCurse(curse, false);
+
+            curses.RemoveCurse(curse);
+            Engine.RunFrame();
+
+            Assert.Single(curses.currentCurses);
+            Assert.Single(curses.GetComponentsInChildren<Curse>());
+        }
+
+        [Fact]
+        public void AFortificationShieldSoaksBulletsOnceEachAndPutsItsBlessingOnCooldownWhenBroken()
+        {
+            var player = new GameObject("Player").transform;
+            BlessingCooldownHandler cooldowns = Cooldowns(player);
+            Blessing_Object fortification = Blessing(player, 5f);
+            var shield = Child<ProjectileHitSurfaceShield>(fortification.transform, "Shield");
+            shield.gameObject.AddComponent<BoxCollider>();
+            shield.health = 50f;
+            shield.Reset();
+            Engine.RunFrame();
+
+            Fire(30f);
+            Assert.Equal(20f, shield.GetCurrentHealth());
+            Assert.False(cooldowns.IsOnCD(fortification));
+
+            Fire(30f);
+            Assert.Equal(0f, shield.GetCurrentHealth());
+            Assert.True(cooldowns.IsOnCD(fortification));
+        }
+
+        /// <summary>A bullet from 5 m in front of the shield at the origin, hitting it along +z.</summary>
+        private static void Fire(float damage)
+        {
+            var bullet = new GameObject("Bullet").AddComponent<ProjectileHit>();
+            bullet.damage = damage;
+            bullet.damageDropOffCurve = AnimationCurve.Constant(0f, 1000f, 1f);
+            bullet.objectsToSpawnOnHit = new ProjectileHitSpawn[0];
+            bullet.hitEvent = new UnityEvent();
+            Engine.RunFrame();
+            Assert.True(Physics.Raycast(new Vector3(0f, 0f, -5f), Vector3.forward, out RaycastHit hit, 10f));
+            bullet.Hit(hit);
+            Engine.RunFrame();
+            Assert.False(bullet);
+        }
+
+        [Fact]
+        public void ATalkingRockSpeaksItsTextInABubbleLetterByLetter()
+        {
+            GameObject bubble = Asset(() =>
+            {
+                var go = new GameObject("ChatPopup");
+                go.AddComponent<FollowTransform>();
+                go.AddComponent<TABGChatPopup>();
+                var text = new GameObject("Text").AddComponent<TextMeshPro>();
+                text.transform.SetParent(go.transform);
+                return go;
+            });
+            var rock = new GameObject("TalkingRock");
+            var particles = new GameObject("Particles").AddComponent<ParticleSystem>();
+            particles.transform.SetParent(rock.transform);
+            particles.gameObject.SetActive(false);
+            var talkingRock = rock.AddComponent<TalkingRock>();
+            talkingRock.m_chatPopup = bubble;
+            int sounds = RuntimeManager.PlayedOneShots.Count;
+
+            talkingRock.Init("hi you");
+            Engine.RunSeconds(4.9f);
+            Assert.Null(Object.FindObjectOfType<TABGChatPopup>());
+
+            for (int i = 0; i < 30 && !Object.FindObjectOfType<TABGChatPopup>(); i++)
+            {
+                Engine.RunFrame();
+            }
+            TMP_Text shown = Object.FindObjectOfType<TABGChatPopup>().GetComponentInChildren<TMP_Text>();
+            Assert.Equal("", shown.text);
+            Engine.RunSeconds(0.5f);
+            Assert.Equal("hi you", shown.text);
+            Assert.True(particles.gameObject.activeSelf);
+            Assert.Equal(5, RuntimeManager.PlayedOneShots.Count - sounds);
+            Assert.Equal("event:/Player/ParrotTalk", RuntimeManager.PlayedOneShots[RuntimeManager.PlayedOneShots.Count - 1].path);
+        }
+
+        [Fact]
+        public void TheDropVehicleChainsCopiesOfItsWormSegmentBehindItsBase()
+        {
+            var dropper = new GameObject("Dropper");
+            var dropperBase = Child<DropperBaseTag>(dropper.transform, "Base");
+            dropperBase.transform.position = new Vector3(0f, 100f, 0f);
+            var segment = Child<WormSegment>(dropperBase.transform, "Segment");
+            new GameObject("Body").transform.SetParent(segment.transform);
+            Child<Raycast>(segment.transform, "Ground");
+            Child<FollowUpNormal>(segment.transform, "Up");
+            Child<Seat>(segment.transform, "Seat");
+
+            dropper.AddComponent<SpawnDropperSegments>();
+            Engine.RunFrame();
+
+            WormSegment[] chain = dropperBase.GetComponentsInChildren<WormSegment>(true);
+            Assert.Equal(10, chain.Length);
+            float[] behind = System.Array.ConvertAll(chain, s => s.transform.position.z);
+            System.Array.Sort(behind);
+            Assert.Equal(new[] { -225f, -200f, -175f, -150f, -125f, -100f, -75f, -50f, -25f, 0f }, behind);
+            Assert.Same(segment, System.Array.Find(chain, s => s.transform.position.z == -125f));
+            Assert.Single(dropperBase.GetComponentsInChildren<Seat>(true));
+        }
+
+        [Fact]
+        public void ALineEffectJoinsItsObjectToThePublicObjectUntilThatIsGone()
+        {
+            var owner = new GameObject("Owner").AddComponent<PublicGameObject>();
+            owner.publicGameObject = new GameObject("Target");
+            var line = new GameObject("Line");
+            line.transform.SetParent(owner.transform);
+            LineRenderer renderer = line.AddComponent<LineRenderer>();
+            renderer.enabled = false;
+            line.AddComponent<LineEffect>();
+            line.AddComponent<LineEffectPublicGameObject>();
+
+            Engine.RunFrame();
+            Assert.True(renderer.enabled);
+
+            Object.Destroy(owner.publicGameObject);
+            Engine.RunFrame();
+            Engine.RunFrame();
+            Assert.False(renderer.enabled);
+        }
+
+        [Fact]
+        public void TheRejoinNoticeRejoinsOnYesAndDropsTheMatchOnNo()
+        {
+            var canvas = Host.Ui.Object(null, "Canvas");
+            GameObject holder = Host.Ui.Object(canvas.transform, "Notifications", active: false);
+            holder.AddComponent<NotificationHandler>().notificationObject = Host.Prefabs.Notification();
+            holder.SetActive(true);
+            int rejoined = 0, declined = 0;
+
+            NotificationHandler.Instance.RejoinLastMatch(() => rejoined++, () => { }, () => declined++);
+            NotificationHandler.Instance.RejoinLastMatch(() => rejoined++, () => { }, () => declined++);
+            Engine.RunFrame();
+            Button[] accept = System.Array.FindAll(Object.FindObjectsOfType<Button>(), b => b.name == "Accept");
+            Button[] decline = System.Array.FindAll(Object.FindObjectsOfType<Button>(), b => b.name == "Decline");
+            Assert.Equal(2, accept.Length);
+
+            Assert.True(accept[0].Press());
+            Assert.True(decline[1].Press());
+
+            Assert.Equal(1, rejoined);
+            Assert.Equal(1, declined);
         }
 
         [Fact]
