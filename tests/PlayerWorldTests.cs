@@ -170,6 +170,35 @@ namespace Tests
             AssertNoExceptions();
         }
 
+        [Fact]
+        public void OutsideTheRingPlayersTurnSeeThroughAndGetTheirMaterialsBack()
+        {
+            Player player = Spawn();
+            HoldStill(player);
+            new GameObject("RingMaterials").AddComponent<RingPlayerMaterialHandler>().standardShader = Shader.Find("Standard");
+            player.gameObject.AddComponent<DebugTheRing>();
+            Player dummy = OtherPlayer(player);
+            SkinnedMeshRenderer skin = player.transform.Find("TabsUnit/Unit").GetComponent<SkinnedMeshRenderer>();
+            Material original = skin.sharedMaterial;
+            Frames(1);
+
+            Input.Press(KeyCode.PageUp);
+            Frames(1);
+            RingPlayerMaterialHandler.SwitchToOutsideRing(dummy);
+
+            Material seeThrough = skin.sharedMaterial;
+            Assert.NotSame(original, seeThrough);
+            Assert.Equal(3000, seeThrough.renderQueue);
+            Assert.Equal(2000, original.renderQueue);
+            Assert.Equal(3000, dummy.transform.Find("TabsUnit/Unit").GetComponent<SkinnedMeshRenderer>().sharedMaterial.renderQueue);
+
+            Frames(1);
+            Input.Press(KeyCode.PageDown);
+            Frames(1);
+            Assert.Same(original, skin.sharedMaterial);
+            AssertNoExceptions();
+        }
+
         // ---- J30 enemies ----
 
         [Fact]
