@@ -44,7 +44,7 @@ public class Blessing_AddObjectToBullet : MonoBehaviour
 
     public void Shoot(ProjectileHit bullet, GameObject gun, float stacking)
     {
-        if (!objectToAdd || !Allowed(gun))
+        if (!objectToAdd || !Allowed(m_WeaponHandler, leftRightAllowed, gun))
         {
             return;
         }
@@ -60,16 +60,17 @@ public class Blessing_AddObjectToBullet : MonoBehaviour
         }
     }
 
-    private bool Allowed(GameObject gun)
+    /// <summary>Whether a bullet of this gun counts for a blessing kept to one hand.</summary>
+    internal static bool Allowed(WeaponHandler weaponHandler, LeftRight leftRightAllowed, GameObject gun)
     {
-        if (!gun || !m_WeaponHandler)
+        if (!gun || !weaponHandler)
         {
             return true;
         }
-        if (leftRightAllowed == LeftRight.Right && m_WeaponHandler.rightWeapon && gun != m_WeaponHandler.rightWeapon.gameObject)
+        if (leftRightAllowed == LeftRight.Right && weaponHandler.rightWeapon && gun != weaponHandler.rightWeapon.gameObject)
         {
             return false;
         }
-        return leftRightAllowed != LeftRight.Left || !m_WeaponHandler.leftWeapon || gun == m_WeaponHandler.leftWeapon.gameObject;
+        return leftRightAllowed != LeftRight.Left || !weaponHandler.leftWeapon || gun == weaponHandler.leftWeapon.gameObject;
     }
 }

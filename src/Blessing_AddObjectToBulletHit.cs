@@ -39,7 +39,7 @@ public class Blessing_AddObjectToBulletHit : MonoBehaviour
 
     private void AddToBullet(ProjectileHit bullet, GameObject gun)
     {
-        if (objectsToAdd == null || objectsToAdd.Length == 0 || !Allowed(gun))
+        if (objectsToAdd == null || objectsToAdd.Length == 0 || !Blessing_AddObjectToBullet.Allowed(m_WeaponHandler, leftRightAllowed, gun))
         {
             return;
         }
@@ -54,18 +54,5 @@ public class Blessing_AddObjectToBulletHit : MonoBehaviour
         {
             objectsToAdd = null;
         }
-    }
-
-    private bool Allowed(GameObject gun)
-    {
-        if (!gun || !m_WeaponHandler)
-        {
-            return true;
-        }
-        if (leftRightAllowed == LeftRight.Right && m_WeaponHandler.rightWeapon && gun != m_WeaponHandler.rightWeapon.gameObject)
-        {
-            return false;
-        }
-        return leftRightAllowed != LeftRight.Left || !m_WeaponHandler.leftWeapon || gun == m_WeaponHandler.leftWeapon.gameObject;
     }
 }
