@@ -1,6 +1,9 @@
 // The InventoryUI prefab the local player instantiates in a match: the inventory canvas (child 0:
 // backpack and nearby rows, weapon, throw, gear and blessing slots), the drag canvas (child 1: drop
-// areas and the drag image) and the in-game HUD ("GameUI": progress bar, kill feedback, key prompt).
+// areas and the drag image), the in-game HUD ("GameUI": progress bar, kill feedback, key prompt, the
+// compass, and the match HUD of GameUIHandler, which sits on the root beside InventoryUI: countdown,
+// players alive, kill feed, weapons and ammo, placement), the map (MapHandler and MapControl) and the
+// world's marker pins (MarkerHandler).
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -22,7 +25,7 @@ namespace Host
             GameObject downed = Ui.Object(game, "Downed");
             downed.AddComponent<Downedtexttag>();
             downed.AddComponent<SendImpulse>();
-            BuildKillFeedback(game);
+            GameObject killFeedback = BuildKillFeedback(game);
             var chat = Ui.Add<TABGInputTag>(game, "Chat");
             chat.gameObject.AddComponent<PhysicsScaler>();
             Ui.Add<TMPro.TMP_InputField>(chat.transform, "ChatInput");
@@ -60,7 +63,10 @@ namespace Host
             ui.m_draggingAmout = Ui.Text(dragging.transform, "Amount");
             dragging.SetActive(false);
 
-            Fields.Set(ui, "m_angleBar", Ui.Object(game, "AngleBar"));
+            Fields.Set(ui, "m_angleBar", Compass(game));
+            BuildMatchHud(root, game, killFeedback);
+            Map(root.transform);
+            Markers(root.transform);
             ui.m_keyPrompt = Ui.Text(game, "KeyPrompt");
             ui.gameUIReal = game.gameObject;
             Fields.Set(ui, "m_lockedOutScreen", LockedOutScreen());
@@ -142,16 +148,135 @@ namespace Host
             return area.GetComponent<RectTransform>();
         }
 
-        private static void BuildKillFeedback(Transform game)
+        private static GameObject BuildKillFeedback(Transform game)
         {
             GameObject kills = Ui.Object(game, "KillFeedback");
             kills.AddComponent<OneShotSFX>();
             var feedback = kills.AddComponent<KillFeedback>();
-            feedback.youKilledText = Ui.Text(kills.transform, "YouKilled");
+            feedback.youKilledText = Ui.Text(kills.transform, "PlayerName");
             feedback.totalKillText = Ui.Text(kills.transform, "TotalKills");
             feedback.killTextCurve = AssetScope.Curve(0f, 20f, 0.3f, 0f);
             feedback.totalKillsCurve = AssetScope.Curve(0f, 20f, 0.3f, 0f);
             feedback.alphaCurve = AssetScope.Curve(0f, 1f, 3f, 1f, 4f, 0f);
+            return kills;
+        }
+
+        /// <summary>The match HUD (GameUIHandler, on the root): its texts are named after its fields,
+        /// in InGameHUD; the placement shown at the end; the kill feedback (killed player's name and
+        /// the total); the weapon icons; the kill feed.</summary>
+        private static void BuildMatchHud(GameObject root, Transform game, GameObject killFeedback)
+        {
+            var hud = root.AddComponent<Landfall.Network.GameUIHandler>();
+            Transform inGame = Ui.Object(game, "InGameHUD").transform;
+            Fields.Set(hud, "m_InGameHUD", inGame.gameObject);
+            foreach (string field in new[] { "m_CountdownObject", "m_CustomTextObject", "m_PlayersAliveObject", "m_SpectatorTextObject", "m_RingProgressTextObject" })
+            {
+                Fields.Set(hud, field, Ui.Text(inGame, field.Substring(2)).gameObject);
+            }
+            foreach (string field in new[] { "m_Dot", "m_Weapons", "m_ConnectionProblemObject", "m_BrawlUIObject" })
+            {
+                Fields.Set(hud, field, Ui.Object(inGame, field.Substring(2)));
+            }
+            foreach (string field in new[] { "m_KillsText", "m_AmmoText", "m_AmmoSeparator", "m_MoreAmmoText", "m_FireModeText", "m_Weapon01AmmoText", "m_Weapon01AmmoSeparator", "m_Weapon01MoreAmmoText", "m_Weapon02AmmoText", "m_Weapon02AmmoSeparator", "m_Weapon02MoreAmmoText", "m_PromptText", "m_LivesLeftText", "m_TeamKillsText" })
+            {
+                Fields.Set(hud, field, Ui.Text(inGame, field.Substring(2)));
+            }
+            GameObject weapon = Ui.Object(null, "UIWeapon");
+            weapon.AddComponent<UIWeapon>().activeColor = Color.white;
+            weapon.GetComponent<UIWeapon>().holsterColor = new Color(1f, 1f, 1f, 0.5f);
+            Ui.Image(weapon.transform, "Icon");
+            Fields.Set(hud, "m_UIWeapon", weapon);
+            GameObject endGame = Ui.Object(game, "EndGame", false);
+            Ui.Text(endGame.transform, "PlacementText");
+            Fields.Set(hud, "m_EndGameObject", endGame);
+            Fields.Set(hud, "m_KillObject", killFeedback);
+            KillFeed(inGame);
+        }
+
+        /// <summary>The kill feed: a hidden row (attacker, icon, victim) that each kill copies into the list.</summary>
+        public static Landfall.Network.KillFeedUI KillFeed(Transform parent)
+        {
+            Transform list = Ui.Object(parent, "KillFeed").transform;
+            GameObject source = Ui.Object(list, "FeedItem");
+            var item = source.AddComponent<KillFeedItem>();
+            Transform row = Ui.Object(source.transform, "Row").transform;
+            item.text1 = Ui.Text(row, "Attacker");
+            item.iconImage = Ui.Image(row, "Icon");
+            item.text2 = Ui.Text(row, "Victim");
+            source.SetActive(false);
+            var feed = Ui.Add<Landfall.Network.KillFeedUI>(list, "Feed");
+            feed.sourceItem = source;
+            feed.deadSprite = new Sprite();
+            return feed;
+        }
+
+        /// <summary>The compass bar: the needle, the heading, the ticks that grow nearest the heading and a
+        /// team mate's initial per marker.</summary>
+        private static GameObject Compass(Transform game)
+        {
+            GameObject bar = Ui.Object(game, "AngleBar");
+            var compass = bar.AddComponent<AngleBarHandler>();
+            compass.angleObject = Ui.Object(bar.transform, "Needle").transform;
+            compass.angleText = Ui.Text(bar.transform, "Angle");
+            for (int i = 0; i < 2; i++) Ui.Add<PhysicsScaler>(bar.transform, "Tick" + i);
+            compass.markerObjects = new Transform[Squad];
+            for (int i = 0; i < Squad; i++) compass.markerObjects[i] = Ui.Text(bar.transform, "MarkerInitial" + i).transform;
+            compass.markers = new Landfall.Network.Marker[0];
+            return bar;
+        }
+
+        /// <summary>A squad's size: one map ball, marker and compass initial per team mate.</summary>
+        private const int Squad = 4;
+
+        /// <summary>The map (M opens it): Images (child 0, zoomed by MapControl) holds Move (panned), with
+        /// the white and blue zones and a ball per team mate; a pin per marker is drawn beside it (the
+        /// markers are redrawn while the map is closed too).</summary>
+        private static void Map(Transform parent)
+        {
+            GameObject mapObject = Ui.Object(parent, "Map");
+            GameObject images = Ui.Object(mapObject.transform, "Images", false);
+            Transform move = Ui.Object(images.transform, "Move").transform;
+            Transform pins = Ui.Object(mapObject.transform, "Pins").transform;
+            var map = mapObject.AddComponent<Landfall.Network.MapHandler>();
+            map.mapScale = 0.5f;
+            map.whiteImage = Ui.Image(move, "White");
+            map.whiteTrans = map.whiteImage.transform;
+            map.blueImage = Ui.Image(move, "Blue");
+            map.blueTrans = map.blueImage.transform;
+            map.followScale = Ui.Add<FollowScale>(move, "WhiteEdge");
+            map.followScale.target = map.whiteTrans;
+            map.followScale.enabled = false;
+            map.playerBalls = new Transform[Squad];
+            map.markerBalls = new Transform[Squad];
+            for (int i = 0; i < Squad; i++)
+            {
+                map.playerBalls[i] = Ui.Image(move, "Player" + i).transform;
+                Ui.Text(map.playerBalls[i], "Name");
+                map.markerBalls[i] = Ui.Image(pins, "Pin" + i).transform;
+            }
+            var control = mapObject.AddComponent<MapControl>();
+            control.xScale = 100f;
+            control.yScale = 50f;
+        }
+
+        /// <summary>The marker pins in the world (E places the local player's where the view points) with
+        /// their look-at shake and the name over them.</summary>
+        private static void Markers(Transform parent)
+        {
+            GameObject markers = Ui.Plain(parent, "Markers");
+            var handler = markers.AddComponent<Landfall.Network.MarkerHandler>();
+            handler.markers = new Landfall.Network.Marker[Squad];
+            for (int i = 0; i < Squad; i++)
+            {
+                GameObject pin = Ui.Plain(markers.transform, "Marker" + i);
+                GameObject visual = Ui.Plain(pin.transform, "Pin");
+                visual.AddComponent<MarkerVisuals>();
+                visual.AddComponent<TextMeshPro>();
+                Ui.Plain(visual.transform, "Bob").AddComponent<LocalPositionShake>();
+                Ui.Plain(visual.transform, "Pulse").AddComponent<ScaleShake>();
+                handler.markers[i] = new Landfall.Network.Marker { markerObject = pin.transform };
+            }
+            markers.AddComponent<MarkerRaycaster>().mask = LayerMask.GetMask("Map");
         }
 
         /// <summary>The doors that close over the screen on death or win: a scaled canvas whose

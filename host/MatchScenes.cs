@@ -1,12 +1,13 @@
 // The match scenes the menu's connector loads once it has joined a room: scene 1 (Battle Royale), the
 // Brawl arenas of BrawlSceneDatabase, "DevTest" (Test), "TABG_CS" (Bomb) and "Deception_Network".
 // Each holds the options and update managers, the match's network object, the PhotonServerHandler with
-// the player prefab it spawns players from and the drop pickups its Awake reads
+// the player prefab it spawns players from, the drop pickups its Awake reads and the prefabs and
+// material its events use (MatchPrefabs: ring, spell drop, planted bomb, blast, spectator screen)
 // (its Awake takes over the connector's client and creates the ClientGameHandler and the update
 // queue; its Start asks the server for the world state), the player actions' edge keeper (HaxInput),
 // and the in-game menu: Escape opens the escape screen (Resume, Options, Leave, which leaves the
-// match for the menu). The players, the HUD and the loot come from the server's events; the world
-// itself is not part of these scenes.
+// match for the menu). The players (with the HUD on the local player's InventoryUI) and the loot come
+// from the server's events; the world itself is not part of these scenes.
 using Landfall.Network;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -37,6 +38,12 @@ namespace Host
             LootDatabase loot = LootDatabase.Instance;
             Fields.Set(handler, "m_SoulDrop", loot.GetDataEntry(LootPrefabs.Soul).pickup);
             Fields.Set(handler, "m_BombDrop", loot.GetDataEntry(LootPrefabs.Bomb).pickup);
+            Fields.Set(handler, "m_TheRing", MatchPrefabs.Ring());
+            Fields.Set(handler, "m_SpellDrop", MatchPrefabs.SpellDrop());
+            Fields.Set(handler, "m_BombPlantedDrop", MatchPrefabs.PlantedBomb());
+            Fields.Set(handler, "m_BombExplosion", MatchPrefabs.BombExplosion());
+            Fields.Set(handler, "m_SpectatorScreen", MatchPrefabs.SpectatorScreen());
+            Fields.Set(handler, "m_enemyMaterial", Ui.Material("Enemy"));
 
             GameObject menu = new GameObject("GameMenu");
             menu.AddComponent<MenuState>();

@@ -16,6 +16,9 @@ namespace Tests
         protected EngineTest()
         {
             Engine.Reset();
+            // Each test is a new start of the program: the sign-in attempts counted (and capped) per
+            // process start again from none.
+            typeof(PlayFabManager).GetField("_LOGIN_ATTEMPTS", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0);
             DataFolder = Path.Combine(Path.GetTempPath(), "program-tests", Guid.NewGuid().ToString("N"));
             Application.persistentDataPath = DataFolder;
         }

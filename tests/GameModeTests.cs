@@ -62,11 +62,10 @@ namespace Tests
                 new GameObject("LoseGame").AddComponent<GM_LoseGame>().unityEvent = Counted(fired, "lost game");
                 new GameObject("Timer").AddComponent<GM_Timer>();
             });
-            JoinAsLocalPlayer(3, 3, Vector3.up);
             OtherPlayerJoins(7, 7, "Ann");
 
             SendState(GameState.RoundOver, w => { w.Write((byte)7); w.Write((byte)RoundOverCause.Kill); });
-            SendState(GameState.RoundOver, w => { w.Write((byte)3); w.Write((byte)RoundOverCause.Kill); });
+            SendState(GameState.RoundOver, w => { w.Write(LocalIndex); w.Write((byte)RoundOverCause.Kill); });
             SendState(GameState.Ended, w => w.Write((byte)7));
 
             Assert.Equal(new[] { "lost round", "won round", "lost game" }, fired);
@@ -131,7 +130,7 @@ namespace Tests
         {
             var fired = new List<string>();
             TextMeshProUGUI label = null;
-            PhotonServerHandler handler = JoinMatch(() =>
+            JoinMatch(() =>
             {
                 var custom = new GameObject("Events").AddComponent<GM_CustomEvent>();
                 custom.events = new[] { new GM_CustomEventInstance { eventTag = "plant", unityEvent = Counted(fired, "plant") } };
@@ -139,10 +138,6 @@ namespace Tests
                 label = new GameObject("TimerText").AddComponent<TextMeshProUGUI>();
                 timer.testsToUpdate.Add(label);
             });
-            Engine.BuildingAssets = true;
-            var bombPrefab = new GameObject("PlantedBomb");
-            Engine.BuildingAssets = false;
-            Fields.Set(handler, "m_BombPlantedDrop", bombPrefab);
 
             Send(EventCode.BombPlanted, ParameterCode.Data, w =>
             {
@@ -150,42 +145,35 @@ namespace Tests
                 w.Write(10f);
                 w.Write(0f);
                 w.Write(-4f);
-                w.Write(130.5f);
+                w.Write(70.5f);
             });
 
             Assert.Equal(new[] { "plant" }, fired);
             GameObject bomb = GameObject.Find("PlantedBomb(Clone)");
             Assert.Equal(new Vector3(10f, 0f, -4f), bomb.transform.position);
-            Assert.Equal("02:11", label.text);
-            Engine.RunSeconds(100f);
-            Assert.Equal("00:31", label.text);
-            Engine.RunSeconds(35f);
-            Assert.Equal("00:00", label.text);
+            Assert.Equal("01:11", label.text);
+            Engine.RunSeconds(5f);
+            Assert.Equal("01:06", label.text);
         }
 
         [Fact]
         public void TheServerSetsOnlyTheLocalPlayersMoneyAndABombThatGoesOffEndsTheRoundWithABlast()
         {
             TextMeshProUGUI label = null;
-            PhotonServerHandler handler = JoinMatch(() =>
+            JoinMatch(() =>
             {
                 new GameObject("Money").AddComponent<GM_Money>();
                 label = new GameObject("MoneyText").AddComponent<TextMeshProUGUI>();
                 label.gameObject.AddComponent<GM_MoneyText>();
                 new GameObject("Timer").AddComponent<GM_Timer>();
             });
-            Engine.BuildingAssets = true;
-            Fields.Set(handler, "m_BombPlantedDrop", new GameObject("PlantedBomb"));
-            Fields.Set(handler, "m_BombExplosion", new GameObject("Blast"));
-            Engine.BuildingAssets = false;
-            JoinAsLocalPlayer(3, 3, Vector3.up);
 
             Send(EventCode.MoneyChanged, w =>
             {
                 w.Write((byte)2);
                 w.Write((byte)7);
                 w.Write(500);
-                w.Write((byte)3);
+                w.Write(LocalIndex);
                 w.Write(1200);
             });
             Assert.Equal("$1200", label.text);
@@ -202,7 +190,7 @@ namespace Tests
             SendState(GameState.RoundOver, w => { w.Write((byte)7); w.Write((byte)RoundOverCause.BombExploded); });
 
             Assert.False(bomb);
-            Assert.Equal(new Vector3(4f, 0f, 6f), GameObject.Find("Blast(Clone)").transform.position);
+            Assert.Equal(new Vector3(4f, 0f, 6f), GameObject.Find("BombExplosion(Clone)").transform.position);
             Assert.Equal("00:00", GameObject.Find("Timer").GetComponent<GM_Timer>().displayTime);
         }
 

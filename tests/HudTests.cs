@@ -13,54 +13,28 @@ namespace Tests
 
         // ---- J37 HUD and scoreboards ----
 
-        /// <summary>The match HUD with the objects its serialized fields point at.</summary>
-        private static GameUIHandler Hud()
-        {
-            var root = new GameObject("HUD");
-            root.SetActive(false);
-            GameObject Child(Transform parent, string name)
-            {
-                var child = new GameObject(name);
-                child.transform.SetParent(parent);
-                return child;
-            }
-            TextMeshProUGUI Text(Transform parent, string name) => Child(parent, name).AddComponent<TextMeshProUGUI>();
-            var hud = root.AddComponent<GameUIHandler>();
-            foreach (string field in new[] { "m_CountdownObject", "m_CustomTextObject", "m_PlayersAliveObject", "m_SpectatorTextObject", "m_RingProgressTextObject" })
-            {
-                Fields.Set(hud, field, Text(root.transform, field.Substring(2)).gameObject);
-            }
-            foreach (string field in new[] { "m_Dot", "m_Weapons", "m_ConnectionProblemObject", "m_BrawlUIObject", "m_InGameHUD" })
-            {
-                Fields.Set(hud, field, Child(root.transform, field.Substring(2)));
-            }
-            foreach (string field in new[] { "m_KillsText", "m_AmmoText", "m_AmmoSeparator", "m_MoreAmmoText", "m_FireModeText", "m_Weapon01AmmoText", "m_Weapon01AmmoSeparator", "m_Weapon01MoreAmmoText", "m_Weapon02AmmoText", "m_Weapon02AmmoSeparator", "m_Weapon02MoreAmmoText", "m_PromptText", "m_LivesLeftText", "m_TeamKillsText" })
-            {
-                Fields.Set(hud, field, Text(root.transform, field.Substring(2)));
-            }
-            GameObject endGame = Child(root.transform, "EndGame");
-            Text(endGame.transform, "PlacementText");
-            endGame.SetActive(false);
-            Fields.Set(hud, "m_EndGameObject", endGame);
-            GameObject kill = Child(root.transform, "Kill");
-            Text(kill.transform, "PlayerName");
-            Text(kill.transform, "TotalKills");
-            Fields.Set(hud, "m_KillObject", kill);
-            Child(root.transform, "KillFeed").AddComponent<KillFeedUI>();
-            root.SetActive(true);
-            return hud;
-        }
-
         private static TextMeshProUGUI HudText(string name) => GameObject.Find(name).GetComponent<TextMeshProUGUI>();
+
+        [Fact]
+        public void TheServersWorldStateSpawnsTheLocalPlayerInTheStartsMatchWaitingForPlayers()
+        {
+            PhotonServerHandler handler = JoinMatch(() => { });
+
+            TABGPlayerClient local = handler.LocalPlayer;
+            Assert.Equal(LocalIndex, local.PlayerIndex);
+            Assert.Equal(LocalIndex, local.GroupIndex);
+            Assert.Same(Player.localPlayer.gameObject, local.PlayerObject);
+            Assert.Equal(100f, Player.localPlayer.m_playerDeath.health);
+            Assert.Equal(GameState.WaitingForPlayers, ClientGameHandler.CurrentGameState);
+            Assert.Equal("WAITING FOR PLAYERS", HudText("CountdownObject").text);
+            Assert.Equal("1 ALIVE", HudText("PlayersAliveObject").text);
+            Assert.NotNull(TheRing.Instance);
+        }
 
         [Fact]
         public void TheHudCountsThePlayersAliveCountsDownToTheStartAndShowsTheWinnersPlacement()
         {
             JoinMatch(() => { });
-            Player player = JoinAsLocalPlayer(3, 3, new Vector3(0f, 1f, 0f));
-            Assert.NotNull(player);
-            GameUIHandler hud = Hud();
-            Engine.RunFrame();
             TextMeshProUGUI countdown = HudText("CountdownObject");
 
             OtherPlayerJoins(7, 7, "Ann");
@@ -76,7 +50,7 @@ namespace Tests
             SendState(GameState.Started);
             Assert.False(countdown.gameObject.activeSelf);
 
-            SendState(GameState.Ended, w => w.Write((byte)3));
+            SendState(GameState.Ended, w => w.Write(LocalIndex));
 
             Assert.True(GameObject.Find("EndGame").activeSelf);
             Assert.Equal("# 1", HudText("PlacementText").text);
@@ -122,22 +96,18 @@ namespace Tests
         [Fact]
         public void TheOpenMapZoomsWithTheWheelAndDragsOnlyAsFarAsItsZoomAllows()
         {
-            var control = Make<MapControl>("MapControl");
-            control.xScale = 100f;
-            control.yScale = 50f;
-            var map = new GameObject("Map").transform;
-            map.SetParent(control.transform);
-            var moving = new GameObject("Move").transform;
-            moving.SetParent(map);
-            map.gameObject.SetActive(false);
-            Engine.RunFrame();
+            JoinMatch(() => { });
+            var control = InventoryUI.instance.GetComponentInChildren<MapControl>();
+            Transform map = control.transform.GetChild(0);
+            Transform moving = map.GetChild(0);
 
             Input.SetAxis("Mouse ScrollWheel", 1f);
             Engine.RunSeconds(0.2f);
             Assert.Equal(Vector3.one, map.localScale);
 
-            map.gameObject.SetActive(true);
+            Input.Press(KeyCode.M);
             Engine.RunSeconds(0.2f);
+            Assert.True(map.gameObject.activeSelf);
             Input.SetAxis("Mouse ScrollWheel", 0f);
             Engine.RunSeconds(2f);
             float zoom = map.localScale.x;
@@ -148,8 +118,8 @@ namespace Tests
             Input.SetAxis("Mouse Y", -5f);
             Engine.RunSeconds(3f);
 
-            Assert.Equal(Mathf.Sqrt(map.localScale.x - 1f) * 100f, moving.localPosition.x, 2);
-            Assert.Equal(-Mathf.Sqrt(map.localScale.x - 1f) * 50f, moving.localPosition.y, 2);
+            Assert.Equal(Mathf.Sqrt(map.localScale.x - 1f) * control.xScale, moving.localPosition.x, 2);
+            Assert.Equal(-Mathf.Sqrt(map.localScale.x - 1f) * control.yScale, moving.localPosition.y, 2);
         }
     }
 }

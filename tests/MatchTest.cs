@@ -1,6 +1,6 @@
 // Test helper: a match joined from the menu the start builds, through the client library and the
-// in-process game-server stand-in (as NetworkTests does), the test's parts added to its scene, and the
-// server's events sent to it.
+// in-process game-server stand-in (as NetworkTests does), the test's parts added to its scene, the local
+// player spawned from the server's world state, and the server's further events sent to it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -39,14 +39,21 @@ namespace Tests
 
         public override void Dispose()
         {
+            // A map left open keeps its static flag, which blocks the inventory and the weapons offline.
+            MapHandler.isMiniMap = false;
             PhotonServerConnector.GoOffline();
             LocalGameServer.Reset();
             PlayFabSettings.LocalSettingsPath = m_PreviousSettingsPath;
             base.Dispose();
         }
 
-        /// <summary>Joins a solo battle-royale room of other players from the menu the start builds, then
-        /// adds the test's parts (addToScene) to the match scene it loads.</summary>
+        /// <summary>The player index and group the server gives the local player: the room it joins already
+        /// holds that many players.</summary>
+        protected const byte LocalIndex = 3;
+
+        /// <summary>Joins a solo battle-royale room of other players from the menu the start builds, adds the
+        /// test's parts (addToScene) to the match scene it loads, and runs the frames in which the server's
+        /// answer to the match's world-state request spawns the local player.</summary>
         protected static PhotonServerHandler JoinMatch(Action addToScene)
         {
             LocalGameServer.OpenRoom("match", new Hashtable
@@ -54,7 +61,7 @@ namespace Tests
                 [TABGKeys.MATCHMODE_KEY] = (byte)MatchMode.SOLO,
                 [TABGKeys.GAMEMODE_KEY] = (byte)GameMode.BattleRoyale,
                 [TABGKeys.PLAYER_COUNT_KEY] = 50
-            }, 10);
+            }, LocalIndex);
             Scenes.Register();
             SceneManager.LoadScene(0);
             for (int i = 0; i < 600 && GameObject.Find("RegionStatus").GetComponent<TMP_Text>().text != "CONNECTED TO REGION"; i++)
@@ -66,6 +73,9 @@ namespace Tests
             Engine.RunFrame();
             Assert.Equal(MatchScenes.BattleRoyale, SceneManager.GetActiveScene().name);
             addToScene();
+            Engine.RunFrame();
+            Engine.RunFrame();
+            Assert.NotNull(PhotonServerHandler.instance.LocalPlayer);
             return PhotonServerHandler.instance;
         }
 
@@ -93,47 +103,6 @@ namespace Tests
             });
         }
 
-        /// <summary>The server's answer to the match's world-state request: the local player (at that index
-        /// and group, at the spawn point, alive on foot with full health), no other players, loot or
-        /// vehicles, no rings, endless lives, the kills to win, and the game state.</summary>
-        protected static Player JoinAsLocalPlayer(byte index, byte group, Vector3 spawn, GameState state = GameState.WaitingForPlayers, ushort killsToWin = 10)
-        {
-            // The ring prefab the handler spawns from the answer's ring settings (the start's match scene has none).
-            Engine.BuildingAssets = true;
-            GameObject ring = WorldTests.Ring(new[] { 4000f, 2000f }, new[] { 1f, 1f }, 10f).gameObject;
-            Engine.BuildingAssets = false;
-            Host.Fields.Set(PhotonServerHandler.instance, "m_TheRing", ring);
-            LocalGameServer.SendEvent((byte)EventCode.PlayerJoined, new Dictionary<byte, object> { { ClientActions.SwedishDataKey, Payload(w =>
-            {
-                w.Write(index);
-                w.Write(group);
-                w.Write("Tester");
-                w.Write(PhotonServerConnector.Client.UserId);
-                w.Write(false);
-                w.Write(spawn.x);
-                w.Write(spawn.y);
-                w.Write(spawn.z);
-                w.Write(0f);
-                w.Write(false);
-                w.Write(false);
-                w.Write(100f);
-                w.Write(false);
-                w.Write((byte)0);
-                w.Write(0);
-                w.Write(0);
-                w.Write(0.5f);
-                w.Write(0f);
-                w.Write(0f);
-                w.Write((byte)0);
-                w.Write(int.MaxValue);
-                w.Write(killsToWin);
-                w.Write((byte)state);
-            }) } });
-            Engine.RunFrame();
-            Engine.RunFrame();
-            return Player.localPlayer;
-        }
-
         /// <summary>Another player joining the match after the local one.</summary>
         protected static void OtherPlayerJoins(byte index, byte group, string name)
         {
@@ -146,16 +115,6 @@ namespace Tests
                 w.Write(0);
                 w.Write(false);
             });
-        }
-
-        private static byte[] Payload(Action<BinaryWriter> write)
-        {
-            var payload = new MemoryStream();
-            using (var writer = new BinaryWriter(payload))
-            {
-                write(writer);
-            }
-            return payload.ToArray();
         }
     }
 }

@@ -319,75 +319,14 @@ namespace Tests
 
         // ---- J36 markers, map and compass ----
 
-        /// <summary>The match's marker parts: the world pins (one per team mate) with the marker handler and
-        /// its raycaster, the compass bar, and the map on the player's HUD.</summary>
-        private static (MarkerHandler, AngleBarHandler, MapHandler) Markers(Player player)
-        {
-            var handlerObject = new GameObject("Markers");
-            handlerObject.SetActive(false);
-            var handler = handlerObject.AddComponent<MarkerHandler>();
-            handler.markers = new Marker[4];
-            for (int i = 0; i < 4; i++)
-            {
-                var pin = new GameObject("Marker" + i);
-                pin.transform.SetParent(handlerObject.transform);
-                var visual = new GameObject("Pin");
-                visual.transform.SetParent(pin.transform);
-                visual.AddComponent<MarkerVisuals>();
-                visual.AddComponent<TextMeshPro>();
-                new GameObject("Bob").AddComponent<LocalPositionShake>().transform.SetParent(visual.transform);
-                new GameObject("Pulse").AddComponent<ScaleShake>().transform.SetParent(visual.transform);
-                handler.markers[i] = new Marker { markerObject = pin.transform };
-            }
-            handlerObject.AddComponent<MarkerRaycaster>().mask = LayerMask.GetMask("Map");
-            handlerObject.SetActive(true);
-
-            var compassObject = new GameObject("AngleBar");
-            compassObject.SetActive(false);
-            var compass = compassObject.AddComponent<AngleBarHandler>();
-            compass.angleObject = new GameObject("Needle").transform;
-            compass.angleObject.SetParent(compassObject.transform);
-            compass.angleText = new GameObject("Angle").AddComponent<TextMeshProUGUI>();
-            compass.angleText.transform.SetParent(compassObject.transform);
-            for (int i = 0; i < 2; i++) new GameObject("Tick" + i).AddComponent<PhysicsScaler>().transform.SetParent(compassObject.transform);
-            compass.markerObjects = Enumerable.Range(0, 4).Select(i =>
-            {
-                var initial = new GameObject("MarkerInitial" + i).AddComponent<TextMeshProUGUI>();
-                initial.transform.SetParent(compassObject.transform);
-                return initial.transform;
-            }).ToArray();
-            compass.markers = new Marker[0];
-            compassObject.SetActive(true);
-
-            var mapObject = new GameObject("Map");
-            mapObject.SetActive(false);
-            mapObject.transform.SetParent(InventoryUI.instance.transform);
-            var images = new GameObject("Images");
-            images.transform.SetParent(mapObject.transform);
-            images.SetActive(false);
-            var pins = new GameObject("Pins");
-            pins.transform.SetParent(mapObject.transform);
-            var map = mapObject.AddComponent<MapHandler>();
-            map.mapScale = 0.5f;
-            map.playerBalls = Enumerable.Range(0, 4).Select(i => Ball(images.transform, "Player" + i)).ToArray();
-            map.markerBalls = Enumerable.Range(0, 4).Select(i => Ball(pins.transform, "Pin" + i)).ToArray();
-            mapObject.SetActive(true);
-            return (handler, compass, map);
-        }
-
-        private static Transform Ball(Transform parent, string name)
-        {
-            var ball = new GameObject(name).AddComponent<UnityEngine.UI.Image>();
-            ball.transform.SetParent(parent);
-            return ball.transform;
-        }
-
         [Fact]
         public void APlacedMarkerShowsInTheWorldOnTheMapAndOnTheCompassUntilItIsTakenAway()
         {
             Player player = Spawn();
             HoldStill(player);
-            (MarkerHandler handler, AngleBarHandler compass, MapHandler map) = Markers(player);
+            MarkerHandler handler = MarkerHandler.Instance;
+            AngleBarHandler compass = AngleBarHandler.Instance;
+            MapHandler map = InventoryUI.instance.GetComponentInChildren<MapHandler>();
             Vector3 spot = player.m_hip.transform.position + new Vector3(20f, -1f, 0f);
             spot.y = 0f;
             Aim(player, spot);
@@ -406,7 +345,7 @@ namespace Tests
             Assert.Equal(marker.position, marker.markerObject.GetChild(0).position);
             Assert.Equal("Player", marker.markerObject.GetComponentInChildren<TextMeshPro>().text);
             Assert.True(map.markerBalls[0].gameObject.activeSelf);
-            Assert.Equal(new Vector3(marker.position.x, marker.position.z, 0f) * 0.5f, map.markerBalls[0].localPosition);
+            Assert.Equal(new Vector3(marker.position.x, marker.position.z, 0f) * map.mapScale, map.markerBalls[0].localPosition);
             Assert.True(compass.markerObjects[0].gameObject.activeSelf);
             Assert.Equal("Z", compass.markerObjects[0].GetComponent<TextMeshProUGUI>().text);
             Assert.Equal("90", compass.angleText.text);
@@ -415,7 +354,7 @@ namespace Tests
             Frames(2);
             Assert.True(map.transform.GetChild(0).gameObject.activeSelf);
             Vector3 torso = player.m_torso.transform.position;
-            Assert.Equal(new Vector3(torso.x, torso.z, 0f) * 0.5f, map.playerBalls[0].localPosition);
+            Assert.Equal(new Vector3(torso.x, torso.z, 0f) * map.mapScale, map.playerBalls[0].localPosition);
             Input.Press(KeyCode.Escape);
             Frames(2);
             Assert.False(map.transform.GetChild(0).gameObject.activeSelf);

@@ -92,17 +92,9 @@ namespace Tests
             var colours = ScriptableObject.CreateInstance<TABGColourDatabase>();
             Fields.Set(colours, "m_LevelColors", new[] { new LevelColors { UIColor = Color.red }, new LevelColors { UIColor = Color.blue } });
             Resources.Register("TABGColourDatabase", colours);
-            Transform list = Ui.Object(Ui.Object(null, "HUD").transform, "KillFeed").transform;
-            GameObject source = Ui.Object(list, "FeedItem");
-            var sourceItem = source.AddComponent<KillFeedItem>();
-            Transform row = Ui.Object(source.transform, "Row").transform;
-            sourceItem.text1 = Ui.Text(row, "Attacker");
-            sourceItem.text2 = Ui.Text(row, "Victim");
-            sourceItem.iconImage = Ui.Add<Image>(row, "Icon");
-            source.SetActive(false);
-            var feed = Ui.Add<KillFeedUI>(list, "Feed");
-            feed.sourceItem = source;
-            feed.deadSprite = new Sprite();
+            KillFeedUI feed = InventoryUiPrefab.KillFeed(Ui.Object(null, "HUD").transform);
+            Transform list = feed.transform.parent;
+            KillFeedItem sourceItem = feed.sourceItem.GetComponent<KillFeedItem>();
             var attacker = new TABGPlayerClient("Ann", 1, 1, false, 0);
             var victim = new TABGPlayerClient("Bob", 2, 2, false, 1);
             // The match's local player, which Start takes from the server handler.

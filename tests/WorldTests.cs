@@ -178,50 +178,16 @@ namespace Tests
         /// <summary>The ring as its prefab holds it: the white and blue circles, and the gate effect with
         /// its pillar template (a wall facing the centre at the wall radius, with its cube, ground probe
         /// and follower).</summary>
+        /// <summary>The start's ring, its wall that far from its centre, spawned with these sizes, speeds and
+        /// base time as the server handler spawns it.</summary>
         internal static TheRing Ring(float[] sizes, float[] speeds, float baseTime, float wallRadius = 1000f)
         {
-            var root = new GameObject("TheRing");
-            root.SetActive(false);
-            var white = new GameObject("White").transform;
-            white.SetParent(root.transform);
-            var blue = new GameObject("Blue").transform;
-            blue.SetParent(root.transform);
-            blue.localScale = Vector3.one * 4000f;
-            var gates = new GameObject("Gates");
-            gates.transform.SetParent(root.transform);
-            var template = new GameObject("Pillar");
-            template.transform.SetParent(gates.transform);
-            var wall = new GameObject("Wall");
-            wall.transform.SetParent(template.transform);
-            wall.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
-            new GameObject("Cube").transform.SetParent(wall.transform);
-            new GameObject("Probe").AddComponent<Raycast>().transform.SetParent(wall.transform);
-            var follow = wall.AddComponent<FollowTransform>();
-            follow.target = template.transform;
-            follow.local = true;
-            follow.offset = new Vector3(0f, 0f, wallRadius);
-            wall.AddComponent<GroundMover>();
-            var anims = new GameObject("Anims");
-            anims.transform.SetParent(template.transform);
-            anims.SetActive(false);
-            var pillar = template.AddComponent<RingPillar>();
-            pillar.pillar = wall.transform;
-            pillar.pillarParent = new GameObject("Walls").transform;
-            pillar.anims = anims;
-            var effect = gates.AddComponent<RingEffect>();
-            effect.pillarBase = template;
-            effect.lava = new GameObject("Lava");
-            effect.lava.SetActive(false);
-            var ring = root.AddComponent<TheRing>();
-            ring.white = white;
-            ring.blue = blue;
+            GameObject prefab = MatchPrefabs.Ring();
+            prefab.GetComponentInChildren<FollowTransform>().offset = new Vector3(0f, 0f, wallRadius);
+            var ring = Object.Instantiate(prefab).GetComponent<TheRing>();
             ring.ringSizes = sizes;
             ring.ringSpeeds = speeds;
-            ring.ringTimes = new float[] { 60f, 50f, 40f, 30f, 20f, 10f };
-            ring.ringCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
-            ring.baseTimeToTravel = baseTime;
-            ring.currentWhiteSize = 4000f;
-            root.SetActive(true);
+            ring.SetBaseTime(baseTime);
             return ring;
         }
 

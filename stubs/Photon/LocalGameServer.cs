@@ -2,9 +2,12 @@
 // PhotonPeer stand-in talks to. It opens no sockets and answers only at 127.0.0.1 / localhost
 // (a connect to any other address fails). It answers connect, authenticate, join lobby (with the
 // game list), create and join a room (keeping the room's custom properties as sent), leave, and the
-// game's player-init request, which it answers with the init event (player index, group index).
-// Other operations are taken and not answered: the events of a running match come from whoever
-// drives the client (the host or a test), through SendEvent or the client's own OnEvent.
+// game's player-init request, which it answers with the init event (player index, group index), and
+// the match's world-state request, which it answers with the PlayerJoined event of a match that has
+// only that player (at the origin, alive with full health, no loot, cars or rings, endless lives, no
+// kill goal, waiting for players). It does not run the match: no countdown, no other players, no
+// further events. Other operations are taken and not answered: the events of a running match come
+// from whoever drives the client (the host or a test), through SendEvent or the client's own OnEvent.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -46,6 +49,16 @@ namespace ExitGames.Client.Photon
         internal const byte PlayerInitEvent = 5;
         internal const byte EventPayloadKey = 17;
 
+        // The match's world-state request (OperationCode.EVENT with the request byte under
+        // ParameterCode.SubOpCode) and its answer, the EventCode.PlayerJoined event; the room's game-mode
+        // property and the value of GameMode.Deception, whose answer carries one more field.
+        internal const byte GameEvent = 1;
+        internal const byte SubOpCodeKey = 19;
+        internal const byte WorldStateRequest = 218;
+        internal const byte PlayerJoinedEvent = 6;
+        private const string GameModeKey = "GameMode";
+        private const byte DeceptionMode = 4;
+
         private sealed class Session
         {
             public PhotonPeer Peer;
@@ -55,6 +68,9 @@ namespace ExitGames.Client.Photon
             public byte PlayerIndex;
             public byte GroupIndex;
             public bool Inited;
+            public string Name;
+            public string InitUserId;
+            public int[] Gear;
         }
 
         private sealed class ServerRoom
@@ -140,6 +156,11 @@ namespace ExitGames.Client.Photon
         {
             Session session = Find(peer);
             if (session == null) return;
+            if (operationCode == GameEvent && parameters.TryGetValue(SubOpCodeKey, out object request) && request is byte r && r == WorldStateRequest)
+            {
+                SendWorldState(session);
+                return;
+            }
             var response = new OperationResponse { OperationCode = operationCode };
             switch (operationCode)
             {
@@ -293,18 +314,20 @@ namespace ExitGames.Client.Photon
             if (room == null || !(parameters.TryGetValue(OperationCode.PLAYER_INIT_TOKEN, out object token) && token is byte b && b == InitToken)) return;
             if (!(parameters.TryGetValue(OperationCode.PLAYER_INIT_DATA, out object data) && data is byte[] bytes)) return;
             ulong loginKey;
+            string name, userId;
+            int[] gear;
             try
             {
                 using (var reader = new BinaryReader(new MemoryStream(bytes)))
                 {
-                    reader.ReadString(); // player name
-                    reader.ReadString(); // user id
+                    name = reader.ReadString();
+                    userId = reader.ReadString();
                     reader.ReadString(); // grave stone text
                     loginKey = reader.ReadUInt64();
                     reader.ReadBoolean(); // squad leader
                     reader.ReadByte(); // number of teammates
-                    int gearCount = reader.ReadInt32();
-                    for (int i = 0; i < gearCount; i++) reader.ReadInt32();
+                    gear = new int[Math.Max(reader.ReadInt32(), 0)];
+                    for (int i = 0; i < gear.Length; i++) gear[i] = reader.ReadInt32();
                     reader.ReadString(); // Steam ticket
                     reader.ReadBoolean(); // rejoining
                     reader.ReadString(); // PlayFab id
@@ -326,11 +349,61 @@ namespace ExitGames.Client.Photon
                 }
                 session.Inited = true;
             }
+            session.Name = name;
+            session.InitUserId = userId;
+            session.Gear = gear;
             session.Peer.Receive(new EventData
             {
                 Code = PlayerInitEvent,
                 Parameters = { { EventPayloadKey, new[] { session.PlayerIndex, session.GroupIndex } } }
             });
+        }
+
+        /// <summary>Answers the world-state request of an inited player with the PlayerJoined event, in the
+        /// layout PhotonServerHandler.HandlePlayerJoin reads: the player's index, group, name and user id as
+        /// sent at init; not spectating, at the origin with rotation 0, alive, on foot, full health, no car;
+        /// the match's players (only this one: no blessing, its gear, on foot, no weapon); no loot, no
+        /// vehicles; time of day 0; no rings; endless lives, no kill goal; waiting for players.</summary>
+        private static void SendWorldState(Session session)
+        {
+            if (session.Room == null || !session.Inited) return;
+            var payload = new MemoryStream();
+            using (var writer = new BinaryWriter(payload))
+            {
+                writer.Write(session.PlayerIndex);
+                writer.Write(session.GroupIndex);
+                writer.Write(session.Name);
+                writer.Write(session.InitUserId);
+                writer.Write(false);
+                writer.Write(0f);
+                writer.Write(0f);
+                writer.Write(0f);
+                writer.Write(0f);
+                writer.Write(false);
+                writer.Write(false);
+                writer.Write(100f);
+                writer.Write(false);
+                if (session.Room.CustomProperties[GameModeKey] is byte mode && mode == DeceptionMode) writer.Write(-1);
+                writer.Write((byte)1);
+                writer.Write(session.PlayerIndex);
+                writer.Write(session.GroupIndex);
+                writer.Write(session.Name);
+                writer.Write(int.MaxValue);
+                writer.Write(session.Gear.Length);
+                foreach (int piece in session.Gear) writer.Write(piece);
+                writer.Write(false);
+                writer.Write(0);
+                writer.Write(0);
+                writer.Write(0);
+                writer.Write(0f);
+                writer.Write(0f);
+                writer.Write(0f);
+                writer.Write((byte)0);
+                writer.Write(int.MaxValue);
+                writer.Write((ushort)0);
+                writer.Write((byte)0);
+            }
+            session.Peer.Receive(new EventData { Code = PlayerJoinedEvent, Parameters = { { EventPayloadKey, payload.ToArray() } } });
         }
 
         private static Session Find(PhotonPeer peer)
