@@ -1,6 +1,7 @@
 // The in-match resources the player's code loads by name, built as data assets with their tables
-// filled from the host's prefabs: "Loot Database", "CurseDatabase", "TABGMaterialDatabase", and the
-// render targets of the weapon-slot cameras ("WeaponTexture01" to "03").
+// filled from the host's prefabs: "Loot Database", "CurseDatabase", "TABGMaterialDatabase",
+// "TABGLootPresetDatabase" (no match modifiers: every round is a plain one), and the render targets
+// of the weapon-slot cameras ("WeaponTexture01" to "03").
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -14,6 +15,10 @@ namespace Host
             Resources.Register("Loot Database", BuildLootDatabase());
             Resources.Register("CurseDatabase", BuildCurseDatabase());
             Resources.Register("TABGMaterialDatabase", BuildMaterialDatabase());
+            var presets = ScriptableObject.CreateInstance<TABGLootPresetDatabase>();
+            presets.name = "TABGLootPresetDatabase";
+            Fields.Set(presets, "m_MatchModifiers", new MatchModifier[0]);
+            Resources.Register("TABGLootPresetDatabase", presets);
             for (int i = 1; i <= 3; i++)
             {
                 Resources.Register("WeaponTexture0" + i, new RenderTexture(256, 128, 16) { name = "WeaponTexture0" + i });

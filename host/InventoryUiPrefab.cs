@@ -161,9 +161,10 @@ namespace Host
             return kills;
         }
 
-        /// <summary>The match HUD (GameUIHandler, on the root): its texts are named after its fields,
-        /// in InGameHUD; the placement shown at the end; the kill feedback (killed player's name and
-        /// the total); the weapon icons; the kill feed.</summary>
+        /// <summary>The match HUD (GameUIHandler, on the root): its texts in InGameHUD, named after its
+        /// fields without "m_" and "Object" (Countdown, PlayersAlive, KillsText, ...); the placement shown
+        /// at the end; the kill feedback (killed player's name and the total); the weapon icons; the kill
+        /// feed.</summary>
         private static void BuildMatchHud(GameObject root, Transform game, GameObject killFeedback)
         {
             var hud = root.AddComponent<Landfall.Network.GameUIHandler>();
@@ -171,11 +172,11 @@ namespace Host
             Fields.Set(hud, "m_InGameHUD", inGame.gameObject);
             foreach (string field in new[] { "m_CountdownObject", "m_CustomTextObject", "m_PlayersAliveObject", "m_SpectatorTextObject", "m_RingProgressTextObject" })
             {
-                Fields.Set(hud, field, Ui.Text(inGame, field.Substring(2)).gameObject);
+                Fields.Set(hud, field, Ui.Text(inGame, field.Substring(2).Replace("Object", "")).gameObject);
             }
             foreach (string field in new[] { "m_Dot", "m_Weapons", "m_ConnectionProblemObject", "m_BrawlUIObject" })
             {
-                Fields.Set(hud, field, Ui.Object(inGame, field.Substring(2)));
+                Fields.Set(hud, field, Ui.Object(inGame, field.Substring(2).Replace("Object", "")));
             }
             foreach (string field in new[] { "m_KillsText", "m_AmmoText", "m_AmmoSeparator", "m_MoreAmmoText", "m_FireModeText", "m_Weapon01AmmoText", "m_Weapon01AmmoSeparator", "m_Weapon01MoreAmmoText", "m_Weapon02AmmoText", "m_Weapon02AmmoSeparator", "m_Weapon02MoreAmmoText", "m_PromptText", "m_LivesLeftText", "m_TeamKillsText" })
             {

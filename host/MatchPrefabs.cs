@@ -1,6 +1,7 @@
 // The prefabs the match's server handler instantiates from its events, with blank art: the ring (its
-// white and blue zones and the gate pillars its wall is cloned from), the spell drop (a chest to open
-// and its spawn points), the planted bomb (to defuse), the bomb's blast and the spectator screen.
+// white and blue zones and the gate pillars its wall is cloned from), the drop vehicle, the spell drop
+// (a chest to open and its spawn point), the planted bomb (to defuse), the bomb's blast and the
+// spectator screen.
 using UnityEngine;
 
 namespace Host
@@ -41,6 +42,21 @@ namespace Host
             ring.ringTimes = new float[] { 60f, 50f, 40f, 30f, 20f, 10f };
             ring.ringCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
             ring.currentWhiteSize = 4000f;
+            return root;
+        });
+
+        /// <summary>The drop vehicle: its first child flies the path, carrying the local player's seat
+        /// (whose rider moves with the vehicle's body) and the seat's exit below it.</summary>
+        public static GameObject Plane() => Prefabs.Asset(() =>
+        {
+            var root = new GameObject("Dropper");
+            root.AddComponent<Dropper>();
+            GameObject plane = Ui.Plain(root.transform, "Plane");
+            var body = plane.AddComponent<Rigidbody>();
+            body.isKinematic = true;
+            var seat = Ui.Plain(plane.transform, "Seat", new Vector3(0f, -1f, 0f)).AddComponent<Seat>();
+            seat.inheritVelocityFromRig = body;
+            Ui.Plain(seat.transform, "Exit", new Vector3(0f, -3f, 0f)).AddComponent<SeatExit>();
             return root;
         });
 

@@ -2,7 +2,7 @@
 // Brawl arenas of BrawlSceneDatabase, "DevTest" (Test), "TABG_CS" (Bomb) and "Deception_Network".
 // Each holds the options and update managers, the match's network object, the PhotonServerHandler with
 // the player prefab it spawns players from, the drop pickups its Awake reads and the prefabs and
-// material its events use (MatchPrefabs: ring, spell drop, planted bomb, blast, spectator screen)
+// material its events use (MatchPrefabs: ring, drop vehicle, spell drop, planted bomb, blast, spectator screen)
 // (its Awake takes over the connector's client and creates the ClientGameHandler and the update
 // queue; its Start asks the server for the world state), the player actions' edge keeper (HaxInput),
 // and the in-game menu: Escape opens the escape screen (Resume, Options, Leave, which leaves the
@@ -39,6 +39,7 @@ namespace Host
             Fields.Set(handler, "m_SoulDrop", loot.GetDataEntry(LootPrefabs.Soul).pickup);
             Fields.Set(handler, "m_BombDrop", loot.GetDataEntry(LootPrefabs.Bomb).pickup);
             Fields.Set(handler, "m_TheRing", MatchPrefabs.Ring());
+            Fields.Set(handler, "m_Plane", MatchPrefabs.Plane());
             Fields.Set(handler, "m_SpellDrop", MatchPrefabs.SpellDrop());
             Fields.Set(handler, "m_BombPlantedDrop", MatchPrefabs.PlantedBomb());
             Fields.Set(handler, "m_BombExplosion", MatchPrefabs.BombExplosion());

@@ -26,8 +26,8 @@ namespace Tests
             Assert.Same(Player.localPlayer.gameObject, local.PlayerObject);
             Assert.Equal(100f, Player.localPlayer.m_playerDeath.health);
             Assert.Equal(GameState.WaitingForPlayers, ClientGameHandler.CurrentGameState);
-            Assert.Equal("WAITING FOR PLAYERS", HudText("CountdownObject").text);
-            Assert.Equal("1 ALIVE", HudText("PlayersAliveObject").text);
+            Assert.Equal("WAITING FOR PLAYERS", HudText("Countdown").text);
+            Assert.Equal("1 ALIVE", HudText("PlayersAlive").text);
             Assert.NotNull(TheRing.Instance);
         }
 
@@ -35,11 +35,11 @@ namespace Tests
         public void TheHudCountsThePlayersAliveCountsDownToTheStartAndShowsTheWinnersPlacement()
         {
             JoinMatch(() => { });
-            TextMeshProUGUI countdown = HudText("CountdownObject");
+            TextMeshProUGUI countdown = HudText("Countdown");
 
             OtherPlayerJoins(7, 7, "Ann");
             OtherPlayerJoins(8, 8, "Bob");
-            Assert.Equal("3 ALIVE", HudText("PlayersAliveObject").text);
+            Assert.Equal("3 ALIVE", HudText("PlayersAlive").text);
             SendState(GameState.WaitingForPlayers);
             Assert.Equal("WAITING FOR PLAYERS", countdown.text);
             SendState(GameState.CountDown, w => w.Write(20f));
@@ -54,7 +54,7 @@ namespace Tests
 
             Assert.True(GameObject.Find("EndGame").activeSelf);
             Assert.Equal("# 1", HudText("PlacementText").text);
-            Assert.False(GameObject.Find("SpectatorTextObject"));
+            Assert.False(GameObject.Find("SpectatorText"));
         }
 
         [Fact]
