@@ -31,7 +31,7 @@ public class PlayerCamera : MonoBehaviour
 
 	internal Camera cam;
 
-	private void Start()
+	private void Awake()
 	{
 		cam = GetComponent<Camera>();
 		m_postProcessingBehaviour = GetComponent<PostProcessingBehaviour>();

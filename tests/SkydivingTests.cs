@@ -1,0 +1,193 @@
+// J28 plane drop and skydiving: the drop vehicle carries the seated local player along its path and
+// Interact drops the player out into a dive; the dive glides along the view and a landing gives the
+// player's own movement back.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Events;
+using Xunit;
+
+namespace Tests
+{
+    public class SkydivingTests : PlayerSceneTest
+    {
+        private readonly float m_WaterHeight = MapSettings.currentWaterHeight;
+
+        public SkydivingTests()
+        {
+            // The map of a match sets its sea level; the offline ground lies above it.
+            MapSettings.currentWaterHeight = -20f;
+        }
+
+        public override void Dispose()
+        {
+            MapSettings.currentWaterHeight = m_WaterHeight;
+            Dropper.Instance = null;
+            TheRing.Instance = null;
+            base.Dispose();
+        }
+
+        /// <summary>The dive's body parts as a player prefab lists them: every part falls and
+        /// shakes, the torso and hip are pushed along the flight, the head is held up.</summary>
+        private static Skydiving Wings(Player player)
+        {
+            var sky = player.GetComponent<Skydiving>();
+            Rigidbody[] parts = player.GetComponent<RigidbodyHolder>().AllRigs.ToArray();
+            sky.rigs = parts.Select(r => new RigidbodyMovment { rig = r, force = 1f }).ToArray();
+            sky.rigsToMove = new[]
+            {
+                new RigidbodyMovment { rig = player.m_torso.GetComponent<Rigidbody>(), force = 1f },
+                new RigidbodyMovment { rig = player.m_hip.GetComponent<Rigidbody>(), force = 1f }
+            };
+            sky.rigsToLift = new[] { new RigidbodyMovment { rig = player.m_head.GetComponent<Rigidbody>(), force = 5f } };
+            return sky;
+        }
+
+        private static void Lift(Player player, float height) => player.transform.position += Vector3.up * height;
+
+        private static T Asset<T>(System.Func<T> build)
+        {
+            Engine.BuildingAssets = true;
+            try
+            {
+                return build();
+            }
+            finally
+            {
+                Engine.BuildingAssets = false;
+            }
+        }
+
+        private static GameObject Child(Transform parent, string name, Vector3 localPosition = default(Vector3))
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent, false);
+            go.transform.localPosition = localPosition;
+            return go;
+        }
+
+        /// <summary>The match's ring, its white circle centred at a point.</summary>
+        private static TheRing Ring(Vector3 centre)
+        {
+            TheRing prefab = Asset(() =>
+            {
+                var ring = new GameObject("Ring").AddComponent<TheRing>();
+                ring.ringTimes = new[] { 60f };
+                ring.ringSizes = new[] { 1000f };
+                ring.ringSpeeds = new[] { 1f };
+                ring.currentWhiteRingPosition = centre;
+                return ring;
+            });
+            return Object.Instantiate(prefab.gameObject).GetComponent<TheRing>();
+        }
+
+        /// <summary>The drop vehicle: its first child flies the path and carries the player's seat,
+        /// a body that the seat's rider
+        /// turns with, and the seat's exit just below it.</summary>
+        private static Dropper Plane()
+        {
+            Dropper prefab = Asset(() =>
+            {
+                var dropper = new GameObject("Dropper").AddComponent<Dropper>();
+                GameObject plane = Child(dropper.transform, "Plane");
+                var body = plane.AddComponent<Rigidbody>();
+                body.isKinematic = true;
+                var seat = Child(plane.transform, "Seat", new Vector3(0f, -1f, 0f)).AddComponent<Seat>();
+                seat.inheritVelocityFromRig = body;
+                seat.enterSeatEvent = new UnityEvent();
+                seat.leaveSeatEvent = new UnityEvent();
+                Child(seat.transform, "Exit", new Vector3(0f, -3f, 0f)).AddComponent<SeatExit>();
+                return dropper;
+            });
+            return Object.Instantiate(prefab.gameObject).GetComponent<Dropper>();
+        }
+
+        [Fact]
+        public void TheDropVehicleCrossesTheMapOverTheRingWithThePlayerSeatedAndInteractDropsItIntoADive()
+        {
+            Player player = Spawn();
+            Skydiving sky = Wings(player);
+            // The screen effects of the player's camera, which the drop vehicle freezes while seated.
+            player.m_playerCamera.gameObject.AddComponent<VisualEffects>();
+            Camera view = player.m_playerCamera.GetComponent<Camera>();
+            int normalMask = view.cullingMask;
+            Vector3 centre = new Vector3(300f, 0f, -200f);
+            Ring(centre);
+            Dropper dropper = Plane();
+            Frames(2);
+
+            Vector3 start = dropper.StartPosition;
+            Vector3 end = dropper.EndPosition;
+            Assert.Equal(200f, start.y);
+            Assert.Equal(200f, end.y);
+            bool eastWest = Mathf.Abs(start.x) == 1200f;
+            Vector3 along = eastWest ? Vector3.right : Vector3.forward;
+            Vector3 across = eastWest ? Vector3.forward : Vector3.right;
+            Assert.Equal(-Vector3.Dot(start, along), Vector3.Dot(end, along));
+            Assert.Equal(1200f, Mathf.Abs(Vector3.Dot(start, along)));
+            Assert.InRange(Vector3.Dot(start - centre, across), -1000f, 1000f);
+            Assert.InRange(Vector3.Dot(end - centre, across), -1000f, 1000f);
+            Assert.True(player.m_sitting.isSeated);
+            Assert.True(sky.isOnTruck);
+
+            Vector3 hip = player.m_hip.transform.position;
+            Vector3 plane = dropper.dropperObject.position;
+            Engine.RunSeconds(9f);
+            Assert.True(Vector3.Distance(start + (end - start) * 0.2f, dropper.dropperObject.position) < 5f, dropper.dropperObject.position.ToString());
+            // The seated body rides along with the seat; the view sits in the vehicle.
+            Vector3 carried = player.m_hip.transform.position - hip;
+            Assert.True(Vector3.Distance(dropper.dropperObject.position - plane, carried) < 0.5f, carried.ToString());
+            Assert.Equal((int)player.m_cameraMovement.m_truckMask, view.cullingMask);
+            Assert.True(Vector3.Distance(dropper.PlayerSeat.transform.position, view.transform.position) < 2.5f, view.transform.position.ToString());
+
+            // The player looks ahead along the flight and jumps.
+            Vector3 flight = (end - start).normalized;
+            player.xRot.rotation = Quaternion.LookRotation(flight);
+            Input.Press(KeyCode.F);
+            Frames(2);
+
+            Assert.False(dropper.hasNotDropped);
+            Assert.False(player.m_sitting.isSeated);
+            Assert.True(sky.enabled);
+            Assert.False(sky.isOnTruck);
+            Assert.Equal(normalMask, view.cullingMask);
+            Assert.True(Vector3.Distance(dropper.dropperObject.position, player.m_hip.transform.position) < 10f, player.m_hip.transform.position.ToString());
+            Assert.True(Vector3.Dot(player.m_torso.GetComponent<Rigidbody>().velocity, flight) > 50f, player.m_torso.GetComponent<Rigidbody>().velocity.ToString());
+            AssertNoExceptions();
+        }
+
+        [Fact]
+        public void ALaunchedPlayerGlidesAlongItsViewAndOnlyALandingAfterTheLaunchGivesItsMovementBack()
+        {
+            Player player = Spawn();
+            Skydiving sky = Wings(player);
+            Lift(player, 80f);
+            player.xRot.rotation = Quaternion.LookRotation(Vector3.right);
+            Frames(1);
+            Vector3 start = player.m_hip.transform.position;
+
+            sky.Launch(Vector3.right);
+            Frames(2);
+            TouchGround(player);
+            Frames(2);
+            Assert.True(sky.enabled);
+            Assert.False(player.GetComponent<Gravity>().enabled);
+            Assert.False(player.GetComponent<SetAnimationByInput>().enabled);
+            Assert.True(player.GetComponentInChildren<FlightLoopTag>(true).gameObject.activeSelf);
+            Engine.RunSeconds(1f);
+            Vector3 moved = player.m_hip.transform.position - start;
+            System.Console.WriteLine("MOVED " + moved);
+            Assert.True(moved.x > 5f, moved.ToString());
+            Assert.True(Mathf.Abs(moved.z) < moved.x / 5f, moved.ToString());
+
+            TouchGround(player);
+            Frames(2);
+
+            Assert.False(sky.enabled);
+            Assert.True(player.GetComponent<Gravity>().enabled);
+            Assert.True(player.GetComponent<SetAnimationByInput>().enabled);
+            Assert.False(player.GetComponentInChildren<FlightLoopTag>(true).gameObject.activeSelf);
+            Assert.True(player.GetComponent<RagdollHandler>().isRagdoll);
+            AssertNoExceptions();
+        }
+    }
+}
