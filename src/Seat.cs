@@ -37,7 +37,7 @@ public class Seat : Interactable
         vehicleSoundHandler = transform.GetComponentInParent<VehicleSoundHandler>();
         exit = GetComponentInChildren<SeatExit>();
         frontExit = GetComponentInChildren<FrontExit>();
-        car = GetComponent<Car>();
+        car = GetComponentInParent<Car>();
 
         PromptText = string.Format("PRESS [ {0} ] TO ENTER VEHICLE", TABGInput.PlayerActions.GetCurrentBinds(TABGInput.PlayerActions.Instance.m_Interact));
     }

@@ -106,7 +106,7 @@ namespace Tests
             Assert.Equal(health - charge.zapCharge.dmg, player.m_playerDeath.health, 3);
             Assert.Equal(0f, charge.zapCharge.chargeAmount);
             Assert.False(sparks.activeSelf);
-            Assert.Single(Object.FindObjectsOfType<PublicGameObject>().Where(p => p.publicGameObject == player.m_torso.gameObject));
+            Assert.Single(Object.FindObjectsOfType<PublicGameObject>(), p => p.publicGameObject == player.m_torso.gameObject);
             AssertNoExceptions();
         }
 
