@@ -79,7 +79,7 @@ public class InteractionHandler : MonoBehaviour
 		player = GetComponent<Player>();
 		if (cam == null)
 		{
-			cam = player.m_playerCamera.GetComponent<Camera>();
+			cam = GetComponentInChildren<PlayerCamera>(includeInactive: true).GetComponent<Camera>();
 		}
 		m_WasPickedUpNetworkAction += OnItemPickedUp;
 	}

@@ -3,8 +3,9 @@
 // (a connect to any other address fails). It answers connect, authenticate, join lobby (with the
 // game list), create and join a room (keeping the room's custom properties as sent), leave, and the
 // game's player-init request, which it answers with the init event (player index, group index).
-// Other operations are taken and not answered: the events of a running match come from whoever
-// drives the client (the host or a test), through SendEvent or the client's own OnEvent.
+// Other operations are taken and not answered (kept for the host and tests to read): the events of a
+// running match come from whoever drives the client (the host or a test), through SendEvent or the
+// client's own OnEvent.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -77,6 +78,7 @@ namespace ExitGames.Client.Photon
         private static readonly string[] s_Hosts = { "127.0.0.1", "localhost" };
         private static readonly List<Session> s_Sessions = new List<Session>();
         private static readonly Dictionary<string, ServerRoom> s_Rooms = new Dictionary<string, ServerRoom>();
+        private static readonly List<KeyValuePair<byte, Dictionary<byte, object>>> s_Taken = new List<KeyValuePair<byte, Dictionary<byte, object>>>();
 
         // ---- host and tests ----
 
@@ -85,6 +87,7 @@ namespace ExitGames.Client.Photon
         {
             s_Sessions.Clear();
             s_Rooms.Clear();
+            s_Taken.Clear();
         }
 
         /// <summary>Host/tests: opens a room of other players (listed in the lobby with all its custom properties).</summary>
@@ -105,6 +108,13 @@ namespace ExitGames.Client.Photon
         public static int PlayersIn(string roomName)
         {
             return s_Rooms.TryGetValue(roomName, out ServerRoom room) ? room.PlayerCount : 0;
+        }
+
+        /// <summary>Host/tests: the parameters of each operation with that code that a client sent and the
+        /// server took without answering (the game's own requests), oldest first.</summary>
+        public static List<Dictionary<byte, object>> Taken(byte operationCode)
+        {
+            return s_Taken.Where(t => t.Key == operationCode).Select(t => t.Value).ToList();
         }
 
         /// <summary>Host/tests: sends an event to every connected client; each gets it at its next Service().</summary>
@@ -167,6 +177,7 @@ namespace ExitGames.Client.Photon
                     InitPlayer(session, parameters);
                     return;
                 default:
+                    s_Taken.Add(new KeyValuePair<byte, Dictionary<byte, object>>(operationCode, parameters));
                     return;
             }
             peer.Receive(response);

@@ -139,7 +139,7 @@ namespace Landfall.Network
             ProjectileSyncWatcher watcher = m_ProjectileSyncInPlay[oldIndex];
             watcher.Init(newIndex, true);
             m_ProjectileSyncInPlay.Remove(oldIndex);
-            m_ProjectileSyncInPlay.Add(newIndex, watcher);
+            m_ProjectileSyncInPlay[newIndex] = watcher;
         }
 
         public void HandleSpellDropOpened(EventData data)
