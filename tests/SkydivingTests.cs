@@ -1,7 +1,12 @@
 // J28 plane drop and skydiving: the drop vehicle carries the seated local player along its path and
 // Interact drops the player out into a dive; the dive glides along the view and a landing gives the
 // player's own movement back.
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using ExitGames.Client.Photon;
+using Landfall.Network;
+using TABGPhoton.Common;
 using UnityEngine;
 using UnityEngine.Events;
 using Xunit;
@@ -28,7 +33,7 @@ namespace Tests
 
         /// <summary>The dive's body parts as a player prefab lists them: every part falls and
         /// shakes, the torso and hip are pushed along the flight, the head is held up.</summary>
-        private static Skydiving Wings(Player player)
+        internal static Skydiving Wings(Player player)
         {
             var sky = player.GetComponent<Skydiving>();
             Rigidbody[] parts = player.GetComponent<RigidbodyHolder>().AllRigs.ToArray();
@@ -44,7 +49,7 @@ namespace Tests
 
         private static void Lift(Player player, float height) => player.transform.position += Vector3.up * height;
 
-        private static T Asset<T>(System.Func<T> build)
+        internal static T Asset<T>(System.Func<T> build)
         {
             Engine.BuildingAssets = true;
             try
@@ -80,26 +85,23 @@ namespace Tests
             return Object.Instantiate(prefab.gameObject).GetComponent<TheRing>();
         }
 
-        /// <summary>The drop vehicle: its first child flies the path and carries the player's seat,
-        /// a body that the seat's rider
-        /// turns with, and the seat's exit just below it.</summary>
-        private static Dropper Plane()
+        /// <summary>The drop vehicle prefab: its first child flies the path and carries the player's
+        /// seat, with a body that the seat's rider turns with, and the seat's exit just below it.</summary>
+        internal static Dropper PlanePrefab() => Asset(() =>
         {
-            Dropper prefab = Asset(() =>
-            {
-                var dropper = new GameObject("Dropper").AddComponent<Dropper>();
-                GameObject plane = Child(dropper.transform, "Plane");
-                var body = plane.AddComponent<Rigidbody>();
-                body.isKinematic = true;
-                var seat = Child(plane.transform, "Seat", new Vector3(0f, -1f, 0f)).AddComponent<Seat>();
-                seat.inheritVelocityFromRig = body;
-                seat.enterSeatEvent = new UnityEvent();
-                seat.leaveSeatEvent = new UnityEvent();
-                Child(seat.transform, "Exit", new Vector3(0f, -3f, 0f)).AddComponent<SeatExit>();
-                return dropper;
-            });
-            return Object.Instantiate(prefab.gameObject).GetComponent<Dropper>();
-        }
+            var dropper = new GameObject("Dropper").AddComponent<Dropper>();
+            GameObject plane = Child(dropper.transform, "Plane");
+            var body = plane.AddComponent<Rigidbody>();
+            body.isKinematic = true;
+            var seat = Child(plane.transform, "Seat", new Vector3(0f, -1f, 0f)).AddComponent<Seat>();
+            seat.inheritVelocityFromRig = body;
+            seat.enterSeatEvent = new UnityEvent();
+            seat.leaveSeatEvent = new UnityEvent();
+            Child(seat.transform, "Exit", new Vector3(0f, -3f, 0f)).AddComponent<SeatExit>();
+            return dropper;
+        });
+
+        private static Dropper Plane() => Object.Instantiate(PlanePrefab().gameObject).GetComponent<Dropper>();
 
         [Fact]
         public void TheDropVehicleCrossesTheMapOverTheRingWithThePlayerSeatedAndInteractDropsItIntoADive()
@@ -188,6 +190,97 @@ namespace Tests
             Assert.False(player.GetComponentInChildren<FlightLoopTag>(true).gameObject.activeSelf);
             Assert.True(player.GetComponent<RagdollHandler>().isRagdoll);
             AssertNoExceptions();
+        }
+    }
+
+    /// <summary>J28 in a match: the server's flying state puts the local player in the drop vehicle,
+    /// Interact asks the server to drop, and the server's answer drops the player out.</summary>
+    public class OnlineDropTests : MatchTest
+    {
+        private readonly float m_WaterHeight = MapSettings.currentWaterHeight;
+
+        public OnlineDropTests()
+        {
+            MapSettings.currentWaterHeight = -20f;
+        }
+
+        public override void Dispose()
+        {
+            MapSettings.currentWaterHeight = m_WaterHeight;
+            Dropper.Instance = null;
+            base.Dispose();
+        }
+
+        /// <summary>The drop requests the client has raised so far: the player's index and the way it looked.</summary>
+        private static List<byte[]> DropRequests()
+        {
+            return LocalGameServer.Taken((byte)OperationCode.RaiseEvent)
+                .Where(p => (byte)p[ParameterCode.Custom] == EventTags.Client_RequestPlaneDrop)
+                .Select(p => (byte[])p[ParameterCode.Data])
+                .ToList();
+        }
+
+        [Fact]
+        public void InteractInTheDropVehicleAsksTheServerOnceASecondAndItsAnswerDropsThePlayer()
+        {
+            JoinMatch(() =>
+            {
+                Host.Fields.Set(PhotonServerHandler.instance, "m_Plane", SkydivingTests.PlanePrefab().gameObject);
+                Resources.Register("TABGLootPresetDatabase", ScriptableObject.CreateInstance<TABGLootPresetDatabase>());
+            });
+            Player player = JoinAsLocalPlayer(0, 0, new Vector3(0f, 2f, 0f));
+            Skydiving sky = SkydivingTests.Wings(player);
+            player.m_playerCamera.gameObject.AddComponent<VisualEffects>();
+            var start = new Vector3(-1200f, 200f, 100f);
+            var end = new Vector3(1200f, 200f, -100f);
+
+            SendState(GameState.Flying, w =>
+            {
+                w.Write(start.x);
+                w.Write(start.y);
+                w.Write(start.z);
+                w.Write(end.x);
+                w.Write(end.y);
+                w.Write(end.z);
+                w.Write(0.5f);
+                w.Write((byte)0);
+            });
+            Engine.RunSeconds(4.5f);
+            Dropper dropper = Dropper.Instance;
+            Assert.True(player.m_sitting.isSeated);
+            Assert.True(Vector3.Distance(start + (end - start) * 0.1f, dropper.dropperObject.position) < 5f, dropper.dropperObject.position.ToString());
+
+            player.xRot.rotation = Quaternion.LookRotation(end - start);
+            Input.Press(KeyCode.F);
+            Engine.RunFrame();
+            Engine.RunSeconds(0.5f);
+            Input.Press(KeyCode.F);
+            Engine.RunFrame();
+            Assert.Single(DropRequests());
+            Assert.True(player.m_sitting.isSeated);
+            Assert.True(dropper.hasNotDropped);
+            Engine.RunSeconds(0.6f);
+            Input.Press(KeyCode.F);
+            Engine.RunFrame();
+            Assert.Equal(2, DropRequests().Count);
+            using (var reader = new BinaryReader(new MemoryStream(DropRequests()[0])))
+            {
+                Assert.Equal(0, reader.ReadByte());
+                var forward = new Vector3(reader.ReadSingle(), reader.ReadSingle(), reader.ReadSingle());
+                Assert.True(Vector3.Angle(end - start, forward) < 1f, forward.ToString());
+            }
+
+            Send(EventCode.AirplaneDrop, w =>
+            {
+                w.Write((byte)0);
+                for (int i = 0; i < 6; i++) w.Write(0f);
+            });
+            Engine.RunFrame();
+
+            Assert.False(player.m_sitting.isSeated);
+            Assert.False(dropper.hasNotDropped);
+            Assert.True(sky.enabled);
+            Assert.True(Vector3.Dot(player.m_torso.GetComponent<Rigidbody>().velocity, (end - start).normalized) > 50f, player.m_torso.GetComponent<Rigidbody>().velocity.ToString());
         }
     }
 }
