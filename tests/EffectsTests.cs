@@ -149,6 +149,43 @@ namespace Tests
             AssertNoExceptions();
         }
 
+        /// <summary>The buff of a player prefab: its model's normal body and the muscled one.</summary>
+        private static Gains Buff(Player player)
+        {
+            Transform model = player.transform.Find("TabsUnit");
+            var gains = player.gameObject.AddComponent<Gains>();
+            gains.defaultBody = model.Find("Unit").gameObject;
+            gains.newBody = model.Find("BuffUnit").gameObject;
+            return gains;
+        }
+
+        [Fact]
+        public void TheFiftyFirstLiftBuffsTheControlledPlayerAndItsFistsButLiftsDoNothingForOthers()
+        {
+            Player player = Spawn();
+            HoldStill(player);
+            Gains gains = Buff(player);
+            Gains dummysGains = Buff(OtherPlayer(player));
+            Frames(1);
+            MeleeWeapon fist = player.GetComponentInChildren<MeleeWeapon>();
+            float punch = fist.damageOnHit;
+
+            for (int i = 0; i < 50; i++) gains.AddLift();
+            Assert.False(gains.hasGains);
+            Assert.Equal(punch, fist.damageOnHit);
+            gains.AddLift();
+            for (int i = 0; i < 60; i++) dummysGains.AddLift();
+
+            Assert.True(gains.hasGains);
+            Assert.False(gains.defaultBody.activeSelf);
+            Assert.True(gains.newBody.activeSelf);
+            Assert.Equal(13, gains.newBody.layer);
+            Assert.All(player.GetComponentsInChildren<MeleeWeapon>(), m => Assert.Equal(150f, m.damageOnHit));
+            Assert.False(dummysGains.hasGains);
+            Assert.True(dummysGains.defaultBody.activeSelf);
+            AssertNoExceptions();
+        }
+
         [Fact]
         public void AnOrbOfSightCarriesTheViewUntilFireIsPressedAfterItsFirstMoment()
         {

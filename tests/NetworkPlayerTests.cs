@@ -170,6 +170,47 @@ namespace Tests
         }
 
         [Fact]
+        public void TheLocalPlayerTakesOnlyItsOwnDamageReportsItsHealthAndTakesTheServersWordForTheRest()
+        {
+            Player local = JoinWithAnn();
+            SendState(GameState.Started);
+            PlayerDeath death = local.m_playerDeath;
+
+            death.TakeDamage(Vector3.up * 30f, local.m_hip.transform.position);
+            Assert.Equal(100f, death.health);
+            death.TakeDamage(Vector3.up * 30f, local.m_hip.transform.position, dealSelfDamage: true);
+            float hurt = 100f - 30f * PlayerDeath.globalDmgMultiplier;
+            Assert.Equal(hurt, death.health, 3);
+
+            byte[] request = LocalGameServer.Taken((byte)OperationCode.RaiseEvent)
+                .Where(p => (byte)p[ParameterCode.Custom] == EventTags.Client_RequestDamageEntity)
+                .Select(p => (byte[])p[ParameterCode.Data])
+                .Single();
+            using (var reader = new BinaryReader(new MemoryStream(request)))
+            {
+                Assert.Equal(0, reader.ReadByte());
+                Assert.Equal(0, reader.ReadByte());
+                Assert.Equal(hurt, reader.ReadSingle(), 3);
+            }
+
+            // Ann's hit, as the server reports it: player 0, hit by 7, down to 40, no force.
+            Send(EventCode.PlayerTakenDamage, w =>
+            {
+                w.Write((byte)0);
+                w.Write((byte)7);
+                w.Write(40f);
+                w.Write((byte)0);
+                w.Write(local.m_hip.transform.position.x);
+                w.Write(local.m_hip.transform.position.y);
+                w.Write(local.m_hip.transform.position.z);
+            });
+
+            Assert.Equal(40f, death.health);
+            Assert.False(death.isDown);
+            AssertNoErrors();
+        }
+
+        [Fact]
         public void ASnapshotComparedWithTheLastSentOneFlagsOnlyWhatMovedPastItsThreshold()
         {
             var sent = new PacketSnapShot(Vector3.zero, new Vector2(10f, 0f), Vector3.forward, Vector3.zero, Quaternion.identity, Vector3.zero);
