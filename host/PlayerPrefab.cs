@@ -57,6 +57,7 @@ namespace Host
             var interaction = root.AddComponent<InteractionHandler>();
             interaction.groundLayerMask = LayerMask.GetMask("Default", "Map", "Terrain");
             interaction.m_throwingMask = LayerMask.GetMask("Default", "Map", "Terrain");
+            Fields.Set(interaction, "m_Camera", root.GetComponentInChildren<PlayerCamera>(true).GetComponent<Camera>());
             root.AddComponent<Healing>();
             var gear = root.AddComponent<CharacterGearHandler>();
             Fields.Set(gear, "m_transformHead", body.Head.transform);

@@ -79,7 +79,7 @@ public class InteractionHandler : MonoBehaviour
 		player = GetComponent<Player>();
 		if (cam == null)
 		{
-			cam = GetComponentInChildren<PlayerCamera>(includeInactive: true).GetComponent<Camera>();
+			cam = player.m_playerCamera.GetComponent<Camera>();
 		}
 		m_WasPickedUpNetworkAction += OnItemPickedUp;
 	}

@@ -1,13 +1,10 @@
 // The menu jobs through the start, as a user types them: J02 navigation, J03 options, J04 profile,
 // J06 squad lobby, J08 stock market, J09 anti-cheat. (J01's dialogs, J05's matchmaking and J07's saved
-// loadout have their tests in UiTests, NetworkTests and CustomisationTests.) The project's classes keep state in
-// static fields, which a real restart starts afresh; so each test starts, and restarts, as a new
-// process would: the statics of the project's types back at their first values.
+// loadout have their tests in UiTests, NetworkTests and CustomisationTests.) A restart starts as a new
+// process would (EngineTest.NewProcess).
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Reflection.Emit;
 using ExitGames.Client.Photon;
 using Landfall.Network;
 using PlayFab;
@@ -24,47 +21,6 @@ namespace Tests
         /// <summary>Skips the intro and dismisses the test-version notice once signed in and connected.</summary>
         private const string PastTheIntro = "Escape\nwait 30\nclick OK\n";
 
-        public MenuTests()
-        {
-            NewProcess();
-        }
-
-        public override void Dispose()
-        {
-            base.Dispose();
-            NewProcess();
-        }
-
-        /// <summary>Sets every static field of the project's types back as a new process has it: unset,
-        /// then as their static constructors set them; empties the local game server, and lets the
-        /// collector end the Steam callback registrations of the objects the engine forgot.</summary>
-        private static void NewProcess()
-        {
-            LocalGameServer.Reset();
-            foreach (Type type in typeof(PhotonServerConnector).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
-            {
-                ResetStatics(type);
-                if (type.BaseType != null && type.BaseType.IsConstructedGenericType && type.BaseType.Assembly == type.Assembly) ResetStatics(type.BaseType);
-            }
-            GC.Collect();
-            GC.WaitForPendingFinalizers();
-        }
-
-        private static void ResetStatics(Type type)
-        {
-            FieldInfo[] fields = type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                .Where(f => !f.IsLiteral && !f.IsInitOnly).ToArray();
-            if (fields.Length == 0) return;
-            foreach (FieldInfo field in fields) field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
-            if (type.TypeInitializer == null) return;
-            // Reflection does not run a static constructor twice; a call from a dynamic method does.
-            var rerun = new DynamicMethod("Rerun" + type.Name, null, Type.EmptyTypes, type.Module, true);
-            ILGenerator il = rerun.GetILGenerator();
-            il.Emit(System.Reflection.Emit.OpCodes.Call, type.TypeInitializer);
-            il.Emit(System.Reflection.Emit.OpCodes.Ret);
-            ((Action)rerun.CreateDelegate(typeof(Action)))();
-        }
-
         private void Start()
         {
             Host.Program.Start(DataFolder);
@@ -72,7 +28,6 @@ namespace Tests
 
         private void Restart()
         {
-            Engine.Reset();
             NewProcess();
             Start();
         }
