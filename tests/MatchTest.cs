@@ -39,8 +39,6 @@ namespace Tests
 
         public override void Dispose()
         {
-            // A map left open keeps its static flag, which blocks the inventory and the weapons offline.
-            MapHandler.isMiniMap = false;
             PhotonServerConnector.GoOffline();
             LocalGameServer.Reset();
             PlayFabSettings.LocalSettingsPath = m_PreviousSettingsPath;

@@ -6,8 +6,9 @@
 // the match's world-state request, which it answers with the PlayerJoined event of a match that has
 // only that player (at the origin, alive with full health, no loot, cars or rings, endless lives, no
 // kill goal, waiting for players). It does not run the match: no countdown, no other players, no
-// further events. Other operations are taken and not answered: the events of a running match come
-// from whoever drives the client (the host or a test), through SendEvent or the client's own OnEvent.
+// further events. Other operations are taken and not answered (kept for the host and tests to read):
+// the events of a running match come from whoever drives the client (the host or a test), through
+// SendEvent or the client's own OnEvent.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -93,6 +94,7 @@ namespace ExitGames.Client.Photon
         private static readonly string[] s_Hosts = { "127.0.0.1", "localhost" };
         private static readonly List<Session> s_Sessions = new List<Session>();
         private static readonly Dictionary<string, ServerRoom> s_Rooms = new Dictionary<string, ServerRoom>();
+        private static readonly List<KeyValuePair<byte, Dictionary<byte, object>>> s_Taken = new List<KeyValuePair<byte, Dictionary<byte, object>>>();
 
         // ---- host and tests ----
 
@@ -101,6 +103,7 @@ namespace ExitGames.Client.Photon
         {
             s_Sessions.Clear();
             s_Rooms.Clear();
+            s_Taken.Clear();
         }
 
         /// <summary>Host/tests: opens a room of other players (listed in the lobby with all its custom properties).</summary>
@@ -121,6 +124,13 @@ namespace ExitGames.Client.Photon
         public static int PlayersIn(string roomName)
         {
             return s_Rooms.TryGetValue(roomName, out ServerRoom room) ? room.PlayerCount : 0;
+        }
+
+        /// <summary>Host/tests: the parameters of each operation with that code that a client sent and the
+        /// server took without answering (the game's own requests), oldest first.</summary>
+        public static List<Dictionary<byte, object>> Taken(byte operationCode)
+        {
+            return s_Taken.Where(t => t.Key == operationCode).Select(t => t.Value).ToList();
         }
 
         /// <summary>Host/tests: sends an event to every connected client; each gets it at its next Service().</summary>
@@ -188,6 +198,7 @@ namespace ExitGames.Client.Photon
                     InitPlayer(session, parameters);
                     return;
                 default:
+                    s_Taken.Add(new KeyValuePair<byte, Dictionary<byte, object>>(operationCode, parameters));
                     return;
             }
             peer.Receive(response);
