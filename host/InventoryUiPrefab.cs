@@ -12,6 +12,9 @@ namespace Host
 {
     public static class InventoryUiPrefab
     {
+        /// <summary>A squad's size: one map ball, marker and compass initial per team mate.</summary>
+        private const int Squad = 4;
+
         public static GameObject Build() => AssetScope.Of(() =>
         {
             GameObject root = Ui.Object(null, "InventoryUI");
@@ -182,11 +185,11 @@ namespace Host
             {
                 Fields.Set(hud, field, Ui.Text(inGame, field.Substring(2)));
             }
-            GameObject weapon = Ui.Object(null, "UIWeapon");
-            weapon.AddComponent<UIWeapon>().activeColor = Color.white;
-            weapon.GetComponent<UIWeapon>().holsterColor = new Color(1f, 1f, 1f, 0.5f);
+            var weapon = Ui.Add<UIWeapon>(null, "UIWeapon");
+            weapon.activeColor = Color.white;
+            weapon.holsterColor = new Color(1f, 1f, 1f, 0.5f);
             Ui.Image(weapon.transform, "Icon");
-            Fields.Set(hud, "m_UIWeapon", weapon);
+            Fields.Set(hud, "m_UIWeapon", weapon.gameObject);
             GameObject endGame = Ui.Object(game, "EndGame", false);
             Ui.Text(endGame.transform, "PlacementText");
             Fields.Set(hud, "m_EndGameObject", endGame);
@@ -225,9 +228,6 @@ namespace Host
             compass.markers = new Landfall.Network.Marker[0];
             return bar;
         }
-
-        /// <summary>A squad's size: one map ball, marker and compass initial per team mate.</summary>
-        private const int Squad = 4;
 
         /// <summary>The map (M opens it): Images (child 0, zoomed by MapControl) holds Move (panned), with
         /// the white and blue zones and a ball per team mate; a pin per marker is drawn beside it (the
