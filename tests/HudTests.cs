@@ -1,6 +1,5 @@
 // J37 the match HUD as the server's events drive it and its team standings, and J36 the map's controls.
 using System.Linq;
-using Host;
 using Landfall.Network;
 using TMPro;
 using UnityEngine;
