@@ -19,13 +19,6 @@ namespace InControl
         public bool IsPressed => Value != 0f;
 
         public bool WasPressed => Value != 0f && PreviousValue == 0f;
-
-        public bool WasReleased => Value == 0f && PreviousValue != 0f;
-    }
-
-    public abstract class TwoAxisInputControl
-    {
-        public abstract Vector2 Value { get; }
     }
 
     public class PlayerAction : OneAxisInputControl
@@ -87,7 +80,7 @@ namespace InControl
     }
 
     /// <summary>Two axes, each the positive action's value minus the negative one's.</summary>
-    public class PlayerTwoAxisAction : TwoAxisInputControl
+    public class PlayerTwoAxisAction
     {
         private readonly PlayerAction m_NegativeX;
         private readonly PlayerAction m_PositiveX;
@@ -102,7 +95,7 @@ namespace InControl
             m_PositiveY = positiveY;
         }
 
-        public override Vector2 Value => new Vector2(m_PositiveX.Value - m_NegativeX.Value, m_PositiveY.Value - m_NegativeY.Value);
+        public Vector2 Value => new Vector2(m_PositiveX.Value - m_NegativeX.Value, m_PositiveY.Value - m_NegativeY.Value);
     }
 
     /// <summary>How a set would listen for a new binding (kept; no listening happens here).</summary>

@@ -1,6 +1,5 @@
 // Stand-in for TextMeshPro's TMPro.TMP_InputField: holds its text; setting a new text fires
-// onValueChanged. Host-only (not engine API): EnterText types a text into it and ends the edit
-// (fires onEndEdit, then onSubmit).
+// onValueChanged. Host-only (not engine API): EnterText types a text into it.
 using System;
 using UnityEngine;
 using UnityEngine.Events;
@@ -16,21 +15,10 @@ namespace TMPro
         {
         }
 
-        [Serializable]
-        public class SubmitEvent : UnityEvent<string>
-        {
-        }
-
         [SerializeField] private string m_Text = "";
         [SerializeField] private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
-        [SerializeField] private SubmitEvent m_OnEndEdit = new SubmitEvent();
-        [SerializeField] private SubmitEvent m_OnSubmit = new SubmitEvent();
 
         public OnChangeEvent onValueChanged => m_OnValueChanged;
-
-        public SubmitEvent onEndEdit => m_OnEndEdit;
-
-        public SubmitEvent onSubmit => m_OnSubmit;
 
         public string text
         {
@@ -44,15 +32,12 @@ namespace TMPro
             }
         }
 
-        /// <summary>Host-only: sets the text as typed (onValueChanged) and ends the edit with Enter
-        /// (onEndEdit, onSubmit); false when the field cannot be edited (inactive or not interactable).
-        /// A listener's exception is logged.</summary>
+        /// <summary>Host-only: sets the text as typed (onValueChanged); false when the field cannot be
+        /// edited (inactive or not interactable). A listener's exception is logged.</summary>
         public bool EnterText(string value)
         {
             if (!IsActive() || !IsInteractable()) return false;
             EventSystem.Guarded(() => text = value);
-            EventSystem.Guarded(() => m_OnEndEdit.Invoke(m_Text));
-            EventSystem.Guarded(() => m_OnSubmit.Invoke(m_Text));
             return true;
         }
     }

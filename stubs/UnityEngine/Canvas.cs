@@ -1,6 +1,6 @@
 // Stand-in for the engine's UnityEngine.Canvas and CanvasGroup: a canvas draws nothing here; a
-// canvas group holds its alpha and switches, which the UI stand-in honours: no interaction with,
-// and no click reaching, what lies under a group that turns them off.
+// canvas group holds its alpha and switches, and the UI stand-in honours interactable: no
+// interaction with what lies under a group that turns it off.
 namespace UnityEngine
 {
     [RequireComponent(typeof(RectTransform))]
@@ -17,9 +17,6 @@ namespace UnityEngine
 
         /// <summary>Whether the groups on this transform and above allow interaction.</summary>
         internal static bool AllowsInteraction(Transform t) => Check(t, g => g.interactable);
-
-        /// <summary>Whether the groups on this transform and above let a pointer reach it.</summary>
-        internal static bool ReachesRaycasts(Transform t) => Check(t, g => g.blocksRaycasts);
 
         private static bool Check(Transform t, System.Func<CanvasGroup, bool> allows)
         {

@@ -1,6 +1,6 @@
-// Stand-in for the engine's UnityEngine.Collider and its kinds (box, sphere, capsule, mesh, terrain) and
-// PhysicMaterial: each collider gives its world shape to the queries (a capsule counts as its box, a mesh
-// or terrain collider as its bounds box); the physics solver and contacts are not rebuilt.
+// Stand-in for the engine's UnityEngine.Collider and its kinds (box, sphere, mesh, terrain) and
+// PhysicMaterial: each collider gives its world shape to the queries (a mesh or terrain collider as its
+// bounds box); the physics solver and contacts are not rebuilt.
 using System;
 
 namespace UnityEngine
@@ -76,14 +76,7 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        private Vector3 m_Center = Vector3.zero;
         private Vector3 m_Size = Vector3.one;
-
-        public Vector3 center
-        {
-            get { return m_Center; }
-            set { m_Center = value; }
-        }
 
         public Vector3 size
         {
@@ -94,20 +87,13 @@ namespace UnityEngine
         internal override PhysicsShape ShapeAt(Vector3 position, Quaternion rotation)
         {
             Vector3 scale = transform.lossyScale;
-            return PhysicsShape.Box(position + rotation * Vector3.Scale(m_Center, scale), rotation, Vector3.Scale(m_Size, scale) * 0.5f);
+            return PhysicsShape.Box(position, rotation, Vector3.Scale(m_Size, scale) * 0.5f);
         }
     }
 
     public class SphereCollider : Collider
     {
-        private Vector3 m_Center = Vector3.zero;
         private float m_Radius = 0.5f;
-
-        public Vector3 center
-        {
-            get { return m_Center; }
-            set { m_Center = value; }
-        }
 
         public float radius
         {
@@ -117,54 +103,8 @@ namespace UnityEngine
 
         internal override PhysicsShape ShapeAt(Vector3 position, Quaternion rotation)
         {
-            Vector3 scale = transform.lossyScale;
-            Vector3 s = Abs(scale);
-            return PhysicsShape.Sphere(position + rotation * Vector3.Scale(m_Center, scale), m_Radius * Math.Max(s.x, Math.Max(s.y, s.z)));
-        }
-    }
-
-    /// <summary>A capsule; the queries take it as the box around it.</summary>
-    public class CapsuleCollider : Collider
-    {
-        private Vector3 m_Center = Vector3.zero;
-        private float m_Radius = 0.5f;
-        private float m_Height = 2f;
-        private int m_Direction = 1;
-
-        public Vector3 center
-        {
-            get { return m_Center; }
-            set { m_Center = value; }
-        }
-
-        public float radius
-        {
-            get { return m_Radius; }
-            set { m_Radius = value; }
-        }
-
-        public float height
-        {
-            get { return m_Height; }
-            set { m_Height = value; }
-        }
-
-        /// <summary>The axis of the capsule: 0 = X, 1 = Y, 2 = Z.</summary>
-        public int direction
-        {
-            get { return m_Direction; }
-            set { m_Direction = value; }
-        }
-
-        internal override PhysicsShape ShapeAt(Vector3 position, Quaternion rotation)
-        {
-            Vector3 scale = transform.lossyScale;
-            Vector3 s = Abs(scale);
-            int a = Mathf.Clamp(m_Direction, 0, 2);
-            float across = m_Radius * Math.Max(s[(a + 1) % 3], s[(a + 2) % 3]);
-            Vector3 half = Vector3.one * across;
-            half[a] = Math.Max(m_Height * s[a] * 0.5f, across);
-            return PhysicsShape.Box(position + rotation * Vector3.Scale(m_Center, scale), rotation, half);
+            Vector3 s = Abs(transform.lossyScale);
+            return PhysicsShape.Sphere(position, m_Radius * Math.Max(s.x, Math.Max(s.y, s.z)));
         }
     }
 

@@ -28,8 +28,6 @@ namespace UnityEngine
             m_Stack.Push(routine);
         }
 
-        internal bool Runs(IEnumerator routine) => m_Stack.Contains(routine);
-
         internal void Stop()
         {
             Finished = true;

@@ -23,11 +23,6 @@ namespace UnityEngine
 
         public GameObject(string name) : this(name, true) { }
 
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (Type type in components) AddComponent(type);
-        }
-
         internal GameObject(string name, bool withTransform)
         {
             this.name = name;
@@ -75,8 +70,6 @@ namespace UnityEngine
             get { return m_Tag; }
             set { m_Tag = value; }
         }
-
-        public bool CompareTag(string tag) => m_Tag == tag;
 
         public bool activeSelf => m_ActiveSelf;
 
@@ -144,8 +137,6 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() => m_Components.Where(c => c).OfType<T>().ToArray();
 
-        public Component[] GetComponents(Type type) => m_Components.Where(c => c && type.IsInstanceOfType(c)).ToArray();
-
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
 
         public T GetComponentInChildren<T>(bool includeInactive)
@@ -158,18 +149,11 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponentInChildren(Type type) => GetComponentsInChildren(type, false).FirstOrDefault();
-
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             return SelfAndDescendants(includeInactive).SelectMany(go => go.GetComponents<T>()).ToArray();
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            return SelfAndDescendants(includeInactive).SelectMany(go => go.GetComponents(type)).ToArray();
         }
 
         public T GetComponentInParent<T>()

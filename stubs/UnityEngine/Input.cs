@@ -60,7 +60,6 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) => s_Held.Contains(key) && !s_HeldLastFrame.Contains(key);
         public static bool GetKeyUp(KeyCode key) => !s_Held.Contains(key) && s_HeldLastFrame.Contains(key);
 
-        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
 

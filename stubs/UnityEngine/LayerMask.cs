@@ -11,12 +11,6 @@ namespace UnityEngine
 
         private int m_Mask;
 
-        public int value
-        {
-            get { return m_Mask; }
-            set { m_Mask = value; }
-        }
-
         private static string[] BuildNames()
         {
             var names = new string[32];

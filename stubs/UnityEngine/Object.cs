@@ -21,8 +21,6 @@ namespace UnityEngine
             set { m_Name = value; }
         }
 
-        public int GetInstanceID() => m_InstanceId;
-
         public override string ToString() => $"{name} ({GetType().Name})";
 
         private static bool IsNull(Object o) => ReferenceEquals(o, null) || o.m_Destroyed;
@@ -56,8 +54,6 @@ namespace UnityEngine
             if (IsNull(obj)) return;
             obj.DestroyNow();
         }
-
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => DestroyImmediate(obj);
 
         internal virtual void DestroyNow()
         {
@@ -115,13 +111,6 @@ namespace UnityEngine
         }
 
         public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, true, null, null);
-
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Instantiate(original, parent, false, null, null);
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Cloner.Instantiate(original, null, true, position, rotation);
-        }
 
     }
 

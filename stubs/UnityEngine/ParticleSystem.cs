@@ -1,6 +1,5 @@
 // Stand-in for the engine's UnityEngine.ParticleSystem with the modules and MinMaxCurve the code
-// uses: settings held, plays from Play until Stop, Emit adds to the particle count; nothing is
-// simulated or drawn.
+// uses: settings held, plays from Play until Stop; nothing is emitted, simulated or drawn.
 using System;
 
 namespace UnityEngine
@@ -8,14 +7,10 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         [NonSerialized] private bool m_Playing;
-        [NonSerialized] private int m_ParticleCount;
         private MinMaxCurve m_StartSize = 1f;
         private MinMaxCurve m_RateOverTime = 10f;
 
         public bool isPlaying => m_Playing;
-
-        /// <summary>The particles emitted since the last Clear (none die here, as none are simulated).</summary>
-        public int particleCount => m_ParticleCount;
 
         public MainModule main => new MainModule(this);
 
@@ -25,9 +20,7 @@ namespace UnityEngine
 
         public void Stop() => m_Playing = false;
 
-        public void Emit(int count) => m_ParticleCount += Math.Max(0, count);
-
-        public void Clear() => m_ParticleCount = 0;
+        public void Emit(int count) { }
 
         public struct MainModule
         {

@@ -20,13 +20,7 @@ namespace UnityEngine
     {
         private const int AllLayers = ~0;
         private const int DefaultRaycastLayers = ~(1 << 2);
-        private static Vector3 s_Gravity = new Vector3(0f, -9.81f, 0f);
-
-        public static Vector3 gravity
-        {
-            get { return s_Gravity; }
-            set { s_Gravity = value; }
-        }
+        private static readonly Vector3 s_Gravity = new Vector3(0f, -9.81f, 0f);
 
         /// <summary>One fixed step of the simulation.</summary>
         internal static void Simulate(float deltaTime)

@@ -1,6 +1,6 @@
 // Stand-in for the engine's Screen, Resolution, Cursor, Display and ScreenCapture: the window's
-// settings held as set, from a fixed list of resolutions that the host may replace; nothing is
-// shown, so a screenshot writes nothing.
+// settings held as set, from a fixed list of resolutions; nothing is shown, so a screenshot writes
+// nothing.
 namespace UnityEngine
 {
     public struct Resolution
@@ -14,13 +14,11 @@ namespace UnityEngine
 
     public static class Screen
     {
-        private static readonly Resolution[] s_DefaultResolutions =
+        private static readonly Resolution[] s_Resolutions =
         {
             new Resolution { width = 1280, height = 720, refreshRate = 60 },
             new Resolution { width = 1920, height = 1080, refreshRate = 60 },
         };
-
-        private static Resolution[] s_Resolutions = s_DefaultResolutions;
 
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
@@ -28,9 +26,6 @@ namespace UnityEngine
 
         /// <summary>The resolutions the monitor offers (a copy).</summary>
         public static Resolution[] resolutions => (Resolution[])s_Resolutions.Clone();
-
-        /// <summary>Host: the resolutions that Screen.resolutions offers.</summary>
-        public static void SetAvailableResolutions(params Resolution[] list) => s_Resolutions = (Resolution[])list.Clone();
 
         public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate)
         {
@@ -41,7 +36,6 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            s_Resolutions = s_DefaultResolutions;
             width = 1920;
             height = 1080;
             fullScreen = true;

@@ -13,7 +13,6 @@ namespace UnityEngine
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float fixedTime { get; private set; }
         public static int frameCount { get; private set; }
-        public static float realtimeSinceStartup => unscaledTime;
 
         public static float timeScale
         {

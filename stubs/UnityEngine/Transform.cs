@@ -132,8 +132,6 @@ namespace UnityEngine
 
         public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
 
-        public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
-
         public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
 
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
@@ -173,10 +171,6 @@ namespace UnityEngine
             siblings.Remove(this);
             siblings.Insert(Math.Max(0, Math.Min(index, siblings.Count)), this);
         }
-
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
 
         /// <summary>A child by name, or by a path of names separated by '/'.</summary>
         public Transform Find(string n)
@@ -243,11 +237,6 @@ namespace UnityEngine
             m_Parent = null;
         }
 
-        public void DetachChildren()
-        {
-            foreach (Transform child in m_Children.ToArray()) child.SetParent(null, true);
-        }
-
         /// <summary>Puts another transform (a RectTransform) in this one's place on its object.</summary>
         internal Transform ReplaceWith(Transform replacement)
         {
@@ -266,14 +255,6 @@ namespace UnityEngine
             m_GameObject.m_Transform = replacement;
             m_Destroyed = true;
             return replacement;
-        }
-
-        /// <summary>Copies this transform's local values onto a clone's (used by Instantiate).</summary>
-        internal void CopyLocalTo(Transform other)
-        {
-            other.m_LocalPosition = m_LocalPosition;
-            other.m_LocalRotation = m_LocalRotation;
-            other.m_LocalScale = m_LocalScale;
         }
 
         public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();

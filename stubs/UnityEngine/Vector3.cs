@@ -41,7 +41,6 @@ namespace UnityEngine
         }
 
         public void Normalize() { this = normalized; }
-        public void Set(float newX, float newY, float newZ) { x = newX; y = newY; z = newZ; }
 
         public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
         public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
@@ -77,14 +76,6 @@ namespace UnityEngine
                 axis = Cross(dirA, Math.Abs(dirA.x) < 0.9f ? right : up);
             }
             return Quaternion.AngleAxis(angle * t * Mathf.Rad2Deg, axis) * dirA * length;
-        }
-
-        public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
-        {
-            Vector3 delta = target - current;
-            float distance = delta.magnitude;
-            if (distance <= maxDistanceDelta || distance == 0f) return target;
-            return current + delta / distance * maxDistanceDelta;
         }
 
         public static Vector3 ClampMagnitude(Vector3 vector, float maxLength)
@@ -130,6 +121,5 @@ namespace UnityEngine
         public override bool Equals(object obj) => obj is Vector3 other && Equals(other);
         public override int GetHashCode() => HashCode.Combine(x, y, z);
         public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
-        public string ToString(string format) => $"({x.ToString(format)}, {y.ToString(format)}, {z.ToString(format)})";
     }
 }

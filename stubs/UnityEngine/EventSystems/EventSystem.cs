@@ -1,6 +1,5 @@
 // Stand-in for the engine's UnityEngine.EventSystems.EventSystem: the current event system and the
-// selected object. Host-only (not engine API): Click sends a pointer click to an object's handlers,
-// as the engine does when the mouse clicks it; a handler's exception is logged and the run goes on.
+// selected object; a UI handler's exception is logged and the run goes on.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -43,35 +42,6 @@ namespace UnityEngine.EventSystems
         protected virtual void OnEnable() => s_Systems.Add(this);
 
         protected virtual void OnDisable() => s_Systems.Remove(this);
-
-        /// <summary>Host-only: clicks an object with a mouse button, as the engine does when the mouse
-        /// clicks it: pointer enter, down and click go each to the nearest object from it upwards that
-        /// handles them. Nothing reaches an inactive object or one under a CanvasGroup that blocks no
-        /// raycasts. Returns whether a handler took the click.</summary>
-        public static bool Click(GameObject target, PointerEventData.InputButton button = PointerEventData.InputButton.Left)
-        {
-            if (target == null || !target.activeInHierarchy || !CanvasGroup.ReachesRaycasts(target.transform)) return false;
-            var data = new PointerEventData(current) { button = button };
-            Send<IPointerEnterHandler>(target, h => h.OnPointerEnter(data));
-            Send<IPointerDownHandler>(target, h => h.OnPointerDown(data));
-            return Send<IPointerClickHandler>(target, h => h.OnPointerClick(data));
-        }
-
-        private static bool Send<T>(GameObject target, Action<T> call) where T : class
-        {
-            for (Transform t = target.transform; t != null; t = t.parent)
-            {
-                bool handled = false;
-                foreach (Component c in t.gameObject.GetComponents<Component>())
-                {
-                    if (!(c is T handler) || c is Behaviour b && !b.isActiveAndEnabled) continue;
-                    handled = true;
-                    Guarded(() => call(handler));
-                }
-                if (handled) return true;
-            }
-            return false;
-        }
 
         /// <summary>Runs a UI action the engine dispatches itself: an exception is logged, not thrown.</summary>
         internal static void Guarded(Action action)

@@ -25,12 +25,6 @@ namespace UnityEngine.Events
             if (call != null) m_Calls.Add(call);
         }
 
-        protected void Remove(Delegate call)
-        {
-            int index = m_Calls.LastIndexOf(call);
-            if (index >= 0) m_Calls.RemoveAt(index);
-        }
-
         protected Delegate[] Snapshot() => m_Calls.ToArray();
 
         private static readonly Dictionary<Type, FieldInfo[]> s_EventFields = new Dictionary<Type, FieldInfo[]>();
@@ -66,8 +60,6 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction call) => Add(call);
 
-        public void RemoveListener(UnityAction call) => Remove(call);
-
         public void Invoke()
         {
             foreach (Delegate call in Snapshot()) ((UnityAction)call)();
@@ -78,8 +70,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
-
-        public void RemoveListener(UnityAction<T0> call) => Remove(call);
 
         public void Invoke(T0 arg0)
         {

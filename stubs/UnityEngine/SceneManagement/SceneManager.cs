@@ -12,8 +12,6 @@ namespace UnityEngine.SceneManagement
 
         public string name { get; internal set; }
         public int buildIndex { get; internal set; }
-        public string path => name;
-        public bool IsValid() => m_Handle != 0;
     }
 
     public enum LoadSceneMode

@@ -7,7 +7,6 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform))]
     public abstract class LayoutGroup : UIBehaviour
     {
-        public abstract void SetLayoutVertical();
     }
 
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
@@ -16,7 +15,7 @@ namespace UnityEngine.UI
 
     public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
     {
-        public override void SetLayoutVertical() { }
+        public void SetLayoutVertical() { }
     }
 
     [RequireComponent(typeof(Canvas))]

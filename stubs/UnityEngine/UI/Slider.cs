@@ -1,23 +1,13 @@
-// Stand-in for the engine's UnityEngine.UI.Slider: a value kept within minValue..maxValue; a change
-// of the value (also by moving the bounds) fires onValueChanged.
-using System;
-using UnityEngine.Events;
+// Stand-in for the engine's UnityEngine.UI.Slider: a value kept within minValue..maxValue (also when
+// the bounds move).
 
 namespace UnityEngine.UI
 {
     public class Slider : Selectable
     {
-        [Serializable]
-        public class SliderEvent : UnityEvent<float>
-        {
-        }
-
         [SerializeField] private float m_MinValue;
         [SerializeField] private float m_MaxValue = 1f;
         [SerializeField] private float m_Value;
-        [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
-
-        public SliderEvent onValueChanged => m_OnValueChanged;
 
         public float minValue
         {
@@ -49,10 +39,7 @@ namespace UnityEngine.UI
 
         private void Set(float input)
         {
-            float clamped = Mathf.Clamp(input, m_MinValue, m_MaxValue);
-            if (m_Value == clamped) return;
-            m_Value = clamped;
-            m_OnValueChanged.Invoke(clamped);
+            m_Value = Mathf.Clamp(input, m_MinValue, m_MaxValue);
         }
     }
 }
