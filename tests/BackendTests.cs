@@ -5,7 +5,6 @@ using System.IO;
 using Host;
 using Landfall.Network;
 using Landfall.StockMarket;
-using PlayFab;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -30,24 +29,12 @@ namespace Tests
   }
 }";
 
-        private readonly string m_PreviousSettingsPath;
-        private readonly System.Action<LogType, string> m_PreviousLogHandler;
         private readonly List<string> m_Log = new List<string>();
 
         public BackendTests()
         {
-            m_PreviousSettingsPath = PlayFabSettings.LocalSettingsPath;
-            PlayFabSettings.LocalSettingsPath = Path.Combine(DataFolder, "backend-settings.json");
-            File.WriteAllText(PlayFabSettings.LocalSettingsPath, Settings);
-            m_PreviousLogHandler = Debug.LogHandler;
+            UseBackendSettings(Settings);
             Debug.LogHandler = (type, message) => m_Log.Add(message);
-        }
-
-        public override void Dispose()
-        {
-            PlayFabSettings.LocalSettingsPath = m_PreviousSettingsPath;
-            Debug.LogHandler = m_PreviousLogHandler;
-            base.Dispose();
         }
 
         private void SeedPlayer(string record)

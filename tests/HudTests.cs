@@ -1,5 +1,4 @@
 // J37 the match HUD as the server's events drive it and its team standings, and J36 the map's controls.
-using System.Linq;
 using Landfall.Network;
 using TMPro;
 using UnityEngine;

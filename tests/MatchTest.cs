@@ -1,13 +1,12 @@
-// Test helper: a match joined from the menu the start builds, through the client library and the
-// in-process game-server stand-in (as NetworkTests does), the test's parts added to its scene, the local
-// player spawned from the server's world state, and the server's further events sent to it.
+// Test helper: the menu the start builds connected, through the client library, to the in-process
+// game-server stand-in; a match joined from it, the test's parts added to its scene, the local player
+// spawned from the server's world state, and the server's further events sent to it.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using ExitGames.Client.Photon;
 using Host;
 using Landfall.Network;
-using PlayFab;
 using TABGPhoton.Common;
 using TMPro;
 using UnityEngine;
@@ -19,30 +18,38 @@ namespace Tests
 {
     public abstract class MatchTest : EngineTest
     {
-        private const string Settings = @"{
-  ""Steam"": { ""SteamId"": 76561197960265729, ""PersonaName"": ""Tester"" },
-  ""PlayFab"": { ""TitleId"": ""TEST"", ""PlayFabId"": ""00000000000000F1"", ""TitleData"": { ""SERVER_IP_TEST"": ""Test=127.0.0.1"" } }
-}";
-
-        private readonly string m_PreviousSettingsPath;
-
         protected MatchTest()
         {
-            m_PreviousSettingsPath = PlayFabSettings.LocalSettingsPath;
-            PlayFabSettings.LocalSettingsPath = Path.Combine(DataFolder, "backend-settings.json");
-            Directory.CreateDirectory(DataFolder);
-            File.WriteAllText(PlayFabSettings.LocalSettingsPath, Settings);
+            UseBackendSettings();
             PhotonServerConnector.SetPlayfabID(string.Empty);
-            PhotonServerConnector.GoOffline();
-            LocalGameServer.Reset();
         }
 
-        public override void Dispose()
+        protected static void Click(string name)
         {
-            PhotonServerConnector.GoOffline();
-            LocalGameServer.Reset();
-            PlayFabSettings.LocalSettingsPath = m_PreviousSettingsPath;
-            base.Dispose();
+            GameObject.Find(name).GetComponent<Button>().onClick.Invoke();
+        }
+
+        protected static Hashtable RoomProperties(MatchMode matchMode, GameMode gameMode)
+        {
+            return new Hashtable
+            {
+                [TABGKeys.MATCHMODE_KEY] = (byte)matchMode,
+                [TABGKeys.GAMEMODE_KEY] = (byte)gameMode,
+                [TABGKeys.PLAYER_COUNT_KEY] = 50
+            };
+        }
+
+        /// <summary>Loads the menu the start builds and runs frames until its client has joined the
+        /// lobby of the region.</summary>
+        protected static void ConnectFromTheMenu()
+        {
+            Scenes.Register();
+            SceneManager.LoadScene(0);
+            for (int i = 0; i < 600 && GameObject.Find("RegionStatus").GetComponent<TMP_Text>().text != "CONNECTED TO REGION"; i++)
+            {
+                Engine.RunFrame();
+            }
+            Assert.Equal("CONNECTED TO REGION", GameObject.Find("RegionStatus").GetComponent<TMP_Text>().text);
         }
 
         /// <summary>The player index and group the server gives the local player: the room it joins already
@@ -54,20 +61,10 @@ namespace Tests
         /// answer to the match's world-state request spawns the local player.</summary>
         protected static PhotonServerHandler JoinMatch(Action addToScene)
         {
-            LocalGameServer.OpenRoom("match", new Hashtable
-            {
-                [TABGKeys.MATCHMODE_KEY] = (byte)MatchMode.SOLO,
-                [TABGKeys.GAMEMODE_KEY] = (byte)GameMode.BattleRoyale,
-                [TABGKeys.PLAYER_COUNT_KEY] = 50
-            }, LocalIndex);
-            Scenes.Register();
-            SceneManager.LoadScene(0);
-            for (int i = 0; i < 600 && GameObject.Find("RegionStatus").GetComponent<TMP_Text>().text != "CONNECTED TO REGION"; i++)
-            {
-                Engine.RunFrame();
-            }
-            GameObject.Find("Ready").GetComponent<Button>().onClick.Invoke();
-            GameObject.Find("BattleRoyale").GetComponent<Button>().onClick.Invoke();
+            LocalGameServer.OpenRoom("match", RoomProperties(MatchMode.SOLO, GameMode.BattleRoyale), LocalIndex);
+            ConnectFromTheMenu();
+            Click("Ready");
+            Click("BattleRoyale");
             Engine.RunFrame();
             Assert.Equal(MatchScenes.BattleRoyale, SceneManager.GetActiveScene().name);
             addToScene();

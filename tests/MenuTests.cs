@@ -2,7 +2,6 @@
 // J06 squad lobby, J08 stock market, J09 anti-cheat. (J01's dialogs, J05's matchmaking and J07's saved
 // loadout have their tests in UiTests, NetworkTests and CustomisationTests.) A restart starts as a new
 // process would (EngineTest.NewProcess).
-using System;
 using System.IO;
 using System.Linq;
 using ExitGames.Client.Photon;

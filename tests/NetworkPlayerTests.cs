@@ -16,21 +16,13 @@ namespace Tests
     public class NetworkPlayerTests : MatchTest
     {
         private readonly List<string> m_Errors = new List<string>();
-        private readonly System.Action<LogType, string> m_Handler;
 
         public NetworkPlayerTests()
         {
-            m_Handler = Debug.LogHandler;
             Debug.LogHandler = (type, message) =>
             {
                 if (type == LogType.Exception || type == LogType.Error) m_Errors.Add(message);
             };
-        }
-
-        public override void Dispose()
-        {
-            Debug.LogHandler = m_Handler;
-            base.Dispose();
         }
 
         private void AssertNoErrors() => Assert.True(m_Errors.Count == 0, string.Join("\n", m_Errors));

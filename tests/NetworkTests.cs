@@ -2,77 +2,18 @@
 // library and the in-process game-server stand-ins from connect to a joined (or created) room and the
 // loaded game scene, where the server handler takes the server's events. Then the protocol's own rules:
 // the packing of directions and rotations, and bit flags.
-using System;
-using System.Collections.Generic;
 using System.IO;
 using ExitGames.Client.Photon;
 using ExitGames.Client.Photon.LoadBalancing;
-using Host;
 using Landfall.Network;
-using PlayFab;
-using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
 {
-    public class NetworkTests : EngineTest
+    public class NetworkTests : MatchTest
     {
-        private const string Settings = @"{
-  ""Steam"": { ""SteamId"": 76561197960265729, ""PersonaName"": ""Tester"" },
-  ""PlayFab"": { ""TitleId"": ""TEST"", ""PlayFabId"": ""00000000000000F1"", ""TitleData"": { ""SERVER_IP_TEST"": ""Test=127.0.0.1"" } }
-}";
-
-        private readonly string m_PreviousSettingsPath;
-
-        public NetworkTests()
-        {
-            m_PreviousSettingsPath = PlayFabSettings.LocalSettingsPath;
-            PlayFabSettings.LocalSettingsPath = Path.Combine(DataFolder, "backend-settings.json");
-            Directory.CreateDirectory(DataFolder);
-            File.WriteAllText(PlayFabSettings.LocalSettingsPath, Settings);
-            PhotonServerConnector.SetPlayfabID(string.Empty);
-            LocalGameServer.Reset();
-        }
-
-        public override void Dispose()
-        {
-            PhotonServerConnector.GoOffline();
-            LocalGameServer.Reset();
-            PlayFabSettings.LocalSettingsPath = m_PreviousSettingsPath;
-            base.Dispose();
-        }
-
-        private static void Click(string name)
-        {
-            GameObject.Find(name).GetComponent<Button>().onClick.Invoke();
-        }
-
-        private static Hashtable RoomProperties(MatchMode matchMode, GameMode gameMode)
-        {
-            return new Hashtable
-            {
-                [TABGKeys.MATCHMODE_KEY] = (byte)matchMode,
-                [TABGKeys.GAMEMODE_KEY] = (byte)gameMode,
-                [TABGKeys.PLAYER_COUNT_KEY] = 50
-            };
-        }
-
-        /// <summary>Loads the menu the start builds and runs frames until its client has joined the
-        /// lobby of the region.</summary>
-        private static void ConnectFromTheMenu()
-        {
-            Scenes.Register();
-            SceneManager.LoadScene(0);
-            for (int i = 0; i < 600 && GameObject.Find("RegionStatus").GetComponent<TMP_Text>().text != "CONNECTED TO REGION"; i++)
-            {
-                Engine.RunFrame();
-            }
-            Assert.Equal("CONNECTED TO REGION", GameObject.Find("RegionStatus").GetComponent<TMP_Text>().text);
-        }
-
         [Fact]
         public void TheMenuJoinsTheFullestMatchingRoomAndLoadsItsScene()
         {
@@ -109,14 +50,7 @@ namespace Tests
             Assert.Equal(1, LocalGameServer.PlayersIn(room.Name));
             Assert.Equal(GameMode.BattleRoyale, PhotonServerHandler.instance.CurrentGameMode);
 
-            var countDown = new MemoryStream();
-            using (var writer = new BinaryWriter(countDown))
-            {
-                writer.Write((byte)GameState.CountDown);
-                writer.Write(20f);
-            }
-            LocalGameServer.SendEvent((byte)TABGPhoton.Common.EventCode.GameStateChanged, new Dictionary<byte, object> { { 17, countDown.ToArray() } });
-            Engine.RunFrame();
+            SendState(GameState.CountDown, w => w.Write(20f));
 
             Assert.Equal(GameState.CountDown, ClientGameHandler.CurrentGameState);
         }

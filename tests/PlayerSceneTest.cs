@@ -10,24 +10,13 @@ namespace Tests
     public abstract class PlayerSceneTest : EngineTest
     {
         private readonly List<string> m_Exceptions = new List<string>();
-        private readonly System.Action<LogType, string> m_Handler;
 
         protected PlayerSceneTest()
         {
-            m_Handler = Debug.LogHandler;
-            UILockedOutScreen.IS_ACTIVE = false;
-            // Offline play: a menu scene of an earlier test may have left the match marked as online.
-            Landfall.Network.PhotonServerConnector.SetNetworkMatch(false);
             Debug.LogHandler = (type, message) =>
             {
                 if (type == LogType.Exception) m_Exceptions.Add(message);
             };
-        }
-
-        public override void Dispose()
-        {
-            Debug.LogHandler = m_Handler;
-            base.Dispose();
         }
 
         /// <summary>Builds the offline scene and runs its first frame; returns the local player.</summary>

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using ExitGames.Client.Photon;
-using Landfall.Network;
 using TABGPhoton.Common;
 using UnityEngine;
 using Xunit;
@@ -14,20 +13,10 @@ namespace Tests
 {
     public class SkydivingTests : PlayerSceneTest
     {
-        private readonly float m_WaterHeight = MapSettings.currentWaterHeight;
-
         public SkydivingTests()
         {
             // The map of a match sets its sea level; the offline ground lies above it.
             MapSettings.currentWaterHeight = -20f;
-        }
-
-        public override void Dispose()
-        {
-            MapSettings.currentWaterHeight = m_WaterHeight;
-            Dropper.Instance = null;
-            TheRing.Instance = null;
-            base.Dispose();
         }
 
         /// <summary>The dive's body parts as a player prefab lists them: every part falls and
@@ -152,18 +141,9 @@ namespace Tests
     /// Interact asks the server to drop, and the server's answer drops the player out.</summary>
     public class OnlineDropTests : MatchTest
     {
-        private readonly float m_WaterHeight = MapSettings.currentWaterHeight;
-
         public OnlineDropTests()
         {
             MapSettings.currentWaterHeight = -20f;
-        }
-
-        public override void Dispose()
-        {
-            MapSettings.currentWaterHeight = m_WaterHeight;
-            Dropper.Instance = null;
-            base.Dispose();
         }
 
         /// <summary>The drop requests the client has raised so far: the player's index and the way it looked.</summary>

@@ -1,7 +1,6 @@
 // Tools: J42 the physics dressing system (drop, settle, root, cluster, erase, wind, strip physics) and
 // J47 the debug and training tools (time trial, move recorder, server camera).
 using System.Linq;
-using Landfall.Network;
 using PhysicsDressingSystem;
 using TMPro;
 using UnityEngine;
@@ -12,11 +11,6 @@ namespace Tests
 {
     public class ToolTests : EngineTest
     {
-        public ToolTests()
-        {
-            PhotonServerConnector.GoOffline();
-        }
-
         // ---- J42 physics dressing system ----
 
         /// <summary>The dressing scene: its options from the saved prefs, a ground, and the tool camera at

@@ -2,8 +2,6 @@
 // ocean, J40 chunk streaming and the managed update loops.
 using System.Collections.Generic;
 using Host;
-using Landfall.Network;
-using PhysicsDressingSystem;
 using THOcean;
 using TMPro;
 using UnityEngine;
@@ -14,11 +12,6 @@ namespace Tests
 {
     public class WorldTests : EngineTest
     {
-        public WorldTests()
-        {
-            PhotonServerConnector.GoOffline();
-        }
-
         private static Rigidbody Body(string name, Vector3 position, float mass = 1f)
         {
             var body = new GameObject(name).AddComponent<Rigidbody>();

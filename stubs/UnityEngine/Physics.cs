@@ -4,7 +4,6 @@
 // (1 << layer) and leave out triggers when asked to. As in the engine: a ray or single sphere cast does
 // not hit a collider it starts inside; SphereCastAll reports those with distance 0, point zero and the
 // normal against the sweep; RaycastAll/SphereCastAll give their hits in no particular order (scene order).
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
