@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace Host
 {
-    internal static class AssetScope
+    public static class AssetScope
     {
         public static T Of<T>(System.Func<T> build)
         {

@@ -46,11 +46,11 @@ namespace Host
                 WeaponSlot(inventory, "Weapon03", InventoryUI.DragDropSlot.Weapon03)
             };
             Fields.Set(ui, "m_throwSlot", ThrowSlot(inventory));
-            Fields.Set(ui, "m_armorSlot", GearSlot(inventory, "Armor", InventoryUI.DragDropSlot.Armor));
-            Fields.Set(ui, "m_helmetSlot", GearSlot(inventory, "Helmet", InventoryUI.DragDropSlot.Helmet));
-            Fields.Set(ui, "m_blessing01Slot", BlessingSlot(inventory, "Blessing01", InventoryUI.DragDropSlot.Blessing01));
-            Fields.Set(ui, "m_blessing02Slot", BlessingSlot(inventory, "Blessing02", InventoryUI.DragDropSlot.Blessing02));
-            Fields.Set(ui, "m_blessing03Slot", BlessingSlot(inventory, "Blessing03", InventoryUI.DragDropSlot.Blessing03));
+            Fields.Set(ui, "m_armorSlot", LevelSlot<UIGearSlot>(inventory, "Armor", InventoryUI.DragDropSlot.Armor));
+            Fields.Set(ui, "m_helmetSlot", LevelSlot<UIGearSlot>(inventory, "Helmet", InventoryUI.DragDropSlot.Helmet));
+            Fields.Set(ui, "m_blessing01Slot", LevelSlot<UIBlessingSlot>(inventory, "Blessing01", InventoryUI.DragDropSlot.Blessing01));
+            Fields.Set(ui, "m_blessing02Slot", LevelSlot<UIBlessingSlot>(inventory, "Blessing02", InventoryUI.DragDropSlot.Blessing02));
+            Fields.Set(ui, "m_blessing03Slot", LevelSlot<UIBlessingSlot>(inventory, "Blessing03", InventoryUI.DragDropSlot.Blessing03));
             var dual = Ui.Add<UIDualWieldButton>(inventory, "DualWield");
             dual.m_backgroundImages = new[] { dual.gameObject.AddComponent<Image>() };
             dual.m_lines = new RawImage[0];
@@ -120,24 +120,15 @@ namespace Host
             return throwSlot;
         }
 
-        private static UIGearSlot GearSlot(Transform parent, string name, InventoryUI.DragDropSlot slot)
+        /// <summary>A gear or blessing slot (UIGearSlot, UIBlessingSlot): background, icon and level.</summary>
+        private static T LevelSlot<T>(Transform parent, string name, InventoryUI.DragDropSlot slot) where T : Component
         {
-            var gear = Ui.Add<UIGearSlot>(parent, name);
-            gear.slot = slot;
-            Fields.Set(gear, "m_backgroundImage", gear.gameObject.AddComponent<RawImage>());
-            Fields.Set(gear, "m_icon", Ui.Add<Image>(gear.transform, "Icon"));
-            Fields.Set(gear, "levelText", Ui.Text(gear.transform, "Level"));
-            return gear;
-        }
-
-        private static UIBlessingSlot BlessingSlot(Transform parent, string name, InventoryUI.DragDropSlot slot)
-        {
-            var blessing = Ui.Add<UIBlessingSlot>(parent, name);
-            blessing.slot = slot;
-            Fields.Set(blessing, "m_backgroundImage", blessing.gameObject.AddComponent<RawImage>());
-            Fields.Set(blessing, "m_icon", Ui.Add<Image>(blessing.transform, "Icon"));
-            Fields.Set(blessing, "levelText", Ui.Text(blessing.transform, "Level"));
-            return blessing;
+            var slotUi = Ui.Add<T>(parent, name);
+            Fields.Set(slotUi, "slot", slot);
+            Fields.Set(slotUi, "m_backgroundImage", slotUi.gameObject.AddComponent<RawImage>());
+            Fields.Set(slotUi, "m_icon", Ui.Add<Image>(slotUi.transform, "Icon"));
+            Fields.Set(slotUi, "levelText", Ui.Text(slotUi.transform, "Level"));
+            return slotUi;
         }
 
         /// <summary>An area that reports itself as the drop target while the pointer is over it.</summary>

@@ -56,12 +56,7 @@ namespace Host
         /// reloads from the ammo item.</summary>
         private static GameObject Gun(string name, int index, GameObject ammo, GameObject projectile)
         {
-            Pickup pickup = Item(name, index, 1, Pickup.WeaponType.Weapon, new Vector3(0.08f, 0.15f, 0.8f));
-            pickup.equipSlots = Pickup.EquipSlots.WeaponSlot01 | Pickup.EquipSlots.WeaponSlot02 | Pickup.EquipSlots.WeaponSlot03;
-            pickup.prefredSlot = Pickup.EquipSlots.WeaponSlot02;
-            pickup.stackable = false;
-            GameObject go = pickup.gameObject;
-            Holdable(go, new Vector3(0.25f, 0f, 0.5f));
+            GameObject go = HeldWeapon(name, index, new Vector3(0.08f, 0.15f, 0.8f), Pickup.EquipSlots.WeaponSlot02, new Vector3(0.25f, 0f, 0.5f));
             go.AddComponent<GunSFX>();
             var recoil = go.AddComponent<Recoil>();
             recoil.recoil = new Vector2(0f, 1f);
@@ -137,12 +132,7 @@ namespace Host
         /// blade hits while it swings.</summary>
         private static GameObject Melee(string name, int index, GameObject hitEffect)
         {
-            Pickup pickup = Item(name, index, 1, Pickup.WeaponType.Weapon, new Vector3(0.05f, 0.05f, 0.5f));
-            pickup.equipSlots = Pickup.EquipSlots.WeaponSlot01 | Pickup.EquipSlots.WeaponSlot02 | Pickup.EquipSlots.WeaponSlot03;
-            pickup.prefredSlot = Pickup.EquipSlots.WeaponSlot03;
-            pickup.stackable = false;
-            GameObject go = pickup.gameObject;
-            Holdable(go, new Vector3(0.3f, 0f, 0.4f));
+            GameObject go = HeldWeapon(name, index, new Vector3(0.05f, 0.05f, 0.5f), Pickup.EquipSlots.WeaponSlot03, new Vector3(0.3f, 0f, 0.4f));
             go.AddComponent<MeleeSFX>();
             var melee = go.AddComponent<MeleeWeapon>();
             melee.animationCurve = AssetScope.Curve(0f, 0f, 0.2f, 1f, 1f, 0f);
@@ -164,6 +154,18 @@ namespace Host
             go.AddComponent<RemoveAfterSeconds>().seconds = 1f;
             return go;
         });
+
+        /// <summary>A weapon's pickup: fits any weapon slot, goes to the preferred one, does not stack,
+        /// and is held at the holding position.</summary>
+        private static GameObject HeldWeapon(string name, int index, Vector3 size, Pickup.EquipSlots preferred, Vector3 holdingPosition)
+        {
+            Pickup pickup = Item(name, index, 1, Pickup.WeaponType.Weapon, size);
+            pickup.equipSlots = Pickup.EquipSlots.WeaponSlot01 | Pickup.EquipSlots.WeaponSlot02 | Pickup.EquipSlots.WeaponSlot03;
+            pickup.prefredSlot = preferred;
+            pickup.stackable = false;
+            Holdable(pickup.gameObject, holdingPosition);
+            return pickup.gameObject;
+        }
 
         /// <summary>What holding a weapon needs: a body steered by PID to the holding point.</summary>
         private static void Holdable(GameObject go, Vector3 holdingPosition)

@@ -2,6 +2,7 @@
 // (ticking damage, only fire lethal), storm charge that zaps once full, the knockback of a jump pad,
 // the orb of sight that carries the view, and the reveal spell's outline copies.
 using System.Linq;
+using Host;
 using UnityEngine;
 using UnityEngine.Events;
 using Xunit;
@@ -10,23 +11,10 @@ namespace Tests
 {
     public class EffectsTests : PlayerSceneTest
     {
-        private static T Asset<T>(System.Func<T> build)
-        {
-            Engine.BuildingAssets = true;
-            try
-            {
-                return build();
-            }
-            finally
-            {
-                Engine.BuildingAssets = false;
-            }
-        }
-
         /// <summary>A grenade's blast that carries a player effect and deals no damage of its own.</summary>
         private static void Blast(Vector3 position, PlayerEffectType effect, float amount, float duration)
         {
-            GameObject prefab = Asset(() =>
+            GameObject prefab = AssetScope.Of(() =>
             {
                 var go = new GameObject("Gas");
                 var carried = go.AddComponent<AddPlayerEffect>();
@@ -87,7 +75,7 @@ namespace Tests
             charge.zapCharge.finishCargeEvent = new UnityEvent();
             int zaps = 0;
             charge.zapCharge.finishCargeEvent.AddListener(() => zaps++);
-            charge.zapCharge.chargeEffect = Asset(() => new GameObject("Zap"));
+            charge.zapCharge.chargeEffect = AssetScope.Of(() => new GameObject("Zap"));
             float health = player.m_playerDeath.health;
 
             effects.CallNetworkedMiscEffect(PlayerEffectType.Storm, 0.5f, 0f);
@@ -233,7 +221,7 @@ namespace Tests
                 skin.sharedMaterials = new[] { new Material(Shader.Find("Standard")), new Material(Shader.Find("Standard")) };
                 model.AddComponent<Eyes>();
             }
-            GameObject prefab = Asset(() =>
+            GameObject prefab = AssetScope.Of(() =>
             {
                 var go = new GameObject("RevealBlast");
                 var reveal = go.AddComponent<Spell_Reveal>();

@@ -9,24 +9,28 @@ namespace Tests
 {
     public class InventoryTests : PlayerSceneTest
     {
+        /// <summary>Drops an item 1.5 m before the player's view, looks at it, presses Interact (F) and
+        /// runs the seconds given.</summary>
+        private static Pickup InteractInView(Player player, int index, float seconds)
+        {
+            Pickup pickup = Drop(index, player.m_playerCamera.transform.position + player.xRot.forward * 1.5f);
+            Aim(player, pickup.transform.position);
+            Frames(1);
+            Input.Press(KeyCode.F);
+            Engine.RunSeconds(seconds);
+            return pickup;
+        }
+
         [Fact]
         public void InteractingWithPickupsInViewPutsAmmoInTheBackpackAndTheRifleInHand()
         {
             Player player = Spawn();
-            Pickup ammo = Drop(Host.LootPrefabs.RifleAmmo, player.m_playerCamera.transform.position + player.xRot.forward * 1.5f);
-            Aim(player, ammo.transform.position);
-            Frames(1);
-            Input.Press(KeyCode.F);
-            Engine.RunSeconds(0.3f);
+            Pickup ammo = InteractInView(player, Host.LootPrefabs.RifleAmmo, 0.3f);
 
             Assert.True(ammo == null);
             Assert.Equal(30, player.m_inventory.HowManyExistsInInventoryOfType(Host.LootPrefabs.RifleAmmo));
 
-            Pickup rifle = Drop(Host.LootPrefabs.Rifle, player.m_playerCamera.transform.position + player.xRot.forward * 1.5f);
-            Aim(player, rifle.transform.position);
-            Frames(1);
-            Input.Press(KeyCode.F);
-            Engine.RunSeconds(1f);
+            Pickup rifle = InteractInView(player, Host.LootPrefabs.Rifle, 1f);
 
             Assert.True(rifle == null);
             Assert.Equal(1, player.m_inventory.items[Host.LootPrefabs.Rifle].m_quanitity);

@@ -3,6 +3,7 @@
 // censor), the rejoin notice (J05), the drop vehicle's segments (J28), and the presentation helpers
 // of menus (J01, J02), doors (J23) and lines (J44).
 using FMODUnity;
+using Host;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
@@ -18,20 +19,6 @@ namespace Tests
             var handler = new GameObject("Cooldowns").AddComponent<BlessingCooldownHandler>();
             handler.transform.SetParent(player);
             return handler;
-        }
-
-        /// <summary>Builds a prefab: an object outside any scene, as an asset file holds it.</summary>
-        private static GameObject Asset(System.Func<GameObject> build)
-        {
-            Engine.BuildingAssets = true;
-            try
-            {
-                return build();
-            }
-            finally
-            {
-                Engine.BuildingAssets = false;
-            }
         }
 
         /// <summary>A component on a new child, added after parenting so its Awake sees the root.</summary>
@@ -145,7 +132,7 @@ namespace Tests
                 glorias.blessings[i] = new BlessingVisualizerInstance { root = gloria, renderers = new Renderer[] { renderer } };
             }
             var curses = Child<CurseHandler>(player, "Curses");
-            GameObject prefab = Asset(() =>
+            GameObject prefab = AssetScope.Of(() =>
             {
                 var go = new GameObject("Blessing of words2");
                 var blessing = go.AddComponent<Blessing_Object>();
@@ -201,7 +188,7 @@ namespace Tests
             curseVisual.blessingObject = blessingBanner;
             curseVisual.curseObject = curseBanner;
             var curses = Child<CurseHandler>(player, "Curses");
-            GameObject prefab = Asset(() =>
+            GameObject prefab = AssetScope.Of(() =>
             {
                 var go = new GameObject("Blessing of speed1");
                 go.AddComponent<Blessing_Object>().curseName = "Blessing of speed";
@@ -227,7 +214,7 @@ namespace Tests
             var player = new GameObject("Player").transform;
             Child<GloriaHandler>(player, "Glorias");
             var curses = Child<CurseHandler>(player, "Curses");
-            GameObject prefab = Asset(() =>
+            GameObject prefab = AssetScope.Of(() =>
             {
                 var go = new GameObject("Curse of dust");
                 go.AddComponent<Blessing_Object>().curseName = "Curse of dust";
@@ -283,7 +270,7 @@ namespace Tests
         [Fact]
         public void ATalkingRockSpeaksItsTextInABubbleLetterByLetter()
         {
-            GameObject bubble = Asset(() =>
+            GameObject bubble = AssetScope.Of(() =>
             {
                 var go = new GameObject("ChatPopup");
                 go.AddComponent<FollowTransform>();

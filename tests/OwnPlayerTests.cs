@@ -1,9 +1,9 @@
 // The project's own classes that were missing, on the offline player of the start: J25 the
 // fortification blessing, J35 chat, J16 blessings that ride on bullets, J20 the progress bar of a
 // heal, J26 status effects through the mended damage calls, J44 a blinding light.
+using Host;
 using TMPro;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -16,20 +16,6 @@ namespace Tests
             var go = new GameObject(name);
             go.transform.SetParent(parent, false);
             return go.AddComponent<T>();
-        }
-
-        /// <summary>Builds a prefab: an object outside any scene, as an asset file holds it.</summary>
-        private static GameObject Asset(System.Func<GameObject> build)
-        {
-            Engine.BuildingAssets = true;
-            try
-            {
-                return build();
-            }
-            finally
-            {
-                Engine.BuildingAssets = false;
-            }
         }
 
         /// <summary>The offline scene of the start: its player prefab holds the parts these jobs look up
@@ -68,7 +54,7 @@ namespace Tests
         {
             Player player = SpawnWithOwnParts();
             HoldStill(player);
-            GameObject prefab = Asset(() =>
+            GameObject prefab = AssetScope.Of(() =>
             {
                 var go = new GameObject("Blessing of fortification2");
                 go.AddComponent<Blessing_Object>().cooldown = 2f;
@@ -129,9 +115,9 @@ namespace Tests
         {
             Player player = SpawnWithOwnParts();
             Gun gun = Arm(player);
-            GameObject rider = Asset(() => new GameObject("Rider"));
-            GameObject spark = Asset(() => new GameObject("Spark"));
-            GameObject prefab = Asset(() =>
+            GameObject rider = AssetScope.Of(() => new GameObject("Rider"));
+            GameObject spark = AssetScope.Of(() => new GameObject("Spark"));
+            GameObject prefab = AssetScope.Of(() =>
             {
                 var go = new GameObject("Blessing of riders3");
                 go.AddComponent<Blessing_Object>();
@@ -165,7 +151,7 @@ namespace Tests
         {
             Host.GameResources.Register();
             GameObject rifle = LootDatabase.Instance.GetDataEntry(Host.LootPrefabs.Rifle).pickup.gameObject;
-            Asset(() =>
+            AssetScope.Of(() =>
             {
                 var bolt = Part<MovingWeaponPart>(rifle.transform, "Bolt");
                 bolt.movement = new Vector3(0f, 0f, -0.1f);
@@ -244,7 +230,7 @@ namespace Tests
         public void LookingAtABlessingPickupShowsItsStatLinesColouredByTheirSign()
         {
             Player player = SpawnWithOwnParts();
-            GameObject blessing = Asset(() =>
+            GameObject blessing = AssetScope.Of(() =>
             {
                 var go = new GameObject("Blessing of haste2");
                 go.AddComponent<Blessing_Object>().statDescriptions = new[]
@@ -313,7 +299,7 @@ namespace Tests
             menu.blessingStatsHover = Host.Ui.Add<BlessingStatsHover>(screen, "Stats");
             menu.blessingStatsHover.lineTemplate = Host.Ui.Text(menu.blessingStatsHover.transform, "Line");
             menu.blessingStatsHover.lineTemplate.gameObject.SetActive(false);
-            Curse swift = Asset(() =>
+            Curse swift = AssetScope.Of(() =>
             {
                 var go = new GameObject("Blessing of swiftness2");
                 var curse = go.AddComponent<Blessing_Object>();

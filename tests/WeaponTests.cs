@@ -93,17 +93,24 @@ namespace Tests
             AssertNoExceptions();
         }
 
-        [Fact]
-        public void ABulletIntoAnotherPlayersTorsoLowersThatPlayersHealthByTheTorsosShare()
+        /// <summary>The training dummy, held still as the player is, moved so that its torso stands 6 m
+        /// before the gun's muzzle.</summary>
+        private static Player DummyBeforeTheMuzzle(Player player, Gun gun)
         {
-            Player player = Spawn();
-            Gun gun = Arm(player);
             Player dummy = OtherPlayer(player);
             HoldStill(player);
             HoldStill(dummy);
             Frames(20);
             Transform muzzle = gun.GetComponentInChildren<ShootPosition>().transform;
             dummy.MovePlayer(muzzle.position + muzzle.forward * 6f + (dummy.m_hip.transform.position - dummy.m_torso.transform.position));
+            return dummy;
+        }
+
+        [Fact]
+        public void ABulletIntoAnotherPlayersTorsoLowersThatPlayersHealthByTheTorsosShare()
+        {
+            Player player = Spawn();
+            Player dummy = DummyBeforeTheMuzzle(player, Arm(player));
             Frames(1);
 
             Input.Press(KeyCode.Mouse0);
@@ -117,13 +124,7 @@ namespace Tests
         public void ShootingTheTrainingDummyDownCountsAKillAndTheSpawnerBringsANewDummy()
         {
             Player player = Spawn();
-            Gun gun = Arm(player);
-            Player dummy = OtherPlayer(player);
-            HoldStill(player);
-            HoldStill(dummy);
-            Frames(20);
-            Transform muzzle = gun.GetComponentInChildren<ShootPosition>().transform;
-            dummy.MovePlayer(muzzle.position + muzzle.forward * 6f + (dummy.m_hip.transform.position - dummy.m_torso.transform.position));
+            Player dummy = DummyBeforeTheMuzzle(player, Arm(player));
 
             Input.Hold(KeyCode.Mouse0);
             Engine.RunSeconds(1.5f);
