@@ -45,6 +45,7 @@ namespace Host
             Fields.Set(handler, "m_BombExplosion", MatchPrefabs.BombExplosion());
             Fields.Set(handler, "m_SpectatorScreen", MatchPrefabs.SpectatorScreen());
             Fields.Set(handler, "m_enemyMaterial", Ui.Material("Enemy"));
+            if (SceneManager.GetActiveScene().name == BattleRoyale) BattleRoyaleScene.Build(handler.PlayerObject);
 
             GameObject menu = new GameObject("GameMenu");
             menu.AddComponent<MenuState>();

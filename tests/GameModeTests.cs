@@ -1,8 +1,9 @@
-// The game modes as a match runs them: J31 the per-scene hooks (GM_*) the server's states fire, J32 bomb
-// mode (plant, defuse, money, buy menu), J33 brawl mode (team points, arena walls) and J34 deception
-// mode's per-player materials.
+// The game modes as a match runs them: J30 the underworld boss fight a death sends the player to, J31
+// the per-scene hooks (GM_*) the server's states fire, J32 bomb mode (plant, defuse, money, buy menu),
+// J33 brawl mode (team points, arena walls) and J34 deception mode's per-player materials.
 using System.Collections.Generic;
 using System.Linq;
+using ExitGames.Client.Photon;
 using Host;
 using Landfall.Network;
 using TABGPhoton.Common;
@@ -21,6 +22,63 @@ namespace Tests
             e.AddListener(() => fired.Add(name));
             return e;
         }
+
+        // ---- J30 the underworld boss fight ----
+
+        [Fact]
+        public void ADeathWithSpectate254SendsThePlayerToTheUnderworldFightWhoseEndGoesToTheServer()
+        {
+            PhotonServerHandler handler = JoinMatch(() => { });
+            GameObject matchPlayer = Player.localPlayer.gameObject;
+            // The local player is dead, killed by player 9 (unknown), spectating 254; no killer name, weapon 0, not the ring.
+            Send(EventCode.PlayerIsDead, w =>
+            {
+                w.Write(LocalIndex);
+                w.Write((byte)9);
+                w.Write((byte)254);
+                w.Write((byte)0);
+                w.Write(0);
+                w.Write(false);
+            });
+            Engine.RunSeconds(5.9f);
+            Assert.False(BossFightHandler.IN_BOSS_FIGHT);
+            Engine.RunSeconds(0.2f);
+            Assert.True(BossFightHandler.IN_BOSS_FIGHT);
+            Assert.True(matchPlayer == null);
+            Player player = Player.localPlayer;
+            Player boss = Object.FindObjectOfType<BossController>().bossUnit;
+            Engine.RunSeconds(1f);
+            Vector3 toPlayer = player.m_torso.transform.position - boss.m_torso.transform.position;
+            Vector3 run = boss.GetComponent<InputHandler>().inputMovementDirection;
+            Assert.True(Vector3.Dot(run.normalized, new Vector3(toPlayer.x, 0f, toPlayer.z).normalized) > 0.95f, run.ToString());
+
+            // The fight's time runs out: the underworld kills the player, and 6 s later the result goes out.
+            Object.FindObjectOfType<DeathTimer>().timer = 0f;
+            Engine.RunSeconds(3.2f);
+            Assert.True(player.m_playerDeath.dead);
+            Assert.Empty(BossResults());
+            Engine.RunSeconds(6f);
+            Assert.Equal(new byte[] { 1, 0 }, Assert.Single(BossResults()));
+
+            // The server respawns the local player (the fight picks the place), no curse.
+            Send(EventCode.RespawnFromBoss, w =>
+            {
+                w.Write((byte)1);
+                w.Write(LocalIndex);
+                w.Write(LocalIndex);
+                w.Write(100f);
+                w.Write(new byte[16]);
+                w.Write(byte.MaxValue);
+            });
+            Engine.RunFrame();
+            Assert.False(BossFightHandler.IN_BOSS_FIGHT);
+            Assert.NotNull(handler.LocalPlayer.PlayerObject);
+            Assert.NotSame(player, Player.localPlayer);
+        }
+
+        private static List<byte[]> BossResults() => LocalGameServer.Taken((byte)OperationCode.RPCCall)
+            .Where(p => (byte)p[ParameterCode.SubOpCode] == CustomSubOpCodes.SendBossResult)
+            .Select(p => (byte[])p[ParameterCode.Data]).ToList();
 
         // ---- J31 game-mode hooks ----
 

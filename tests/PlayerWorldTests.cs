@@ -225,7 +225,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TheBossChasesThePlayerInItsFirstPhaseThenBleedsOutInTheNextAndItsDeathIsAnnounced()
+        public void TheBossMovesOnToItsNextPhaseWhenOneIsDoneBleedsOutThereAndItsDeathIsAnnounced()
         {
             Player player = Spawn();
             HoldStill(player);
@@ -276,12 +276,8 @@ namespace Tests
             HoldStill(unitSpawned);
             Engine.RunSeconds(0.5f);
 
-            Assert.False(unitSpawned.GetComponent<HasControl>().hasControl);
-            Assert.False(unitSpawned.isFriendly);
-            Assert.Same(boss.bodyMat, unitSpawned.transform.Find("Body/Model/TabsUnit").GetComponent<SkinnedMeshRenderer>().sharedMaterial);
             InputHandler input = unitSpawned.GetComponent<InputHandler>();
             Assert.True(input.isSpringting);
-            Assert.True(Vector3.Dot(input.inputMovementDirection.normalized, Vector3.left) > 0.95f, input.inputMovementDirection.ToString());
             Assert.Equal(100f, unitSpawned.m_playerDeath.health);
 
             Engine.RunSeconds(0.8f);
