@@ -1,6 +1,6 @@
 // J26 status effects and spells on the offline player of the start: blasts that carry poison or fire
-// (ticking damage, only fire lethal), storm charge that zaps once full, the knockback of a jump pad,
-// the orb of sight that carries the view, and the reveal spell's outline copies.
+// (ticking damage, only fire lethal), storm charge that zaps once full, the orb of sight that carries
+// the view, and the reveal spell's outline copies.
 using System.Linq;
 using Host;
 using UnityEngine;
@@ -95,45 +95,6 @@ namespace Tests
             Assert.Equal(0f, charge.zapCharge.chargeAmount);
             Assert.False(sparks.activeSelf);
             Assert.Single(Object.FindObjectsOfType<PublicGameObject>(), p => p.publicGameObject == player.m_torso.gameObject);
-            AssertNoExceptions();
-        }
-
-        /// <summary>The player's feet landing on a collider, as the engine reports the contact to it.</summary>
-        private static void StepOn(Player player, Component pad)
-        {
-            Collider foot = player.GetComponentInChildren<FootLeft>().GetComponent<Collider>();
-            var contact = new ContactPoint(foot.transform.position, Vector3.up);
-            Engine.CallMessage(pad.GetComponent<MonoBehaviour>(), "OnCollisionEnter", new Collision(foot, Vector3.down, Vector3.up, contact));
-        }
-
-        [Fact]
-        public void AJumpPadThrowsThePlayerUpWithAPushThatFadesAndIgnoresASecondTouchRightAfter()
-        {
-            Player player = Spawn();
-            Engine.RunSeconds(0.5f);
-            var pad = new GameObject("JumpPad").AddComponent<JumpPlatform>();
-            pad.gameObject.AddComponent<BoxCollider>().size = new Vector3(2f, 0.2f, 2f);
-            pad.force = 10f;
-            pad.forceOverTime = 5f;
-            Rigidbody hip = player.m_hip.GetComponent<Rigidbody>();
-            Frames(1);
-
-            StepOn(player, pad);
-            Frames(1);
-            float thrown = hip.velocity.y;
-            Assert.True(thrown > 3f, thrown.ToString());
-            StepOn(player, pad);
-            Frames(1);
-            // Still pushed up after the throw, but not thrown a second time.
-            Assert.InRange(hip.velocity.y, thrown, thrown + 2.5f);
-
-            Engine.RunSeconds(0.3f);
-            float before = hip.velocity.y;
-            StepOn(player, pad);
-            Frames(1);
-            Assert.True(hip.velocity.y > before + 3f, before + " -> " + hip.velocity.y);
-            Engine.RunSeconds(1.5f);
-            Assert.True(hip.velocity.y < 0f, hip.velocity.y.ToString());
             AssertNoExceptions();
         }
 

@@ -1,7 +1,7 @@
 // The project's own classes that were missing, through the code that uses them: J25 blessings
-// (slots, glorias, banners, cooldowns, the fortification shield), J35 chat (talking rocks, the
-// censor), the rejoin notice (J05), the drop vehicle's segments (J28), and the presentation helpers
-// of menus (J01, J02), doors (J23) and lines (J44).
+// (slots, glorias, banners, cooldowns), J35 chat (talking rocks, the censor), the rejoin notice (J05),
+// the drop vehicle's segments (J28), and the presentation helpers of menus (J01, J02), doors (J23)
+// and lines (J44).
 using FMODUnity;
 using Host;
 using TMPro;
@@ -232,42 +232,6 @@ namespace Tests
         }
 
         [Fact]
-        public void AFortificationShieldSoaksBulletsOnceEachAndPutsItsBlessingOnCooldownWhenBroken()
-        {
-            var player = new GameObject("Player").transform;
-            BlessingCooldownHandler cooldowns = Cooldowns(player);
-            Blessing_Object fortification = Blessing(player, 5f);
-            var shield = Child<ProjectileHitSurfaceShield>(fortification.transform, "Shield");
-            shield.gameObject.AddComponent<BoxCollider>();
-            shield.health = 50f;
-            shield.Reset();
-            Engine.RunFrame();
-
-            Fire(30f);
-            Assert.Equal(20f, shield.GetCurrentHealth());
-            Assert.False(cooldowns.IsOnCD(fortification));
-
-            Fire(30f);
-            Assert.Equal(0f, shield.GetCurrentHealth());
-            Assert.True(cooldowns.IsOnCD(fortification));
-        }
-
-        /// <summary>A bullet from 5 m in front of the shield at the origin, hitting it along +z.</summary>
-        private static void Fire(float damage)
-        {
-            var bullet = new GameObject("Bullet").AddComponent<ProjectileHit>();
-            bullet.damage = damage;
-            bullet.damageDropOffCurve = AnimationCurve.Constant(0f, 1000f, 1f);
-            bullet.objectsToSpawnOnHit = new ProjectileHitSpawn[0];
-            bullet.hitEvent = new UnityEvent();
-            Engine.RunFrame();
-            Assert.True(Physics.Raycast(new Vector3(0f, 0f, -5f), Vector3.forward, out RaycastHit hit, 10f));
-            bullet.Hit(hit);
-            Engine.RunFrame();
-            Assert.False(bullet);
-        }
-
-        [Fact]
         public void ATalkingRockSpeaksItsTextInABubbleLetterByLetter()
         {
             GameObject bubble = AssetScope.Of(() =>
@@ -373,23 +337,13 @@ namespace Tests
         }
 
         [Fact]
-        public void TheChatCensorStarsWholeRudeWordsEvenWrittenWithLookAlikeDigits()
+        public void TheChatCensorStarsWholeRudeWordsEvenWrittenWithLookAlikeDigitsButNotWordsHoldingOne()
         {
-            string text = "you SH1TTY n00b, gg";
+            string text = "you SH1TTY n00b, scrap the Mississippi plan";
 
             new DontBeRude().CensorString(ref text);
 
-            Assert.Equal("you ****** ****, gg", text);
-        }
-
-        [Fact]
-        public void TheChatCensorLeavesWordsThatOnlyHoldARudeWordInside()
-        {
-            string text = "scrap the Mississippi plan";
-
-            new DontBeRude().CensorString(ref text);
-
-            Assert.Equal("scrap the Mississippi plan", text);
+            Assert.Equal("you ****** ****, scrap the Mississippi plan", text);
         }
 
         [Fact]

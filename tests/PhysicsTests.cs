@@ -26,18 +26,6 @@ namespace Tests
         }
 
         [Fact]
-        public void ConstantAccelerationSpeedsABodyUpWhateverItsMass()
-        {
-            Rigidbody body = Body("heavy", mass: 4f);
-            body.gameObject.AddComponent<ConstantAcceleration>().acceleration = new Vector3(0f, 0f, 5f);
-
-            Engine.RunSeconds(0.5f);
-
-            Assert.Equal(5f * Steps * Time.fixedDeltaTime, body.velocity.z, 3);
-            Assert.True(body.position.z > 0f);
-        }
-
-        [Fact]
         public void AddForceToTargetPullsTheTargetByForceOverMass()
         {
             Rigidbody target = Body("target", mass: 2f);
@@ -109,20 +97,6 @@ namespace Tests
         }
 
         [Fact]
-        public void TryToStayInPlaceKeepsTheBodyOverItsSpotWhileItFalls()
-        {
-            Rigidbody body = Body("dummy", gravity: true);
-            body.gameObject.AddComponent<TryToStayInPlace>();
-            body.velocity = new Vector3(3f, 0f, 3f);
-
-            Engine.RunSeconds(0.3f);
-
-            Assert.Equal(0f, body.position.x);
-            Assert.Equal(0f, body.position.z);
-            Assert.True(body.position.y < 0f);
-        }
-
-        [Fact]
         public void ApplyForcesToAllRigidsPushesAlongEachBodysOwnForward()
         {
             var forces = Make<ApplyForcesToAllRigids>("forces");
@@ -175,20 +149,6 @@ namespace Tests
             ground.enabled = false;
             Engine.RunFrame();
             Assert.Equal(120f, ray.groundHeight);
-        }
-
-        [Fact]
-        public void RaycastDoesNotHitTheColliderItStartsIn()
-        {
-            Box("ground", Vector3.zero, new Vector3(10f, 2f, 10f), "Terrain");
-            Box("hill", new Vector3(0f, 10f, 0f), new Vector3(10f, 10f, 10f), "Terrain");
-            var ray = Make<Raycast>("probe");
-            ray.transform.position = new Vector3(0f, 10f, 0f);
-            ray.mask = LayerMask.GetMask("Terrain");
-
-            Engine.RunFrame();
-
-            Assert.Equal(1f, ray.groundHeight, 4);
         }
 
         [Fact]

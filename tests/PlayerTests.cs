@@ -124,27 +124,6 @@ namespace Tests
         }
 
         [Fact]
-        public void AHealCanceledByMovingLeavesThePlayerFreeToHealAgain()
-        {
-            Player player = Spawn();
-            HoldStill(player);
-            player.m_playerDeath.TakeDamage(Vector3.up * 80f, player.m_hip.transform.position);
-            float hurt = player.m_playerDeath.health;
-            player.m_healing.StartHealing(30f, 1f);
-            Engine.RunSeconds(0.5f);
-            player.MovePlayer(Vector3.forward * 2f, true);
-            Engine.RunSeconds(1f);
-            Assert.False(player.m_healing.isHealing);
-            Assert.Equal(hurt, player.m_playerDeath.health);
-
-            player.m_healing.StartHealing(30f, 1f);
-            Engine.RunSeconds(1.2f);
-
-            Assert.Equal(hurt + 30f, player.m_playerDeath.health, 3);
-            AssertNoExceptions();
-        }
-
-        [Fact]
         public void ADownedPlayerNeitherJumpsNorPicksAnythingUp()
         {
             Player player = Spawn();

@@ -90,9 +90,10 @@ namespace Tests
             Player player = Spawn();
             var platform = new GameObject("JumpPlatform").AddComponent<JumpPlatform>();
             platform.force = 50f;
+            platform.forceOverTime = 5f;
             Engine.RunSeconds(0.4f);
             Rigidbody hip = player.m_hip.GetComponent<Rigidbody>();
-            float before = hip.velocity.y;
+            float before = hip.velocity.y, height = hip.position.y;
 
             Collide(platform, Part<FootLeft>(player));
             Collide(platform, Part<FootRight>(player));
@@ -100,6 +101,11 @@ namespace Tests
 
             Assert.True(hip.velocity.y - before > 10f, hip.velocity.ToString());
             Assert.True(hip.velocity.y - before < 30f, hip.velocity.ToString());
+            // The push over time carries the player higher than the throw alone (about 2.4 m), then fades.
+            Engine.RunSeconds(0.35f);
+            Assert.True(hip.position.y - height > 3.2f, hip.position.ToString());
+            Engine.RunSeconds(1.5f);
+            Assert.True(hip.velocity.y < 0f, hip.velocity.ToString());
             AssertNoExceptions();
         }
 

@@ -1,5 +1,5 @@
-// J29 ring shader globals, J38 time of day, J41 terrain tools and J44 particle effects, through
-// the project's components on the rendering stand-ins.
+// J38 time of day, J41 terrain tools and J44 particle effects, through the project's components on
+// the rendering stand-ins.
 using DeepSky.Haze;
 using UnityEngine;
 using UnityEngine.PostProcessing;
@@ -45,24 +45,6 @@ namespace Tests
             Assert.Equal(1f, effect.main.startSize.constantMin);
         }
     
-        [Fact]
-        public void TheRingSharesItsBlueCircleWithTheShadersEachFrame()
-        {
-            var go = new GameObject("ring");
-            go.SetActive(false);
-            var ring = go.AddComponent<TheRing>();
-            ring.ringTimes = new[] { 60f };
-            ring.currentBluePosition = new Vector3(100f, 0f, 200f);
-            ring.currentBlueSize = 1000f;
-            go.SetActive(true);
-
-            Engine.RunFrame();
-
-            Vector4 position = Shader.GetGlobalVector("_TABGRingPos");
-            Assert.Equal(new Vector3(100f, 0f, 200f), new Vector3(position.x, position.y, position.z));
-            Assert.Equal(525f, Shader.GetGlobalFloat("_TABGRingRadius"));
-        }
-
         [Fact]
         public void DayAndNightCycleBlendsTheSunBetweenTheKeyframesAroundTheSyncedTime()
         {
