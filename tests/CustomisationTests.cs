@@ -9,10 +9,12 @@ namespace Tests
         [Fact]
         public void TheSavedGearLoadoutIsLoadedAgainAfterARestart()
         {
-            Resources.Register("Gear Database", ScriptableObject.CreateInstance<GearDatabase>());
+            Host.Databases.Register();
             GearDatabase.Instance.SaveLocalGear(new[] { 3, 7, 2, 5 });
 
+            NewProcess();
             Application.persistentDataPath = DataFolder;
+            Host.Databases.Register();
 
             Assert.Equal(new[] { 3, 7, 2, 5 }, GearDatabase.Instance.LoadLocalGear());
         }

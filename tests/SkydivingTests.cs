@@ -121,7 +121,6 @@ namespace Tests
             Assert.True(player.GetComponentInChildren<FlightLoopTag>(true).gameObject.activeSelf);
             Engine.RunSeconds(1f);
             Vector3 moved = player.m_hip.transform.position - start;
-            System.Console.WriteLine("MOVED " + moved);
             Assert.True(moved.x > 5f, moved.ToString());
             Assert.True(Mathf.Abs(moved.z) < moved.x / 5f, moved.ToString());
 

@@ -221,10 +221,15 @@ namespace Tests
             Input.Hold(KeyCode.L);
             Engine.RunFrame();
             Input.Release(KeyCode.L);
+            float zoomed = camera.transform.position.z;
+            Input.Hold(KeyCode.W);
+            Engine.RunSeconds(1f);
+            zoomed = camera.transform.position.z - zoomed;
 
             Assert.InRange(walked, 9.5f, 10.5f);
             Assert.InRange(sprinted, 19f, 21f);
             Assert.Equal(110f, camera.orthographicSize);
+            Assert.InRange(zoomed, 11.6f, 12.6f);
         }
     }
 }

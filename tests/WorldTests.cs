@@ -386,14 +386,18 @@ namespace Tests
             badge.spring = 20f;
             var gone = Make<PhysicsScaler>("Gone");
             gone.targetScale = 3f;
+            Transform left = gone.transform;
 
-            Engine.RunSeconds(3f);
+            Engine.RunSeconds(0.2f);
             Object.Destroy(gone.gameObject);
+            Engine.RunFrame();
+            Vector3 scale = left.localScale;
+            Assert.True(scale.x > 1f, scale.ToString());
             badge.targetScale = 0.5f;
             Engine.RunSeconds(3f);
 
             Assert.Equal(0.5f, badge.transform.localScale.x, 1);
-            Assert.True(badge.transform.localScale.x < 1f);
+            Assert.Equal(scale, left.localScale);
         }
     }
 }
