@@ -1,5 +1,5 @@
 // The menu jobs through the start, as a user types them: J02 navigation, J03 options, J04 profile,
-// J06 squad lobby, J08 stock market, J09 anti-cheat. (J01's dialogs, J05's matchmaking and J07's saved
+// J05 the game-mode buttons, J06 squad lobby, J08 stock market, J09 anti-cheat. (J01's dialogs, J05's matchmaking and J07's saved
 // loadout have their tests in UiTests, NetworkTests and CustomisationTests.) A restart starts as a new
 // process would (EngineTest.NewProcess).
 using System.IO;
@@ -120,6 +120,22 @@ namespace Tests
             Assert.NotNull(Find("Portfolio"));
             Run("click 00000000000000A1\nclick ViewStock\nwait 5\ntype Count 3\nclick Sell\nwait 5\nclick 00000000000000A1\nclick ViewStock\nwait 5\n");
             Assert.Equal("Owners\n3", Text("Owners"));
+        }
+
+        [Fact]
+        public void TheBrawlBombAndDeceptionButtonsEachJoinARoomOfTheirModeAndLoadItsMatch()
+        {
+            foreach ((GameMode mode, string scene) in new[] { (GameMode.Brawl, "Brawl_Arena"), (GameMode.Bomb, "TABG_CS"), (GameMode.Deception, "Deception_Network") })
+            {
+                NewProcess();
+                LocalGameServer.OpenRoom("Match", new Hashtable { { TABGKeys.MATCHMODE_KEY, (byte)MatchMode.SOLO }, { TABGKeys.GAMEMODE_KEY, (byte)mode }, { TABGKeys.PLAYER_COUNT_KEY, 50 } }, 5);
+                Start();
+                Run(PastTheIntro + "click Ready\nclick " + mode + "\nwait 3\n");
+
+                Assert.Equal(scene, SceneManager.GetActiveScene().name);
+                Assert.Equal(6, LocalGameServer.PlayersIn("Match"));
+                Assert.NotNull(PhotonServerHandler.instance.LocalPlayer);
+            }
         }
 
         [Fact]

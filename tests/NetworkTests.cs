@@ -55,6 +55,27 @@ namespace Tests
             Assert.Equal(GameState.CountDown, ClientGameHandler.CurrentGameState);
         }
 
+        [Fact]
+        public void APlayerJoiningInACarWithAWeaponHoldsItAndIsNotTakenForADeveloper()
+        {
+            PhotonServerHandler handler = JoinMatch(() => { });
+            Send(TABGPhoton.Common.EventCode.PlayerJoined, ClientActions.SwedishDataKey, w =>
+            {
+                w.Write((byte)7);
+                w.Write((byte)7);
+                w.Write("Ann");
+                w.Write("other-7");
+                w.Write(0);
+                w.Write(true);
+                w.Write(Host.LootPrefabs.Rifle);
+            });
+
+            TABGPlayerClient ann = handler.GetPlayer(7);
+            Assert.Equal(Host.LootPrefabs.Rifle, ann.WeaponType);
+            Assert.False(ann.IsDev);
+            Assert.Equal(0, ann.ColourIndex);
+        }
+
         /// <summary>Reads a rotation the way the match handlers do: one byte, six more when it is below 4.</summary>
         private static Quaternion ReadRotation(byte[] packed)
         {

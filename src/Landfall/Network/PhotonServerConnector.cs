@@ -888,6 +888,8 @@ namespace Landfall.Network
             {
                 Debug.Log("Clicked Nrawl Game Mode!");
                 m_MatchmakingSettings.GameMode = GameMode.Brawl;
+                if (SteamManager.Initialized)
+                    m_SteamLobby.RequestStartGame();
                 CloseGameModeSelectorScreen();
                 ToggleReadyImage();
             });
@@ -896,6 +898,8 @@ namespace Landfall.Network
             {
                 Debug.Log("Clicked Bomb Game Mode!");
                 m_MatchmakingSettings.GameMode = GameMode.Bomb;
+                if (SteamManager.Initialized)
+                    m_SteamLobby.RequestStartGame();
                 CloseGameModeSelectorScreen();
                 ToggleReadyImage();
             });
@@ -904,6 +908,8 @@ namespace Landfall.Network
             {
                 Debug.Log("Clicked Deception Game Mode!");
                 m_MatchmakingSettings.GameMode = GameMode.Deception;
+                if (SteamManager.Initialized)
+                    m_SteamLobby.RequestStartGame();
                 CloseGameModeSelectorScreen();
                 ToggleReadyImage();
             });

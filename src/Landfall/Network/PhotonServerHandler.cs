@@ -752,9 +752,9 @@ namespace Landfall.Network
             m_OnPlayerSpawnedAction?.Invoke(LocalPlayer);
         }
 
-        private void SpawnRemotePlayer(string playerName, byte playerIndex, byte groupIndex, int[] gearData, bool dev, int colour, int weapon = int.MaxValue)
+        private void SpawnRemotePlayer(string playerName, byte playerIndex, byte groupIndex, int[] gearData, bool inCar, int weapon, int blessing)
         {
-            TABGPlayerClient tABGPlayerClient = new TABGPlayerClient(playerName, playerIndex, groupIndex, dev, colour);
+            TABGPlayerClient tABGPlayerClient = new TABGPlayerClient(playerName, playerIndex, groupIndex, false, 0);
             AddPlayer(tABGPlayerClient);
             if (groupIndex == LocalPlayer.GroupIndex && m_OnTeamMatesUpdatedAction != null)
             {
