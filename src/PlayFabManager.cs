@@ -437,7 +437,7 @@ public static class PlayFabManager
     }
 
     /// <summary>
-    /// A fresh dictionary each time means keys missing from this response drop out of the cache.
+    /// Each answer sets only the keys it holds; keys an earlier answer brought stay in the cache.
     /// Each key's action runs right after that key is stored, so the colour action can run before
     /// gear has been loaded.
     /// </summary>
@@ -445,13 +445,11 @@ public static class PlayFabManager
     {
         Debug.Log("Loaded player Title data");
 
-        m_CurrentPlayerTitleData = new Dictionary<string, string>();
-
         var data = obj.Data;
 
         if (data.ContainsKey(PlayfabKeys.COLOUR_KEY))
         {
-            m_CurrentPlayerTitleData.Add(PlayfabKeys.COLOUR_KEY, data[PlayfabKeys.COLOUR_KEY].Value);
+            m_CurrentPlayerTitleData[PlayfabKeys.COLOUR_KEY] = data[PlayfabKeys.COLOUR_KEY].Value;
 
             if (m_OnKeyUpdatedAction.ContainsKey(PlayfabKeys.COLOUR_KEY))
             {
@@ -462,7 +460,7 @@ public static class PlayFabManager
 
         if (data.ContainsKey(PlayfabKeys.GEAR_KEY))
         {
-            m_CurrentPlayerTitleData.Add(PlayfabKeys.GEAR_KEY, data[PlayfabKeys.GEAR_KEY].Value);
+            m_CurrentPlayerTitleData[PlayfabKeys.GEAR_KEY] = data[PlayfabKeys.GEAR_KEY].Value;
 
             if (m_OnKeyUpdatedAction.ContainsKey(PlayfabKeys.GEAR_KEY))
             {
@@ -471,7 +469,7 @@ public static class PlayFabManager
         }
         if (data.ContainsKey(PlayfabKeys.OWNED_STOCK_KEY))
         {
-            m_CurrentPlayerTitleData.Add(PlayfabKeys.OWNED_STOCK_KEY, data[PlayfabKeys.OWNED_STOCK_KEY].Value);
+            m_CurrentPlayerTitleData[PlayfabKeys.OWNED_STOCK_KEY] = data[PlayfabKeys.OWNED_STOCK_KEY].Value;
 
             if (m_OnKeyUpdatedAction.ContainsKey(PlayfabKeys.OWNED_STOCK_KEY))
             {

@@ -1,7 +1,8 @@
 // The menu jobs through the start, as a user types them: J02 navigation, J03 options, J04 profile,
-// J05 the game-mode buttons, J06 squad lobby, J08 stock market, J09 anti-cheat. (J01's dialogs, J05's matchmaking and J07's saved
-// loadout have their tests in UiTests, NetworkTests and CustomisationTests.) A restart starts as a new
-// process would (EngineTest.NewProcess).
+// J05 the game-mode buttons, rejoin, players online and waiting text, J06 squad lobby, J08 stock
+// market, J09 anti-cheat. (J01's dialogs, J05's room choice and J07's saved loadout have their tests
+// in UiTests, NetworkTests and CustomisationTests.) A restart starts as a new process would
+// (EngineTest.NewProcess).
 using System.IO;
 using System.Linq;
 using ExitGames.Client.Photon;
@@ -138,10 +139,66 @@ namespace Tests
             }
         }
 
+        private static Hashtable BattleRoyaleRoom() => new Hashtable { { TABGKeys.MATCHMODE_KEY, (byte)MatchMode.SOLO }, { TABGKeys.GAMEMODE_KEY, (byte)GameMode.BattleRoyale }, { TABGKeys.PLAYER_COUNT_KEY, 50 } };
+
+        [Fact]
+        public void AcceptingTheRejoinNoticeOnceConnectedJoinsTheStillOpenRoom()
+        {
+            LocalGameServer.OpenRoom("Match", BattleRoyaleRoom(), 5);
+            PhotonServerConnector.LastRoom = "Match";
+            PlayerPrefs.Save();
+            Start();
+            Run(PastTheIntro + "click Accept\nwait 3\n");
+
+            Assert.Equal(Host.MatchScenes.BattleRoyale, SceneManager.GetActiveScene().name);
+            Assert.Equal("Match", PhotonServerConnector.Client.CurrentRoom.Name);
+            Assert.Equal(6, LocalGameServer.PlayersIn("Match"));
+        }
+
+        [Fact]
+        public void TheRegionStatusCountsThePlayersOfEveryListedRoom()
+        {
+            LocalGameServer.OpenRoom("First", BattleRoyaleRoom(), 5);
+            Start();
+            Run(PastTheIntro);
+            LocalGameServer.OpenRoom("Second", BattleRoyaleRoom(), 12);
+            Run("wait 1\n");
+
+            Assert.Equal("17 PLAYERS LOOKING FOR GAMES", Text("RegionStatus"));
+        }
+
+        [Fact]
+        public void TheWaitingTextReadsCreatedOnceTheClientHasCreatedTheRoom()
+        {
+            Start();
+            Run(PastTheIntro + "click Ready\nclick BattleRoyale\nwait 1\n");
+            TMP_Text waiting = Find("MatchmakingText").GetComponent<TMP_Text>();
+            Assert.Equal("SEARCHING FOR MATCH...", waiting.text);
+
+            // The stand-in answers the init at once: the menu's text is read as the match scene replaces it.
+            Run("wait 620\n");
+            Assert.Equal(Host.MatchScenes.BattleRoyale, SceneManager.GetActiveScene().name);
+            Assert.Equal("CREATED MATCH, WAITING FOR SERVER...", waiting.text);
+        }
+
+        [Fact]
+        public void ThePickedColourIsTheOneTheMatchInitSendsAfterARestart()
+        {
+            Directory.CreateDirectory(Path.Combine(DataFolder, "PlayFab"));
+            File.WriteAllText(Path.Combine(DataFolder, "PlayFab", "0000000000000001.json"), @"{ ""Statistics"": { ""PlayerLevel"": 5 } }");
+            Start();
+            Run(PastTheIntro + "click Colours\nclick Colour1\nwait 5\nclick Quit\n");
+            Engine.Shutdown();
+
+            Restart();
+            Run(PastTheIntro);
+            Assert.Equal(1, PlayFabManager.GetCurrentColour());
+        }
+
         [Fact]
         public void AnAntiCheatHandshakeWithoutAnAgentEndsTheMatchWithTheLaunchFailureAndItsOkQuits()
         {
-            LocalGameServer.OpenRoom("Match", new Hashtable { { TABGKeys.MATCHMODE_KEY, (byte)MatchMode.SOLO }, { TABGKeys.GAMEMODE_KEY, (byte)GameMode.BattleRoyale }, { TABGKeys.PLAYER_COUNT_KEY, 50 } }, 5);
+            LocalGameServer.OpenRoom("Match", BattleRoyaleRoom(), 5);
             Start();
             Run(PastTheIntro + "click Ready\nclick BattleRoyale\nwait 10\n");
             Assert.Equal(Host.MatchScenes.BattleRoyale, SceneManager.GetActiveScene().name);

@@ -312,7 +312,7 @@ namespace Landfall.Network
 						num += roomInfo.Value.PlayerCount;
 						Debug.Log("RoomInfoList Update: GameName: " + roomInfo.Value.Name);
 					}
-					
+					m_ServerConnector.UpdatePlayersOnline(num);
 					break;
 				case EventCode.PlayerInitPosition:
 					m_ServerConnector.HandlePlayerRoomInit(networkEvent);
@@ -630,6 +630,7 @@ namespace Landfall.Network
 
 						Debug.Log("Created Room: " + GameServerAddress + " Master: " + MasterServerAddress+"RoomName: "+CurrentRoom.Name);
 
+						m_ServerConnector.UpdateMatchmakingState(JoinState.Created);
 						m_ServerConnector.RequestInit();
 					}
 
@@ -656,6 +657,7 @@ namespace Landfall.Network
 						}
 
 						Debug.Log("Joined Game!!"+GameServerAddress);
+						m_ServerConnector.UpdateMatchmakingState(JoinState.Joined);
 						m_ServerConnector.RequestInit();
 
 						if (CurrentRoom != null)

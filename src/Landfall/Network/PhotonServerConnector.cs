@@ -752,7 +752,7 @@ namespace Landfall.Network
                         return;
                     }
 
-                    Client.JoinRoom(LastRoom);
+                    Client.JoinRoom(room);
 
                 }
                     , () =>
