@@ -38,6 +38,9 @@ namespace Host
                 case "type":
                     if (parts.Length < 3 || !Type(parts[1], parts[2])) output.WriteLine($"nothing to type into: {line}");
                     return 1;
+                case "event":
+                    EventLine.Send(line, output);
+                    return 1;
                 case "set":
                     if (parts.Length < 3 || !Set(parts[1], parts[2].Trim())) output.WriteLine($"nothing to set: {line}");
                     return 1;
@@ -124,8 +127,8 @@ namespace Host
         private static bool Usable(Selectable control) => control.IsActive() && control.IsInteractable();
 
         /// <summary>Prints the active scene, every active text element (name: text; parent/name where
-        /// the name is not unique), the gear each character wears and the buttons that can be clicked,
-        /// in place of the screen.</summary>
+        /// the name is not unique), the gear each character wears, the world (WorldView) and the buttons
+        /// that can be clicked, in place of the screen.</summary>
         private static void Show(TextWriter output)
         {
             output.WriteLine($"scene: {SceneManager.GetActiveScene().name}");
@@ -143,6 +146,7 @@ namespace Host
             {
                 output.WriteLine($"{worn.Key.name} wears: " + string.Join(", ", worn.Select(Describe).Distinct()));
             }
+            WorldView.Show(output);
             IEnumerable<Selectable> clickable = UnityEngine.Object.FindObjectsOfType<Button>().Cast<Selectable>()
                 .Concat(UnityEngine.Object.FindObjectsOfType<Toggle>()).Where(Usable);
             output.WriteLine("buttons: " + string.Join(", ", clickable.Select(c => Plain(c.name)).Distinct()));

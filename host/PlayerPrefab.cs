@@ -103,8 +103,11 @@ namespace Host
             rotation.clamp = 1f;
             root.AddComponent<SetAnimationByInput>();
             var skydiving = root.AddComponent<Skydiving>();
-            skydiving.rigs = new RigidbodyMovment[0];
-            skydiving.rigsToMove = new RigidbodyMovment[0];
+            // In the dive every part falls, shakes and is pushed along alike (the parts are not jointed, so
+            // the same forces keep them together).
+            RigidbodyMovment[] parts = System.Array.ConvertAll(body.Hip.transform.parent.GetComponentsInChildren<Rigidbody>(), r => new RigidbodyMovment { rig = r, force = 1f });
+            skydiving.rigs = parts;
+            skydiving.rigsToMove = parts;
             skydiving.rigsToLift = new RigidbodyMovment[0];
             skydiving.downwardsControlCurve = AssetScope.Curve(0f, 0f, 1f, 1f);
             skydiving.enabled = false;

@@ -1,5 +1,8 @@
-// The start: scene 0 is built, frames run from the input lines, and the run ends with the input.
+// The start: scene 0 is built, frames run from the input lines, and the run ends with the input; in a
+// match an "event" line plays the server's part.
 using System.IO;
+using ExitGames.Client.Photon;
+using Landfall.Network;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -20,6 +23,19 @@ namespace Tests
             Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
             Assert.Equal(before + 6, Time.frameCount);
             Assert.Contains("scene: MainMenu", output.ToString());
+        }
+
+        [Fact]
+        public void AnEventLineOfAnotherPlayerJoiningSpawnsThePlayerThatShowLists()
+        {
+            LocalGameServer.OpenRoom("Match", new Hashtable { { TABGKeys.MATCHMODE_KEY, (byte)MatchMode.SOLO }, { TABGKeys.GAMEMODE_KEY, (byte)GameMode.BattleRoyale }, { TABGKeys.PLAYER_COUNT_KEY, 50 } }, 5);
+            Host.Program.Start(DataFolder);
+            var output = new StringWriter();
+
+            Host.Program.Run(new StringReader("Escape\nwait 30\nclick OK\nclick Ready\nclick BattleRoyale\nwait 10\n" +
+                "event PlayerJoined b:7 b:7 s:Ann_Lee s:ann i:0 false i:0\nshow\n"), output);
+
+            Assert.Contains("player 7 Ann Lee (group 7): no body, health 100, alive", output.ToString());
         }
     }
 }

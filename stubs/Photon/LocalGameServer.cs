@@ -95,6 +95,7 @@ namespace ExitGames.Client.Photon
         private static readonly List<Session> s_Sessions = new List<Session>();
         private static readonly Dictionary<string, ServerRoom> s_Rooms = new Dictionary<string, ServerRoom>();
         private static readonly List<KeyValuePair<byte, Dictionary<byte, object>>> s_Taken = new List<KeyValuePair<byte, Dictionary<byte, object>>>();
+        private static int s_TakenRead;
 
         // ---- host and tests ----
 
@@ -104,6 +105,7 @@ namespace ExitGames.Client.Photon
             s_Sessions.Clear();
             s_Rooms.Clear();
             s_Taken.Clear();
+            s_TakenRead = 0;
         }
 
         /// <summary>Host/tests: opens a room of other players (listed in the lobby with all its custom properties).</summary>
@@ -131,6 +133,14 @@ namespace ExitGames.Client.Photon
         public static List<Dictionary<byte, object>> Taken(byte operationCode)
         {
             return s_Taken.Where(t => t.Key == operationCode).Select(t => t.Value).ToList();
+        }
+
+        /// <summary>Host: each operation (code and parameters) taken without answer since the last call, oldest first.</summary>
+        public static List<KeyValuePair<byte, Dictionary<byte, object>>> NewlyTaken()
+        {
+            List<KeyValuePair<byte, Dictionary<byte, object>>> taken = s_Taken.Skip(s_TakenRead).ToList();
+            s_TakenRead = s_Taken.Count;
+            return taken;
         }
 
         /// <summary>Host/tests: sends an event to every connected client; each gets it at its next Service().</summary>
