@@ -1,7 +1,8 @@
 // Stand-in for the game's server (not a library API): a plain server inside this process that the
 // PhotonPeer stand-in talks to. It opens no sockets and answers only at 127.0.0.1 / localhost
 // (a connect to any other address fails). It answers connect, authenticate, join lobby (with the
-// game list), create and join a room (keeping the room's custom properties as sent), leave, and the
+// game list), create and join a room (keeping the room's custom properties as sent), leave (a room
+// whose match began stays open when its last player leaves, for a rejoin), and the
 // game's player-init request, which it answers with the init event (player index, group index), and
 // the match's world-state request, which it answers with the PlayerJoined event of a match that has
 // only that player (at the origin, alive with full health, no loot, cars or rings, endless lives, no
@@ -278,7 +279,7 @@ namespace ExitGames.Client.Photon
             if (room == null) return;
             session.Room = null;
             room.Members.Remove(session);
-            bool empty = room.PlayerCount == 0;
+            bool empty = room.PlayerCount == 0 && room.NextPlayerIndex == 0; // a begun match stays open to rejoin
             if (empty) s_Rooms.Remove(room.Name);
             SendGameListUpdate(room, empty);
         }
