@@ -16,10 +16,7 @@ namespace Host
             new GameObject("ManagedUpdateHandler").AddComponent<ManagedUpdateHandler>();
             new GameObject("ManagedFixedUpdateHandler").AddComponent<ManagedFixedUpdateHandler>();
             new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
-            var ground = new GameObject("Ground");
-            ground.layer = LayerMask.NameToLayer("Map");
-            ground.AddComponent<BoxCollider>().size = new Vector3(200f, 1f, 200f);
-            ground.transform.position = new Vector3(0f, -0.5f, 0f);
+            Scenes.Ground();
 
             GameObject prefab = PlayerPrefab.Build(InventoryUiPrefab.Build());
             Object.Instantiate(prefab, Vector3.zero, Quaternion.identity);

@@ -78,7 +78,7 @@ namespace Host
             // The push per step for each animation state, as an acceleration on every body part.
             movement.animationForceAmounts = new[] { 0f, 9f, 6f, 2f, 4f, 1.5f, 3f, 1f };
             movement.jumpCurve = AssetScope.Curve(0f, 1f, 0.25f, 0f);
-            movement.jumpForce = 1200f;
+            movement.jumpForce = 3000f;
             movement.movementDamageCurve = AssetScope.Curve(0f, 1f, 100f, 0.2f);
 
             root.AddComponent<Gravity>().scalingGravity = 40f;
@@ -93,7 +93,7 @@ namespace Host
                 new RigidbodyMovment { rig = body.Hip.GetComponent<Rigidbody>(), force = 20f }
             };
             standing.animationLiftCurves = new AnimationCurve[States];
-            for (int i = 0; i < States; i++) standing.animationLiftCurves[i] = AssetScope.Curve(0f, 2f, 1f, 1f, 2f, 0f);
+            for (int i = 0; i < States; i++) standing.animationLiftCurves[i] = AssetScope.Curve(0f, 2f, 1f, 0.5f, 2f, 0f);
             standing.forceCapCurve = AssetScope.Curve(0f, 1f);
             var steps = root.AddComponent<StepHandler>();
             steps.steps = new Step[States];

@@ -1,6 +1,7 @@
 // Registers what the code loads by name or index: the databases (Resources) and the scene builders,
 // scene 0 (the main menu) first, then the match scenes and the offline sandbox. Each builder creates the GameObjects of its
 // scene with the project's components and sets their serialized fields as the scene file would.
+using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -21,6 +22,17 @@ namespace Host
             SceneManager.RegisterScene(0, MainMenu, MainMenuScene.Build);
             MatchScenes.Register();
             SceneManager.RegisterScene(SceneManager.sceneCountInBuildSettings, Sandbox, OfflineScene.Build);
+        }
+
+        /// <summary>The ground: a flat collider on the Map layer with its top at height 0, a blank
+        /// placeholder for the map's land (thick, so that a fast fall does not pass through it).</summary>
+        public static GameObject Ground()
+        {
+            var ground = new GameObject("Ground");
+            ground.layer = LayerMask.NameToLayer("Map");
+            ground.AddComponent<BoxCollider>().size = new Vector3(1000f, 10f, 1000f);
+            ground.transform.position = new Vector3(0f, -5f, 0f);
+            return ground;
         }
 
         /// <summary>A button's persistent onClick listener, as a scene file holds it.</summary>

@@ -113,6 +113,8 @@ namespace Tests
             Engine.RunSeconds(0.5f);
             var pad = new GameObject("JumpPad").AddComponent<JumpPlatform>();
             pad.gameObject.AddComponent<BoxCollider>().size = new Vector3(2f, 0.2f, 2f);
+            // Beside the player: the touches come from StepOn.
+            pad.transform.position = new Vector3(5f, 0f, 0f);
             pad.force = 10f;
             pad.forceOverTime = 5f;
             Rigidbody hip = player.m_hip.GetComponent<Rigidbody>();
@@ -133,7 +135,8 @@ namespace Tests
             Frames(1);
             Assert.True(hip.velocity.y > before + 3f, before + " -> " + hip.velocity.y);
             Engine.RunSeconds(1.5f);
-            Assert.True(hip.velocity.y < 0f, hip.velocity.y.ToString());
+            // The push has faded: the player has come back down on the ground.
+            Assert.True(player.standingData.isGrounded, hip.position.ToString());
             AssertNoExceptions();
         }
 

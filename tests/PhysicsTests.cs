@@ -1,4 +1,7 @@
-// J45 force helpers (one driven by a collision message), ground rays and J19 impact spawns, run through the frame loop and the physics step.
+// J45 force helpers (one driven by a collision message), ground rays and J19 impact spawns, run through the frame loop and the physics step;
+// the step's contacts.
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -157,6 +160,31 @@ namespace Tests
             Engine.CallMessage(bounce, "OnCollisionEnter", new Collision(floor, new Vector3(0f, -4f, 0f), Vector3.zero, contact));
             Engine.RunFrame();
             Assert.Equal(4f * 2f * Time.fixedDeltaTime, body.velocity.y, 4);
+        }
+
+        [Fact]
+        public void ABodyLandingOnTheGroundIsPushedOutAndBothSidesHearTheTouchBeginThenStay()
+        {
+            BoxCollider ground = Box("ground", new Vector3(0f, -0.5f, 0f), new Vector3(10f, 1f, 10f), "Map");
+            Rigidbody crate = Body("crate", gravity: true);
+            crate.gameObject.AddComponent<BoxCollider>();
+            crate.position = new Vector3(0f, 2f, 0f);
+            var touches = new List<string>();
+            Vector3 normal = Vector3.zero;
+            foreach (Component side in new Component[] { crate, ground })
+            {
+                var relay = side.gameObject.AddComponent<CollisionAction>();
+                relay.enterAction = c => { touches.Add(side.name + " meets " + c.gameObject.name); if (side == crate) normal = c.contacts[0].normal; };
+                relay.stayAction = c => touches.Add(side.name + " stays");
+            }
+
+            Engine.RunSeconds(1.5f);
+
+            Assert.Equal(0.5f, crate.position.y, 3);
+            Assert.Equal(0f, crate.velocity.y, 3);
+            Assert.Equal(Vector3.up, normal);
+            Assert.Equal(new[] { "crate meets ground", "ground meets crate", "crate stays", "ground stays" }, touches.Take(4));
+            Assert.Equal(2, touches.Count(t => t.Contains("meets")));
         }
 
         [Fact]

@@ -42,8 +42,7 @@ namespace Tests
             return player.m_weaponHandler.rightWeapon.gun;
         }
 
-        /// <summary>Holds a player's body parts still (the static pose a seat uses), so that it does
-        /// not sink through a ground that the engine stand-in reports no contacts with.</summary>
+        /// <summary>Holds a player's body parts still (the static pose a seat uses).</summary>
         protected static void HoldStill(Player player) => player.GetComponentInChildren<PlayerStaticAnimations>().EnableStaticAnims();
 
         /// <summary>A static target with health in front of a point, facing it.</summary>

@@ -44,6 +44,22 @@ namespace Tests
         }
 
         [Fact]
+        public void ThePlayerAndTheDummyInFrontOfItStandOnTheGround()
+        {
+            Player player = Spawn();
+            Engine.RunSeconds(3f);
+
+            foreach (Player standing in new[] { player, OtherPlayer(player) })
+            {
+                Assert.True(standing.standingData.isGrounded);
+                Assert.InRange(standing.m_hip.transform.position.y, 0.8f, 1.2f);
+                Assert.InRange(standing.footLeft.transform.position.y, 0f, 0.1f);
+            }
+            Assert.True(OtherPlayer(player).m_hip.transform.position.z > 5f);
+            AssertNoExceptions();
+        }
+
+        [Fact]
         public void HoldingForwardPushesTheRagdollAlongTheWayThePlayerLooks()
         {
             Player player = Spawn();
@@ -63,17 +79,22 @@ namespace Tests
         public void AJumpRightAfterTouchingTheGroundLiftsTheBodyAndOneInTheAirDoesNot()
         {
             Player player = Spawn();
-            Engine.RunSeconds(0.5f);
+            player.transform.position = Vector3.up * 3f;
+            Engine.RunSeconds(0.3f);
             Input.Press(KeyCode.Space);
             Frames(2);
             Assert.True(player.m_hip.GetComponent<Rigidbody>().velocity.y < 0f);
 
-            TouchGround(player);
+            Engine.RunSeconds(2f);
             Input.Press(KeyCode.Space);
             Frames(3);
 
             Assert.True(player.m_hip.GetComponent<Rigidbody>().velocity.y > 0f);
             Assert.Equal(0, player.GetComponent<MovementHandler>().jumps);
+            Engine.RunSeconds(0.1f);
+            Assert.False(player.standingData.isGrounded);
+            Engine.RunSeconds(1f);
+            Assert.True(player.standingData.isGrounded);
             AssertNoExceptions();
         }
 
@@ -156,7 +177,7 @@ namespace Tests
             Frames(2);
             player.m_interactionHandler.PickUp(Drop(Host.LootPrefabs.RifleAmmo, Vector3.zero));
 
-            Assert.True(player.m_hip.GetComponent<Rigidbody>().velocity.y < 0f);
+            Assert.Equal(1, player.GetComponent<MovementHandler>().jumps);
             Assert.Equal(0, player.m_inventory.HowManyExistsInInventoryOfType(Host.LootPrefabs.RifleAmmo));
             AssertNoExceptions();
         }

@@ -134,9 +134,11 @@ namespace Tests
         [Fact]
         public void ABalloonLiftsTheBodyItIsTiedToByItsDragAndFloatsFreeAtLessForce()
         {
+            // Each body in a place of its own, so that none touches another.
+            int placed = 0;
             Rigidbody Balloon(string name, float force, float targetForce)
             {
-                Rigidbody rig = Body(name, Vector3.zero);
+                Rigidbody rig = Body(name, Vector3.right * 3f * placed++);
                 rig.gameObject.AddComponent<ConfigurableJoint>();
                 var line = new GameObject("Line").AddComponent<LineRenderer>();
                 line.transform.SetParent(rig.transform);
@@ -147,8 +149,8 @@ namespace Tests
             }
             Rigidbody tied = Balloon("Tied", 10f, 4f);
             Rigidbody free = Balloon("Free", 10f, 4f);
-            Rigidbody light = Body("Light", Vector3.one);
-            Rigidbody draggy = Body("Draggy", Vector3.one);
+            Rigidbody light = Body("Light", new Vector3(0f, 0f, 3f));
+            Rigidbody draggy = Body("Draggy", new Vector3(3f, 0f, 3f));
             draggy.drag = 3f;
             Rigidbody second = Balloon("Second", 10f, 4f);
 

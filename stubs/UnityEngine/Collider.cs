@@ -1,6 +1,6 @@
 // Stand-in for the engine's UnityEngine.Collider and its kinds (box, sphere, mesh, terrain) and
 // PhysicMaterial: each collider gives its world shape to the queries (a mesh or terrain collider as its
-// bounds box); the physics solver and contacts are not rebuilt.
+// bounds box), which the fixed step's plain contacts (Contacts) test too.
 using System;
 
 namespace UnityEngine

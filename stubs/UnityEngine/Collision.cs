@@ -1,5 +1,5 @@
 // Stand-in for the engine's UnityEngine.Collision and ContactPoint: what a collision message carries.
-// Nothing here detects contacts: whoever sends OnCollision* (the host or a test) builds the Collision
+// The fixed step's contacts (Contacts) build them, and so may a test that sends OnCollision* itself,
 // with the public constructors below (not engine API).
 using System;
 

@@ -106,6 +106,7 @@ namespace UnityEngine
             QualitySettings.Reset();
             Screen.Reset();
             Cursor.Reset();
+            Contacts.Reset();
         }
 
         private static void ForEachBehaviour(Action<MonoBehaviour> action, bool evenDisabled = false)
@@ -185,6 +186,17 @@ namespace UnityEngine
                 target.StartCoroutine(routine);
             }
             return true;
+        }
+
+        /// <summary>Calls a message on every behaviour of the object, disabled ones too (as the engine sends
+        /// its physics messages), catching what they throw.</summary>
+        internal static void SendToBehaviours(GameObject go, string methodName, object argument)
+        {
+            if (go == null || go.m_Destroyed || !go.activeInHierarchy) return;
+            foreach (Component c in go.m_Components.ToArray())
+            {
+                if (c is MonoBehaviour mb && !mb.m_Destroyed) Guard(mb, () => CallMessage(mb, methodName, argument));
+            }
         }
 
         private static MethodInfo FindMethod(Type type, string name)

@@ -1,9 +1,10 @@
 // Stand-in for the engine's UnityEngine.Physics: the fixed step and the scene queries. The step moves
-// every Rigidbody on an active scene object (Rigidbody.Step). The queries test the enabled colliders
-// of active scene objects in their world shapes (PhysicsShape), keep those whose layer is in the mask
-// (1 << layer) and leave out triggers when asked to. As in the engine: a ray or single sphere cast does
-// not hit a collider it starts inside; SphereCastAll reports those with distance 0, point zero and the
-// normal against the sweep; RaycastAll/SphereCastAll give their hits in no particular order (scene order).
+// every Rigidbody on an active scene object (Rigidbody.Step), then solves the contacts (Contacts). The
+// queries test the enabled colliders of active scene objects in their world shapes (PhysicsShape), keep
+// those whose layer is in the mask (1 << layer) and leave out triggers when asked to. As in the engine:
+// a ray or single sphere cast does not hit a collider it starts inside; SphereCastAll reports those with
+// distance 0, point zero and the normal against the sweep; RaycastAll/SphereCastAll give their hits in
+// no particular order (scene order).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -32,6 +33,7 @@ namespace UnityEngine
                     if (c is Rigidbody body && !body.m_Destroyed) body.Step(deltaTime, s_Gravity);
                 }
             }
+            Contacts.Solve();
         }
 
         /// <summary>The live colliders of the scene that a query with this mask and trigger rule sees.</summary>
