@@ -105,7 +105,8 @@ namespace Tests
             Engine.RunSeconds(0.35f);
             Assert.True(hip.position.y - height > 3.2f, hip.position.ToString());
             Engine.RunSeconds(1.5f);
-            Assert.True(hip.velocity.y < 0f, hip.velocity.ToString());
+            // The push has faded: the player has come back down on the ground.
+            Assert.True(player.standingData.isGrounded, hip.position.ToString());
             AssertNoExceptions();
         }
 
