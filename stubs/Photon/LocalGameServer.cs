@@ -5,8 +5,8 @@
 // whose match began stays open when its last player leaves, for a rejoin), and the
 // game's player-init request, which it answers with the init event (player index, group index), and
 // the match's world-state request, which it answers with the PlayerJoined event of a match that has
-// only that player (at the origin, alive with full health, no loot, cars or rings, endless lives, no
-// kill goal, waiting for players). It does not run the match: no countdown, no other players, no
+// only that player (at the origin, alive with full health, no loot or cars, a plain schedule of four
+// rings, endless lives, no kill goal, waiting for players). It does not run the match: no countdown, no other players, no
 // further events. Other operations are taken and not answered (kept for the host and tests to read):
 // the events of a running match come from whoever drives the client (the host or a test), through
 // SendEvent or the client's own OnEvent.
@@ -385,7 +385,11 @@ namespace ExitGames.Client.Photon
         /// layout PhotonServerHandler.HandlePlayerJoin reads: the player's index, group, name and user id as
         /// sent at init; not spectating, at the origin with rotation 0, alive, on foot, full health, no car;
         /// the match's players (only this one: no blessing, its gear, on foot, no weapon); no loot, no
-        /// vehicles; time of day 0; no rings; endless lives, no kill goal; waiting for players.</summary>
+        /// vehicles; time of day 0; a plain schedule of four rings (sizes, speeds, base time); endless lives, no kill goal; waiting for players.</summary>
+        private static readonly float[] RingSizes = { 4000f, 2000f, 1000f, 500f };
+        private static readonly float[] RingSpeeds = { 1f, 1f, 2f, 2f };
+        private const float RingBaseTime = 60f;
+
         private static void SendWorldState(Session session)
         {
             if (session.Room == null || !session.Inited) return;
@@ -419,8 +423,13 @@ namespace ExitGames.Client.Photon
                 writer.Write(0);
                 writer.Write(0f);
                 writer.Write(0f);
-                writer.Write(0f);
-                writer.Write((byte)0);
+                writer.Write(RingBaseTime);
+                writer.Write((byte)RingSizes.Length);
+                for (int i = 0; i < RingSizes.Length; i++)
+                {
+                    writer.Write(RingSizes[i]);
+                    writer.Write(RingSpeeds[i]);
+                }
                 writer.Write(int.MaxValue);
                 writer.Write((ushort)0);
                 writer.Write((byte)0);
