@@ -1,5 +1,5 @@
 // What "show" prints of the world, in place of the screen: the players (with the match's players that
-// have no body in the scene), the items lying about, the cars and the ring; then the requests the server
+// have no body in the scene), the items lying about, the cars, the ring and the day cycle; then the requests the server
 // stand-in took and did not answer since the last show, by their codes' names, for the user to answer
 // with an "event" line.
 using System;
@@ -58,6 +58,12 @@ namespace Host
             if (ring != null)
             {
                 output.WriteLine($"ring: centre {Position(ring.currentBluePosition)}, size {Number(ring.currentBlueSize)}; next: centre {Position(ring.currentWhiteRingPosition)}, size {Number(ring.currentWhiteSize)}");
+            }
+            DayAndNightCycle day = UnityEngine.Object.FindObjectOfType<DayAndNightCycle>();
+            if (day != null)
+            {
+                string sun = day.sunX != null ? $", sun at {Number(day.sunX.eulerAngles.x)} degrees" : "";
+                output.WriteLine($"day: time of day {day.timeOfDay.ToString("0.00", CultureInfo.InvariantCulture)}{sun}");
             }
             // A run of requests of one kind (the player's position updates) is one line, with the last one's bytes.
             List<KeyValuePair<byte, Dictionary<byte, object>>> taken = LocalGameServer.NewlyTaken();
