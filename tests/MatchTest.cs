@@ -66,6 +66,7 @@ namespace Tests
             Click("Ready");
             Click("BattleRoyale");
             Engine.RunFrame();
+            Engine.RunFrame();
             Assert.Equal(MatchScenes.BattleRoyale, SceneManager.GetActiveScene().name);
             addToScene();
             Engine.RunFrame();

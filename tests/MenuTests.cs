@@ -175,10 +175,11 @@ namespace Tests
             TMP_Text waiting = Find("MatchmakingText").GetComponent<TMP_Text>();
             Assert.Equal("SEARCHING FOR MATCH...", waiting.text);
 
-            // The stand-in answers the init at once: the menu's text is read as the match scene replaces it.
-            Run("wait 620\n");
-            Assert.Equal(Host.MatchScenes.BattleRoyale, SceneManager.GetActiveScene().name);
+            for (int frame = 0; frame < 700 && waiting.text == "SEARCHING FOR MATCH..."; frame++) Run("wait 1\n");
             Assert.Equal("CREATED MATCH, WAITING FOR SERVER...", waiting.text);
+            Assert.Equal(Host.Scenes.MainMenu, SceneManager.GetActiveScene().name);
+            Run("wait 1\n");
+            Assert.Equal(Host.MatchScenes.BattleRoyale, SceneManager.GetActiveScene().name);
         }
 
         [Fact]

@@ -26,6 +26,7 @@ namespace Tests
             Click("Ready");
             Click("BattleRoyale");
             Engine.RunFrame();
+            Engine.RunFrame();
 
             Assert.Equal("BattleRoyale", SceneManager.GetActiveScene().name);
             Assert.Equal("fullest", PhotonServerConnector.Client.CurrentRoom.Name);

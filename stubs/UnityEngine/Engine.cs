@@ -34,8 +34,9 @@ namespace UnityEngine
 
         // ---- the frame ----
 
-        /// <summary>Runs one frame: Start, the fixed steps (FixedUpdate, physics), Update, coroutines
-        /// and Invoke, LateUpdate, end-of-frame coroutines, destruction and scene loads, input edges.</summary>
+        /// <summary>Runs one frame: the scene loads asked for in the frame before (as the engine's LoadScene,
+        /// which loads in the next frame), Start, the fixed steps (FixedUpdate, physics), Update, coroutines
+        /// and Invoke, LateUpdate, end-of-frame coroutines, destruction, input edges.</summary>
         public static void RunFrame()
         {
             InFrame = true;
@@ -64,7 +65,6 @@ namespace UnityEngine
                 ForEachBehaviour(mb => CallMessage(mb, "LateUpdate"));
                 ForEachBehaviour(mb => ResumeCoroutines(mb, Coroutine.WakeReason.EndOfFrame), true);
                 ProcessDestroys();
-                SceneManagement.SceneManager.ProcessPendingLoads();
             }
             finally
             {
