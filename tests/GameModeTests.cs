@@ -2,6 +2,7 @@
 // the per-scene hooks (GM_*) the server's states fire, J32 bomb mode (plant, defuse, money, buy menu),
 // J33 brawl mode (team points, arena walls) and J34 deception mode's per-player materials.
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using ExitGames.Client.Photon;
 using Host;
@@ -118,8 +119,7 @@ namespace Tests
                 new GameObject("LoseRound").AddComponent<GM_LoseRound>().unityEvent = Counted(fired, "lost round");
                 new GameObject("WinGame").AddComponent<GM_WinGame>().unityEvent = Counted(fired, "won game");
                 new GameObject("LoseGame").AddComponent<GM_LoseGame>().unityEvent = Counted(fired, "lost game");
-                new GameObject("Timer").AddComponent<GM_Timer>();
-            });
+            }, GameMode.Bomb);
             OtherPlayerJoins(7, 7, "Ann");
 
             SendState(GameState.RoundOver, w => { w.Write((byte)7); w.Write((byte)RoundOverCause.Kill); });
@@ -183,48 +183,52 @@ namespace Tests
 
         // ---- J32 bomb mode ----
 
+        private static List<byte[]> Requests(byte tag) => LocalGameServer.Taken((byte)OperationCode.RaiseEvent)
+            .Where(p => (byte)p[ParameterCode.Custom] == tag)
+            .Select(p => (byte[])p[ParameterCode.Data]).ToList();
+
+        private static string Text(string name) => GameObject.Find(name).GetComponent<TMP_Text>().text;
+
         [Fact]
-        public void APlantedBombAppearsWhereTheServerSaysAndTheTimerCountsDownItsFuse()
+        public void TheBombAtTheSiteAsksToBePlantedAndTheServersPlantCountsDownItsFuseOnTheRoundTimer()
         {
-            var fired = new List<string>();
-            TextMeshProUGUI label = null;
-            JoinMatch(() =>
+            JoinMatch(() => { }, GameMode.Bomb);
+            // The server hands the local player the bomb; the scene's bomb site is moved into its view.
+            Send(EventCode.WeaponPickup, w =>
             {
-                var custom = new GameObject("Events").AddComponent<GM_CustomEvent>();
-                custom.events = new[] { new GM_CustomEventInstance { eventTag = "plant", unityEvent = Counted(fired, "plant") } };
-                var timer = new GameObject("Timer").AddComponent<GM_Timer>();
-                label = new GameObject("TimerText").AddComponent<TextMeshProUGUI>();
-                timer.testsToUpdate.Add(label);
+                w.Write(LocalIndex);
+                w.Write(101);
+                w.Write(LootPrefabs.Bomb);
+                w.Write(1);
+                w.Write((byte)0);
             });
+            GameObject.Find("BombSite").transform.position = Player.localPlayer.m_playerCamera.transform.position + Vector3.forward * 2f;
+            Engine.RunFrame();
+            Assert.Empty(Requests(EventTags.Client_BombPlant));
+            Input.Press(KeyCode.F);
+            Engine.RunFrame();
+            Assert.Single(Requests(EventTags.Client_BombPlant));
 
             Send(EventCode.BombPlanted, ParameterCode.Data, w =>
             {
-                w.Write((byte)3);
+                w.Write(LocalIndex);
                 w.Write(10f);
                 w.Write(0f);
                 w.Write(-4f);
                 w.Write(70.5f);
             });
 
-            Assert.Equal(new[] { "plant" }, fired);
             GameObject bomb = GameObject.Find("PlantedBomb(Clone)");
             Assert.Equal(new Vector3(10f, 0f, -4f), bomb.transform.position);
-            Assert.Equal("01:11", label.text);
+            Assert.Equal("01:11", Text("RoundTimer"));
             Engine.RunSeconds(5f);
-            Assert.Equal("01:06", label.text);
+            Assert.Equal("01:06", Text("RoundTimer"));
         }
 
         [Fact]
-        public void TheServerSetsOnlyTheLocalPlayersMoneyAndABombThatGoesOffEndsTheRoundWithABlast()
+        public void TheServerSetsOnlyTheLocalPlayersMoneyTheBuyMenuSpendsItAndABombThatGoesOffEndsTheRoundWithABlast()
         {
-            TextMeshProUGUI label = null;
-            JoinMatch(() =>
-            {
-                new GameObject("Money").AddComponent<GM_Money>();
-                label = new GameObject("MoneyText").AddComponent<TextMeshProUGUI>();
-                label.gameObject.AddComponent<GM_MoneyText>();
-                new GameObject("Timer").AddComponent<GM_Timer>();
-            });
+            JoinMatch(() => { }, GameMode.Bomb);
 
             Send(EventCode.MoneyChanged, w =>
             {
@@ -234,7 +238,15 @@ namespace Tests
                 w.Write(LocalIndex);
                 w.Write(1200);
             });
-            Assert.Equal("$1200", label.text);
+            Assert.Equal("$1200", Text("MoneyText"));
+            Input.Press(KeyCode.B);
+            Engine.RunFrame();
+            Click("BuyRifle");
+            using (var reader = new BinaryReader(new MemoryStream(Assert.Single(Requests(EventTags.Client_BuyGun)))))
+            {
+                Assert.Equal(800f, reader.ReadSingle());
+                Assert.Equal(LootPrefabs.Rifle, reader.ReadInt32());
+            }
 
             Send(EventCode.BombPlanted, ParameterCode.Data, w =>
             {
@@ -249,7 +261,7 @@ namespace Tests
 
             Assert.False(bomb);
             Assert.Equal(new Vector3(4f, 0f, 6f), GameObject.Find("BombExplosion(Clone)").transform.position);
-            Assert.Equal("00:00", GameObject.Find("Timer").GetComponent<GM_Timer>().displayTime);
+            Assert.Equal("00:00", Text("RoundTimer"));
         }
 
         [Fact]
@@ -371,23 +383,7 @@ namespace Tests
         [Fact]
         public void TheServersTeamScoresReachThePointLabelsAndTheRoundBoard()
         {
-            TextMeshProUGUI blue = null, red = null;
-            GameObject team = null, solo = null;
-            Transform board = null;
-            JoinMatch(() =>
-            {
-                (_, blue, red) = PointCounter();
-                (team, solo) = Walls();
-                var rows = new GameObject("RoundBoard").AddComponent<CA_ScoreboardRoundCounter>();
-                board = rows.transform;
-                rows.totalPoints = 3;
-                Engine.BuildingAssets = true;
-                rows.playerItem = new GameObject("Round");
-                new GameObject("Red").transform.SetParent(rows.playerItem.transform);
-                new GameObject("Blue").transform.SetParent(rows.playerItem.transform);
-                foreach (Transform side in rows.playerItem.transform) side.gameObject.SetActive(false);
-                Engine.BuildingAssets = false;
-            });
+            JoinMatch(() => { }, GameMode.Brawl);
 
             Send(EventCode.LootScores, w =>
             {
@@ -401,17 +397,38 @@ namespace Tests
                 w.Write(false);
             });
 
-            Assert.True(solo.activeSelf);
-            Assert.False(team.activeSelf);
-            Assert.Equal("2", blue.text);
-            Assert.Equal("1", red.text);
-            Assert.Equal(3, board.childCount);
+            Assert.True(GameObject.Find("SoloWalls"));
+            Assert.False(GameObject.Find("TeamWalls"));
+            Assert.Equal("2", Text("BluePoints"));
+            Assert.Equal("1", Text("RedPoints"));
+            Transform board = GameObject.Find("RoundBoard").transform;
+            Assert.Equal(5, board.childCount);
             bool Shown(int round, string side) => board.GetChild(round).Find(side).gameObject.activeSelf;
             Assert.True(Shown(0, "Blue"));
             Assert.False(Shown(0, "Red"));
             Assert.True(Shown(1, "Blue"));
             Assert.True(Shown(1, "Red"));
             Assert.False(Shown(2, "Blue") || Shown(2, "Red"));
+        }
+
+        [Fact]
+        public void ABrawlWonShowsTheScoreboardThenTheWinnersOnThePodiumBeforeTheMenu()
+        {
+            JoinMatch(() => { }, GameMode.Brawl);
+            OtherPlayerJoins(7, 7, "Ann");
+
+            SendState(GameState.Ended, w => w.Write(LocalIndex));
+            Engine.RunSeconds(10.5f);
+            Assert.Equal(new[] { "Tester", "Ann" }, GameObject.FindObjectsOfType<PlayerStandingScoreboardHandler>()
+                .Select(row => row.transform.Find("Name").GetComponent<TMP_Text>().text));
+            Assert.Equal("TESTER", GameObject.Find("Podium").transform.Find("Place1/Name").GetComponent<TMP_Text>().text);
+            Assert.False(GameObject.Find("Place2"));
+            Camera battleCamera = GameObject.Find("BattleCamera").GetComponentInChildren<Camera>();
+            Assert.NotNull(battleCamera);
+            Engine.RunSeconds(5f);
+            Assert.Equal(GameObject.Find("PodiumView").transform.position, battleCamera.transform.position);
+            Engine.RunSeconds(5f);
+            Assert.Equal(Scenes.MainMenu, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         }
 
         // ---- J34 deception mode ----

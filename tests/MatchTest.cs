@@ -56,18 +56,18 @@ namespace Tests
         /// holds that many players.</summary>
         protected const byte LocalIndex = 3;
 
-        /// <summary>Joins a solo battle-royale room of other players from the menu the start builds, adds the
-        /// test's parts (addToScene) to the match scene it loads, and runs the frames in which the server's
-        /// answer to the match's world-state request spawns the local player.</summary>
-        protected static PhotonServerHandler JoinMatch(Action addToScene)
+        /// <summary>Joins a solo room of other players of the mode (battle royale unless named) from the menu the
+        /// start builds, adds the test's parts (addToScene) to the match scene it loads, and runs the frames in
+        /// which the server's answer to the match's world-state request spawns the local player.</summary>
+        protected static PhotonServerHandler JoinMatch(Action addToScene, GameMode mode = GameMode.BattleRoyale)
         {
-            LocalGameServer.OpenRoom("match", RoomProperties(MatchMode.SOLO, GameMode.BattleRoyale), LocalIndex);
+            LocalGameServer.OpenRoom("match", RoomProperties(MatchMode.SOLO, mode), LocalIndex);
             ConnectFromTheMenu();
             Click("Ready");
-            Click("BattleRoyale");
+            Click(mode.ToString());
             Engine.RunFrame();
             Engine.RunFrame();
-            Assert.Equal(MatchScenes.BattleRoyale, SceneManager.GetActiveScene().name);
+            Assert.NotEqual(Scenes.MainMenu, SceneManager.GetActiveScene().name);
             addToScene();
             Engine.RunFrame();
             Engine.RunFrame();

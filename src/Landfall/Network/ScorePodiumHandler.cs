@@ -31,8 +31,8 @@ namespace Landfall.Network
                 var podium = m_Podiums[index];
                 var player = players[index];
 
-                m_Podiums[index].GetComponentInChildren<TextMeshPro>().text = player.PlayerName.ToUpper();
                 podium.SetActive(true);
+                m_Podiums[index].GetComponentInChildren<TextMeshPro>().text = player.PlayerName.ToUpper();
 
                 SpawnPodiumPlayer(this.m_ServerHandler, players[index], podium.transform.position,
                     podium.transform.rotation);

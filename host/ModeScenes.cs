@@ -1,0 +1,118 @@
+// What the round modes' scenes hold besides the match's own objects (MatchScenes), with blank art: in
+// each of them (Bomb "TABG_CS", the Brawl arenas, "Deception_Network") the round timer the server's
+// states set (GM_Timer, shown on RoundTimer) and the team scoreboard that Q shows; in the bomb scene the money (GM_Money on Money), the buy
+// menu that B opens (a buy button for the rifle) and a bomb site 8 m in front of the spawn; in the Brawl
+// arenas the team points (GM_PointCounter on BluePoints / RedPoints and the round board), the team and
+// solo walls, the two teams' spawn houses with the doors the server opens, and the podium with the
+// battle camera that the end of the match goes to.
+using Landfall.Network;
+using TMPro;
+using UnityEngine;
+
+namespace Host
+{
+    public static class ModeScenes
+    {
+        /// <summary>Adds the parts of the named scene's mode; the other match scenes get none.</summary>
+        public static void Build(string scene)
+        {
+            bool brawl = System.Array.IndexOf(Databases.BrawlScenes, scene) >= 0;
+            if (!brawl && scene != "TABG_CS" && scene != "Deception_Network") return;
+            Transform hud = Ui.Object(null, "ModeHud").transform;
+            Ui.Plain(null, "Timer").AddComponent<GM_Timer>().testsToUpdate.Add(Ui.Text(hud, "RoundTimer"));
+            BuildScoreboard(hud);
+            if (scene == "TABG_CS") BuildBomb(hud);
+            if (brawl) BuildBrawl(hud);
+        }
+
+        /// <summary>The scoreboard: a box for each team (its name and kills) with a row for each player.</summary>
+        private static void BuildScoreboard(Transform hud)
+        {
+            var board = Ui.Add<ScoreboardUIHandler>(hud, "Scoreboard");
+            GameObject panel = Ui.Object(board.transform, "ScoreboardPanel");
+            Fields.Set(board, "m_ScoreBoardObject", panel);
+            Fields.Set(board, "m_BoxGridObject", Ui.Add<UnityEngine.UI.VerticalLayoutGroup>(panel.transform, "Teams").transform);
+            Fields.Set(board, "m_GoalText", Ui.Text(panel.transform, "Goal"));
+            Fields.Set(board, "m_FriendlyColor", Color.green);
+            Fields.Set(board, "m_EnemyColor", Color.red);
+            Fields.Set(board, "m_TeamBoxCell", Prefabs.Asset(() =>
+            {
+                var team = Ui.Image(null, "TeamBox").gameObject.AddComponent<TeamStandingScoreboardUIHandler>();
+                Fields.Set(team, "m_TeamNameText", Ui.Text(team.transform, "TeamName"));
+                Fields.Set(team, "m_KillsPerTeamText", Ui.Text(team.transform, "TeamKills"));
+                Fields.Set(team, "m_PlayerCell", Prefabs.Asset(() =>
+                {
+                    var row = Ui.Image(null, "PlayerRow").gameObject.AddComponent<PlayerStandingScoreboardHandler>();
+                    Fields.Set(row, "m_PlayerNameText", Ui.Text(row.transform, "Name"));
+                    Fields.Set(row, "m_PlayerStatsText", Ui.Text(row.transform, "Stats"));
+                    return row.gameObject;
+                }));
+                return team.gameObject;
+            }));
+        }
+
+        private static void BuildBomb(Transform hud)
+        {
+            Ui.Plain(null, "Money").AddComponent<GM_Money>();
+            Ui.Text(hud, "MoneyText").gameObject.AddComponent<GM_MoneyText>();
+
+            GameObject menu = Ui.Plain(null, "BuyMenu");
+            menu.AddComponent<CA_BuyMenu>();
+            GameObject panel = Ui.Object(Ui.Object(menu.transform, "Canvas").transform, "Panel", false);
+            var rifle = Ui.Button(panel.transform, "BuyRifle", "RIFLE $800").gameObject.AddComponent<CA_ItemButton>();
+            rifle.item = new CA_ShopItem { item = LootDatabase.Instance.GetDataEntry(LootPrefabs.Rifle).pickup.gameObject, cost = 800, ammo = 60, attachments = new GameObject[0] };
+            Scenes.Wire(rifle.GetComponent<UnityEngine.UI.Button>(), rifle.Buy);
+
+            GameObject site = Ui.Plain(null, "BombSite", new Vector3(0f, 1f, 8f));
+            var area = site.AddComponent<BoxCollider>();
+            area.size = new Vector3(4f, 2f, 4f);
+            area.isTrigger = true;
+            site.AddComponent<BombSiteInteractable>();
+        }
+
+        private static void BuildBrawl(Transform hud)
+        {
+            var points = Ui.Plain(null, "Points").AddComponent<GM_PointCounter>();
+            points.bluePoints = new bool[0];
+            points.redPoints = new bool[0];
+            points.bluePointCounterTexts.Add(Ui.Text(hud, "BluePoints"));
+            points.redPointCounterTexts.Add(Ui.Text(hud, "RedPoints"));
+            var board = Ui.Object(hud, "RoundBoard").AddComponent<CA_ScoreboardRoundCounter>();
+            board.totalPoints = 5;
+            board.playerItem = Prefabs.Asset(() =>
+            {
+                GameObject round = Ui.Object(null, "Round");
+                Ui.Object(round.transform, "Red", false);
+                Ui.Object(round.transform, "Blue", false);
+                return round;
+            });
+
+            GameObject arena = Ui.Plain(null, "Arena");
+            var walls = arena.AddComponent<TeamSoloSelectorBrawl>();
+            Fields.Set(walls, "m_TeamWalls", Ui.Plain(arena.transform, "TeamWalls"));
+            Fields.Set(walls, "m_SoloWalls", Ui.Plain(arena.transform, "SoloWalls"));
+            for (int team = 0; team < 2; team++)
+            {
+                GameObject house = Ui.Plain(null, "SpawnHouse" + team, new Vector3(team == 0 ? -20f : 20f, 0f, 0f));
+                Fields.Set(house.AddComponent<BrawlSpawnHouseTag>(), "m_TeamID", team);
+                GameObject door = Ui.Plain(house.transform, "Door", new Vector3(0f, 1f, 2f));
+                door.AddComponent<MapDoorTAG>();
+                var opens = door.AddComponent<CodeAnimationTABG>();
+                opens.x = opens.z = false;
+                opens.curve = AnimationCurve.Linear(0f, 0f, 1f, -1f);
+            }
+
+            GameObject podium = Ui.Plain(null, "Podium", new Vector3(0f, 0f, 40f));
+            for (int place = 0; place < 4; place++)
+            {
+                GameObject step = Ui.Plain(podium.transform, "Place" + (place + 1), new Vector3(place * 2f - 3f, 0f, 0f));
+                Ui.Plain(step.transform, "Name", Vector3.up * 3f).AddComponent<TextMeshPro>();
+            }
+            podium.AddComponent<ScorePodiumHandler>();
+            GameObject battle = Ui.Plain(null, "BattleCamera");
+            Ui.Plain(battle.transform, "Camera").AddComponent<Camera>();
+            GameObject view = Ui.Plain(null, "PodiumView", new Vector3(0f, 2f, 32f));
+            Fields.Set(battle.AddComponent<BattleCameraTAG>(), "m_PodiumPosition", view.transform);
+        }
+    }
+}
