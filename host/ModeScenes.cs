@@ -1,10 +1,10 @@
 // What the round modes' scenes hold besides the match's own objects (MatchScenes), with blank art: in
 // each of them (Bomb "TABG_CS", the Brawl arenas, "Deception_Network") the round timer the server's
-// states set (GM_Timer, shown on RoundTimer) and the team scoreboard that Q shows; in the bomb scene the money (GM_Money on Money), the buy
-// menu that B opens (a buy button for the rifle) and a bomb site 8 m in front of the spawn; in the Brawl
-// arenas the team points (GM_PointCounter on BluePoints / RedPoints and the round board), the team and
-// solo walls, the two teams' spawn houses with the doors the server opens, and the podium with the
-// battle camera that the end of the match goes to.
+// states set (GM_Timer, shown on RoundTimer) and the team scoreboard that Q shows; in the bomb scene
+// the money (GM_Money on MoneyText), the buy menu that B opens (a buy button for the rifle) and a bomb
+// site 8 m in front of the spawn; in the Brawl arenas the team points (GM_PointCounter on BluePoints /
+// RedPoints and the round board), the team and solo walls, the two teams' spawn houses with the doors
+// the server opens, and the podium with the battle camera that the end of the match goes to.
 using Landfall.Network;
 using TMPro;
 using UnityEngine;
