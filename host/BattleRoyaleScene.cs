@@ -1,8 +1,8 @@
 // What the Battle Royale scene holds besides the match's own objects (MatchScenes), with blank art:
 // the underworld boss fight that a death with spectate 254 turns on (BossParent, whose first child,
-// inactive, carries the BossFightHandler with the boss-fight player, the fight's timer and its
-// challenge: the boss that chases the player) and the day cycle the server's time of day sets, with
-// its sun.
+// inactive, carries the BossFightHandler with the boss-fight player, the fight's timer, its
+// challenge: the boss that chases the player, and its floor 200 m above the map) and the day cycle
+// the server's time of day sets, with its sun.
 using DeepSky.Haze;
 using UnityEngine;
 using UnityEngine.PostProcessing;
@@ -12,20 +12,27 @@ namespace Host
     public static class BattleRoyaleScene
     {
         /// <summary>Adds the boss fight and the day cycle; player is the player prefab the match spawns
-        /// its players from, which the fight spawns the local player from too.</summary>
+        /// its players from, a copy of which at the arena the fight spawns the local player from.</summary>
         public static void Build(GameObject player)
         {
             BuildBossFight(player);
             BuildDayCycle();
         }
 
+        /// <summary>Where the fight is: 200 m above the point of the map the player comes back to
+        /// (BossFightHandler.GetCurrentPlayerPosition), on its own floor.</summary>
+        private static readonly Vector3 Arena = new Vector3(0f, 200f, 0f);
+
         private static void BuildBossFight(GameObject player)
         {
             var parent = new GameObject("BossParent").AddComponent<BossParent>();
+            parent.transform.position = Arena;
             GameObject fight = Ui.Plain(parent.transform, "BossFight");
             fight.SetActive(false);
+            Scenes.Ground().transform.SetParent(fight.transform, false);
             var handler = fight.AddComponent<BossFightHandler>();
-            Fields.Set(handler, "m_BossPlayer", player);
+            Fields.Set(handler, "m_BossPlayer", AssetScope.Of(() =>
+                Object.Instantiate(player, Arena, Quaternion.identity)));
             handler.timerObj = Timer(fight.transform);
             handler.challengeObject = Challenge(fight.transform);
         }

@@ -61,7 +61,7 @@ namespace Tests
             Engine.RunSeconds(6f);
             Assert.Equal(new byte[] { 1, 0 }, Assert.Single(BossResults()));
 
-            // The server respawns the local player (the fight picks the place), no curse.
+            // The server respawns the local player 200 m below the fight, on the map, no curse.
             Send(EventCode.RespawnFromBoss, w =>
             {
                 w.Write((byte)1);
@@ -75,6 +75,7 @@ namespace Tests
             Assert.False(BossFightHandler.IN_BOSS_FIGHT);
             Assert.NotNull(handler.LocalPlayer.PlayerObject);
             Assert.NotSame(player, Player.localPlayer);
+            Assert.InRange(Player.localPlayer.m_hip.transform.position.y, 0f, 2f);
         }
 
         private static List<byte[]> BossResults() => LocalGameServer.Taken((byte)OperationCode.RPCCall)
