@@ -1,7 +1,7 @@
 // What "show" prints of the world, in place of the screen: the players (with the match's players that
-// have no body in the scene), the items lying about, the cars, the ring and the day cycle; then the requests the server
-// stand-in took and did not answer since the last show, by their codes' names, for the user to answer
-// with an "event" line.
+// have no body in the scene), the items lying about, the cars, the ring and the day cycle; then the
+// requests the server stand-in took and did not answer since the last show, by their codes' names, for
+// the user to answer with an "event" line.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -2,14 +2,14 @@
 // PhotonPeer stand-in talks to. It opens no sockets and answers only at 127.0.0.1 / localhost
 // (a connect to any other address fails). It answers connect, authenticate, join lobby (with the
 // game list), create and join a room (keeping the room's custom properties as sent), leave (a room
-// whose match began stays open when its last player leaves, for a rejoin), and the
-// game's player-init request, which it answers with the init event (player index, group index), and
-// the match's world-state request, which it answers with the PlayerJoined event of a match that has
-// only that player (at the origin, alive with full health, no loot or cars, a plain schedule of four
-// rings, endless lives, no kill goal, waiting for players). It does not run the match: no countdown, no other players, no
-// further events. Other operations are taken and not answered (kept for the host and tests to read):
-// the events of a running match come from whoever drives the client (the host or a test), through
-// SendEvent or the client's own OnEvent.
+// whose match began stays open when its last player leaves, for a rejoin), and the game's player-init
+// request, which it answers with the init event (player index, group index), and the match's
+// world-state request, which it answers with the PlayerJoined event of a match that has only that
+// player (at the origin, alive with full health, no loot or cars, a plain schedule of four rings,
+// endless lives, no kill goal, waiting for players). It does not run the match: no countdown, no other
+// players, no further events. Other operations are taken and not answered (kept for the host and
+// tests to read): the events of a running match come from whoever drives the client (the host or a
+// test), through SendEvent or the client's own OnEvent.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -381,15 +381,16 @@ namespace ExitGames.Client.Photon
             });
         }
 
-        /// <summary>Answers the world-state request of an inited player with the PlayerJoined event, in the
-        /// layout PhotonServerHandler.HandlePlayerJoin reads: the player's index, group, name and user id as
-        /// sent at init; not spectating, at the origin with rotation 0, alive, on foot, full health, no car;
-        /// the match's players (only this one: no blessing, its gear, on foot, no weapon); no loot, no
-        /// vehicles; time of day 0; a plain schedule of four rings (sizes, speeds, base time); endless lives, no kill goal; waiting for players.</summary>
         private static readonly float[] RingSizes = { 4000f, 2000f, 1000f, 500f };
         private static readonly float[] RingSpeeds = { 1f, 1f, 2f, 2f };
         private const float RingBaseTime = 60f;
 
+        /// <summary>Answers the world-state request of an inited player with the PlayerJoined event, in the
+        /// layout PhotonServerHandler.HandlePlayerJoin reads: the player's index, group, name and user id as
+        /// sent at init; not spectating, at the origin with rotation 0, alive, on foot, full health, no car;
+        /// the match's players (only this one: no blessing, its gear, on foot, no weapon); no loot, no
+        /// vehicles; time of day 0; a plain schedule of four rings (sizes, speeds, base time); endless
+        /// lives, no kill goal; waiting for players.</summary>
         private static void SendWorldState(Session session)
         {
             if (session.Room == null || !session.Inited) return;
