@@ -8,6 +8,7 @@ using System.IO;
 using System.Linq;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -44,8 +45,17 @@ namespace Host
                 case "set":
                     if (parts.Length < 3 || !Set(parts[1], parts[2].Trim())) output.WriteLine($"nothing to set: {line}");
                     return 1;
+                case "mouse":
+                    Move(line, output, "Mouse X", "Mouse Y");
+                    return 0;
+                case "scroll":
+                    Move(line, output, "Mouse ScrollWheel");
+                    return 0;
+                case "drag":
+                    if (parts.Length < 3 || !Drag(parts[1], parts[2].Trim())) output.WriteLine($"nothing to drag: {line}");
+                    return 2;
                 default:
-                    if (Enum.TryParse(parts[0], true, out KeyCode key) && parts.Length == 1) Input.Press(key);
+                    if (IsKey(parts[0], out KeyCode key) && parts.Length == 1) Input.Press(key);
                     else output.WriteLine($"unknown input: {line}");
                     return 1;
             }
@@ -54,9 +64,74 @@ namespace Host
         private static bool TryKey(string[] parts, TextWriter output, out KeyCode key)
         {
             key = KeyCode.None;
-            if (parts.Length > 1 && Enum.TryParse(parts[1], true, out key)) return true;
+            if (parts.Length > 1 && IsKey(parts[1], out key)) return true;
             output.WriteLine($"unknown key: {string.Join(" ", parts)}");
             return false;
+        }
+
+        /// <summary>Whether the text names a key (a number such as 1 names none).</summary>
+        private static bool IsKey(string name, out KeyCode key)
+        {
+            return Enum.TryParse(name, true, out key) && Enum.GetNames(typeof(KeyCode)).Contains(name, StringComparer.OrdinalIgnoreCase);
+        }
+
+        /// <summary>Sets the mouse axes to the line's numbers for one frame, runs it and sets them back to 0.</summary>
+        private static void Move(string line, TextWriter output, params string[] axes)
+        {
+            string[] values = line.Split(' ', StringSplitOptions.RemoveEmptyEntries).Skip(1).ToArray();
+            var amounts = new float[axes.Length];
+            for (int i = 0; i < axes.Length; i++)
+            {
+                if (values.Length != axes.Length || !float.TryParse(values[i], NumberStyles.Float, CultureInfo.InvariantCulture, out amounts[i]))
+                {
+                    output.WriteLine($"unknown input: {line}");
+                    return;
+                }
+            }
+            for (int i = 0; i < axes.Length; i++) Input.SetAxis(axes[i], amounts[i]);
+            Engine.RunFrame();
+            foreach (string axis in axes) Input.SetAxis(axis, 0f);
+        }
+
+        /// <summary>Presses the pointer on the UI object NAME, moves it onto TARGET and lets go: the enter,
+        /// down and exit events on NAME, the enter event on TARGET (both found by name, or else by a text
+        /// they show), then the left button down for a frame and up in the next.</summary>
+        private static bool Drag(string name, string target)
+        {
+            GameObject from = Pointed(name);
+            if (from == null) return false;
+            var data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
+            Send<IPointerEnterHandler>(from, h => h.OnPointerEnter(data));
+            Send<IPointerDownHandler>(from, h => h.OnPointerDown(data));
+            Send<IPointerExitHandler>(from, h => h.OnPointerExit(data));
+            Input.Press(KeyCode.Mouse0);
+            GameObject to = Pointed(target);
+            if (to == null) return false;
+            Input.mousePosition = to.transform.position;
+            Send<IPointerEnterHandler>(to, h => h.OnPointerEnter(data));
+            return true;
+        }
+
+        /// <summary>The active UI object that takes pointer events, by name or else by a text it shows
+        /// (`_` for a space).</summary>
+        private static GameObject Pointed(string name)
+        {
+            string shown = name.Replace('_', ' ');
+            MonoBehaviour[] handlers = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Where(h => h is IEventSystemHandler && h.enabled).ToArray();
+            MonoBehaviour found = handlers.FirstOrDefault(h => Named(h, name))
+                ?? handlers.FirstOrDefault(h => h.GetComponentsInChildren<TMP_Text>().Any(t => t.enabled && t.text == shown));
+            return found?.gameObject;
+        }
+
+        /// <summary>Sends a pointer event to the object's handlers; a handler's exception is logged, as the
+        /// engine's event system does.</summary>
+        private static void Send<T>(GameObject target, Action<T> handle) where T : IEventSystemHandler
+        {
+            foreach (T handler in target.GetComponents<MonoBehaviour>().OfType<T>())
+            {
+                try { handle(handler); }
+                catch (Exception e) { Debug.LogException(e); }
+            }
         }
 
         /// <summary>Whether the component's object has this name, or this path of names up its parents.</summary>

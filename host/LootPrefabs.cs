@@ -57,7 +57,8 @@ namespace Host
         private static GameObject Gun(string name, int index, GameObject ammo, GameObject projectile)
         {
             GameObject go = HeldWeapon(name, index, new Vector3(0.08f, 0.15f, 0.8f), Pickup.EquipSlots.WeaponSlot02, new Vector3(0.25f, 0f, 0.5f));
-            go.AddComponent<GunSFX>();
+            var sfx = go.AddComponent<GunSFX>();
+            foreach (string sound in new[] { "shoot", "reload", "pickup", "empty", "drop", "holster", "supressed" }) Fields.Set(sfx, sound + "Sound", "event:/Gun/" + sound);
             var recoil = go.AddComponent<Recoil>();
             recoil.recoil = new Vector2(0f, 1f);
             recoil.recoilCurve = AssetScope.Curve(0f, 0f, 0.1f, 1f);

@@ -44,6 +44,7 @@ namespace Host
             model.Find("BuffUnit").gameObject.SetActive(false);
             BuildArmature(model);
             BuildLootArm(root.transform, body);
+            AssetScope.Child(root.transform, "SpawnRotation").AddComponent<PlayerSpawnRotationFixer>();
 
             root.AddComponent<StandingDataHandler>();
             root.AddComponent<MovementDataHandler>();

@@ -1,7 +1,7 @@
 // What "show" prints of the world, in place of the screen: the players (with the match's players that
-// have no body in the scene), the items lying about, the cars, the ring and the day cycle; then the
-// requests the server stand-in took and did not answer since the last show, by their codes' names, for
-// the user to answer with an "event" line.
+// have no body in the scene), the items lying about, the cars, the ring, the day cycle and the sounds
+// played since the last show; then the requests the server stand-in took and did not answer since the
+// last show, by their codes' names, for the user to answer with an "event" line.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -9,6 +9,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using ExitGames.Client.Photon;
+using FMODUnity;
 using Landfall.Network;
 using TABGPhoton.Common;
 using UnityEngine;
@@ -64,6 +65,16 @@ namespace Host
             {
                 string sun = day.sunX != null ? $", sun at {Number(day.sunX.eulerAngles.x)} degrees" : "";
                 output.WriteLine($"day: time of day {day.timeOfDay.ToString("0.00", CultureInfo.InvariantCulture)}{sun}");
+            }
+            // The sounds played since the last show (a one-shot with no event plays none); a run of one sound
+            // is one line, with the last one's place.
+            List<RuntimeManager.OneShot> played = RuntimeManager.PlayedOneShots.Where(s => !string.IsNullOrEmpty(s.path)).ToList();
+            RuntimeManager.PlayedOneShots.Clear();
+            for (int first = 0, next; first < played.Count; first = next)
+            {
+                for (next = first + 1; next < played.Count && played[next].path == played[first].path; next++) { }
+                string times = next - first > 1 ? $" ({next - first} times, the last)" : "";
+                output.WriteLine($"sound {played[first].path}{times}: at {Position(played[next - 1].position)}");
             }
             // A run of requests of one kind (the player's position updates) is one line, with the last one's bytes.
             List<KeyValuePair<byte, Dictionary<byte, object>>> taken = LocalGameServer.NewlyTaken();
