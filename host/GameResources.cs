@@ -12,8 +12,9 @@ namespace Host
         /// <summary>Registers the in-match databases under the names the code loads them by.</summary>
         public static void Register()
         {
-            Resources.Register("Loot Database", BuildLootDatabase());
-            Resources.Register("CurseDatabase", BuildCurseDatabase());
+            List<Curse> blessings = CursePrefabs.Blessings();
+            Resources.Register("Loot Database", BuildLootDatabase(blessings));
+            Resources.Register("CurseDatabase", BuildCurseDatabase(blessings));
             Resources.Register("TABGMaterialDatabase", BuildMaterialDatabase());
             var presets = ScriptableObject.CreateInstance<TABGLootPresetDatabase>();
             presets.name = "TABGLootPresetDatabase";
@@ -25,12 +26,13 @@ namespace Host
             }
         }
 
-        private static LootDatabase BuildLootDatabase()
+        private static LootDatabase BuildLootDatabase(List<Curse> blessings)
         {
             var database = ScriptableObject.CreateInstance<LootDatabase>();
             database.name = "Loot Database";
             var items = new Dictionary<int, ItemDataEntry>();
             List<GameObject> loot = LootPrefabs.Build();
+            loot.AddRange(CursePrefabs.BlessingLoot(blessings, loot.Count));
             for (int i = 0; i < loot.Count; i++)
             {
                 items.Add(i, new ItemDataEntry(loot[i], Blank(loot[i].name), Blank(loot[i].name), new ReviewData()));
@@ -39,13 +41,23 @@ namespace Host
             return database;
         }
 
-        private static CurseDatabase BuildCurseDatabase()
+        private static CurseDatabase BuildCurseDatabase(List<Curse> blessings)
         {
             var database = ScriptableObject.CreateInstance<CurseDatabase>();
             database.name = "CurseDatabase";
-            Fields.Set(database, "m_Curses", new Dictionary<int, CurseDataEntry>());
-            Fields.Set(database, "m_Blessings", new Dictionary<int, CurseDataEntry>());
+            Fields.Set(database, "m_Curses", Numbered(CursePrefabs.Curses()));
+            Fields.Set(database, "m_Blessings", Numbered(blessings));
             return database;
+        }
+
+        private static Dictionary<int, CurseDataEntry> Numbered(List<Curse> curses)
+        {
+            var table = new Dictionary<int, CurseDataEntry>();
+            for (int i = 0; i < curses.Count; i++)
+            {
+                table.Add(i, new CurseDataEntry(curses[i], i));
+            }
+            return table;
         }
 
         private static TABGMaterialDatabase BuildMaterialDatabase()

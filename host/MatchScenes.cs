@@ -48,6 +48,7 @@ namespace Host
             Fields.Set(handler, "m_SpectatorScreen", MatchPrefabs.SpectatorScreen());
             Fields.Set(handler, "m_enemyMaterial", Ui.Material("Enemy"));
             if (SceneManager.GetActiveScene().name == BattleRoyale) BattleRoyaleScene.Build(handler.PlayerObject);
+            if (SceneManager.GetActiveScene().name == BattleRoyale) CursePrefabs.BuildAltar();
             ModeScenes.Build(SceneManager.GetActiveScene().name);
 
             GameObject menu = new GameObject("GameMenu");

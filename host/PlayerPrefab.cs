@@ -37,6 +37,7 @@ namespace Host
             BuildCameraRig(root.transform, body);
             BuildEffects(root.transform);
             BuildBlessingsMenu(root.transform);
+            BuildCurseVisual(root.transform);
             AssetScope.Child(model, "Eyes").AddComponent<Eyes>();
             var swapper = root.AddComponent<PlayerMaterialSwapper>();
             Fields.Set(swapper, "m_normalRenderer", Skin(model, "Unit"));
@@ -315,14 +316,49 @@ namespace Host
             var hover = Ui.Add<BlessingStatsHover>(panel, "StatsHover");
             hover.lineTemplate = Ui.Text(hover.transform, "Line");
             menu.blessingStatsHover = hover;
-            Fields.Set(menu, "m_BlessButton", Ui.Button(menu.menuObject.transform, "Bless"));
-            Fields.Set(menu, "m_CleanseButton", Ui.Button(menu.menuObject.transform, "Cleanse"));
-            Fields.Set(menu, "m_ReviveButton", Ui.Button(menu.menuObject.transform, "Revive"));
+            Fields.Set(menu, "m_BlessButton", MenuButton(menu.menuObject.transform, "Bless", menu.GoToBlessings));
+            Fields.Set(menu, "m_CleanseButton", MenuButton(menu.menuObject.transform, "Cleanse", menu.GoToCleanse));
+            Fields.Set(menu, "m_ReviveButton", MenuButton(menu.menuObject.transform, "Revive", menu.GoToRevive));
+            for (int i = 0; i < 3; i++)
+            {
+                BlessingCell(menu.gridObject.transform, "Blessing" + i);
+                BlessingCell(menu.slotsGrid.transform, "Slot" + i);
+            }
             foreach (GameObject page in new[] { menu.blessingsObject, menu.slotsObject, menu.cleanseObject, menu.reviveObject })
             {
                 page.SetActive(false);
             }
             panel.gameObject.SetActive(false);
+        }
+
+        private static UnityEngine.UI.Button MenuButton(Transform parent, string name, UnityEngine.Events.UnityAction action)
+        {
+            UnityEngine.UI.Button button = Ui.Button(parent, name);
+            Scenes.Wire(button, action);
+            return button;
+        }
+
+        /// <summary>A cell of the menu's blessing or slot grid: the blessing it shows, its rarity and
+        /// name, and its inner background.</summary>
+        private static void BlessingCell(Transform grid, string name)
+        {
+            GameObject cell = Ui.Button(grid, name).gameObject;
+            cell.AddComponent<BlessingButton>();
+            Ui.Image(Ui.Object(cell.transform, "Ball").transform, "BGRID");
+            Ui.Text(cell.transform, "Rarity");
+            Ui.Text(cell.transform, "BlessingName");
+        }
+
+        /// <summary>The banner that names a curse or blessing as the local player gets it, with its
+        /// burst of blank particles.</summary>
+        private static void BuildCurseVisual(Transform root)
+        {
+            var visual = Ui.Add<CurseVisual>(root, "CurseVisual");
+            visual.blessingObject = Ui.Object(visual.transform, "BlessingBanner", false);
+            Ui.Text(visual.blessingObject.transform, "BlessingText");
+            visual.curseObject = Ui.Object(visual.transform, "CurseBanner", false);
+            Ui.Text(visual.curseObject.transform, "CurseText");
+            visual.gameObject.AddComponent<GeneralParticleSystem>().particle = Ui.Object(visual.transform, "Particle", false);
         }
 
         /// <summary>The sound and effect holders under the root, the blessings' cooldowns and glorias,

@@ -36,12 +36,12 @@ public class ProjectileSyncWatcher : MonoBehaviour
     
     private void Start()
     {
+        InitReferences();
+
         if (GetComponent<Curse>())
         {
             InitWithBlessing();
         }
-
-        InitReferences();
     }
 
     public void InitWithBlessing()
