@@ -1,8 +1,9 @@
 // The curses and blessings the "CurseDatabase" numbers (in the README's order), the blessing items of
-// the loot table that hold them, and the altar of the Battle Royale scene, with blank art. Each curse
-// or blessing is a prefab with its Curse (a blessing that is not one rides on a Blessing_Object) and
-// the parts and serialized fields its code reads; the blessings that sync their effect (dash,
-// flicker, weapon charge-up) get their ProjectileSyncWatcher from an AddProjectileSyncerToParent child.
+// the loot table that hold them, and the altar of the Battle Royale scene (with the mode's spawn hook
+// that the knowledge blessing follows), with blank art. Each curse or blessing is a prefab with its
+// Curse (a blessing that is not one rides on a Blessing_Object) and the parts and serialized fields
+// its code reads; the blessings that sync their effect (dash, flicker, weapon charge-up) get their
+// ProjectileSyncWatcher from an AddProjectileSyncerToParent child.
 using System.Collections.Generic;
 using Landfall.Network;
 using UnityEngine;
