@@ -182,6 +182,7 @@ namespace Host
             Ui.Image(weapon.transform, "Icon");
             Fields.Set(hud, "m_UIWeapon", weapon.gameObject);
             GameObject endGame = Ui.Object(game, "EndGame", false);
+            Ui.Text(endGame.transform, "WinningTeam");
             Ui.Text(endGame.transform, "PlacementText");
             Fields.Set(hud, "m_EndGameObject", endGame);
             Fields.Set(hud, "m_KillObject", killFeedback);

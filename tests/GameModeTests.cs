@@ -432,6 +432,21 @@ namespace Tests
             Assert.Equal(Scenes.MainMenu, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         }
 
+        [Fact]
+        public void ABrawlLostNamesTheWinningTeamShowsTheDefeatScreenAndPutsTheWinnersOnThePodium()
+        {
+            JoinMatch(() => { }, GameMode.Brawl);
+            OtherPlayerJoins(7, 7, "Ann");
+
+            SendState(GameState.Ended, w => w.Write((byte)7));
+
+            Assert.Equal("TEAM An WINS!", Text("WinningTeam"));
+            Assert.Equal("# 2", Text("PlacementText"));
+            Assert.Equal("GAME", Text("TextLeft"));
+            Engine.RunSeconds(10.5f);
+            Assert.Equal("ANN", GameObject.Find("Podium").transform.Find("Place1/Name").GetComponent<TMP_Text>().text);
+        }
+
         // ---- J34 deception mode ----
 
         [Fact]

@@ -384,7 +384,7 @@ namespace Landfall.Network
                     if (winningTeam != null)
                     {
                         string teamName = winningTeam.TeamName;
-                        var teamTextComponent = m_EndGameObject.GetComponentInChildren<TextMeshProUGUI>();
+                        var teamTextComponent = m_EndGameObject.GetComponentInChildren<TextMeshProUGUI>(true);
                         teamTextComponent.text = "TEAM " + teamName + " WINS!";
                     }
                     else
