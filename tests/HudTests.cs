@@ -119,5 +119,30 @@ namespace Tests
             Assert.Equal(Mathf.Sqrt(map.localScale.x - 1f) * control.xScale, moving.localPosition.x, 2);
             Assert.Equal(-Mathf.Sqrt(map.localScale.x - 1f) * control.yScale, moving.localPosition.y, 2);
         }
+
+        [Fact]
+        public void AMarkerPlacedOnTheMapTakenAwayAndPlacedAgainShowsOnTheMapAndInTheWorld()
+        {
+            PhotonServerHandler handler = JoinMatch(() => { });
+            var map = InventoryUI.instance.GetComponentInChildren<MapHandler>();
+            void Press(KeyCode key)
+            {
+                Input.Press(key);
+                Engine.RunSeconds(0.1f);
+            }
+
+            Press(KeyCode.M);
+            Press(KeyCode.Mouse1);
+            Press(KeyCode.Escape);
+            Press(KeyCode.E);
+            Marker marker = MarkerHandler.Instance.markers[handler.LocalPlayer.PlayerTeamIndex];
+            Assert.False(marker.markerObject.gameObject.activeSelf);
+            Press(KeyCode.M);
+            Press(KeyCode.Mouse1);
+
+            Assert.True(marker.active);
+            Assert.True(marker.markerObject.gameObject.activeSelf);
+            Assert.True(map.markerBalls[handler.LocalPlayer.PlayerTeamIndex].gameObject.activeSelf);
+        }
     }
 }

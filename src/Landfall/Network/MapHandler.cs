@@ -95,7 +95,7 @@ namespace Landfall.Network
 
     				markerBalls [i].localPosition = new Vector3 (markerHandler.markers [i].position.x, markerHandler.markers [i].position.z, 0) * (mapScale * mapRescale);
 
-    				markerBalls [i].GetComponentInChildren<Image> ().color = markerHandler.markers [i].color;
+    				markerBalls [i].GetComponentInChildren<Image> (true).color = markerHandler.markers [i].color;
     				markerBalls [i].gameObject.SetActive (true);
     			} else {
     				markerBalls [i].gameObject.SetActive (false);

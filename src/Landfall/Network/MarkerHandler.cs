@@ -103,6 +103,7 @@ namespace Landfall.Network
             markers[m_LocalPlayerIndex].active = true;
             markers[m_LocalPlayerIndex].position = position;
             markers[m_LocalPlayerIndex].normal = normal;
+            markers[m_LocalPlayerIndex].markerObject.gameObject.SetActive(true);
             markers[m_LocalPlayerIndex].markerObject.GetComponentInChildren<MarkerVisuals>().PlaceMarker();
             markers[m_LocalPlayerIndex].sinceChange = 0;
             markers[m_LocalPlayerIndex].playerInitial = m_NetworkHandler == null ? "Z" : m_NetworkHandler.LocalPlayer.PlayerName[0].ToString().ToUpper();
