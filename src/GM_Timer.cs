@@ -30,8 +30,8 @@ public class GM_Timer : MonoBehaviour
         if (currentTimer > 0)
         {
             currentTimer -= Time.deltaTime;
-            float minutes = Mathf.FloorToInt(currentTimer / 60);
-            float seconds = Mathf.CeilToInt(currentTimer % 60);
+            float minutes = Mathf.CeilToInt(currentTimer) / 60;
+            float seconds = Mathf.CeilToInt(currentTimer) % 60;
             displayTime = "";
             if (minutes < 10) displayTime = "0";
             displayTime += minutes.ToString("F0");

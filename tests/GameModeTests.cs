@@ -450,6 +450,18 @@ namespace Tests
         // ---- J34 deception mode ----
 
         [Fact]
+        public void TheVotingStateCountsItsTimeDownOnTheHud()
+        {
+            JoinMatch(() => { }, GameMode.Deception);
+
+            SendState(GameState.Voting, w => w.Write(30f));
+            Assert.Equal("VOTING ENDS IN: 29", Text("CustomText"));
+            Engine.RunSeconds(10f);
+
+            Assert.Equal("VOTING ENDS IN: 19", Text("CustomText"));
+        }
+
+        [Fact]
         public void EachDeceptionColourIndexGetsAMaterialAndOutOfRangeOnesFallBackToTheFirst()
         {
             var materials = ScriptableObject.CreateInstance<TABGMaterialDatabase>();

@@ -112,6 +112,9 @@ namespace Landfall.Network
                             }
 
                             break;
+                        case GameState.Voting:
+                            m_VotingTick = reader.ReadSingle();
+                            break;
                         case GameState.Flying:
                             Vector3 start;
                             start.x = reader.ReadSingle();
