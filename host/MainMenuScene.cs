@@ -35,6 +35,7 @@ namespace Host
             BuildMatchmakingWait(canvas, reload);
             GameObject options = BuildOptions(canvas, transitions);
             GameObject invite = BuildInvite(canvas, transitions);
+            BuildCatchPhrases(canvas);
 
             MenuCamSequence intro = BuildIntroWorld(out Transform world);
             CharacterGearHandler character = BuildSquad(world);

@@ -368,6 +368,7 @@ namespace Host
             bubble.AddComponent<TABGChatPopup>();
             AssetScope.Child(bubble.transform, "Text").AddComponent<TMPro.TextMeshPro>();
             root.gameObject.AddComponent<TABGChat>().m_preChatPopup = bubble;
+            CatchPhrases.AddToPlayer(root.gameObject);
 
             // The screen effects: stun and blinding overlay, and the black screen of the wall guard.
             var screen = Ui.Add<StunEffect>(root, "ScreenEffects");

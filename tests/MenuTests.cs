@@ -1,6 +1,6 @@
 // The menu jobs through the start, as a user types them: J02 navigation, J03 options, J04 profile,
 // J05 the game-mode buttons, rejoin, players online and waiting text, J06 squad lobby, J08 stock
-// market, J09 anti-cheat. (J01's dialogs, J05's room choice and J07's saved loadout have their tests
+// market, J09 anti-cheat, J35 the catchphrase picked. (J01's dialogs, J05's room choice and J07's saved loadout have their tests
 // in UiTests, NetworkTests and CustomisationTests.) A restart starts as a new process would
 // (EngineTest.NewProcess).
 using System.IO;
@@ -194,6 +194,27 @@ namespace Tests
             Restart();
             Run(PastTheIntro);
             Assert.Equal(1, PlayFabManager.GetCurrentColour());
+        }
+
+        [Fact]
+        public void TheCatchphrasePickedInTheMenuIsKeptAndSentWhenYIsPressedInAMatchAfterARestart()
+        {
+            Start();
+            Run(PastTheIntro + "click Options\nwait 1\nclick Word1\nclick YOU\nset Voice High\nset Pitch 1.5\nclick Back\nclick Quit\n");
+            Engine.Shutdown();
+
+            NewProcess();
+            LocalGameServer.OpenRoom("Match", BattleRoyaleRoom(), 5);
+            Start();
+            Run(PastTheIntro + "click Ready\nclick BattleRoyale\nwait 70\nY\nwait 1\n");
+
+            byte[] sent = (byte[])LocalGameServer.Taken((byte)TABGPhoton.Common.OperationCode.RPCCall)
+                .Single(p => (byte)p[TABGPhoton.Common.ParameterCode.SubOpCode] == CustomSubOpCodes.SendCatchPhrase)[TABGPhoton.Common.ParameterCode.Data];
+            var reader = new BinaryReader(new MemoryStream(sent));
+            Assert.Equal(1, reader.ReadInt32());
+            Assert.Equal(1.5f, reader.ReadSingle());
+            // YOU, AM, GOOD: the bank's words are numbered nouns first, then adjectives, verbs, ...
+            Assert.Equal(new[] { 1, 5, 3 }, new[] { reader.ReadInt32(), reader.ReadInt32(), reader.ReadInt32() });
         }
 
         [Fact]

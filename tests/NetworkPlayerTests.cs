@@ -2,6 +2,7 @@
 // local player's client sends through the server handler, relayed by the test as the server would,
 // moves the remote player's copy; the server's player updates steer remote ragdolls; synced
 // projectile values go out to the server and come back to the watcher that registered for them.
+// J35: a chat message the server throws lands as a talking rock.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -290,6 +291,34 @@ namespace Tests
             RelaySyncRequests(2);
 
             Assert.Equal(new object[] { 2f }, heard);
+            AssertNoErrors();
+        }
+
+        [Fact]
+        public void AChatMessageTheServerThrowsFliesAheadAsARockThatSaysItWhereItLands()
+        {
+            JoinWithAnn();
+            Send(EventCode.ChatMessageThrow, w =>
+            {
+                w.Write(LocalIndex);
+                w.Write(0f);
+                w.Write(1f);
+                w.Write(0f);
+                w.Write(0f);
+                w.Write(0f);
+                byte[] text = System.Text.Encoding.Unicode.GetBytes("hello");
+                w.Write((byte)text.Length);
+                w.Write(text);
+            });
+            Engine.RunSeconds(0.3f);
+            TalkingRock rock = Object.FindObjectOfType<TalkingRock>();
+            Assert.NotNull(rock);
+
+            Engine.RunSeconds(1.5f);
+            Assert.InRange(rock.transform.position.z, 3f, 20f);
+            Assert.InRange(rock.transform.position.y, 0f, 0.5f);
+            TABGChatPopup said = Object.FindObjectsOfType<TABGChatPopup>().Single(p => p.GetComponent<FollowTransform>().target == rock.transform);
+            Assert.Equal("hello", said.GetComponentInChildren<TMPro.TMP_Text>().text);
             AssertNoErrors();
         }
 

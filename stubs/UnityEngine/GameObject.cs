@@ -139,8 +139,11 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
 
+        /// <summary>The object itself is always searched, active or not, as the engine does.</summary>
         public T GetComponentInChildren<T>(bool includeInactive)
         {
+            T own = GetComponent<T>();
+            if (own != null) return own;
             foreach (GameObject go in SelfAndDescendants(includeInactive))
             {
                 T found = go.GetComponent<T>();

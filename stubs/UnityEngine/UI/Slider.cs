@@ -1,13 +1,23 @@
 // Stand-in for the engine's UnityEngine.UI.Slider: a value kept within minValue..maxValue (also when
-// the bounds move).
+// the bounds move); a new value fires onValueChanged.
+using System;
+using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
     public class Slider : Selectable
     {
+        [Serializable]
+        public class SliderEvent : UnityEvent<float>
+        {
+        }
+
         [SerializeField] private float m_MinValue;
         [SerializeField] private float m_MaxValue = 1f;
         [SerializeField] private float m_Value;
+        [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
+
+        public SliderEvent onValueChanged => m_OnValueChanged;
 
         public float minValue
         {
@@ -39,7 +49,10 @@ namespace UnityEngine.UI
 
         private void Set(float input)
         {
-            m_Value = Mathf.Clamp(input, m_MinValue, m_MaxValue);
+            float value = Mathf.Clamp(input, m_MinValue, m_MaxValue);
+            if (m_Value == value) return;
+            m_Value = value;
+            m_OnValueChanged.Invoke(m_Value);
         }
     }
 }
