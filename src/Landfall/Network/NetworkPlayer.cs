@@ -249,7 +249,7 @@ namespace Landfall.Network
 			{
 				return;
 			}
-			this.m_CurseHandler.ApplyCurse(LootDatabase.Instance.GetDataEntry(blessing).pickup.GetComponent<BlessingPickup>().currentBlessing, visual, false, 0);
+			this.m_CurseHandler.ApplyCurse(LootDatabase.Instance.GetDataEntry(blessing).pickup.GetComponent<BlessingPickup>().currentBlessing, visual, false, index);
 		}
 
 		private void UpdatedCurses()
