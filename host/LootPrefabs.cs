@@ -56,7 +56,8 @@ namespace Host
         /// reloads from the ammo item.</summary>
         private static GameObject Gun(string name, int index, GameObject ammo, GameObject projectile)
         {
-            GameObject go = HeldWeapon(name, index, new Vector3(0.08f, 0.15f, 0.8f), Pickup.EquipSlots.WeaponSlot02, new Vector3(0.25f, 0f, 0.5f));
+            // Held low near the middle, so that the shot, parallel to the view, meets a player ahead.
+            GameObject go = HeldWeapon(name, index, new Vector3(0.08f, 0.15f, 0.8f), Pickup.EquipSlots.WeaponSlot02, new Vector3(0.1f, -0.15f, 0.6f));
             go.AddComponent<GunSFX>();
             var recoil = go.AddComponent<Recoil>();
             recoil.recoil = new Vector2(0f, 1f);
@@ -132,11 +133,13 @@ namespace Host
         /// blade hits while it swings.</summary>
         private static GameObject Melee(string name, int index, GameObject hitEffect)
         {
-            GameObject go = HeldWeapon(name, index, new Vector3(0.05f, 0.05f, 0.5f), Pickup.EquipSlots.WeaponSlot03, new Vector3(0.3f, 0f, 0.4f));
+            // Held near the middle and swung hard against the holding force, so that the blade meets a
+            // player about a metre ahead at its hit speed.
+            GameObject go = HeldWeapon(name, index, new Vector3(0.05f, 0.05f, 0.5f), Pickup.EquipSlots.WeaponSlot03, new Vector3(0.1f, 0f, 0.4f));
             go.AddComponent<MeleeSFX>();
             var melee = go.AddComponent<MeleeWeapon>();
             melee.animationCurve = AssetScope.Curve(0f, 0f, 0.2f, 1f, 1f, 0f);
-            melee.force = 40f;
+            melee.force = 200f;
             melee.damageOnHit = 40f;
             melee.forceOnHit = 1000f;
             melee.cd = 0.6f;

@@ -56,7 +56,8 @@ namespace Host
             root.AddComponent<WeaponHandler>();
             var interaction = root.AddComponent<InteractionHandler>();
             interaction.groundLayerMask = LayerMask.GetMask("Default", "Map", "Terrain");
-            interaction.m_throwingMask = LayerMask.GetMask("Default", "Map", "Terrain");
+            // A thrown item's path meets the map, not the item itself (pickups are on Default).
+            interaction.m_throwingMask = LayerMask.GetMask("Map", "Terrain");
             Fields.Set(interaction, "m_Camera", root.GetComponentInChildren<PlayerCamera>(true).GetComponent<Camera>());
             root.AddComponent<Healing>();
             var gear = root.AddComponent<CharacterGearHandler>();
@@ -71,6 +72,7 @@ namespace Host
             root.AddComponent<RigidbodyHolder>();
             root.AddComponent<SetRigidbodySettings>().maxAngular = 20f;
             root.AddComponent<RagdollHandler>();
+            root.AddComponent<PhysicsEffects>();
             root.AddComponent<PlayerSounds>();
             root.AddComponent<DamageEffects>();
 
