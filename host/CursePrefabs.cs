@@ -71,12 +71,12 @@ namespace Host
             return loot;
         });
 
-        /// <summary>The altar, 5 m ahead of the spawn: a block to walk up to and use (F), and the
+        /// <summary>The altar, 5 m ahead of the spawn and 3 m to its right: a block to walk up to and use (F), and the
         /// mode's spawn hook that the knowledge blessing follows.</summary>
         public static void BuildAltar()
         {
             var altar = new GameObject("Altar");
-            altar.transform.position = new Vector3(0f, 1f, 5f);
+            altar.transform.position = new Vector3(3f, 1f, 5f);
             altar.AddComponent<BoxCollider>().size = new Vector3(1f, 2f, 1f);
             altar.AddComponent<Altar>();
             new GameObject("SpawnPlayerAction").AddComponent<GM_SpawnPlayerAction>();

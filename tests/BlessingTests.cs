@@ -100,7 +100,11 @@ namespace Tests
                 w.Write(1);
                 w.Write((byte)0);
             });
-            // The player walks up to the altar ahead of it and uses it.
+            // The player steps right, walks up to the altar ahead of it and uses it.
+            Input.Hold(KeyCode.D);
+            Engine.RunSeconds(0.53f);
+            Input.Release(KeyCode.D);
+            Engine.RunSeconds(0.67f);
             Input.Hold(KeyCode.W);
             Engine.RunSeconds(1f);
             Input.Release(KeyCode.W);

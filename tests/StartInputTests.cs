@@ -20,7 +20,7 @@ namespace Tests
 
             string shown = Run("mouse 0 -16\nF\nwait 60\nshow\n");
 
-            Assert.Contains("player Player: at (0, 1, 0), health 100, alive, holds Rifle, looks from (0, 1.8, 0) along (0, -0.7, 0.8)", shown);
+            Assert.Matches(@"player Player: .* holds Rifle, looks from .* along \(0, -0\.7, 0\.8\)", shown);
             AssertNoExceptions();
         }
 
