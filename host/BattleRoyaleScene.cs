@@ -12,7 +12,8 @@ namespace Host
     public static class BattleRoyaleScene
     {
         /// <summary>Adds the boss fight and the day cycle; player is the player prefab the match spawns
-        /// its players from, a copy of which at the arena the fight spawns the local player from.</summary>
+        /// its players from: a copy of it in the fight, kept inactive under a held object that stays off and
+        /// moving with the fight, is what the fight spawns the local player from.</summary>
         public static void Build(GameObject player)
         {
             BuildBossFight(player);
@@ -31,8 +32,10 @@ namespace Host
             fight.SetActive(false);
             Scenes.Ground().transform.SetParent(fight.transform, false);
             var handler = fight.AddComponent<BossFightHandler>();
-            Fields.Set(handler, "m_BossPlayer", AssetScope.Of(() =>
-                Object.Instantiate(player, Arena, Quaternion.identity)));
+            GameObject held = Ui.Plain(fight.transform, "Held");
+            held.SetActive(false);
+            GameObject fightPlayer = Object.Instantiate(player, held.transform);
+            Fields.Set(handler, "m_BossPlayer", fightPlayer);
             handler.timerObj = Timer(fight.transform);
             handler.challengeObject = Challenge(fight.transform);
         }

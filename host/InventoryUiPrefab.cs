@@ -1,9 +1,10 @@
 // The InventoryUI prefab the local player instantiates in a match: the inventory canvas (child 0:
 // backpack and nearby rows, weapon, throw, gear and blessing slots), the drag canvas (child 1: drop
 // areas and the drag image), the in-game HUD ("GameUI": progress bar, kill feedback, key prompt, the
-// compass, and the match HUD of GameUIHandler, which sits on the root beside InventoryUI: countdown,
-// players alive, kill feed, weapons and ammo, placement), the map (MapHandler and MapControl) and the
-// world's marker pins (MarkerHandler).
+// compass, the match HUD of GameUIHandler, which sits on the root beside InventoryUI: countdown,
+// players alive, ring progress, kill feed, weapons and ammo, placement; the team mates' name tags and
+// portraits) and the map (MapHandler and MapControl); and the world's marker pins (MarkerHandler), one
+// per map pin, that the match and offline scenes hold.
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -68,8 +69,8 @@ namespace Host
 
             Fields.Set(ui, "m_angleBar", Compass(game));
             BuildMatchHud(root, game, killFeedback);
+            TeamHud(game);
             Map(root.transform);
-            Markers(root.transform);
             ui.m_keyPrompt = Ui.Text(game, "KeyPrompt");
             ui.gameUIReal = game.gameObject;
             Fields.Set(ui, "m_lockedOutScreen", LockedOutScreen());
@@ -181,11 +182,40 @@ namespace Host
             weapon.holsterColor = new Color(1f, 1f, 1f, 0.5f);
             Ui.Image(weapon.transform, "Icon");
             Fields.Set(hud, "m_UIWeapon", weapon.gameObject);
+            var ringCounter = inGame.Find("RingProgressText").gameObject.AddComponent<RingCounter>();
+            ringCounter.text = ringCounter.GetComponent<TextMeshProUGUI>();
             GameObject endGame = Ui.Object(game, "EndGame", false);
             Ui.Text(endGame.transform, "PlacementText");
             Fields.Set(hud, "m_EndGameObject", endGame);
             Fields.Set(hud, "m_KillObject", killFeedback);
             KillFeed(inGame);
+        }
+
+        /// <summary>The team mates' name tags over their heads (TeamMateNames: under its PlayerBall an image
+        /// with a name per team mate) and the local team's portraits (TeamPortraitsHandler: copied into its
+        /// first child, each with the name, a health bar and a "Death" mark).</summary>
+        private static void TeamHud(Transform game)
+        {
+            var names = Ui.Add<Landfall.Network.TeamMateNames>(game, "TeamMateNames");
+            names.debugTeammates = new Transform[0];
+            Transform tags = Ui.Add<PlayerBall>(names.transform, "NameTags").transform;
+            for (int i = 0; i < Squad; i++) Ui.Text(Ui.Image(tags, "NameTag" + i).transform, "TagName");
+            var portraits = Ui.Add<Landfall.Network.TeamPortraitsHandler>(game, "TeamPortraits");
+            Ui.Object(portraits.transform, "Portraits");
+            portraits.m_ShowFriendly = true;
+            portraits.colors = new Color[Squad];
+            portraits.portraitPrefab = Prefabs.Asset(() =>
+            {
+                GameObject portrait = Ui.Object(null, "Portrait");
+                Ui.Text(portrait.transform, "PortraitName");
+                var health = Ui.Add<HealthBarHandler>(portrait.transform, "Health");
+                health.bar = Ui.Image(health.transform, "Bar");
+                health.downedIMG = Ui.Image(health.transform, "Downed");
+                health.redColor = Color.red;
+                health.colorCurve = AssetScope.Curve(0f, 0f, 1f, 1f);
+                Ui.Object(portrait.transform, "Death", false);
+                return portrait;
+            });
         }
 
         /// <summary>The kill feed: a hidden row (attacker, icon, victim) that each kill copies into the list.</summary>
@@ -252,20 +282,20 @@ namespace Host
         }
 
         /// <summary>The marker pins in the world (E places the local player's where the view points) with
-        /// their look-at shake and the name over them.</summary>
-        private static void Markers(Transform parent)
+        /// their look-at shake and the name over them: a scene's object, found from the match's start.</summary>
+        public static void Markers()
         {
-            GameObject markers = Ui.Plain(parent, "Markers");
+            GameObject markers = Ui.Plain(null, "Markers");
             var handler = markers.AddComponent<Landfall.Network.MarkerHandler>();
             handler.markers = new Landfall.Network.Marker[Squad];
             for (int i = 0; i < Squad; i++)
             {
                 GameObject pin = Ui.Plain(markers.transform, "Marker" + i);
                 GameObject visual = Ui.Plain(pin.transform, "Pin");
-                visual.AddComponent<MarkerVisuals>();
-                visual.AddComponent<TextMeshPro>();
                 Ui.Plain(visual.transform, "Bob").AddComponent<LocalPositionShake>();
                 Ui.Plain(visual.transform, "Pulse").AddComponent<ScaleShake>();
+                visual.AddComponent<MarkerVisuals>();
+                visual.AddComponent<TextMeshPro>();
                 handler.markers[i] = new Landfall.Network.Marker { markerObject = pin.transform };
             }
             markers.AddComponent<MarkerRaycaster>().mask = LayerMask.GetMask("Map");

@@ -1,21 +1,23 @@
 // The prefabs the match's server handler instantiates from its events, with blank art: the ring (its
-// white and blue zones and the gate pillars its wall is cloned from), the drop vehicle, the spell drop
-// (a chest to open and its spawn point), the planted bomb (to defuse), the bomb's blast and the
-// spectator screen.
+// white and blue zones and, in the blue one, the gate pillars its wall is cloned from), the drop
+// vehicle, the spell drop (a chest to open and its spawn point), the planted bomb (to defuse), the
+// bomb's blast and the spectator screen.
 using UnityEngine;
 
 namespace Host
 {
     public static class MatchPrefabs
     {
-        /// <summary>The ring: the server's answer gives its sizes, speeds and base time when it is spawned.</summary>
+        /// <summary>The ring: the server's answer gives its sizes, speeds and base time when it is spawned.
+        /// The gates turn about the blue zone's centre and scale with it (its scale is its diameter), so each
+        /// wall, facing the centre half a scale out, stands on the ring's edge as it moves and shrinks.</summary>
         public static GameObject Ring() => Prefabs.Asset(() =>
         {
             var root = new GameObject("TheRing");
             Transform white = Ui.Plain(root.transform, "White").transform;
             Transform blue = Ui.Plain(root.transform, "Blue").transform;
             blue.localScale = Vector3.one * 4000f;
-            GameObject gates = Ui.Plain(root.transform, "Gates");
+            GameObject gates = Ui.Plain(blue, "Gates");
             GameObject template = Ui.Plain(gates.transform, "Pillar");
             GameObject wall = Ui.Plain(template.transform, "Wall");
             wall.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
@@ -24,7 +26,7 @@ namespace Host
             var follow = wall.AddComponent<FollowTransform>();
             follow.target = template.transform;
             follow.local = true;
-            follow.offset = new Vector3(0f, 0f, 1000f);
+            follow.offset = new Vector3(0f, 0f, 0.5f);
             wall.AddComponent<GroundMover>();
             GameObject anims = Ui.Plain(template.transform, "Anims");
             anims.SetActive(false);

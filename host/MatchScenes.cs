@@ -5,10 +5,11 @@
 // material its events use (MatchPrefabs: ring, drop vehicle, spell drop, planted bomb, blast, spectator screen)
 // (its Awake takes over the connector's client and creates the ClientGameHandler and the update
 // queue; its Start asks the server for the world state), the player actions' edge keeper (HaxInput),
-// and the in-game menu: Escape opens the escape screen (Resume, Options, Leave, which leaves the
-// match for the menu). The players (with the HUD on the local player's InventoryUI) and the loot come
-// from the server's events; the world itself is not part of these scenes: a flat ground where the
-// server's join places the players stands in for it.
+// the world's marker pins (MarkerHandler, found by the client's game handler) and the in-game menu:
+// Escape opens the escape screen (Resume, Options, Leave, which leaves the match for the menu). The
+// players (with the HUD on the local player's InventoryUI) and the loot come from the server's events;
+// the world itself is not part of these scenes: a flat ground where the server's join places the
+// players stands in for it.
 using Landfall.Network;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -35,6 +36,7 @@ namespace Host
             new GameObject("ManagedFixedUpdateHandler").AddComponent<ManagedFixedUpdateHandler>();
             new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
             Scenes.Ground();
+            InventoryUiPrefab.Markers();
             var handler = new GameObject("ServerHandler").AddComponent<PhotonServerHandler>();
             Fields.Set(handler, "m_PlayerObject", PlayerPrefab.Build(InventoryUiPrefab.Build()));
             LootDatabase loot = LootDatabase.Instance;

@@ -1,13 +1,16 @@
 // What the round modes' scenes hold besides the match's own objects (MatchScenes), with blank art: in
 // each of them (Bomb "TABG_CS", the Brawl arenas, "Deception_Network") the round timer the server's
-// states set (GM_Timer, shown on RoundTimer) and the team scoreboard that Q shows; in the bomb scene
-// the money (GM_Money on MoneyText), the buy menu that B opens (a buy button for the rifle) and a bomb
-// site 8 m in front of the spawn; in the Brawl arenas the team points (GM_PointCounter on BluePoints /
-// RedPoints and the round board), the team and solo walls, the two teams' spawn houses with the doors
-// the server opens, and the podium with the battle camera that the end of the match goes to.
+// states set (GM_Timer, shown on RoundTimer), the team scoreboard that Q shows and the hooks of those
+// states (GM_*: a text each, ROUND WON, MATCH LOST, ...); in the bomb scene the money (GM_Money on
+// MoneyText), the buy menu that B opens (a buy button for the rifle) and a bomb site 8 m in front of
+// the spawn; in the Brawl arenas the team points (GM_PointCounter on BluePoints / RedPoints and the
+// round board), the team and solo walls, the two teams' spawn houses with the doors the server opens,
+// and the podium with the battle camera that the end of the match goes to.
+using System.Collections.Generic;
 using Landfall.Network;
 using TMPro;
 using UnityEngine;
+using UnityEngine.Events;
 
 namespace Host
 {
@@ -21,6 +24,7 @@ namespace Host
             Transform hud = Ui.Object(null, "ModeHud").transform;
             Ui.Plain(null, "Timer").AddComponent<GM_Timer>().testsToUpdate.Add(Ui.Text(hud, "RoundTimer"));
             BuildScoreboard(hud);
+            BuildHooks(hud, scene == "TABG_CS");
             if (scene == "TABG_CS") BuildBomb(hud);
             if (brawl) BuildBrawl(hud);
         }
@@ -49,6 +53,32 @@ namespace Host
                 }));
                 return team.gameObject;
             }));
+        }
+
+        /// <summary>The hooks the server's states fire (GM_*): each switches on a text that names what
+        /// happened; the custom events are the lobby's and, in the bomb scene, the plant's.</summary>
+        private static void BuildHooks(Transform hud, bool bomb)
+        {
+            GameObject hooks = Ui.Plain(null, "Hooks");
+            hooks.AddComponent<GM_RoundStart>().unityEvent = Shows(hud, "RoundStart", "NEW ROUND");
+            hooks.AddComponent<GM_ActionStart>().unityEvent = Shows(hud, "ActionStart", "ROUND STARTED");
+            hooks.AddComponent<GM_WinRound>().unityEvent = Shows(hud, "RoundWon", "ROUND WON");
+            hooks.AddComponent<GM_LoseRound>().unityEvent = Shows(hud, "RoundLost", "ROUND LOST");
+            hooks.AddComponent<GM_WinGame>().unityEvent = Shows(hud, "MatchWon", "MATCH WON");
+            hooks.AddComponent<GM_LoseGame>().unityEvent = Shows(hud, "MatchLost", "MATCH LOST");
+            var custom = new List<GM_CustomEventInstance> { new GM_CustomEventInstance { eventTag = "EnterLobby", unityEvent = Shows(hud, "Lobby", "IN THE LOBBY") } };
+            if (bomb) custom.Add(new GM_CustomEventInstance { eventTag = "Plant", unityEvent = Shows(hud, "Planted", "BOMB PLANTED") });
+            hooks.AddComponent<GM_CustomEvent>().events = custom.ToArray();
+        }
+
+        /// <summary>An event that switches on a hidden text.</summary>
+        private static UnityEvent Shows(Transform hud, string name, string text)
+        {
+            GameObject label = Ui.Text(hud, name, text).gameObject;
+            label.SetActive(false);
+            var shows = new UnityEvent();
+            shows.AddListener(() => label.SetActive(true));
+            return shows;
         }
 
         private static void BuildBomb(Transform hud)

@@ -1,6 +1,6 @@
-// An offline training scene: the update managers, a ground, the local player from the player prefab
-// (its HasControl set, so it initialises itself as the local player) and a few weapons and ammo
-// lying in front of it.
+// An offline training scene: the update managers, a ground, the marker pins, the local player from the
+// player prefab (its HasControl set, so it initialises itself as the local player) and a few weapons
+// and ammo lying in front of it.
 using UnityEngine;
 
 namespace Host
@@ -17,6 +17,7 @@ namespace Host
             new GameObject("ManagedFixedUpdateHandler").AddComponent<ManagedFixedUpdateHandler>();
             new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
             Scenes.Ground();
+            InventoryUiPrefab.Markers();
 
             GameObject prefab = PlayerPrefab.Build(InventoryUiPrefab.Build());
             Object.Instantiate(prefab, Vector3.zero, Quaternion.identity);

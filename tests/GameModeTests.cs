@@ -78,6 +78,37 @@ namespace Tests
             Assert.InRange(Player.localPlayer.m_hip.transform.position.y, 0f, 2f);
         }
 
+        [Fact]
+        public void AfterTheRingMovedTheUnderworldFightTakesThePlayerToItsFloorWithinReachOfTheBoss()
+        {
+            JoinMatch(() => { });
+            // The next ring lies 360 m from the origin; then the local player dies, spectating 254.
+            Send(EventCode.OnRingUpdate, w =>
+            {
+                w.Write((byte)1);
+                w.Write((byte)0);
+                foreach (float f in new[] { 300f, 0f, -200f, 1000f }) w.Write(f);
+            });
+            Send(EventCode.PlayerIsDead, w =>
+            {
+                w.Write(LocalIndex);
+                w.Write((byte)9);
+                w.Write((byte)254);
+                w.Write((byte)0);
+                w.Write(0);
+                w.Write(false);
+            });
+
+            Engine.RunSeconds(7f);
+
+            Assert.True(BossFightHandler.IN_BOSS_FIGHT);
+            Vector3 player = Player.localPlayer.m_hip.transform.position;
+            Vector3 boss = Object.FindObjectOfType<BossController>().bossUnit.m_hip.transform.position;
+            Assert.InRange(player.y, 200f, 202f);
+            Assert.True(Vector3.Distance(new Vector3(300f, player.y, -200f), player) < 15f, player.ToString());
+            Assert.True(Vector3.Distance(boss, player) < 15f, boss + " " + player);
+        }
+
         private static List<byte[]> BossResults() => LocalGameServer.Taken((byte)OperationCode.RPCCall)
             .Where(p => (byte)p[ParameterCode.SubOpCode] == CustomSubOpCodes.SendBossResult)
             .Select(p => (byte[])p[ParameterCode.Data]).ToList();

@@ -77,6 +77,55 @@ namespace Tests
             Assert.Equal(0, ann.ColourIndex);
         }
 
+        [Fact]
+        public void ATeammatesMarkerShowsInTheWorldAndOnTheMapUntilItIsRemoved()
+        {
+            JoinMatch(() => { });
+            OtherPlayerJoins(7, LocalIndex, "Bob");
+            byte mate = PhotonServerHandler.instance.GetPlayer(7).PlayerTeamIndex;
+            Marker marker = MarkerHandler.Instance.markers[mate];
+            Transform pin = InventoryUI.instance.GetComponentInChildren<MapHandler>().markerBalls[mate];
+
+            Send(TABGPhoton.Common.EventCode.MarkerReceived, w =>
+            {
+                w.Write((byte)7);
+                w.Write((byte)MarkerActionType.Add);
+                foreach (float f in new[] { 10f, 0f, 20f, 0f, 1f, 0f }) w.Write(f);
+            });
+            Assert.True(marker.markerObject.gameObject.activeSelf);
+            Assert.Equal(new Vector3(10f, 0f, 20f), marker.markerObject.GetChild(0).position);
+            Assert.Equal("Bob", marker.markerObject.GetComponentInChildren<TMPro.TextMeshPro>().text);
+            Assert.True(pin.gameObject.activeSelf);
+
+            Send(TABGPhoton.Common.EventCode.MarkerReceived, w =>
+            {
+                w.Write((byte)7);
+                w.Write((byte)MarkerActionType.Remove);
+            });
+            Assert.False(marker.markerObject.gameObject.activeSelf);
+            Assert.False(pin.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void OutsideARingAwayFromTheOriginTheClientReportsItsRingDeathOnceTheRingsTimeIsOut()
+        {
+            JoinMatch(() => { });
+            // The third ring, 100 m across, 360 m from the player at the origin; it shrinks to it and its time runs out.
+            Send(TABGPhoton.Common.EventCode.OnRingUpdate, w =>
+            {
+                w.Write((byte)1);
+                w.Write((byte)2);
+                foreach (float f in new[] { 300f, 0f, -200f, 100f }) w.Write(f);
+            });
+            Send(TABGPhoton.Common.EventCode.OnRingUpdate, w => w.Write((byte)2));
+            Send(TABGPhoton.Common.EventCode.OnRingUpdate, w => { w.Write((byte)0); w.Write(200f); });
+
+            Engine.RunSeconds(6f);
+
+            var deaths = LocalGameServer.Taken((byte)TABGPhoton.Common.OperationCode.EVENT).FindAll(p => p[19] is byte tag && tag == 180);
+            Assert.Equal(new[] { LocalIndex }, (byte[])Assert.Single(deaths)[18]);
+        }
+
         /// <summary>Reads a rotation the way the match handlers do: one byte, six more when it is below 4.</summary>
         private static Quaternion ReadRotation(byte[] packed)
         {

@@ -158,7 +158,7 @@ namespace Tests
         {
             Player player = Spawn();
             HoldStill(player);
-            TheRing ring = WorldTests.Ring(new[] { 4000f, 2000f, 1000f, 500f }, new[] { 1f, 1f, 1f, 1f }, 10f, wallRadius: 40f);
+            TheRing ring = WorldTests.Ring(new[] { 4000f, 2000f, 1000f, 500f }, new[] { 1f, 1f, 1f, 1f }, 10f);
             int deaths = 0;
             ring.AddOnRingDeathAction(() => deaths++);
             ring.transform.position = player.m_hip.transform.position + new Vector3(0f, 0f, 10f);

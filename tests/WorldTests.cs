@@ -170,16 +170,11 @@ namespace Tests
 
         // ---- J29 the ring ----
 
-        /// <summary>The ring as its prefab holds it: the white and blue circles, and the gate effect with
-        /// its pillar template (a wall facing the centre at the wall radius, with its cube, ground probe
-        /// and follower).</summary>
-        /// <summary>The start's ring, its wall that far from its centre, spawned with these sizes, speeds and
+        /// <summary>The start's ring (its walls on the blue zone's edge), spawned with these sizes, speeds and
         /// base time as the server handler spawns it.</summary>
-        internal static TheRing Ring(float[] sizes, float[] speeds, float baseTime, float wallRadius = 1000f)
+        internal static TheRing Ring(float[] sizes, float[] speeds, float baseTime)
         {
-            GameObject prefab = MatchPrefabs.Ring();
-            prefab.GetComponentInChildren<FollowTransform>().offset = new Vector3(0f, 0f, wallRadius);
-            var ring = Object.Instantiate(prefab).GetComponent<TheRing>();
+            var ring = Object.Instantiate(MatchPrefabs.Ring()).GetComponent<TheRing>();
             ring.ringSizes = sizes;
             ring.ringSpeeds = speeds;
             ring.SetBaseTime(baseTime);
