@@ -1,6 +1,6 @@
 // An offline training scene: the update managers, a ground, the local player from the player prefab
-// (its HasControl set, so it initialises itself as the local player) and a few weapons and ammo
-// lying in front of it.
+// (its HasControl set, so it initialises itself as the local player), a few weapons and ammo
+// lying in front of it and a car parked beside it.
 using UnityEngine;
 
 namespace Host
@@ -30,6 +30,7 @@ namespace Host
             LootDatabase loot = LootDatabase.Instance;
             Spawn(loot, LootPrefabs.Rifle, new Vector3(0f, 0.2f, 2f));
             Spawn(loot, LootPrefabs.RifleAmmo, new Vector3(1f, 0.2f, 2f));
+            Object.Instantiate(CarPrefab.Build(), new Vector3(-3f, 1f, 2.5f), Quaternion.identity);
         }
 
         /// <summary>Puts a loot item into the scene as a world pickup at rest.</summary>

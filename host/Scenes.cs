@@ -19,19 +19,24 @@ namespace Host
         {
             Databases.Register();
             GameResources.Register();
+            CarPrefab.Register();
             SceneManager.RegisterScene(0, MainMenu, MainMenuScene.Build);
             MatchScenes.Register();
             SceneManager.RegisterScene(SceneManager.sceneCountInBuildSettings, Sandbox, OfflineScene.Build);
         }
 
         /// <summary>The ground: a flat collider on the Map layer with its top at height 0, a blank
-        /// placeholder for the map's land (thick, so that a fast fall does not pass through it).</summary>
+        /// placeholder for the map's land (thick, so that a fast fall does not pass through it), and the
+        /// map's settings: its sea lies below the land (set before their Awake, as a scene file's are).</summary>
         public static GameObject Ground()
         {
             var ground = new GameObject("Ground");
+            ground.SetActive(false);
             ground.layer = LayerMask.NameToLayer("Map");
             ground.AddComponent<BoxCollider>().size = new Vector3(1000f, 10f, 1000f);
             ground.transform.position = new Vector3(0f, -5f, 0f);
+            ground.AddComponent<MapSettings>().waterHeight = -20f;
+            ground.SetActive(true);
             return ground;
         }
 

@@ -1,7 +1,8 @@
 // J11 player replication and J12 projectile sync in a match joined from the start's menu: what the
 // local player's client sends through the server handler, relayed by the test as the server would,
 // moves the remote player's copy; the server's player updates steer remote ragdolls; synced
-// projectile values go out to the server and come back to the watcher that registered for them.
+// projectile values go out to the server and come back to the watcher that registered for them; the
+// server's chunk spawns the match's car, its seat answer seats the local driver and the driving goes out.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -317,6 +318,56 @@ namespace Tests
             RelaySyncRequests();
 
             Assert.Equal(new object[] { 5f }, heard);
+            AssertNoErrors();
+        }
+
+        [Fact]
+        public void AChunkListingTheCarSpawnsItWhereItSaysAndTheDriverTheServerSeatsSendsItsDriving()
+        {
+            JoinMatch(() => { });
+            m_Errors.Clear();
+            // The local player's chunk: no players or loot, the match's car 0 at (4, 1, 3), unturned, its two seats empty.
+            Send(EventCode.ChunkSpawned, w =>
+            {
+                w.Write(LocalIndex);
+                w.Write((byte)0);
+                w.Write((ushort)0);
+                w.Write((ushort)1);
+                w.Write(0);
+                w.Write(100f);
+                w.Write(4f);
+                w.Write(1f);
+                w.Write(3f);
+                w.Write((byte)7);
+                w.Write((byte)255);
+                w.Write((byte)255);
+            });
+            Car car = Object.FindObjectOfType<Car>();
+            Assert.True(Vector3.Distance(new Vector3(4f, 1f, 3f), car.mainRig.position) < 0.01f, car.mainRig.position.ToString());
+
+            Send(EventCode.SeatAccept, w =>
+            {
+                w.Write(LocalIndex);
+                w.Write(0);
+                w.Write(0);
+                w.Write((byte)SeatAction.GetIn);
+                w.Write(4f);
+                w.Write(1f);
+                w.Write(3f);
+                w.Write((byte)7);
+            });
+            Assert.Equal(Player.localPlayer.transform, car.driverSeat.occupant);
+            Input.Hold(KeyCode.W);
+            Engine.RunSeconds(1f);
+            Input.Release(KeyCode.W);
+
+            using (var reader = new BinaryReader(new MemoryStream(Sent(CustomSubOpCodes.CarUpdate).Last())))
+            {
+                Assert.Equal(LocalIndex, reader.ReadByte());
+                Assert.Equal(4f, reader.ReadSingle(), 1);
+                reader.ReadSingle();
+                Assert.True(reader.ReadSingle() > 5f);
+            }
             AssertNoErrors();
         }
     }

@@ -1,7 +1,8 @@
 // J27 vehicles, on the offline player of the start and a car built as its prefab holds it: looking at
 // the driver's seat and pressing Interact seats the player, the vehicle keys drive and steer the car
 // on its hovering wheels, Interact again gets the player out at the seat's exit, and a car sinking
-// below the sea throws its driver out.
+// below the sea throws its driver out; the start's Sandbox car takes the player in from its input lines.
+using System.IO;
 using Host;
 using UnityEngine;
 using UnityEngine.Events;
@@ -194,6 +195,27 @@ namespace Tests
             Vector3 velocity = car.mainRig.velocity;
             Assert.True(Mathf.Abs(velocity.z) < 0.1f, velocity.ToString());
             Assert.True(velocity.y < -1f, velocity.ToString());
+            AssertNoExceptions();
+        }
+
+        [Fact]
+        public void TheSandboxCarBesideThePlayerTakesItInDrivesAndTurnsWithTheKeysAndLetsItOutBesideIt()
+        {
+            Program.Start(DataFolder);
+            Program.Run(new StringReader("Escape\nwait 30\nclick OK\nclick Sandbox\nwait 60\nhold A\nwait 110\nrelease A\nwait 30\nF\nwait 5\n"), new StringWriter());
+            Player player = Player.localPlayer;
+            Car car = Object.FindObjectOfType<Car>();
+            Seat seat = car.driverSeat;
+            Assert.Equal(player.transform, seat.occupant);
+            Vector3 parked = car.mainRig.position;
+
+            Program.Run(new StringReader("hold W\nhold D\nwait 120\nrelease D\nrelease W\nF\nwait 5\n"), new StringWriter());
+
+            Vector3 driven = car.mainRig.position - parked;
+            Assert.True(driven.z > 3f && driven.x > 0.2f, driven.ToString());
+            Assert.True(car.mainRig.transform.forward.x > 0.1f, car.mainRig.transform.forward.ToString());
+            Assert.False(player.m_sitting.isSeated);
+            Assert.True(Vector3.Distance(seat.exit.transform.position, player.m_hip.transform.position) < 0.5f, player.m_hip.transform.position.ToString());
             AssertNoExceptions();
         }
 

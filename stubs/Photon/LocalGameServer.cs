@@ -5,7 +5,7 @@
 // whose match began stays open when its last player leaves, for a rejoin), and the game's player-init
 // request, which it answers with the init event (player index, group index), and the match's
 // world-state request, which it answers with the PlayerJoined event of a match that has only that
-// player (at the origin, alive with full health, no loot or cars, a plain schedule of four rings,
+// player (at the origin, alive with full health, no loot, one car, a plain schedule of four rings,
 // endless lives, no kill goal, waiting for players). It does not run the match: no countdown, no other
 // players, no further events. Other operations are taken and not answered (kept for the host and
 // tests to read): the events of a running match come from whoever drives the client (the host or a
@@ -385,12 +385,17 @@ namespace ExitGames.Client.Photon
         private static readonly float[] RingSpeeds = { 1f, 1f, 2f, 2f };
         private const float RingBaseTime = 60f;
 
+        // The match's one car: car 0 of the car database at network index 0, its seats numbered in
+        // order, its damageable parts by name, at full health.
+        private const int CarSeats = 2;
+        private static readonly string[] CarParts = { "Body", "WheelFL", "WheelFR", "WheelRL", "WheelRR" };
+
         /// <summary>Answers the world-state request of an inited player with the PlayerJoined event, in the
         /// layout PhotonServerHandler.HandlePlayerJoin reads: the player's index, group, name and user id as
         /// sent at init; not spectating, at the origin with rotation 0, alive, on foot, full health, no car;
-        /// the match's players (only this one: no blessing, its gear, on foot, no weapon); no loot, no
-        /// vehicles; time of day 0; a plain schedule of four rings (sizes, speeds, base time); endless
-        /// lives, no kill goal; waiting for players.</summary>
+        /// the match's players (only this one: no blessing, its gear, on foot, no weapon); no loot; its one
+        /// car (CarSeats, CarParts; where it stands comes with a chunk); time of day 0; a plain schedule of
+        /// four rings (sizes, speeds, base time); endless lives, no kill goal; waiting for players.</summary>
         private static void SendWorldState(Session session)
         {
             if (session.Room == null || !session.Inited) return;
@@ -421,7 +426,18 @@ namespace ExitGames.Client.Photon
                 writer.Write(false);
                 writer.Write(0);
                 writer.Write(0);
+                writer.Write(1);
                 writer.Write(0);
+                writer.Write(0);
+                writer.Write(CarSeats);
+                for (int seat = 0; seat < CarSeats; seat++) writer.Write(seat);
+                writer.Write((byte)CarParts.Length);
+                for (int part = 0; part < CarParts.Length; part++)
+                {
+                    writer.Write((byte)part);
+                    writer.Write(100f);
+                    writer.Write(CarParts[part]);
+                }
                 writer.Write(0f);
                 writer.Write(0f);
                 writer.Write(RingBaseTime);
