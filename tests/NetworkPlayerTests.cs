@@ -355,7 +355,7 @@ namespace Tests
         {
             JoinMatch(() => { });
             m_Errors.Clear();
-            // The local player's chunk: no players or loot, the match's car 0 at (4, 1, 3), unturned, its two seats empty.
+            // The local player's chunk: no players or loot, the match's car 0 at (-4, 1, 3), unturned, its two seats empty.
             Send(EventCode.ChunkSpawned, w =>
             {
                 w.Write(LocalIndex);
@@ -364,7 +364,7 @@ namespace Tests
                 w.Write((ushort)1);
                 w.Write(0);
                 w.Write(100f);
-                w.Write(4f);
+                w.Write(-4f);
                 w.Write(1f);
                 w.Write(3f);
                 w.Write((byte)7);
@@ -372,7 +372,7 @@ namespace Tests
                 w.Write((byte)255);
             });
             Car car = Object.FindObjectOfType<Car>();
-            Assert.True(Vector3.Distance(new Vector3(4f, 1f, 3f), car.mainRig.position) < 0.01f, car.mainRig.position.ToString());
+            Assert.True(Vector3.Distance(new Vector3(-4f, 1f, 3f), car.mainRig.position) < 0.01f, car.mainRig.position.ToString());
 
             Send(EventCode.SeatAccept, w =>
             {
@@ -380,7 +380,7 @@ namespace Tests
                 w.Write(0);
                 w.Write(0);
                 w.Write((byte)SeatAction.GetIn);
-                w.Write(4f);
+                w.Write(-4f);
                 w.Write(1f);
                 w.Write(3f);
                 w.Write((byte)7);
@@ -393,7 +393,7 @@ namespace Tests
             using (var reader = new BinaryReader(new MemoryStream(Sent(CustomSubOpCodes.CarUpdate).Last())))
             {
                 Assert.Equal(LocalIndex, reader.ReadByte());
-                Assert.Equal(4f, reader.ReadSingle(), 1);
+                Assert.Equal(-4f, reader.ReadSingle(), 1);
                 reader.ReadSingle();
                 Assert.True(reader.ReadSingle() > 5f);
             }
