@@ -3,8 +3,9 @@
 // areas and the drag image), the in-game HUD ("GameUI": progress bar, kill feedback, key prompt, the
 // compass, the match HUD of GameUIHandler, which sits on the root beside InventoryUI: countdown,
 // players alive, ring progress, kill feed, weapons and ammo, placement; the team mates' name tags and
-// portraits) and the map (MapHandler and MapControl); and the world's marker pins (MarkerHandler), one
-// per map pin, that the match and offline scenes hold.
+// portraits), the map (MapHandler and MapControl) and, on the root, Escape's switch of the in-game menu
+// (InGameMenuTransitions); and the world's marker pins (MarkerHandler), one per map pin, that the match
+// and offline scenes hold.
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -35,6 +36,8 @@ namespace Host
             Ui.Add<TMPro.TMP_InputField>(chat.transform, "ChatInput");
 
             root.AddComponent<InterfaceSoundHandler>();
+            root.AddComponent<MenuTransitions>();
+            root.AddComponent<InGameMenuTransitions>();
             root.AddComponent<PickupManager>().m_Pickups = new System.Collections.Generic.List<Pickup>();
             var ui = root.AddComponent<InventoryUI>();
             Fields.Set(ui, "m_inventoryContent", Ui.Object(inventory, "InventoryContent").GetComponent<RectTransform>());

@@ -56,7 +56,6 @@ namespace Host
             GameObject menu = new GameObject("GameMenu");
             menu.AddComponent<MenuState>();
             var transitions = menu.AddComponent<MenuTransitions>();
-            menu.AddComponent<InGameMenuTransitions>();
             menu.AddComponent<HaxInput>();
             Transform canvas = Ui.Object(null, "Canvas").transform;
             GameObject escape = Ui.Object(canvas, "EscapePanel", false);

@@ -155,6 +155,7 @@ namespace Landfall.Network
             markers[i].active = true;
             markers[i].position = pos;
             markers[i].normal = normal;
+            markers[i].markerObject.gameObject.SetActive(true);
 
             markers[i].markerObject.GetComponentInChildren<TextMeshPro>().color = player.Colour;
             markers[i].color = player.Colour;
