@@ -202,8 +202,8 @@ namespace Host
         private static bool Usable(Selectable control) => control.IsActive() && control.IsInteractable();
 
         /// <summary>Prints the active scene, every active text element (name: text; parent/name where
-        /// the name is not unique), the gear each character wears, the world (WorldView) and the buttons
-        /// that can be clicked, in place of the screen.</summary>
+        /// the name is not unique), the team mates' health bars, the gear each character wears, the world
+        /// (WorldView) and the buttons that can be clicked, in place of the screen.</summary>
         private static void Show(TextWriter output)
         {
             output.WriteLine($"scene: {SceneManager.GetActiveScene().name}");
@@ -216,6 +216,12 @@ namespace Host
                 bool unique = texts.Count(t => t.element.name == element.name) == 1;
                 string name = unique || element.transform.parent == null ? element.name : element.transform.parent.name + "/" + element.name;
                 output.WriteLine($"{name}: {string.Join(" ", text.Split('\n', StringSplitOptions.RemoveEmptyEntries))}");
+            }
+            // The health bars that show a given player's health (the team mates' portraits): the name beside it and its fill.
+            foreach (HealthBarHandler health in UnityEngine.Object.FindObjectsOfType<HealthBarHandler>().Where(h => h.specificHP && h.bar != null))
+            {
+                string name = health.transform.parent?.GetComponentInChildren<TMP_Text>()?.text ?? health.name;
+                output.WriteLine($"{name} health bar: {Mathf.RoundToInt(health.bar.fillAmount * 100)} %");
             }
             foreach (var worn in UnityEngine.Object.FindObjectsOfType<Gear>().GroupBy(g => g.GetComponentInParent<CharacterGearHandler>()).Where(w => w.Key != null))
             {
