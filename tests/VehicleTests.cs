@@ -1,11 +1,10 @@
-// J27 vehicles, on the offline player of the start and a car built as its prefab holds it: looking at
+// J27 vehicles, on the offline player of the start and the start's car prefab: looking at
 // the driver's seat and pressing Interact seats the player, the vehicle keys drive and steer the car
 // on its hovering wheels, Interact again gets the player out at the seat's exit, and a car sinking
 // below the sea throws its driver out; the start's Sandbox car takes the player in from its input lines.
 using System.IO;
 using Host;
 using UnityEngine;
-using UnityEngine.Events;
 using Xunit;
 
 namespace Tests
@@ -18,64 +17,10 @@ namespace Tests
             MapSettings.currentWaterHeight = -20f;
         }
 
-        /// <summary>A car prefab: the body (its main rigidbody and chassis collider) with the car's
-        /// input, sounds and driving values, a driver's seat on the left with its exit beside it, and
-        /// four wheels that hover over the map by raycasts.</summary>
-        private static GameObject CarPrefab() => AssetScope.Of(() =>
-        {
-            var root = new GameObject("Car");
-            var body = root.AddComponent<Rigidbody>();
-            body.mass = 100f;
-            body.angularDrag = 2f;
-            root.AddComponent<BoxCollider>().size = new Vector3(2f, 0.6f, 4f);
-            var input = root.AddComponent<GenericInputHandler>();
-            var sounds = root.AddComponent<VehicleSoundHandler>();
-            sounds.m_movementLoopEvent = "event:/Vehicles/Drive";
-            sounds.skidLoopEvent = "event:/Vehicles/Skid";
-            sounds.brakeLoopEvent = "event:/Vehicles/Brake";
-            var car = root.AddComponent<Car>();
-            car.mainRig = body;
-            car.baseForce = 3f;
-            car.baseTorque = 1f;
-            car.sideDrag = 5f;
-            car.flatDrag = 0.01f;
-            car.flatDragExponent = 2f;
-            car.flatFlatDrag = 0.1f;
-            car.flatAngularDrag = 2f;
-            car.followVel = 0f;
-            car.antiGrav = 2f;
-            car.helpPerY = AnimationCurve.Constant(-1f, 1f, 1f);
-            car.additionalSideDragPerAngle = AnimationCurve.Constant(0f, 90f, 0f);
-
-            GameObject seatObject = AssetScope.Child(root.transform, "DriverSeat", new Vector3(-0.5f, 0.7f, 0f));
-            seatObject.AddComponent<BoxCollider>().size = new Vector3(0.7f, 0.8f, 0.7f);
-            var seat = seatObject.AddComponent<Seat>();
-            seat.inputHandler = input;
-            seat.inheritVelocityFromRig = body;
-            seat.enterSeatEvent = new UnityEvent();
-            seat.leaveSeatEvent = new UnityEvent();
-            AssetScope.Child(seatObject.transform, "Exit", new Vector3(-2f, 0f, 0f)).AddComponent<SeatExit>();
-
-            Transform wheels = AssetScope.Child(root.transform, "Wheels", Vector3.zero).transform;
-            foreach (Vector3 at in new[] { new Vector3(-1f, 0f, 1.5f), new Vector3(1f, 0f, 1.5f), new Vector3(-1f, 0f, -1.5f), new Vector3(1f, 0f, -1.5f) })
-            {
-                GameObject wheelObject = AssetScope.Child(wheels, "Wheel", at);
-                var hover = wheelObject.AddComponent<HoverRaycaster>();
-                hover.hoverMask = LayerMask.GetMask("Map");
-                hover.hoverCurve = AnimationCurve.Linear(0f, 1f, 2f, 0f);
-                hover.hoverForce = 7f;
-                hover.hoverDrag = 20f;
-                hover.rightWheel = at.x > 0f;
-                wheelObject.AddComponent<Wheel>().destroyParts = new ParticleSystem[0];
-                AssetScope.Child(wheelObject.transform, "Tire", Vector3.zero).AddComponent<SphereCollider>().radius = 0.4f;
-            }
-            return root;
-        });
-
         /// <summary>A car resting on its wheels in front of the player, facing the way the player looks.</summary>
         private static Car ParkedCar(Player player)
         {
-            Car car = Object.Instantiate(CarPrefab(), new Vector3(1f, 1f, 2.5f), Quaternion.identity).GetComponent<Car>();
+            Car car = Object.Instantiate(CarPrefab.Build(), new Vector3(1f, 1f, 2.5f), Quaternion.identity).GetComponent<Car>();
             Engine.RunSeconds(1f);
             return car;
         }
