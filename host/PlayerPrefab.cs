@@ -75,6 +75,8 @@ namespace Host
             root.AddComponent<SetRigidbodySettings>().maxAngular = 20f;
             root.AddComponent<RagdollHandler>();
             root.AddComponent<PhysicsEffects>();
+            // Puts time back to its normal pace as the player starts (the menu's intro slows it down).
+            root.AddComponent<TimeHandler>();
             root.AddComponent<PlayerSounds>();
             root.AddComponent<DamageEffects>();
 

@@ -202,7 +202,7 @@ namespace Tests
         public void TheSandboxCarBesideThePlayerTakesItInDrivesAndTurnsWithTheKeysAndLetsItOutBesideIt()
         {
             Program.Start(DataFolder);
-            Program.Run(new StringReader("Escape\nwait 30\nclick OK\nclick Sandbox\nwait 60\nhold A\nwait 110\nrelease A\nwait 30\nF\nwait 5\n"), new StringWriter());
+            Program.Run(new StringReader("Escape\nwait 30\nclick OK\nclick Sandbox\nwait 60\nhold A\nwait 36\nrelease A\nwait 30\nF\nwait 5\n"), new StringWriter());
             Player player = Player.localPlayer;
             Car car = Object.FindObjectOfType<Car>();
             Seat seat = car.driverSeat;
