@@ -31,16 +31,7 @@ namespace Tests
         {
             PhotonServerHandler handler = JoinMatch(() => { });
             GameObject matchPlayer = Player.localPlayer.gameObject;
-            // The local player is dead, killed by player 9 (unknown), spectating 254; no killer name, weapon 0, not the ring.
-            Send(EventCode.PlayerIsDead, w =>
-            {
-                w.Write(LocalIndex);
-                w.Write((byte)9);
-                w.Write((byte)254);
-                w.Write((byte)0);
-                w.Write(0);
-                w.Write(false);
-            });
+            DieToTheUnderworld();
             Engine.RunSeconds(5.9f);
             Assert.False(BossFightHandler.IN_BOSS_FIGHT);
             Engine.RunSeconds(0.2f);
@@ -89,15 +80,7 @@ namespace Tests
                 w.Write((byte)0);
                 foreach (float f in new[] { 300f, 0f, -200f, 1000f }) w.Write(f);
             });
-            Send(EventCode.PlayerIsDead, w =>
-            {
-                w.Write(LocalIndex);
-                w.Write((byte)9);
-                w.Write((byte)254);
-                w.Write((byte)0);
-                w.Write(0);
-                w.Write(false);
-            });
+            DieToTheUnderworld();
 
             Engine.RunSeconds(7f);
 
@@ -108,6 +91,18 @@ namespace Tests
             Assert.True(Vector3.Distance(new Vector3(300f, player.y, -200f), player) < 15f, player.ToString());
             Assert.True(Vector3.Distance(boss, player) < 15f, boss + " " + player);
         }
+
+        /// <summary>The local player is dead, killed by player 9 (unknown), spectating 254 (the underworld
+        /// fight); no killer name, weapon 0, not the ring.</summary>
+        private static void DieToTheUnderworld() => Send(EventCode.PlayerIsDead, w =>
+        {
+            w.Write(LocalIndex);
+            w.Write((byte)9);
+            w.Write((byte)254);
+            w.Write((byte)0);
+            w.Write(0);
+            w.Write(false);
+        });
 
         private static List<byte[]> BossResults() => LocalGameServer.Taken((byte)OperationCode.RPCCall)
             .Where(p => (byte)p[ParameterCode.SubOpCode] == CustomSubOpCodes.SendBossResult)
