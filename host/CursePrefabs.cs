@@ -1,6 +1,6 @@
 // The curses and blessings the "CurseDatabase" numbers (in the README's order), the blessing items of
-// the loot table that hold them, and the altar of the Battle Royale scene (with the mode's spawn hook
-// that the knowledge blessing follows), with blank art. Each curse or blessing is a prefab with its
+// the loot table that hold them, and the altar of the Battle Royale scene (a block to walk up to and
+// use), with blank art. Each curse or blessing is a prefab with its
 // Curse (a blessing that is not one rides on a Blessing_Object) and the parts and serialized fields
 // its code reads; the blessings that sync their effect (dash, flicker, weapon charge-up) get their
 // ProjectileSyncWatcher from an AddProjectileSyncerToParent child.
@@ -71,15 +71,13 @@ namespace Host
             return loot;
         });
 
-        /// <summary>The altar, 5 m ahead of the spawn and 3 m to its right: a block to walk up to and use (F), and the
-        /// mode's spawn hook that the knowledge blessing follows.</summary>
+        /// <summary>The altar, 5 m ahead of the spawn and 3 m to its right: a block to walk up to and use (F).</summary>
         public static void BuildAltar()
         {
             var altar = new GameObject("Altar");
             altar.transform.position = new Vector3(3f, 1f, 5f);
             altar.AddComponent<BoxCollider>().size = new Vector3(1f, 2f, 1f);
             altar.AddComponent<Altar>();
-            new GameObject("SpawnPlayerAction").AddComponent<GM_SpawnPlayerAction>();
         }
 
         private static T Curse<T>(string curseName, float cooldown = 1f) where T : Curse

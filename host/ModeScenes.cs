@@ -1,7 +1,8 @@
 // What the round modes' scenes hold besides the match's own objects (MatchScenes), with blank art: in
 // each of them (Bomb "TABG_CS", the Brawl arenas, "Deception_Network") the round timer the server's
-// states set (GM_Timer, shown on RoundTimer), the team scoreboard that Q shows and the hooks of those
-// states (GM_*: a text each, ROUND WON, MATCH LOST, ...); in the bomb scene the money (GM_Money on
+// states set (GM_Timer, shown on RoundTimer), the team scoreboard that Q shows, the hooks of those
+// states (GM_*: a text each, ROUND WON, MATCH LOST, ...; an outcome text replaces the one before it) and
+// of the spawns (the local player's knife, the head's multiplier, ammo with each rifle); in the bomb scene the money (GM_Money on
 // MoneyText), the buy menu that B opens (a buy button for the rifle) and a bomb site 8 m in front of
 // the spawn; in the Brawl arenas the team points (GM_PointCounter on BluePoints / RedPoints and the
 // round board), the team and solo walls, the two teams' spawn houses with the doors the server opens,
@@ -25,6 +26,7 @@ namespace Host
             Ui.Plain(null, "Timer").AddComponent<GM_Timer>().testsToUpdate.Add(Ui.Text(hud, "RoundTimer"));
             BuildScoreboard(hud);
             BuildHooks(hud, scene == "TABG_CS");
+            BuildSpawnHooks();
             if (scene == "TABG_CS") BuildBomb(hud);
             if (brawl) BuildBrawl(hud);
         }
@@ -56,29 +58,51 @@ namespace Host
         }
 
         /// <summary>The hooks the server's states fire (GM_*): each switches on a text that names what
-        /// happened; the custom events are the lobby's and, in the bomb scene, the plant's.</summary>
+        /// happened (an outcome, a round's or the match's, hides the outcome before it); the custom events
+        /// are the lobby's and, in the bomb scene, the plant's.</summary>
         private static void BuildHooks(Transform hud, bool bomb)
         {
             GameObject hooks = Ui.Plain(null, "Hooks");
+            var outcomes = new List<GameObject>();
             hooks.AddComponent<GM_RoundStart>().unityEvent = Shows(hud, "RoundStart", "NEW ROUND");
             hooks.AddComponent<GM_ActionStart>().unityEvent = Shows(hud, "ActionStart", "ROUND STARTED");
-            hooks.AddComponent<GM_WinRound>().unityEvent = Shows(hud, "RoundWon", "ROUND WON");
-            hooks.AddComponent<GM_LoseRound>().unityEvent = Shows(hud, "RoundLost", "ROUND LOST");
-            hooks.AddComponent<GM_WinGame>().unityEvent = Shows(hud, "MatchWon", "MATCH WON");
-            hooks.AddComponent<GM_LoseGame>().unityEvent = Shows(hud, "MatchLost", "MATCH LOST");
+            hooks.AddComponent<GM_WinRound>().unityEvent = Shows(hud, "RoundWon", "ROUND WON", outcomes);
+            hooks.AddComponent<GM_LoseRound>().unityEvent = Shows(hud, "RoundLost", "ROUND LOST", outcomes);
+            hooks.AddComponent<GM_WinGame>().unityEvent = Shows(hud, "MatchWon", "MATCH WON", outcomes);
+            hooks.AddComponent<GM_LoseGame>().unityEvent = Shows(hud, "MatchLost", "MATCH LOST", outcomes);
             var custom = new List<GM_CustomEventInstance> { new GM_CustomEventInstance { eventTag = "EnterLobby", unityEvent = Shows(hud, "Lobby", "IN THE LOBBY") } };
             if (bomb) custom.Add(new GM_CustomEventInstance { eventTag = "Plant", unityEvent = Shows(hud, "Planted", "BOMB PLANTED") });
             hooks.AddComponent<GM_CustomEvent>().events = custom.ToArray();
         }
 
-        /// <summary>An event that switches on a hidden text.</summary>
-        private static UnityEvent Shows(Transform hud, string name, string text)
+        /// <summary>An event that switches on a hidden text; one of a group (replaces) first hides the group's others.</summary>
+        private static UnityEvent Shows(Transform hud, string name, string text, List<GameObject> replaces = null)
         {
             GameObject label = Ui.Text(hud, name, text).gameObject;
             label.SetActive(false);
+            replaces?.Add(label);
             var shows = new UnityEvent();
-            shows.AddListener(() => label.SetActive(true));
+            shows.AddListener(() =>
+            {
+                replaces?.ForEach(other => other.SetActive(false));
+                label.SetActive(true);
+            });
             return shows;
+        }
+
+        /// <summary>The spawns' hooks: the local player's loadout (a knife), the head's multiplier on each
+        /// player, and the spawned guns' hooks beside the GM_SpawnWeaponAction that fires them (60 rounds of
+        /// ammo with each rifle).</summary>
+        private static void BuildSpawnHooks()
+        {
+            LootDatabase loot = LootDatabase.Instance;
+            GameObject players = Ui.Plain(null, "PlayerSpawnHooks");
+            players.AddComponent<GM_PlayerSpawnWithItems>().items = new[] { new Loot { loot = loot.GetDataEntry(LootPrefabs.Knife).pickup.gameObject, quanitity = 1 } };
+            players.AddComponent<GM_BodyPartMultiplier>().headMultiplier = 3f;
+            GameObject guns = Ui.Plain(null, "WeaponSpawnHooks");
+            guns.AddComponent<GM_SpawnWeaponAction>();
+            GameObject rifle = loot.GetDataEntry(LootPrefabs.Rifle).pickup.gameObject;
+            guns.AddComponent<GM_GiveAmmoForWeapon>().ammoPresets = new[] { new WeaponAmmoPreset { weapon = rifle, ammo = 60 } };
         }
 
         private static void BuildBomb(Transform hud)

@@ -28,7 +28,8 @@ public class Blessing_Knowledge : Curse
         {
             return;
         }
-        GM_SpawnPlayerAction.instance.spawnPlayerAction -= SpawnPlayer;
+        if ((bool)GM_SpawnPlayerAction.instance)
+            GM_SpawnPlayerAction.instance.spawnPlayerAction -= SpawnPlayer;
         for (int i = 0; i < spawnedObjs.Count; i++)
         {
             if (spawnedObjs[i])

@@ -17,12 +17,12 @@ public class GM_GiveAmmoForWeapon : MonoBehaviour
             Gun component = ammoPresets[i].weapon.GetComponent<Gun>();
             if (component)
             {
-                HoldableObject component2 = component.gameObject.GetComponent<HoldableObject>();
+                HoldableObject component2 = ob.GetComponent<HoldableObject>();
                 if (component2 && component2.holder.GetComponent<Player>() == Player.localPlayer && component.m_ammoType)
                 {
                     GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(component.m_ammoType);
                     gameObject.GetComponent<Pickup>().m_quanitity = ammoPresets[i].ammo;
-                    Player.localPlayer.m_interactionHandler.PickUp(gameObject.GetComponent<Pickup>(), false, Pickup.EquipSlots.None, -1);
+                    Player.localPlayer.m_interactionHandler.PickUp(gameObject.GetComponent<Pickup>(), true, Pickup.EquipSlots.None, -1);
                 }
             }
         }

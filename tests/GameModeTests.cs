@@ -183,6 +183,34 @@ namespace Tests
         }
 
         [Fact]
+        public void ABombMatchsPlayerSpawnsHoldingTheScenesLoadoutWithTheScenesHeadMultiplier()
+        {
+            JoinMatch(() => { }, GameMode.Bomb);
+
+            Player player = Player.localPlayer;
+            Assert.Equal(LootPrefabs.Knife, player.GetComponent<Holding>().heldObject.GetComponent<Pickup>().m_itemIndex);
+            Assert.Equal(3f, player.headDamagable.multiplier);
+        }
+
+        [Fact]
+        public void ARifleTheServerHandsTheLocalPlayerInABombMatchComesWithTheScenesAmmo()
+        {
+            JoinMatch(() => { }, GameMode.Bomb);
+
+            Send(EventCode.WeaponPickup, w =>
+            {
+                w.Write(LocalIndex);
+                w.Write(100);
+                w.Write(LootPrefabs.Rifle);
+                w.Write(1);
+                w.Write((byte)1);
+            });
+            Engine.RunFrame();
+
+            Assert.Equal(60, Player.localPlayer.m_inventory.HowManyExistsInInventoryOfType(LootPrefabs.RifleAmmo));
+        }
+
+        [Fact]
         public void TheUiTogglerHidesObjectsWithADisabledKeyAndRunsTheCustomOnes()
         {
             Make<GM_UI_Toggler>("Toggler").KeysToDisable = new[] { "Ring", "Map" };
