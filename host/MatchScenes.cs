@@ -4,9 +4,10 @@
 // the player prefab it spawns players from, the drop pickups its Awake reads and the prefabs and
 // material its events use (MatchPrefabs: ring, drop vehicle, spell drop, planted bomb, blast, spectator screen)
 // (its Awake takes over the connector's client and creates the ClientGameHandler and the update
-// queue; its Start asks the server for the world state), the mode's player-spawn hook that the spawn
-// hooks and the knowledge blessing follow (GM_SpawnPlayerAction), the player actions' edge keeper (HaxInput),
-// the world's marker pins (MarkerHandler, found by the client's game handler) and the in-game menu:
+// queue; its Start asks the server for the world state), the players' spawn hook that the round
+// modes' spawn hooks and the knowledge blessing follow (GM_SpawnPlayerAction), the player actions'
+// edge keeper (HaxInput), the world's marker pins (MarkerHandler, found by the client's game handler)
+// and the in-game menu:
 // Escape opens the escape screen (Resume, Options, Leave, which leaves the match for the menu). The
 // players (with the HUD on the local player's InventoryUI) and the loot come from the server's events;
 // the world itself is not part of these scenes: a flat ground where the server's join places the

@@ -1,10 +1,10 @@
 // What the round modes' scenes hold besides the match's own objects (MatchScenes), with blank art: in
 // each of them (Bomb "TABG_CS", the Brawl arenas, "Deception_Network") the round timer the server's
 // states set (GM_Timer, shown on RoundTimer), the team scoreboard that Q shows, the hooks of those
-// states (GM_*: a text each, ROUND WON, MATCH LOST, ...; an outcome text replaces the one before it) and
-// of the spawns (the local player's knife, the head's multiplier, ammo with each rifle); in the bomb scene the money (GM_Money on
-// MoneyText), the buy menu that B opens (a buy button for the rifle) and a bomb site 8 m in front of
-// the spawn; in the Brawl arenas the team points (GM_PointCounter on BluePoints / RedPoints and the
+// states (GM_*: a text each, ROUND WON, MATCH LOST, ...; an outcome text replaces the one before it)
+// and of the spawns (the local player's knife, the head's multiplier, ammo with each rifle); in the
+// bomb scene the money (GM_Money on MoneyText), the buy menu that B opens (a buy button for the
+// rifle) and a bomb site 8 m in front of the spawn; in the Brawl arenas the team points (GM_PointCounter on BluePoints / RedPoints and the
 // round board), the team and solo walls, the two teams' spawn houses with the doors the server opens,
 // and the podium with the battle camera that the end of the match goes to.
 using System.Collections.Generic;
