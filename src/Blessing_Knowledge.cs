@@ -28,8 +28,7 @@ public class Blessing_Knowledge : Curse
         {
             return;
         }
-        if ((bool)GM_SpawnPlayerAction.instance)
-            GM_SpawnPlayerAction.instance.spawnPlayerAction -= SpawnPlayer;
+        GM_SpawnPlayerAction.instance.spawnPlayerAction -= SpawnPlayer;
         for (int i = 0; i < spawnedObjs.Count; i++)
         {
             if (spawnedObjs[i])
