@@ -75,7 +75,12 @@ namespace Host
             return Enum.TryParse(name, true, out key) && Enum.GetNames(typeof(KeyCode)).Contains(name, StringComparer.OrdinalIgnoreCase);
         }
 
-        /// <summary>Sets the mouse axes to the line's numbers for one frame, runs it and sets them back to 0.</summary>
+        /// <summary>The pixels the pointer moves for one unit of the mouse axes (the engine's mouse axes
+        /// give the pointer's move times their sensitivity, 0.1).</summary>
+        private const float PixelsPerUnit = 10f;
+
+        /// <summary>Sets the mouse axes to the line's numbers for one frame, runs it and sets them back to 0;
+        /// the mouse's two axes move the pointer too, within the screen.</summary>
         private static void Move(string line, TextWriter output, params string[] axes)
         {
             string[] values = line.Split(' ', StringSplitOptions.RemoveEmptyEntries).Skip(1).ToArray();
@@ -89,6 +94,11 @@ namespace Host
                 }
             }
             for (int i = 0; i < axes.Length; i++) Input.SetAxis(axes[i], amounts[i]);
+            if (axes.Length == 2)
+            {
+                Vector3 to = Input.mousePosition + new Vector3(amounts[0], amounts[1], 0f) * PixelsPerUnit;
+                Input.mousePosition = new Vector3(Mathf.Clamp(to.x, 0f, Screen.width), Mathf.Clamp(to.y, 0f, Screen.height), 0f);
+            }
             Engine.RunFrame();
             foreach (string axis in axes) Input.SetAxis(axis, 0f);
         }

@@ -23,7 +23,6 @@ namespace Host
         {
             var root = new GameObject(name);
             var hasControl = root.AddComponent<HasControl>();
-            hasControl.objectsToRemove = new GameObject[0];
             hasControl.hasControl = control;
             hasControl.isDummy = !control;
             var player = root.AddComponent<Player>();
@@ -37,6 +36,7 @@ namespace Host
             BuildCameraRig(root.transform, body);
             BuildEffects(root.transform);
             BuildBlessingsMenu(root.transform);
+            hasControl.objectsToRemove = new[] { BuildHealingMinigame(root.transform) };
             BuildCurseVisual(root.transform);
             AssetScope.Child(model, "Eyes").AddComponent<Eyes>();
             var swapper = root.AddComponent<PlayerMaterialSwapper>();
@@ -300,7 +300,8 @@ namespace Host
         }
 
         /// <summary>The altar menu (blessings, cleansing, team revive): its first child is the
-        /// panel that opens; the menus under it fill in from the network player when shown.</summary>
+        /// panel that opens, with the button that closes it; the menus under it fill in from the
+        /// network player when shown.</summary>
         private static void BuildBlessingsMenu(Transform root)
         {
             Transform menuRoot = Ui.Object(root, "BlessingsMenu").transform;
@@ -318,6 +319,12 @@ namespace Host
             menu.reviveObject = Ui.Object(panel, "Revive");
             var revive = menu.reviveObject.AddComponent<RessurcetPlayerMenuUI>();
             Fields.Set(revive, "m_Grid", Ui.Object(menu.reviveObject.transform, "Grid").transform);
+            // The cell both pages copy into their grid, one for each curse or dead team mate: a button (an
+            // asset of its own) showing the name.
+            GameObject cell = Ui.Button(null, "Cell", "").gameObject;
+            Fields.Set(cleanse, "m_cell", cell);
+            Fields.Set(revive, "m_cell", cell);
+            MenuButton(panel, "Close", menu.Close);
             var hover = Ui.Add<BlessingStatsHover>(panel, "StatsHover");
             hover.lineTemplate = Ui.Text(hover.transform, "Line");
             menu.blessingStatsHover = hover;
@@ -352,6 +359,38 @@ namespace Host
             Ui.Image(Ui.Object(cell.transform, "Ball").transform, "BGRID");
             Ui.Text(cell.transform, "Rarity");
             Ui.Text(cell.transform, "BlessingName");
+        }
+
+        /// <summary>The bandage mini-game that H opens, the local player's only (a player without control
+        /// removes it): its first child is the canvas, whose centre is the screen's (1920 x 1080); on it the
+        /// bandaged arm with three bobos 150 pixels below the centre and 200 apart, the hand that follows the
+        /// pointer with the cross it holds, and the cross a click leaves on a bobo.</summary>
+        private static GameObject BuildHealingMinigame(Transform root)
+        {
+            GameObject game = Ui.Object(root, "HealingMinigame");
+            var minigame = game.AddComponent<Minigame_Healing>();
+            GameObject canvas = Ui.Object(game.transform, "Canvas");
+            canvas.AddComponent<Canvas>();
+            canvas.transform.localPosition = new Vector3(960f, 540f, 0f);
+            Transform bandage = Ui.Object(canvas.transform, "Bandage").transform;
+            bandage.gameObject.AddComponent<ScaleShake>();
+            Transform arm = Ui.Object(bandage, "Arm").transform;
+            arm.localPosition = new Vector3(0f, -150f, 0f);
+            // The arm's play-out leaves it in place: nothing plays it in again at the next session.
+            arm.gameObject.AddComponent<CurveAnimation>().animationType = CurveAnimationType.Position;
+            minigame.bobos = new Transform[3];
+            for (int i = 0; i < 3; i++)
+            {
+                minigame.bobos[i] = Ui.Image(arm, "Bobo" + i).transform;
+                minigame.bobos[i].localPosition = new Vector3(-200f + 200f * i, 0f, 0f);
+                minigame.bobos[i].gameObject.AddComponent<CurveAnimation>();
+            }
+            Transform hand = Ui.Object(bandage, "Hand").transform;
+            minigame.heldCross = Ui.Image(hand, "HeldCross").gameObject;
+            minigame.heldCross.AddComponent<CurveAnimation>();
+            minigame.cross = Ui.Image(bandage, "Cross").gameObject;
+            minigame.cross.SetActive(false);
+            return game;
         }
 
         /// <summary>The banner that names a curse or blessing as the local player gets it, with its

@@ -124,5 +124,56 @@ namespace Tests
             Assert.Equal(new byte[] { LocalIndex, 2, (byte)CurseDatabase.Instance.GetBlessingIndex(offered) }, request);
             Assert.Equal(0, Player.localPlayer.m_inventory.GetCountOfSoulsInInventory());
         }
+
+        /// <summary>Clicks the start's active button of that name, or the one showing that text, and runs a frame.</summary>
+        private static void ClickLine(string name)
+        {
+            Host.Commands.Execute("click " + name, System.IO.TextWriter.Null);
+            Engine.RunFrame();
+        }
+
+        [Fact]
+        public void AtTheAltarCleanseListsTheCurseAndReviveTheDeadMateTheClickAsksForAndCloseLeavesTheMenu()
+        {
+            JoinMatch(() => { });
+            OtherPlayerJoins(7, LocalIndex, "Bob");
+            Player.localPlayer.GetComponent<Landfall.Network.NetworkPlayer>().AddCurse(5);
+            Send(EventCode.WeaponPickup, w =>
+            {
+                w.Write(LocalIndex);
+                w.Write(100);
+                w.Write(LootPrefabs.Soul);
+                w.Write(4);
+                w.Write((byte)0);
+            });
+            Send(EventCode.PlayerIsDead, w =>
+            {
+                w.Write((byte)7);
+                w.Write((byte)255);
+                w.Write((byte)255);
+                w.Write((byte)0);
+                w.Write(0);
+                w.Write(false);
+            });
+            Altar altar = Object.FindObjectOfType<Altar>();
+
+            altar.Interact();
+            ClickLine("Cleanse");
+            ClickLine("No jump");
+            Assert.False(BlessingsMenu.IsOpen);
+            Assert.Equal(new byte[] { LocalIndex, 5 }, Assert.Single(Sent(CustomSubOpCodes.RemoveCurse)));
+
+            altar.Interact();
+            ClickLine("Revive");
+            ClickLine("Bob");
+            Assert.False(BlessingsMenu.IsOpen);
+            Assert.Equal(new byte[] { 0, 0, 0, 0, 7 }, Assert.Single(Sent(CustomSubOpCodes.RespawnTeamMate)));
+
+            altar.Interact();
+            Assert.True(Player.IsInterface());
+            ClickLine("Close");
+            Assert.False(BlessingsMenu.IsOpen);
+            Assert.False(Player.IsInterface());
+        }
     }
 }

@@ -97,7 +97,6 @@ namespace UnityEngine
             QuitRequested = false;
             BuildingAssets = false;
             Time.Reset();
-            Input.Reset();
             PlayerPrefs.Reset();
             Resources.Reset();
             SceneManagement.SceneManager.Reset();
@@ -105,6 +104,7 @@ namespace UnityEngine
             RenderSettings.Reset();
             QualitySettings.Reset();
             Screen.Reset();
+            Input.Reset();
             Cursor.Reset();
             Contacts.Reset();
         }

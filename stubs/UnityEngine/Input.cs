@@ -11,8 +11,10 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> s_ReleaseAfterFrame = new HashSet<KeyCode>();
         private static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
 
-        /// <summary>The pointer position in screen pixels; the host may move it.</summary>
-        public static Vector3 mousePosition { get; set; }
+        /// <summary>The pointer position in screen pixels, at first the screen's centre; the host may move it.</summary>
+        public static Vector3 mousePosition { get; set; } = ScreenCentre;
+
+        private static Vector3 ScreenCentre => new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
 
         public static Vector2 mouseScrollDelta => new Vector2(0f, GetAxis("Mouse ScrollWheel"));
 
@@ -51,7 +53,7 @@ namespace UnityEngine
             s_HeldLastFrame.Clear();
             s_ReleaseAfterFrame.Clear();
             s_Axes.Clear();
-            mousePosition = Vector3.zero;
+            mousePosition = ScreenCentre;
         }
 
         // ---- what the code reads ----
