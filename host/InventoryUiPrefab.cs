@@ -3,9 +3,9 @@
 // areas and the drag image), the in-game HUD ("GameUI": progress bar, kill feedback, key prompt, the
 // compass, the match HUD of GameUIHandler, which sits on the root beside InventoryUI: countdown,
 // players alive, ring progress, kill feed, weapons and ammo, placement; the team mates' name tags and
-// portraits), the map (MapHandler and MapControl) and, on the root, Escape's switch of the in-game menu
-// (InGameMenuTransitions); and the world's marker pins (MarkerHandler), one per map pin, that the match
-// and offline scenes hold.
+// portraits), the map (MapHandler and MapControl), the bandage mini-game (Minigame_Healing) and, on the
+// root, Escape's switch of the in-game menu (InGameMenuTransitions); and the world's marker pins
+// (MarkerHandler), one per map pin, that the match and offline scenes hold.
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -74,6 +74,7 @@ namespace Host
             BuildMatchHud(root, game, killFeedback);
             TeamHud(game);
             Map(root.transform);
+            HealingMinigame(root.transform);
             ui.m_keyPrompt = Ui.Text(game, "KeyPrompt");
             ui.gameUIReal = game.gameObject;
             Fields.Set(ui, "m_lockedOutScreen", LockedOutScreen());
@@ -283,6 +284,37 @@ namespace Host
             var control = mapObject.AddComponent<MapControl>();
             control.xScale = 100f;
             control.yScale = 50f;
+        }
+
+        /// <summary>The bandage mini-game that H opens: its first child is the canvas, whose centre is the
+        /// screen's (1920 x 1080); on it the bandaged arm with three bobos 150 pixels below the centre and 200
+        /// apart, the hand that follows the pointer with the cross it holds, and the cross a click leaves on a
+        /// bobo.</summary>
+        private static void HealingMinigame(Transform root)
+        {
+            GameObject game = Ui.Object(root, "HealingMinigame");
+            var minigame = game.AddComponent<Minigame_Healing>();
+            GameObject canvas = Ui.Object(game.transform, "Canvas");
+            canvas.AddComponent<Canvas>();
+            canvas.transform.localPosition = new Vector3(960f, 540f, 0f);
+            Transform bandage = Ui.Object(canvas.transform, "Bandage").transform;
+            bandage.gameObject.AddComponent<ScaleShake>();
+            Transform arm = Ui.Object(bandage, "Arm").transform;
+            arm.localPosition = new Vector3(0f, -150f, 0f);
+            // The arm's play-out leaves it in place: nothing plays it in again at the next session.
+            arm.gameObject.AddComponent<CurveAnimation>().animationType = CurveAnimationType.Position;
+            minigame.bobos = new Transform[3];
+            for (int i = 0; i < 3; i++)
+            {
+                minigame.bobos[i] = Ui.Image(arm, "Bobo" + i).transform;
+                minigame.bobos[i].localPosition = new Vector3(-200f + 200f * i, 0f, 0f);
+                minigame.bobos[i].gameObject.AddComponent<CurveAnimation>();
+            }
+            Transform hand = Ui.Object(bandage, "Hand").transform;
+            minigame.heldCross = Ui.Image(hand, "HeldCross").gameObject;
+            minigame.heldCross.AddComponent<CurveAnimation>();
+            minigame.cross = Ui.Image(bandage, "Cross").gameObject;
+            minigame.cross.SetActive(false);
         }
 
         /// <summary>The marker pins in the world (E places the local player's where the view points) with

@@ -23,6 +23,7 @@ namespace Host
         {
             var root = new GameObject(name);
             var hasControl = root.AddComponent<HasControl>();
+            hasControl.objectsToRemove = new GameObject[0];
             hasControl.hasControl = control;
             hasControl.isDummy = !control;
             var player = root.AddComponent<Player>();
@@ -36,7 +37,6 @@ namespace Host
             BuildCameraRig(root.transform, body);
             BuildEffects(root.transform);
             BuildBlessingsMenu(root.transform);
-            hasControl.objectsToRemove = new[] { BuildHealingMinigame(root.transform) };
             BuildCurseVisual(root.transform);
             AssetScope.Child(model, "Eyes").AddComponent<Eyes>();
             var swapper = root.AddComponent<PlayerMaterialSwapper>();
@@ -359,38 +359,6 @@ namespace Host
             Ui.Image(Ui.Object(cell.transform, "Ball").transform, "BGRID");
             Ui.Text(cell.transform, "Rarity");
             Ui.Text(cell.transform, "BlessingName");
-        }
-
-        /// <summary>The bandage mini-game that H opens, the local player's only (a player without control
-        /// removes it): its first child is the canvas, whose centre is the screen's (1920 x 1080); on it the
-        /// bandaged arm with three bobos 150 pixels below the centre and 200 apart, the hand that follows the
-        /// pointer with the cross it holds, and the cross a click leaves on a bobo.</summary>
-        private static GameObject BuildHealingMinigame(Transform root)
-        {
-            GameObject game = Ui.Object(root, "HealingMinigame");
-            var minigame = game.AddComponent<Minigame_Healing>();
-            GameObject canvas = Ui.Object(game.transform, "Canvas");
-            canvas.AddComponent<Canvas>();
-            canvas.transform.localPosition = new Vector3(960f, 540f, 0f);
-            Transform bandage = Ui.Object(canvas.transform, "Bandage").transform;
-            bandage.gameObject.AddComponent<ScaleShake>();
-            Transform arm = Ui.Object(bandage, "Arm").transform;
-            arm.localPosition = new Vector3(0f, -150f, 0f);
-            // The arm's play-out leaves it in place: nothing plays it in again at the next session.
-            arm.gameObject.AddComponent<CurveAnimation>().animationType = CurveAnimationType.Position;
-            minigame.bobos = new Transform[3];
-            for (int i = 0; i < 3; i++)
-            {
-                minigame.bobos[i] = Ui.Image(arm, "Bobo" + i).transform;
-                minigame.bobos[i].localPosition = new Vector3(-200f + 200f * i, 0f, 0f);
-                minigame.bobos[i].gameObject.AddComponent<CurveAnimation>();
-            }
-            Transform hand = Ui.Object(bandage, "Hand").transform;
-            minigame.heldCross = Ui.Image(hand, "HeldCross").gameObject;
-            minigame.heldCross.AddComponent<CurveAnimation>();
-            minigame.cross = Ui.Image(bandage, "Cross").gameObject;
-            minigame.cross.SetActive(false);
-            return game;
         }
 
         /// <summary>The banner that names a curse or blessing as the local player gets it, with its
