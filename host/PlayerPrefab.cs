@@ -300,7 +300,8 @@ namespace Host
         }
 
         /// <summary>The altar menu (blessings, cleansing, team revive): its first child is the
-        /// panel that opens; the menus under it fill in from the network player when shown.</summary>
+        /// panel that opens, with the button that closes it; the menus under it fill in from the
+        /// network player when shown.</summary>
         private static void BuildBlessingsMenu(Transform root)
         {
             Transform menuRoot = Ui.Object(root, "BlessingsMenu").transform;
@@ -318,6 +319,12 @@ namespace Host
             menu.reviveObject = Ui.Object(panel, "Revive");
             var revive = menu.reviveObject.AddComponent<RessurcetPlayerMenuUI>();
             Fields.Set(revive, "m_Grid", Ui.Object(menu.reviveObject.transform, "Grid").transform);
+            // The cell both pages copy into their grid, one for each curse or dead team mate: a button (an
+            // asset of its own) showing the name.
+            GameObject cell = Ui.Button(null, "Cell", "").gameObject;
+            Fields.Set(cleanse, "m_cell", cell);
+            Fields.Set(revive, "m_cell", cell);
+            MenuButton(panel, "Close", menu.Close);
             var hover = Ui.Add<BlessingStatsHover>(panel, "StatsHover");
             hover.lineTemplate = Ui.Text(hover.transform, "Line");
             menu.blessingStatsHover = hover;
