@@ -33,6 +33,7 @@ namespace Host
             var items = new Dictionary<int, ItemDataEntry>();
             List<GameObject> loot = LootPrefabs.Build();
             loot.AddRange(CursePrefabs.BlessingLoot(blessings, loot.Count));
+            loot.AddRange(LootPrefabs.AfterBlessings());
             for (int i = 0; i < loot.Count; i++)
             {
                 items.Add(i, new ItemDataEntry(loot[i], Blank(loot[i].name), Blank(loot[i].name), new ReviewData()));

@@ -14,6 +14,10 @@ namespace Host
         public const int Knife = 4;
         public const int Soul = 5;
         public const int Bomb = 6;
+        // After the blessing items (7 to 22: GameResources appends AfterBlessings() to them).
+        public const int Sight = 23;
+        public const int NailGun = 24;
+        public const int Nails = 25;
 
         /// <summary>The loot table in index order.</summary>
         public static List<GameObject> Build() => AssetScope.Of(() =>
@@ -29,6 +33,36 @@ namespace Host
             loot.Add(Carried("Bomb", Bomb, Pickup.WeaponType.OtherConsumable));
             return loot;
         });
+
+        /// <summary>The loot items that follow the blessing items, from Sight on: the rifle's sight, and the
+        /// nail gun with its nails.</summary>
+        public static List<GameObject> AfterBlessings() => AssetScope.Of(() =>
+        {
+            GameObject nails = Ammo("Nails", Nails, 20);
+            GameObject nailGun = Gun("Nail Gun", NailGun, nails, Nail());
+            var gun = nailGun.GetComponent<Gun>();
+            gun.networkSyncProjectile = true;
+            gun.hasBurst = false;
+            gun.hasFullAuto = false;
+            gun.burst = 0;
+            gun.bulletsInMag = 10;
+            gun.rateOfFire = 0.3f;
+            return new List<GameObject> { SightItem(), nailGun, nails };
+        });
+
+        /// <summary>A red-dot sight for a gun's scope slot: carried in the backpack until attached; aiming
+        /// through it looks from its eye point (ScopeADS) with its narrower field of view (RedDot).</summary>
+        private static GameObject SightItem()
+        {
+            Pickup pickup = Item("Sight", Sight, 1, Pickup.WeaponType.WeaponAttatchment, new Vector3(0.05f, 0.05f, 0.1f));
+            pickup.canExistInInventory = true;
+            pickup.attatchSlot = Pickup.AttatchSlot.Scope;
+            GameObject go = pickup.gameObject;
+            go.AddComponent<WeaponAttatchment>().m_attatchSlot = TABGWeapon.AttatchSlot.RedDotScope;
+            go.AddComponent<RedDot>().FOV = 40f;
+            AssetScope.Child(go.transform, "SightADS", new Vector3(0f, 0.04f, -0.15f)).AddComponent<ScopeADS>();
+            return go;
+        }
 
         /// <summary>A world pickup: a body, a box to look at and the Pickup.</summary>
         private static Pickup Item(string name, int index, int quantity, Pickup.WeaponType type, Vector3 size)
@@ -74,6 +108,13 @@ namespace Host
             gun.m_ammoType = ammo;
             go.AddComponent<Weapon>();
             AssetScope.Child(go.transform, "ShootPosition", new Vector3(0f, 0.05f, 0.45f)).AddComponent<ShootPosition>();
+            // The iron sight's eye point that aiming looks from (WeaponHandler's gunADS, kicked back by each
+            // shot), and the mount of the scope slot that a sight attaches to.
+            var ads = AssetScope.Child(go.transform, "ADS", new Vector3(0f, 0.1f, -0.3f)).AddComponent<ADS>();
+            ads.recoilMovement = new Vector3(0f, 0f, -20f);
+            ads.curve = AssetScope.Curve(0f, 0f, 0.05f, 1f, 0.2f, 0f);
+            Transform mount = AssetScope.Child(go.transform, "ScopeMount", new Vector3(0f, 0.06f, 0f)).transform;
+            gun.attatchments = new[] { new WeaponAttatchmentData(TABGWeapon.AttatchSlot.RedDotScope, new[] { mount }) };
             Hands(go);
             return go;
         }
@@ -198,6 +239,24 @@ namespace Host
             GameObject view = AssetScope.Child(go.transform, "EquipableCamera", new Vector3(0f, 0f, -1f));
             view.AddComponent<Camera>().enabled = false;
             view.AddComponent<EquipableCamera>();
+        }
+
+        /// <summary>A nail: flies along its forward and sticks in what it hits; its watcher syncs it, so that
+        /// another player's copy sticks where the server says.</summary>
+        private static GameObject Nail()
+        {
+            var go = new GameObject("Nail");
+            var hit = go.AddComponent<ProjectileHit>();
+            hit.damage = 20f;
+            hit.force = 20f;
+            hit.damageDropOffCurve = AssetScope.Curve(0f, 1f, 100f, 1f);
+            hit.objectsToSpawnOnHit = new ProjectileHitSpawn[0];
+            go.AddComponent<MoveTransform>().startForce = new Vector3(0f, 0f, 60f);
+            go.AddComponent<RaycastTrail>();
+            go.AddComponent<ProjectileHitSticky>();
+            go.AddComponent<Landfall.Network.ProjectileSyncWatcher>();
+            go.AddComponent<RemoveAfterSeconds>().seconds = 60f;
+            return go;
         }
 
         /// <summary>A bullet: moves along its forward and rays from its last position for a hit.</summary>

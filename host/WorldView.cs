@@ -30,11 +30,15 @@ namespace Host
                 PlayerDeath death = player.GetComponent<PlayerDeath>();
                 string state = death == null ? "" : $", health {Number(death.health)}, {(death.dead ? "dead" : death.isDown ? "down" : "alive")}";
                 HoldableObject held = player.GetComponent<Holding>()?.heldObject;
-                string holds = held == null ? "nothing" : Plain(held.name);
+                string[] attached = held == null ? new string[0] : held.GetComponentsInChildren<WeaponAttatchment>().Select(a => Plain(a.name)).ToArray();
+                string holds = held == null ? "nothing" : Plain(held.name) + (attached.Length > 0 ? " with " + string.Join(", ", attached) : "");
                 Sitting sitting = player.GetComponent<Sitting>();
                 string seat = sitting != null && sitting.isSeated && sitting.currentSeat != null ? $", seated in {Plain(sitting.currentSeat.transform.root.name)} seat {sitting.currentSeat.NetworkIndex}" : "";
                 Transform eyes = player == Player.localPlayer && player.m_playerCamera != null ? player.m_playerCamera.transform : null;
                 string view = eyes == null ? "" : $", looks from {Position(eyes.position)} along {Position(eyes.forward)}";
+                // The field of view only while it differs from the options' (aiming narrows it).
+                Camera lens = eyes?.GetComponent<Camera>();
+                if (lens != null && Math.Abs(lens.fieldOfView - OptionsHolder.FOV) >= 0.5f) view += $", field of view {Number(lens.fieldOfView)}";
                 output.WriteLine($"player {name}: at {Position(hip.position)}{state}, holds {holds}{seat}{view}");
             }
             foreach (TABGPlayerClient client in match.Where(c => c.PlayerObject == null))
@@ -46,6 +50,13 @@ namespace Host
             {
                 string network = server != null ? $", network index {item.NetworkIndex}" : "";
                 output.WriteLine($"item {Plain(item.name)}: at {Position(item.transform.position)}, loot {item.m_itemIndex}{network}, quantity {item.m_quanitity}");
+            }
+            foreach (ProjectileHitSticky sticky in UnityEngine.Object.FindObjectsOfType<ProjectileHitSticky>())
+            {
+                ProjectileSyncWatcher watcher = sticky.GetComponent<ProjectileSyncWatcher>();
+                string synced = watcher != null ? $", watcher {watcher.WatcherIndex}" : "";
+                string stuck = sticky.stuckTransform != null ? "stuck in " + Plain(sticky.stuckTransform.name) : "flying";
+                output.WriteLine($"projectile {Plain(sticky.name)}: at {Position(sticky.transform.position)}{synced}, {stuck}");
             }
             foreach (Car car in UnityEngine.Object.FindObjectsOfType<Car>())
             {

@@ -92,6 +92,7 @@ public class ProjectileSyncWatcher : MonoBehaviour
         }
         this.WatcherIndex = index;
         m_HasControl = control;
+        m_ServerHandler = PhotonServerHandler.instance;
         m_ServerHandler.AddSyncWatcher(this);
         m_Inited = true;
     }
