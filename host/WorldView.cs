@@ -38,7 +38,7 @@ namespace Host
                 string view = eyes == null ? "" : $", looks from {Position(eyes.position)} along {Position(eyes.forward)}";
                 // The field of view only while it differs from the options' (aiming narrows it).
                 Camera lens = eyes?.GetComponent<Camera>();
-                if (lens != null && Math.Abs(lens.fieldOfView - OptionsHolder.FOV) >= 0.5f) view += $", field of view {Number(lens.fieldOfView)}";
+                if (lens != null && Math.Abs(lens.fieldOfView - OptionsHolder.FOV) >= 1f) view += $", field of view {Number(lens.fieldOfView)}";
                 output.WriteLine($"player {name}: at {Position(hip.position)}{state}, holds {holds}{seat}{view}");
             }
             foreach (TABGPlayerClient client in match.Where(c => c.PlayerObject == null))
