@@ -1,7 +1,8 @@
 // What "show" prints of the world, in place of the screen: the players (with the match's players that
-// have no body in the scene), the items lying about, the cars, the ring, the day cycle and the sounds
-// played since the last show; then the requests the server stand-in took and did not answer since the
-// last show, by their codes' names, for the user to answer with an "event" line.
+// have no body in the scene), the items lying about, the projectiles that stick, the cars, the ring,
+// the day cycle and the sounds played since the last show; then the requests the server stand-in took
+// and did not answer since the last show, by their codes' names, for the user to answer with an "event"
+// line.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -36,7 +37,7 @@ namespace Host
                 string seat = sitting != null && sitting.isSeated && sitting.currentSeat != null ? $", seated in {Plain(sitting.currentSeat.transform.root.name)} seat {sitting.currentSeat.NetworkIndex}" : "";
                 Transform eyes = player == Player.localPlayer && player.m_playerCamera != null ? player.m_playerCamera.transform : null;
                 string view = eyes == null ? "" : $", looks from {Position(eyes.position)} along {Position(eyes.forward)}";
-                // The field of view only while it differs from the options' (aiming narrows it).
+                // The field of view only while it differs from the options' by a degree or more (aiming narrows it).
                 Camera lens = eyes?.GetComponent<Camera>();
                 if (lens != null && Math.Abs(lens.fieldOfView - OptionsHolder.FOV) >= 1f) view += $", field of view {Number(lens.fieldOfView)}";
                 output.WriteLine($"player {name}: at {Position(hip.position)}{state}, holds {holds}{seat}{view}");
