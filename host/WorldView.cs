@@ -1,8 +1,8 @@
 // What "show" prints of the world, in place of the screen: the players (with the match's players that
 // have no body in the scene, and the health bar a blessing shows over one), the items lying about, the
-// cars, the ring, the day cycle and the sounds played since the last show; then the requests the server
-// stand-in took and did not answer since the last show, by their codes' names, for the user to answer
-// with an "event" line.
+// projectiles that stick, the cars, the ring, the day cycle and the sounds played since the last show;
+// then the requests the server stand-in took and did not answer since the last show, by their codes'
+// names, for the user to answer with an "event" line.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -31,11 +31,15 @@ namespace Host
                 PlayerDeath death = player.GetComponent<PlayerDeath>();
                 string state = death == null ? "" : $", health {Number(death.health)}, {(death.dead ? "dead" : death.isDown ? "down" : "alive")}";
                 HoldableObject held = player.GetComponent<Holding>()?.heldObject;
-                string holds = held == null ? "nothing" : Plain(held.name);
+                string[] attached = held == null ? new string[0] : held.GetComponentsInChildren<WeaponAttatchment>().Select(a => Plain(a.name)).ToArray();
+                string holds = held == null ? "nothing" : Plain(held.name) + (attached.Length > 0 ? " with " + string.Join(", ", attached) : "");
                 Sitting sitting = player.GetComponent<Sitting>();
                 string seat = sitting != null && sitting.isSeated && sitting.currentSeat != null ? $", seated in {Plain(sitting.currentSeat.transform.root.name)} seat {sitting.currentSeat.NetworkIndex}" : "";
                 Transform eyes = player == Player.localPlayer && player.m_playerCamera != null ? player.m_playerCamera.transform : null;
                 string view = eyes == null ? "" : $", looks from {Position(eyes.position)} along {Position(eyes.forward)}";
+                // The field of view only while it differs from the options' by a degree or more (aiming narrows it).
+                Camera lens = eyes?.GetComponent<Camera>();
+                if (lens != null && Math.Abs(lens.fieldOfView - OptionsHolder.FOV) >= 1f) view += $", field of view {Number(lens.fieldOfView)}";
                 HealthBar bar = player.GetComponentInChildren<HealthBar>();
                 string shown = bar != null && bar.fill != null ? $", a health bar over it: {Mathf.RoundToInt(bar.fill.fillAmount * 100)} %" : "";
                 output.WriteLine($"player {name}: at {Position(hip.position)}{state}, holds {holds}{seat}{view}{shown}");
@@ -49,6 +53,13 @@ namespace Host
             {
                 string network = server != null ? $", network index {item.NetworkIndex}" : "";
                 output.WriteLine($"item {Plain(item.name)}: at {Position(item.transform.position)}, loot {item.m_itemIndex}{network}, quantity {item.m_quanitity}");
+            }
+            foreach (ProjectileHitSticky sticky in UnityEngine.Object.FindObjectsOfType<ProjectileHitSticky>())
+            {
+                ProjectileSyncWatcher watcher = sticky.GetComponent<ProjectileSyncWatcher>();
+                string synced = watcher != null ? $", watcher {watcher.WatcherIndex}" : "";
+                string stuck = sticky.stuckTransform != null ? "stuck in " + Plain(sticky.stuckTransform.name) : "flying";
+                output.WriteLine($"projectile {Plain(sticky.name)}: at {Position(sticky.transform.position)}{synced}, {stuck}");
             }
             foreach (Car car in UnityEngine.Object.FindObjectsOfType<Car>())
             {
