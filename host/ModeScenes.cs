@@ -92,7 +92,7 @@ namespace Host
 
         /// <summary>The spawns' hooks: the local player's loadout (a knife), the head's multiplier on each
         /// player, and the spawned guns' hooks beside the GM_SpawnWeaponAction that fires them (60 rounds of
-        /// ammo with each rifle).</summary>
+        /// ammo and the sight with each rifle).</summary>
         private static void BuildSpawnHooks()
         {
             LootDatabase loot = LootDatabase.Instance;
@@ -103,6 +103,7 @@ namespace Host
             guns.AddComponent<GM_SpawnWeaponAction>();
             GameObject rifle = loot.GetDataEntry(LootPrefabs.Rifle).pickup.gameObject;
             guns.AddComponent<GM_GiveAmmoForWeapon>().ammoPresets = new[] { new WeaponAmmoPreset { weapon = rifle, ammo = 60 } };
+            guns.AddComponent<GM_ExtraWeaponAttachment>().weaponAttachPresets = new[] { new ExtraWeaponAttachmentsPreset { weapon = rifle, attachments = new[] { loot.GetDataEntry(LootPrefabs.Sight).pickup.gameObject } } };
         }
 
         private static void BuildBomb(Transform hud)

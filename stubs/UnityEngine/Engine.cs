@@ -285,6 +285,22 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Calls OnDisable on every enabled behaviour of the object and its descendants.</summary>
+        internal static void DisableAll(GameObject go)
+        {
+            foreach (GameObject g in go.SelfAndDescendants(true))
+            {
+                foreach (Component c in g.m_Components.ToArray())
+                {
+                    if (c is MonoBehaviour mb && mb.m_OnEnableCalled)
+                    {
+                        mb.m_OnEnableCalled = false;
+                        Guard(mb, () => CallMessage(mb, "OnDisable"));
+                    }
+                }
+            }
+        }
+
         internal static void Awaken(MonoBehaviour mb)
         {
             if (mb.m_Awoken || Cloner.Suspended) return;

@@ -214,6 +214,8 @@ namespace UnityEngine
         {
             if (m_Destroyed) return;
             bool wasActive = activeInHierarchy;
+            // As in the engine, the whole hierarchy is disabled before any part of it is destroyed.
+            if (wasActive) Engine.DisableAll(this);
             foreach (Transform child in m_Transform.m_Children.ToArray()) child.m_GameObject.DestroyNow();
             foreach (Component c in m_Components.ToArray()) Engine.ComponentRemoved(c, wasActive);
             m_Transform.DetachFromParent();
