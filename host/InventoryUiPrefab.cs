@@ -35,7 +35,7 @@ namespace Host
             chat.gameObject.AddComponent<PhysicsScaler>();
             Ui.Add<TMPro.TMP_InputField>(chat.transform, "ChatInput");
 
-            root.AddComponent<InterfaceSoundHandler>();
+            Fields.Sounds(root.AddComponent<InterfaceSoundHandler>(), "Interface");
             root.AddComponent<MenuTransitions>();
             root.AddComponent<InGameMenuTransitions>();
             root.AddComponent<PickupManager>().m_Pickups = new System.Collections.Generic.List<Pickup>();

@@ -62,7 +62,7 @@ namespace Host
             foreach (string sound in new[] { "shoot", "reload", "pickup", "empty", "drop", "holster", "supressed" }) Fields.Set(sfx, sound + "Sound", "event:/Gun/" + sound);
             var recoil = go.AddComponent<Recoil>();
             recoil.recoil = new Vector2(0f, 1f);
-            recoil.recoilCurve = AssetScope.Curve(0f, 0f, 0.1f, 1f);
+            recoil.recoilCurve = AssetScope.Curve(0f, 0f, 0.05f, 1f, 0.1f, 0f);
             recoil.gunForce = new Vector3(0f, 0f, -1f);
             var gun = go.AddComponent<Gun>();
             gun.bulletsInMag = 30;
@@ -137,7 +137,7 @@ namespace Host
             // Held near the middle and swung hard against the holding force, so that the blade meets a
             // player about a metre ahead at its hit speed.
             GameObject go = HeldWeapon(name, index, new Vector3(0.05f, 0.05f, 0.5f), Pickup.EquipSlots.WeaponSlot03, new Vector3(0.1f, 0f, 0.4f));
-            go.AddComponent<MeleeSFX>();
+            Fields.Sounds(go.AddComponent<MeleeSFX>(), "Melee");
             var melee = go.AddComponent<MeleeWeapon>();
             melee.animationCurve = AssetScope.Curve(0f, 0f, 0.2f, 1f, 1f, 0f);
             melee.force = 200f;
@@ -209,9 +209,10 @@ namespace Host
             hit.force = 100f;
             hit.damageDropOffCurve = AssetScope.Curve(0f, 1f, 300f, 0.5f);
             hit.objectsToSpawnOnHit = new ProjectileHitSpawn[0];
+            // The spread turns the bullet before it takes its velocity along its forward.
+            go.AddComponent<RandomizeRotation>();
             go.AddComponent<MoveTransform>().startForce = new Vector3(0f, 0f, speed);
             go.AddComponent<RaycastTrail>();
-            go.AddComponent<RandomizeRotation>();
             go.AddComponent<RemoveAfterSeconds>().seconds = 5f;
             return go;
         }

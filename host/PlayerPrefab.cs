@@ -60,6 +60,7 @@ namespace Host
             interaction.groundLayerMask = LayerMask.GetMask("Default", "Map", "Terrain");
             // A thrown item's path meets the map, not the item itself (pickups are on Default).
             interaction.m_throwingMask = LayerMask.GetMask("Map", "Terrain");
+            Fields.Sounds(interaction, "Player");
             Fields.Set(interaction, "m_Camera", root.GetComponentInChildren<PlayerCamera>(true).GetComponent<Camera>());
             root.AddComponent<Healing>();
             var gear = root.AddComponent<CharacterGearHandler>();
@@ -77,7 +78,7 @@ namespace Host
             root.AddComponent<PhysicsEffects>();
             // Puts time back to its normal pace as the player starts (the menu's intro slows it down).
             root.AddComponent<TimeHandler>();
-            root.AddComponent<PlayerSounds>();
+            Fields.Sounds(root.AddComponent<PlayerSounds>(), "Player");
             root.AddComponent<DamageEffects>();
 
             var movement = root.AddComponent<MovementHandler>();
@@ -140,12 +141,18 @@ namespace Host
             parts.gameObject.AddComponent<RigidbodyToggler>().scaleCurve = AssetScope.Curve(0f, 0.5f, 1f, 1f);
             var body = new Body();
             body.Hip = Part<Hip>(parts, new Vector3(0f, 1f, 0f), 10f, new Vector3(0.35f, 0.25f, 0.25f));
-            body.Hip.gameObject.AddComponent<Damagable>();
             body.Torso = Part<Torso>(parts, new Vector3(0f, 1.4f, 0f), 15f, new Vector3(0.4f, 0.45f, 0.25f)).GetComponent<Rigidbody>();
-            body.Torso.gameObject.AddComponent<Damagable>().isMainDamagableOnBody = true;
+            body.Torso.GetComponent<Damagable>().isMainDamagableOnBody = true;
             body.Torso.gameObject.AddComponent<GroundPickup>().layerMask = LayerMask.GetMask("Default");
             body.Head = Part<Head>(parts, new Vector3(0f, 1.85f, 0f), 5f, new Vector3(0.3f, 0.3f, 0.3f)).GetComponent<Rigidbody>();
-            body.Head.gameObject.AddComponent<Damagable>().multiplier = 2f;
+            body.Head.GetComponent<Damagable>().multiplier = 2f;
+            // The parts are not jointed: the torso and head are held at their heights above the hip.
+            foreach (Rigidbody part in new[] { body.Torso, body.Head })
+            {
+                var upright = part.gameObject.AddComponent<StayUpright>();
+                upright.target = body.Hip.transform;
+                upright.force = 100f;
+            }
             Part<ArmLeft>(parts, new Vector3(-0.35f, 1.45f, 0f), 3f, new Vector3(0.12f, 0.35f, 0.12f));
             Part<ArmRight>(parts, new Vector3(0.35f, 1.45f, 0f), 3f, new Vector3(0.12f, 0.35f, 0.12f));
             Hand<HandLeft>(parts, new Vector3(-0.35f, 1.1f, 0f), hitEffect);
@@ -169,6 +176,7 @@ namespace Host
             rig.angularDrag = 7f;
             go.AddComponent<BoxCollider>().size = size;
             go.AddComponent<DragHandler>();
+            go.AddComponent<Damagable>();
             return part;
         }
 
@@ -204,7 +212,7 @@ namespace Host
             punch.cd = 0.4f;
             punch.swingTime = 0.3f;
             punch.playerHitEffect = hitEffect;
-            hand.gameObject.AddComponent<MeleeSFX>();
+            Fields.Sounds(hand.gameObject.AddComponent<MeleeSFX>(), "Punch");
         }
 
         private static void Foot<T>(Transform parent, Vector3 position) where T : Component
@@ -372,7 +380,9 @@ namespace Host
         {
             GameObject sfx = AssetScope.Child(root, "Player2dSFX");
             sfx.AddComponent<StudioEventEmitter>().enabled = false;
-            sfx.AddComponent<Player2dSFX>().hpToPitchCurve = AssetScope.Curve(0f, 2f, 100f, 1f);
+            var sfx2d = sfx.AddComponent<Player2dSFX>();
+            sfx2d.hpToPitchCurve = AssetScope.Curve(0f, 2f, 100f, 1f);
+            Fields.Sounds(sfx2d, "Player2d");
 
             GameObject flight = AssetScope.Child(root, "FlightLoop");
             flight.AddComponent<FlightLoopTag>();
