@@ -1,5 +1,5 @@
 // J13-J15, J20, J21: the player from the prefab in the offline scene of the start: spawn and
-// control, ragdoll locomotion, camera and aim, health/down/death, revive.
+// control, ragdoll locomotion (getting up after a fall), camera and aim, health/down/death, revive.
 using UnityEngine;
 using Xunit;
 
@@ -95,6 +95,19 @@ namespace Tests
             Assert.False(player.standingData.isGrounded);
             Engine.RunSeconds(1f);
             Assert.True(player.standingData.isGrounded);
+            AssertNoExceptions();
+        }
+
+        [Fact]
+        public void AfterAFallFromHighUpThePlayerStandsAgainWithItsViewAtItsHeight()
+        {
+            Player player = Spawn();
+            foreach (Rigidbody part in player.GetComponentsInChildren<Rigidbody>()) part.transform.position += Vector3.up * 14f;
+
+            Engine.RunSeconds(5f);
+
+            Assert.InRange(player.m_hip.transform.position.y, 0.8f, 1.2f);
+            Assert.InRange(player.m_playerCamera.transform.position.y, 1.7f, 2.1f);
             AssertNoExceptions();
         }
 

@@ -1,5 +1,6 @@
-// The start's weapons in a match joined from its menu reach a player ahead: the rifle's shots and the
-// knife's swing send the damage request, and a thrown grenade flies off before it goes off.
+// The start's weapons in a match joined from its menu reach a player ahead: the rifle's shots (at any
+// part of her body) and the knife's swing send the damage request, and a thrown grenade flies off
+// before it goes off.
 using System.Collections.Generic;
 using System.Linq;
 using ExitGames.Client.Photon;
@@ -69,6 +70,26 @@ namespace Tests
             Click();
 
             Assert.Equal(7, Assert.Single(Requests(EventTags.Client_RequestDamageEntity))[1]);
+        }
+
+        [Fact]
+        public void AShotAtHerLegsSendsTheDamageRequestForHer()
+        {
+            JoinWithAnnAhead(8f, LootPrefabs.Rifle, 1);
+            Give(101, LootPrefabs.RifleAmmo, 30, 0);
+            Input.Press(KeyCode.R);
+            // The view tilts down onto her legs.
+            Input.SetAxis("Mouse Y", -3.5f);
+            Engine.RunFrame();
+            Input.SetAxis("Mouse Y", 0f);
+            Engine.RunSeconds(2f);
+
+            Click();
+
+            byte[] hit = Assert.Single(Requests(EventTags.Client_RequestDamageEntity));
+            Assert.Equal(7, hit[1]);
+            // The part pushed, by its rig index: the legs, knees and feet come after the hip, torso, head, arms and hands.
+            Assert.InRange(hit[hit.Length - 2], 7, 12);
         }
 
         [Fact]
