@@ -146,12 +146,13 @@ namespace Host
             body.Torso.gameObject.AddComponent<GroundPickup>().layerMask = LayerMask.GetMask("Default");
             body.Head = Part<Head>(parts, new Vector3(0f, 1.85f, 0f), 5f, new Vector3(0.3f, 0.3f, 0.3f)).GetComponent<Rigidbody>();
             body.Head.GetComponent<Damagable>().multiplier = 2f;
-            // The parts are not jointed: the torso and head are held at their heights above the hip.
+            // The parts are not jointed: the torso and head are pulled to their heights above the hip, gently
+            // enough that a limp body (tased, dead) lies flat.
             foreach (Rigidbody part in new[] { body.Torso, body.Head })
             {
                 var upright = part.gameObject.AddComponent<StayUpright>();
                 upright.target = body.Hip.transform;
-                upright.force = 100f;
+                upright.force = 10f;
             }
             Part<ArmLeft>(parts, new Vector3(-0.35f, 1.45f, 0f), 3f, new Vector3(0.12f, 0.35f, 0.12f));
             Part<ArmRight>(parts, new Vector3(0.35f, 1.45f, 0f), 3f, new Vector3(0.12f, 0.35f, 0.12f));
