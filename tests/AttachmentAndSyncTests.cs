@@ -15,10 +15,6 @@ namespace Tests
 {
     public class AttachmentAndSyncTests : MatchTest
     {
-        private static List<byte[]> Sent(byte subOpCode) => LocalGameServer.Taken((byte)OperationCode.RPCCall)
-            .Where(p => (byte)p[ParameterCode.SubOpCode] == subOpCode)
-            .Select(p => (byte[])p[ParameterCode.Data]).ToList();
-
         private static void Write(BinaryWriter w, Vector3 v)
         {
             w.Write(v.x);

@@ -16,10 +16,6 @@ namespace Tests
         /// <summary>The loot item of blessing n (after the seven items of the loot table).</summary>
         private static int BlessingItem(int n) => LootPrefabs.Bomb + 1 + n;
 
-        private static List<byte[]> Sent(byte subOpCode) => LocalGameServer.Taken((byte)OperationCode.RPCCall)
-            .Where(p => (byte)p[ParameterCode.SubOpCode] == subOpCode)
-            .Select(p => (byte[])p[ParameterCode.Data]).ToList();
-
         [Fact]
         public void TheBlessingsTheServerGivesChangeTheStatsAndTheDashSyncsThroughTheServer()
         {

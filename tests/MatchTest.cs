@@ -1,9 +1,10 @@
 // Test helper: the menu the start builds connected, through the client library, to the in-process
 // game-server stand-in; a match joined from it, the test's parts added to its scene, the local player
-// spawned from the server's world state, and the server's further events sent to it.
+// spawned from the server's world state, the server's further events sent to it and the requests it sent.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using ExitGames.Client.Photon;
 using Host;
 using Landfall.Network;
@@ -73,6 +74,15 @@ namespace Tests
             Engine.RunFrame();
             Assert.NotNull(PhotonServerHandler.instance.LocalPlayer);
             return PhotonServerHandler.instance;
+        }
+
+        /// <summary>The packed bytes of every game request of that kind the client has sent so far.</summary>
+        protected static List<byte[]> Sent(byte subOpCode)
+        {
+            return LocalGameServer.Taken((byte)OperationCode.RPCCall)
+                .Where(p => (byte)p[ParameterCode.SubOpCode] == subOpCode)
+                .Select(p => (byte[])p[ParameterCode.Data])
+                .ToList();
         }
 
         /// <summary>Sends the server's event with its payload (written by write) and runs a frame.</summary>

@@ -29,15 +29,6 @@ namespace Tests
 
         private void AssertNoErrors() => Assert.True(m_Errors.Count == 0, string.Join("\n", m_Errors));
 
-        /// <summary>The packed bytes of every game request of that kind the client has sent so far.</summary>
-        private static List<byte[]> Sent(byte subOpCode)
-        {
-            return LocalGameServer.Taken((byte)OperationCode.RPCCall)
-                .Where(p => (byte)p[ParameterCode.SubOpCode] == subOpCode)
-                .Select(p => (byte[])p[ParameterCode.Data])
-                .ToList();
-        }
-
         /// <summary>The server's player-update event for one player on foot: a time stamp, then the
         /// player's index, what the update holds (everything), its driving state (none) and its state
         /// as the player's client packed it after its index; no cars.</summary>
