@@ -95,7 +95,8 @@ namespace UnityEngine.SceneManagement
                 s_Pending.RemoveAt(0);
                 if (load.Mode == LoadSceneMode.Single)
                 {
-                    foreach (GameObject go in GameObject.SceneObjects())
+                    // The engine leaves the order open: the objects made last go first.
+                    foreach (GameObject go in System.Linq.Enumerable.Reverse(GameObject.SceneObjects()))
                     {
                         if (go.transform.parent == null && !go.m_DontDestroyOnLoad) go.DestroyNow();
                     }
