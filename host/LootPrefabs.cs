@@ -92,8 +92,7 @@ namespace Host
         {
             // Held low near the middle, so that the shot, parallel to the view, meets a player ahead.
             GameObject go = HeldWeapon(name, index, new Vector3(0.08f, 0.15f, 0.8f), Pickup.EquipSlots.WeaponSlot02, new Vector3(0.1f, -0.15f, 0.6f));
-            var sfx = go.AddComponent<GunSFX>();
-            foreach (string sound in new[] { "shoot", "reload", "pickup", "empty", "drop", "holster", "supressed" }) Fields.Set(sfx, sound + "Sound", "event:/Gun/" + sound);
+            Fields.Sounds(go.AddComponent<GunSFX>(), "Gun");
             var recoil = go.AddComponent<Recoil>();
             recoil.recoil = new Vector2(0f, 1f);
             recoil.recoilCurve = AssetScope.Curve(0f, 0f, 0.05f, 1f, 0.1f, 0f);

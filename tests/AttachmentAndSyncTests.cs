@@ -91,19 +91,7 @@ namespace Tests
         private static void AnnsSyncedNailSticksInTheHipTheServerNames()
         {
             OtherPlayerJoins(7, 7, "Ann");
-            Send(EventCode.PlayerMoved, w =>
-            {
-                w.Write(1f);
-                w.Write((byte)1);
-                w.Write((byte)7);
-                w.Write((byte)PacketContainerFlags.All);
-                w.Write((byte)DrivingState.None);
-                Write(w, new Vector3(0f, 0f, 8f));
-                w.Write(0f);
-                w.Write(0f);
-                w.Write(false);
-                w.Write(new byte[] { 127, 127, 127, 0, 0 });
-            });
+            PlayerStandsAt(7, new Vector3(0f, 0f, 8f));
             Send(EventCode.ChangeWeapon, w => { w.Write((byte)7); w.Write((byte)2); w.Write(-1); w.Write(LootPrefabs.NailGun); w.Write(-1); w.Write(0); w.Write(-1); });
             Engine.RunSeconds(0.5f);
             Send(EventCode.PlayerFire, w =>

@@ -110,6 +110,27 @@ namespace Tests
         }
 
         /// <summary>Another player joining the match after the local one.</summary>
+        /// <summary>The server's update that puts the other player (index) on foot at the position,
+        /// looking along z.</summary>
+        protected static void PlayerStandsAt(byte index, Vector3 position)
+        {
+            Send(EventCode.PlayerMoved, w =>
+            {
+                w.Write(1f);
+                w.Write((byte)1);
+                w.Write(index);
+                w.Write((byte)PacketContainerFlags.All);
+                w.Write((byte)DrivingState.None);
+                w.Write(position.x);
+                w.Write(position.y);
+                w.Write(position.z);
+                w.Write(0f);
+                w.Write(0f);
+                w.Write(false);
+                w.Write(new byte[] { 127, 127, 127, 0, 0 });
+            });
+        }
+
         protected static void OtherPlayerJoins(byte index, byte group, string name)
         {
             Send(EventCode.PlayerJoined, ClientActions.SwedishDataKey, w =>

@@ -24,21 +24,7 @@ namespace Tests
         {
             JoinMatch(() => { });
             OtherPlayerJoins(7, 7, "Ann");
-            Send(EventCode.PlayerMoved, w =>
-            {
-                w.Write(1f);
-                w.Write((byte)1);
-                w.Write((byte)7);
-                w.Write((byte)PacketContainerFlags.All);
-                w.Write((byte)DrivingState.None);
-                w.Write(0f);
-                w.Write(0f);
-                w.Write(distance);
-                w.Write(0f);
-                w.Write(0f);
-                w.Write(false);
-                w.Write(new byte[] { 127, 127, 127, 0, 0 });
-            });
+            PlayerStandsAt(7, new Vector3(0f, 0f, distance));
             SendState(GameState.Started);
             Give(100, loot, 1, slot);
             Engine.RunSeconds(1f);
