@@ -1,6 +1,7 @@
 // The player prefab: the ragdoll body, the camera rig and the components on the root that the
 // player's code looks up, with the serialized values a prefab file would hold.
 using FMODUnity;
+using UnityEditor.Events;
 using UnityEngine;
 using UnityEngine.PostProcessing;
 
@@ -160,10 +161,10 @@ namespace Host
             Hand<HandRight>(parts, new Vector3(0.35f, 1.1f, 0f), hitEffect);
             Part<LegLeft>(parts, new Vector3(-0.15f, 0.7f, 0f), 5f, new Vector3(0.15f, 0.4f, 0.15f));
             Part<LegRight>(parts, new Vector3(0.15f, 0.7f, 0f), 5f, new Vector3(0.15f, 0.4f, 0.15f));
-            Stepping(Part<KneeLeft>(parts, new Vector3(-0.15f, 0.35f, 0f), 4f, new Vector3(0.13f, 0.35f, 0.13f)), true);
-            Stepping(Part<KneeRight>(parts, new Vector3(0.15f, 0.35f, 0f), 4f, new Vector3(0.13f, 0.35f, 0.13f)), false);
-            Foot<FootLeft>(parts, new Vector3(-0.15f, 0.08f, 0.05f));
-            Foot<FootRight>(parts, new Vector3(0.15f, 0.08f, 0.05f));
+            AnimationObject kneeLeft = Stepping(Part<KneeLeft>(parts, new Vector3(-0.15f, 0.35f, 0f), 4f, new Vector3(0.13f, 0.35f, 0.13f)), true);
+            AnimationObject kneeRight = Stepping(Part<KneeRight>(parts, new Vector3(0.15f, 0.35f, 0f), 4f, new Vector3(0.13f, 0.35f, 0.13f)), false);
+            FootSteps(kneeLeft, Foot<FootLeft>(parts, new Vector3(-0.15f, 0.08f, 0.05f)));
+            FootSteps(kneeRight, Foot<FootRight>(parts, new Vector3(0.15f, 0.08f, 0.05f)));
             return body;
         }
 
@@ -183,7 +184,7 @@ namespace Host
 
         /// <summary>A lower leg that steps: while moving, the leg whose turn it is (StepHandler)
         /// swings along the input direction and lifts, the other pushes back.</summary>
-        private static void Stepping(Component knee, bool left)
+        private static AnimationObject Stepping(Component knee, bool left)
         {
             var step = knee.gameObject.AddComponent<AnimationObject>();
             step.isLeft = left;
@@ -197,6 +198,15 @@ namespace Host
                     forceSpace = PhysicsAnimation.ForceSpace.InputDirection
                 };
             }
+            return step;
+        }
+
+        /// <summary>The knee's steps switch its own foot's ground check: forward lifts the foot,
+        /// backwards puts it down, so that it may sound again as it touches the ground.</summary>
+        private static void FootSteps(AnimationObject knee, CollisionChecker foot)
+        {
+            UnityEventTools.AddBoolPersistentListener(knee.switchToForwardEvent, foot.SwitchActive, false);
+            UnityEventTools.AddBoolPersistentListener(knee.switchToBackwardsEvent, foot.SwitchActive, true);
         }
 
         /// <summary>A hand: its first child is the grab point that holding and reaching pull at;
@@ -216,10 +226,12 @@ namespace Host
             Fields.Sounds(hand.gameObject.AddComponent<MeleeSFX>(), "Punch");
         }
 
-        private static void Foot<T>(Transform parent, Vector3 position) where T : Component
+        private static CollisionChecker Foot<T>(Transform parent, Vector3 position) where T : Component
         {
             T foot = Part<T>(parent, position, 2f, new Vector3(0.12f, 0.1f, 0.25f));
-            foot.gameObject.AddComponent<CollisionChecker>().playFootSound = true;
+            CollisionChecker checker = foot.gameObject.AddComponent<CollisionChecker>();
+            checker.playFootSound = true;
+            return checker;
         }
 
         /// <summary>The camera rig: CameraMovement follows the head; the yaw (RotateByMouseInput)

@@ -109,7 +109,6 @@ namespace Tests
             });
         }
 
-        /// <summary>Another player joining the match after the local one.</summary>
         /// <summary>The server's update that puts the other player (index) on foot at the position,
         /// looking along z.</summary>
         protected static void PlayerStandsAt(byte index, Vector3 position)
@@ -131,6 +130,7 @@ namespace Tests
             });
         }
 
+        /// <summary>Another player joining the match after the local one.</summary>
         protected static void OtherPlayerJoins(byte index, byte group, string name)
         {
             Send(EventCode.PlayerJoined, ClientActions.SwedishDataKey, w =>

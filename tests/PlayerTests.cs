@@ -1,5 +1,8 @@
 // J13-J15, J20, J21: the player from the prefab in the offline scene of the start: spawn and
-// control, ragdoll locomotion (getting up after a fall), camera and aim, health/down/death, revive.
+// control, ragdoll locomotion (getting up after a fall, the steps' sounds), camera and aim,
+// health/down/death, revive.
+using System.Linq;
+using FMODUnity;
 using UnityEngine;
 using Xunit;
 
@@ -72,6 +75,20 @@ namespace Tests
             Vector3 moved = player.m_hip.transform.position - start;
             Assert.True(moved.x > 1f, moved.ToString());
             Assert.True(Mathf.Abs(moved.z) < 0.1f, moved.ToString());
+            AssertNoExceptions();
+        }
+
+        [Fact]
+        public void WalkingSoundsTheStepOfEachFootThatComesDown()
+        {
+            Player player = Spawn();
+            Engine.RunSeconds(1f);
+            RuntimeManager.PlayedOneShots.Clear();
+
+            Input.Hold(KeyCode.W);
+            Engine.RunSeconds(1f);
+
+            Assert.InRange(RuntimeManager.PlayedOneShots.Count(sound => sound.path == "event:/Player/stepGround"), 2, 100);
             AssertNoExceptions();
         }
 

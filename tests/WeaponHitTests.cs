@@ -1,6 +1,6 @@
 // The start's weapons in a match joined from its menu reach a player ahead: the rifle's shots (at any
-// part of her body) and the knife's swing send the damage request, and a thrown grenade flies off
-// before it goes off.
+// part of her body, also with a second rifle on each back) and the knife's swing send the damage
+// request, and a thrown grenade flies off before it goes off.
 using System.Collections.Generic;
 using System.Linq;
 using ExitGames.Client.Photon;
@@ -56,6 +56,25 @@ namespace Tests
             Click();
 
             Assert.Equal(7, Assert.Single(Requests(EventTags.Client_RequestDamageEntity))[1]);
+        }
+
+        [Fact]
+        public void WithARifleOnTheBackTheBodyStaysTogetherAndShotsAtHerChestHitHer()
+        {
+            JoinWithAnnAhead(8f, LootPrefabs.Rifle, 2);
+            Give(101, LootPrefabs.Rifle, 1, 1);
+            Give(102, LootPrefabs.RifleAmmo, 30, 0);
+            Send(EventCode.ChangeWeapon, w => { w.Write((byte)7); w.Write((byte)1); w.Write(LootPrefabs.Rifle); w.Write(LootPrefabs.Rifle); w.Write(-1); w.Write(0); w.Write(-1); });
+            Input.Press(KeyCode.R);
+            Engine.RunSeconds(2f);
+
+            Click();
+            Click();
+            Click();
+
+            Player player = Player.localPlayer;
+            Assert.InRange(Vector3.Distance(player.m_hip.transform.position, player.m_torso.transform.position), 0f, 0.5f);
+            Assert.Equal(3, Requests(EventTags.Client_RequestDamageEntity).Count(hit => hit[1] == 7));
         }
 
         [Fact]

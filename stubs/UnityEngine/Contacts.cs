@@ -6,7 +6,8 @@
 // and lose their velocity into the surface; then both get OnCollisionEnter on the first step of the
 // touch, OnCollisionStay on each step after and OnCollisionExit when it ends. A trigger touching a
 // body's collider sends OnTriggerEnter/Stay/Exit to both. No friction, restitution, joints,
-// continuous detection, sleeping or layer matrix.
+// continuous detection or sleeping; of the project's layer matrix only its one rule that layer 28 (a
+// weapon hung on the back) touches nothing.
 using System;
 using System.Collections.Generic;
 
@@ -17,6 +18,9 @@ namespace UnityEngine
         /// <summary>How near two colliders count as touching (the engine's default contact offset), so that
         /// a touch does not flicker off and on while they move together.</summary>
         private const float ContactOffset = 0.01f;
+
+        /// <summary>The layer that the project's layer settings let touch no other.</summary>
+        private const int TouchesNothing = 28;
 
         private sealed class Entry
         {
@@ -44,7 +48,7 @@ namespace UnityEngine
                 if (!go.activeInHierarchy) continue;
                 foreach (Component c in go.m_Components)
                 {
-                    if (!(c is Collider collider) || !collider.IsLive) continue;
+                    if (!(c is Collider collider) || !collider.IsLive || go.layer == TouchesNothing) continue;
                     var entry = new Entry { Collider = collider, Body = collider.attachedRigidbody, Root = collider.transform.root };
                     entry.Dynamic = entry.Body != null && !entry.Body.isKinematic;
                     Reshape(entry);

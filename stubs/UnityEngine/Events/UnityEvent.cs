@@ -1,8 +1,9 @@
 // Stand-in for the engine's UnityEngine.Events: UnityAction delegates and UnityEvent, whose listeners
 // really run on Invoke. The listeners sit in a serialized field, so Instantiate copies them and points
 // those aimed inside the copied hierarchy at the copies (as the engine does with persistent listeners,
-// which the host wires as a scene file would). Invoke runs the listeners present when it starts; an
-// exception in a listener goes to the caller, as in the engine.
+// which the host wires as a scene file would). Invoke runs the persistent calls with a fixed argument
+// (UnityEventTools), then the listeners present when it starts; an exception in a listener goes to
+// the caller, as in the engine.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -17,6 +18,29 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         private List<Delegate> m_Calls = new List<Delegate>();
+
+        private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+
+        /// <summary>A call with the argument a scene file keeps for it.</summary>
+        private abstract class PersistentCall
+        {
+            public abstract void Invoke();
+        }
+
+        private sealed class PersistentCall<T> : PersistentCall
+        {
+            public UnityAction<T> Call;
+            public T Argument;
+
+            public override void Invoke() => Call(Argument);
+        }
+
+        internal void AddPersistent<T>(UnityAction<T> call, T argument) => m_PersistentCalls.Add(new PersistentCall<T> { Call = call, Argument = argument });
+
+        protected void InvokePersistent()
+        {
+            foreach (PersistentCall call in m_PersistentCalls.ToArray()) call.Invoke();
+        }
 
         public void RemoveAllListeners() => m_Calls.Clear();
 
@@ -62,6 +86,7 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            InvokePersistent();
             foreach (Delegate call in Snapshot()) ((UnityAction)call)();
         }
     }
@@ -73,6 +98,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
+            InvokePersistent();
             foreach (Delegate call in Snapshot()) ((UnityAction<T0>)call)(arg0);
         }
     }
