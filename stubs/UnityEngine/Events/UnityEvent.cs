@@ -22,24 +22,17 @@ namespace UnityEngine.Events
         private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
 
         /// <summary>A call with the argument a scene file keeps for it.</summary>
-        private abstract class PersistentCall
+        private sealed class PersistentCall
         {
-            public abstract void Invoke();
+            public UnityAction<bool> Call;
+            public bool Argument;
         }
 
-        private sealed class PersistentCall<T> : PersistentCall
-        {
-            public UnityAction<T> Call;
-            public T Argument;
-
-            public override void Invoke() => Call(Argument);
-        }
-
-        internal void AddPersistent<T>(UnityAction<T> call, T argument) => m_PersistentCalls.Add(new PersistentCall<T> { Call = call, Argument = argument });
+        internal void AddPersistent(UnityAction<bool> call, bool argument) => m_PersistentCalls.Add(new PersistentCall { Call = call, Argument = argument });
 
         protected void InvokePersistent()
         {
-            foreach (PersistentCall call in m_PersistentCalls.ToArray()) call.Invoke();
+            foreach (PersistentCall call in m_PersistentCalls.ToArray()) call.Call(call.Argument);
         }
 
         public void RemoveAllListeners() => m_Calls.Clear();
