@@ -75,7 +75,7 @@ public class AddScreenShake : MonoBehaviour {
             worldShake = new Vector3(
                 this.shake.x + Random.Range(-additionalRandom.x, additionalRandom.x), 
                 this.shake.y + Random.Range(-additionalRandom.y, additionalRandom.y),
-                this.shake.z + Random.Range(-additionalRandom.z, additionalRandom.z)) * otherPlayerMultiplier;
+                this.shake.z + Random.Range(-additionalRandom.z, additionalRandom.z)) * otherPlayerMultiplier * multiplier;
 
             if (world)
             {
