@@ -72,7 +72,7 @@ namespace AmplifyImpostors
 		LW = 1,
 		HD = 2,
 		URP = 3,
-		Custom = 3
+		Custom = 4
 	}
 
 	public enum RenderingMaps
