@@ -166,7 +166,6 @@ public class AnimationObject : ManagedFixedUpdateObject
 			Vector3 vector2 = this.hip.InverseTransformPoint(base.transform.position);
 			vector2.x = 0f;
 			vector2 = this.hip.TransformPoint(vector2);
-			this.rig.AddForce(vector * this.muscleMultiplier * this.multiplier, ForceMode.Acceleration);
 			this.rig.AddForce((vector2 - base.transform.position) * this.currentAnim.centerForce, ForceMode.Acceleration);
 		}
 	}
