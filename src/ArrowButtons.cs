@@ -12,6 +12,7 @@ public class ArrowButtons : MonoBehaviour
   }
 
   public string SetValueAndRecieveNewText(int value) {
+    this.value = value;
     return valueTexts[value];
   }
 
