@@ -40,7 +40,11 @@ using UnityEngine;
         {
             foreach (Streamer st in m_streamers)
             {
-                Debug.LogError("Cannot set player hip to streamer");
+                if (st == null)
+                {
+                    Debug.LogError("Cannot set player hip to streamer");
+                    continue;
+                }
                 st.player = t;
             }
 
