@@ -11,6 +11,13 @@ public class Attatchment_Recycler : MonoBehaviour
     }
   }
 
+  void OnDestroy()
+  {
+    if (gun) {
+      gun.SpawnProjectileAction -= SpawnProjectile;
+    }
+  }
+
   void SpawnProjectile(GameObject projectile) {
     ProjectileHit hit = projectile.GetComponentInChildren<ProjectileHit>();
     if (hit != null) {
