@@ -100,6 +100,7 @@ public class Blessing_Beat : MonoBehaviour
             }
 
             currentBurstID = bId;
+            lastEffect = effect;
         }
         else
         {
