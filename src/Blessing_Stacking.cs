@@ -11,6 +11,8 @@ public class Blessing_Stacking : MonoBehaviour
 
     public bool isFirstObject;
 
+    bool isDestroyed;
+
     private void Awake()
     {
         defaultStack = stack;
@@ -22,6 +24,7 @@ public class Blessing_Stacking : MonoBehaviour
 
     private void OnDestroy()
     {
+        isDestroyed = true;
         CheckStacks(false);
     }
 
@@ -34,7 +37,7 @@ public class Blessing_Stacking : MonoBehaviour
         Blessing_Stacking[] stacks = transform.root.GetComponentsInChildren<Blessing_Stacking>();
         for (int i = 0; i < stacks.Length; i++)
         {
-            if (stacks[i].key == key)
+            if (stacks[i].key == key && !stacks[i].isDestroyed)
             {
                 if (!foundFirst)
                 {
