@@ -14,7 +14,7 @@ public class Blessing_TemporaryStats : MonoBehaviour
 
     public void AddStats()
     {
-        if (player)
+        if (player && !statsAreOn)
         {
             player.ChangeStats(tmpStats, true, false);
         }
