@@ -56,6 +56,7 @@ public class BossControllerActionPhase : MonoBehaviour
             actions[i].StartAction();
             while (actions[i].isActive)
             {
+                timeCounter += Time.deltaTime;
                 CheckIfPhaseComplete();
                 yield return null;
             }
