@@ -42,12 +42,14 @@ public class BossFightHandler : MonoBehaviour
 
 		SpawnBosses();
 
-		TheRing.Instance.ToggleLayers(18);
+		if (TheRing.Instance)
+			TheRing.Instance.ToggleLayers(18);
 	}
 
 	void OnDisable()
 	{
-		TheRing.Instance.ToggleLayers(0);
+		if (TheRing.Instance)
+			TheRing.Instance.ToggleLayers(0);
 	}
 
 	public void DestroyPlayer()
