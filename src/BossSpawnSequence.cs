@@ -70,9 +70,9 @@ public class BossSpawnSequence : MonoBehaviour
 
 		for (int i = 0; i < occupiedPoints.Count; i++)
 		{
-			if (Vector3.Distance(p, occupiedPoints[i]) < occupationDistance)
+			if (Vector3.Distance(this.transform.position + p, occupiedPoints[i]) < occupationDistance)
             {
-				p = GetSpawnPos();
+				p = GetSpawnPos() - this.transform.position;
 				break;
             }
 		}
