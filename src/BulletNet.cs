@@ -31,7 +31,7 @@ public class BulletNet : MonoBehaviour
         mLinearLimitSpring.spring = mLinearLimitSpringSpring;
         mLinearLimitSpring.damper = mLinearLimitSpringDamper;
 
-        for (int i = 0; i < mJoints.Length - 1; i++)
+        for (int i = 0; i < mJoints.Length; i++)
         {
             if (mJoints[i] == null)
                 break;
