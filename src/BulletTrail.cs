@@ -29,17 +29,21 @@ public class BulletTrail : MonoBehaviour
 
     internal void AddColor(Color color)
     {
-        for (int i = 0; i < gradient.colorKeys.Length; i++)
+        GradientColorKey[] keys = gradient.colorKeys;
+        for (int i = 0; i < keys.Length; i++)
         {
             Color col = color;
-            gradient.colorKeys[i].color = col;
+            keys[i].color = col;
         }
+        gradient.colorKeys = keys;
 
-        for (int i = 0; i < gradient2.colorKeys.Length; i++)
+        GradientColorKey[] keys2 = gradient2.colorKeys;
+        for (int i = 0; i < keys2.Length; i++)
         {
             Color col = color;
-            gradient2.colorKeys[i].color = col;
+            keys2[i].color = col;
         }
+        gradient2.colorKeys = keys2;
 
         trailRenderer.startColor = color;
         trailRenderer.endColor = color;
@@ -67,19 +71,19 @@ public class BulletTrail : MonoBehaviour
 
         if (supressed)
         {
-            for (int i = 0; i < gradient.colorKeys.Length; i++)
+            GradientAlphaKey[] alphaKeys = gradient.alphaKeys;
+            for (int i = 0; i < alphaKeys.Length; i++)
             {
-                Color col = gradient.colorKeys[i].color;
-                col.a *= 0.01f;
-                gradient.colorKeys[i].color = col;
+                alphaKeys[i].alpha *= 0.01f;
             }
+            gradient.alphaKeys = alphaKeys;
 
-            for (int i = 0; i < gradient2.colorKeys.Length; i++)
+            GradientAlphaKey[] alphaKeys2 = gradient2.alphaKeys;
+            for (int i = 0; i < alphaKeys2.Length; i++)
             {
-                Color col = gradient2.colorKeys[i].color;
-                col.a *= 0.01f;
-                gradient2.colorKeys[i].color = col;
+                alphaKeys2[i].alpha *= 0.01f;
             }
+            gradient2.alphaKeys = alphaKeys2;
 
             trailRenderer.startColor = new Color(trailRenderer.startColor.r, trailRenderer.startColor.g, trailRenderer.startColor.b, 0.0039215689f);
             trailRenderer.endColor = new Color(trailRenderer.endColor.r, trailRenderer.endColor.g, trailRenderer.endColor.b, 0.0039215689f);
@@ -87,23 +91,30 @@ public class BulletTrail : MonoBehaviour
         
         if (mimicEndColorKey)
         {
-            for (int i = 0; i < gradient.colorKeys.Length; i++)
+            GradientColorKey[] keys = gradient.colorKeys;
+            for (int i = 0; i < keys.Length; i++)
             {
 
-                gradient.colorKeys[i].color = trailRenderer.colorGradient.colorKeys[trailRenderer.colorGradient.colorKeys.Length - 1].color;
+                keys[i].color = trailRenderer.colorGradient.colorKeys[trailRenderer.colorGradient.colorKeys.Length - 1].color;
             }
+            gradient.colorKeys = keys;
 
-            for (int i = 0; i < gradient2.colorKeys.Length; i++)
+            GradientColorKey[] keys2 = gradient2.colorKeys;
+            for (int i = 0; i < keys2.Length; i++)
             {
 
-                gradient2.colorKeys[i].color = trailRenderer.colorGradient.colorKeys[trailRenderer.colorGradient.colorKeys.Length - 1].color;
+                keys2[i].color = trailRenderer.colorGradient.colorKeys[trailRenderer.colorGradient.colorKeys.Length - 1].color;
             }
+            gradient2.colorKeys = keys2;
         }
 
         if (supressed)
         {
             trailRenderer.time = 0.1f;
-            bullet.gameObject.SetActive(false);
+            if (bullet)
+            {
+                bullet.gameObject.SetActive(false);
+            }
         }
     }
 
