@@ -40,7 +40,7 @@ public class Car : MonoBehaviour
 	}
 	private void FixedUpdate()
 	{
-		if (this.isFrozen)
+		if (this.isFrozen && this.sounds)
 		{
 			this.sounds.stopBrake();
 			this.sounds.StopDrive();
@@ -57,7 +57,10 @@ public class Car : MonoBehaviour
 		this.isSimulatedByMe = false;
 		if (this.driverSeat.occupant && this.driverSeat.occupant)
 		{
-			this.sounds.Drive();
+			if (this.sounds)
+			{
+				this.sounds.Drive();
+			}
 			if (Player.localPlayer && Player.localPlayer.transform.root == this.driverSeat.occupant.transform.root)
 			{
 				this.isSimulatedByMe = true;
@@ -186,6 +189,10 @@ public class Car : MonoBehaviour
 	}
 	private void OnDisable()
 	{
+		if (!this.sounds)
+		{
+			return;
+		}
 		this.sounds.stopBrake();
 		this.sounds.StopDrive();
 		this.sounds.StopSkid();
@@ -288,6 +295,10 @@ public class Car : MonoBehaviour
 		{
 			FREEZE_AFTER = 1E+10f;
 		}
+		else
+		{
+			FREEZE_AFTER = (float)10;
+		}
 		this.defaultRelativePos = new Vector3[this.allRigs.Length];
 		this.defaultRelativeForward = new Vector3[this.allRigs.Length];
 		this.defaultRelativeUp = new Vector3[this.allRigs.Length];
@@ -340,7 +351,7 @@ public class Car : MonoBehaviour
 		this.recievedRotation = carRot;
 		if ((state & CarDrivingState.Honking) == CarDrivingState.Honking)
 		{
-			if (!this.m_NetworkHonking)
+			if (!this.m_NetworkHonking && this.sounds)
 			{
 				this.sounds.Honk();
 			}
