@@ -4,7 +4,7 @@ public class CenterOfMass : MonoBehaviour
 	private void Start()
 	{
 		this.rig = base.GetComponentInParent<Rigidbody>();
-		this.rig.centerOfMass = this.rig.transform.parent.InverseTransformPoint(base.transform.position);
+		this.rig.centerOfMass = this.rig.transform.InverseTransformPoint(base.transform.position);
 	}
 	public void Reset()
 	{
