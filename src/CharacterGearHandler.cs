@@ -153,6 +153,9 @@ public class CharacterGearHandler : MonoBehaviour
         }
         
 
+        if ((gear.HideIfArmor && m_gearObjects.ContainsKey(Gear.GearType.ARMOR)) || (gear.HideIfHelmet && m_gearObjects.ContainsKey(Gear.GearType.HELMET)))
+            gear.SetObjectsActive(false);
+
         if (m_gearObjects.ContainsKey(prefab.GearT))
         {
             m_gearObjects[prefab.GearT] = gear;
@@ -230,6 +233,8 @@ public class CharacterGearHandler : MonoBehaviour
             var pair = m_gearObjects;
             foreach (var p in pair)
             {
+                if ((p.Value.HideIfArmor && pair.ContainsKey(Gear.GearType.ARMOR)) || (p.Value.HideIfHelmet && pair.ContainsKey(Gear.GearType.HELMET)))
+                    continue;
                     p.Value.SetObjectsActive(true);
             }
         }
