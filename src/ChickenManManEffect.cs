@@ -21,7 +21,7 @@ public class ChickenManManEffect : MonoBehaviour
 		foreach (Rigidbody rigidbody in this.rigs)
 		{
 			// Subtracting 0.5 centres each noise sample around zero, so pushes go both ways.
-			Vector3 b = new Vector3(Mathf.PerlinNoise(rigidbody.transform.position.x * num, rigidbody.transform.position.z * num) - 0.5f, Mathf.PerlinNoise(rigidbody.transform.position.x * num, rigidbody.transform.position.z * num) - 0.5f, Mathf.PerlinNoise(rigidbody.transform.position.x * num, rigidbody.transform.position.z * num) - 0.5f);
+			Vector3 b = new Vector3(Mathf.PerlinNoise(rigidbody.transform.position.x * num, rigidbody.transform.position.z * num) - 0.5f, Mathf.PerlinNoise(rigidbody.transform.position.z * num, rigidbody.transform.position.x * num) - 0.5f, Mathf.PerlinNoise(-rigidbody.transform.position.x * num, -rigidbody.transform.position.z * num) - 0.5f);
 			rigidbody.AddForce(b * this.force, ForceMode.Acceleration);
 		}
 	}
