@@ -96,7 +96,7 @@ public class CollisionChecker : ManagedUpdateObject
 								}
 							}
 						}
-						this.death.TakeDamage(Vector3.ClampMagnitude(vector, 200f), Vector3.zero, false, null, false, true, null, networkOwner.InternalOwner, true, true, false);
+						this.death.TakeDamage(Vector3.ClampMagnitude(vector, 200f), Vector3.zero, false, null, false, true, null, (networkOwner != null) ? networkOwner.InternalOwner : default, true, true, false);
 						this.ragdoll.Fall(vector.magnitude * 0.05f, false);
 					}
 				}
