@@ -75,7 +75,7 @@ public class CollisionKillTree : MonoBehaviour
 					componentsInChildren2[j].transform.rotation = Quaternion.LookRotation(this.lastVel2);
 					if (array != null)
 					{
-						componentsInChildren2[j].GetComponent<ParticleSystemRenderer>().sharedMaterial = array[UnityEngine.Random.Range(0, array.Length - 1)];
+						componentsInChildren2[j].GetComponent<ParticleSystemRenderer>().sharedMaterial = array[UnityEngine.Random.Range(0, array.Length)];
 					}
 				}
 				componentInParent.transform.gameObject.SetActive(false);
