@@ -31,6 +31,7 @@ public class Curse_LookRight : Curse
 	{
 		if (input) {
 			input.noLeft = false;
+			input.triedToMoveLeftAction -= TriedToMoveLeft;
 		}
 	}
 
