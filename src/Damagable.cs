@@ -93,7 +93,7 @@ public class Damagable : MonoBehaviour
                 damageEvent.Invoke();
             }
 
-            if (CurrentHealth < 0 && !dead)
+            if (CurrentHealth <= 0 && !dead)
             {
                 dead = true;
                 outOfLiveEvent.Invoke();
