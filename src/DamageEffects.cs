@@ -120,7 +120,7 @@ public class DamageEffects : MonoBehaviour
             otherLocalPos.z = 0;
             if (Vector3.Angle(localPos, otherLocalPos) < (15 + damage.magnitude * 0.5f))
             {
-                float forwardFactor = 1 - (Vector3.Angle(localPos, otherLocalPos) / damage.magnitude * 0.5f);
+                float forwardFactor = 1 - (Vector3.Angle(localPos, otherLocalPos) / (15 + damage.magnitude * 0.5f));
                 particleParents[i].Play(damage.magnitude, forwardFactor);
             }
             
