@@ -207,7 +207,7 @@ public class DayAndNightCycle : MonoBehaviour
 		RenderSettings.ambientEquatorColor = LerpColor(d1.ambienceColor, d2.ambienceColor, t) * 0.8f;
 		RenderSettings.ambientGroundColor = LerpColor(d1.ambienceColor, d2.ambienceColor, t) * 0.7f;
 		skyMat.SetColor("_Color1", Color.Lerp(d1.skyColor, d2.skyColor, t));
-		skyMat.SetColor("_Color2", Color.Lerp(d1.skyColor, d2.skyColor, t));
+		skyMat.SetColor("_Color2", Color.Lerp(d1.useBotColor ? d1.skyColorBot : d1.skyColor, d2.useBotColor ? d2.skyColorBot : d2.skyColor, t));
 		sunMat.SetColor("_EmissionColor", Color.Lerp(d1.sunMatColor, d2.sunMatColor, t) * 2f);
 		oceanMat.SetColor("_DiffuseGrazing", Color.Lerp(d1.MainColor, d2.MainColor, t));
 		oceanMat.SetColor("_Diffuse", Color.Lerp(d1.DiffuseColor, d2.DiffuseColor, t));
