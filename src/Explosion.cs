@@ -296,7 +296,7 @@ public class Explosion : MonoBehaviour
                             if (netOwner && netOwner.OwnerRoot())
                             {
                                 bool isTheLocalPlayer = netOwner.OwnerRoot().transform.root.GetComponent<Player>() == Player.localPlayer;
-                                if (isTheLocalPlayer)
+                                if (isTheLocalPlayer && PhotonServerConnector.IsNetworkMatch)
                                 {
                                     Player.localPlayer.m_player2dSFX.PlayHit(damagable.transform.position, thisDamageValue * rayMultiplier, damagable.multiplier, damagable, 0);
                                 }
