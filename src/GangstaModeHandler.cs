@@ -60,6 +60,7 @@ public class GangstaModeHandler : GlobalInstance<GangstaModeHandler>
 					m_soundInfos[i].m_soundInstance.getTimelinePosition(out m_soundTime);
 				}
 				m_soundInfos[i].m_soundInstance.stop(STOP_MODE.IMMEDIATE);
+				m_soundInfos[i].m_soundInstance.release();
 				m_soundInfos.RemoveAt(i);
 				break;
 			}
