@@ -11,7 +11,7 @@ public class Gun : TABGWeapon
     internal void AddBulletToCurrentMag()
     {
         this.bullets++;
-        this.bullets = Mathf.Clamp(this.bullets, 0, this.bulletsInMag);
+        this.bullets = Mathf.Clamp(this.bullets, 0, this.MagSize());
         if (this.player == Player.localPlayer)
         {
             InventoryUI.RepaintInventory();
@@ -330,7 +330,7 @@ public class Gun : TABGWeapon
         {
             this.shootEvent.Invoke();
         }
-        if (this.burstsLeft == this.burst - 1)
+        if (this.burst > 0 && this.burstsLeft == this.burst)
         {
             this.FirstShotOfBurstEvent.Invoke();
         }
