@@ -18,12 +18,13 @@ public class IncForceFromConnected : MonoBehaviour
         if (!mDoShit)
             return;
 
+        mDoShit = false;
         mRigidBody.AddRelativeForce(mForce, ForceMode.VelocityChange);
         Debug.Log("Do it");
     }
 
     void Update()
     {
-        mDoShit = Input.GetMouseButtonDown(0);
+        mDoShit |= Input.GetMouseButtonDown(0);
     }
 }
