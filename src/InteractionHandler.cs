@@ -554,7 +554,7 @@ public class InteractionHandler : MonoBehaviour
 		if (!objectToPickUp.canExistInInventory)
 		{
 			Pickup.EquipSlots equipSlots = Pickup.EquipSlots.None;
-			if ((objectToPickUp.equipSlots != Pickup.EquipSlots.ArmorSlot || objectToPickUp.equipSlots != Pickup.EquipSlots.HeadSlot) && objectToPickUp.GetComponent<Pan>() == null)
+			if ((objectToPickUp.equipSlots != Pickup.EquipSlots.ArmorSlot && objectToPickUp.equipSlots != Pickup.EquipSlots.HeadSlot) && objectToPickUp.GetComponent<Pan>() == null)
 			{
 				equipSlots = player.m_inventory.GetSlotToEquip(objectToPickUp, forceSlot);
 			}
