@@ -418,7 +418,7 @@ public class Inventory
 		if (equipSlot == Pickup.EquipSlots.None)
 		{
 			int i = this.items[index].m_quanitity;
-			for (int j = i - 1; j >= i - amount; j--)
+			for (int j = i - 1; i - this.items[index].m_quanitity < amount; j--)
 			{
 				try
 				{
@@ -440,8 +440,8 @@ public class Inventory
 				}
 				catch
 				{
-					Debug.LogWarning("Something went wrong removing items. You could be reloading two guns at the same time. If unsure why you get this, please contact your local Quill!" + Environment.NewLine + "Successfuly removed: " + i);
-					return i;
+					Debug.LogWarning("Something went wrong removing items. You could be reloading two guns at the same time. If unsure why you get this, please contact your local Quill!" + Environment.NewLine + "Successfuly removed: " + (i - this.items[index].m_quanitity));
+					return i - this.items[index].m_quanitity;
 				}
 			}
 		}
