@@ -311,9 +311,8 @@ public class InventoryUI : MonoBehaviour
 			return;
 		}
 
-		if (Player.localPlayer.m_playerDeath.isDown)
+		if (Player.localPlayer.m_playerDeath.isDown && !m_open)
 		{
-			SetState(false);
 			return;
 		}
 		
@@ -482,16 +481,13 @@ public class InventoryUI : MonoBehaviour
 		this.m_dragging.SetActive (false);
 		this.m_nearbyRaycast.gameObject.SetActive (false);
 		this.m_inventoryRaycast.gameObject.SetActive (false);
-		// Dragging a head slot item that carries a Pan component removes the helmet gear from the
-		// character model before the drop is handled.
-		if ( this.m_draggingEquipSlot == Pickup.EquipSlots.HeadSlot && this.m_draggingAttatchSlot == Pickup.AttatchSlot.None && this.m_draggingPickup == null ) {
+		// Dropping a head slot item that carries a Pan component on a weapon slot removes the
+		// helmet gear from the character model once the swap has taken the pan off the head slot.
+		bool panLeavesHead = false;
+		if ( this.m_draggingEquipSlot == Pickup.EquipSlots.HeadSlot && this.m_draggingAttatchSlot == Pickup.AttatchSlot.None && this.m_draggingPickup == null && (this.m_selectedDropSlot == DragDropSlot.Weapon01 || this.m_selectedDropSlot == DragDropSlot.Weapon02 || this.m_selectedDropSlot == DragDropSlot.Weapon03) ) {
 			if (this.m_draggingObject == -1) {
 				Pickup equipmentInSlot = Player.localPlayer.m_inventory.GetEquipmentInSlot (Pickup.EquipSlots.HeadSlot);
-				if (equipmentInSlot && equipmentInSlot.GetComponent<Pan>() != null) {
-					Player.localPlayer.m_characterGearHandler.RemoveGear (Gear.GearType.HELMET);
-					Player.localPlayer.m_characterGearHandler.UpdateAttachedGear ();
-					Debug.Log("lol!");
-				}
+				panLeavesHead = equipmentInSlot && equipmentInSlot.GetComponent<Pan>() != null;
 			}
 		}
 		// Any cached ground-pickup intent from an earlier drop is discarded here, before the new
@@ -540,6 +536,11 @@ public class InventoryUI : MonoBehaviour
 
 		if ( Player.localPlayer.m_weaponHandler.CurrentWeapon == Pickup.EquipSlots.ThrowableSlot ) {
 			Player.localPlayer.m_weaponHandler.CurrentWeapon = Pickup.EquipSlots.ThrowableSlot;
+		}
+		if ( panLeavesHead && !Player.localPlayer.m_inventory.GetEquipmentInSlot (Pickup.EquipSlots.HeadSlot) ) {
+			Player.localPlayer.m_characterGearHandler.RemoveGear (Gear.GearType.HELMET);
+			Player.localPlayer.m_characterGearHandler.UpdateAttachedGear ();
+			Debug.Log("lol!");
 		}
 
 		// These resets must follow the dispatch, because every Drop method reads the drag fields
@@ -1128,6 +1129,7 @@ public class InventoryUI : MonoBehaviour
 		this.m_draggingObject = itemIndex;
 		this.m_draggingPickup = null;
 		this.DropBlessing (this.m_cachedEquipSlot);
+		this.m_draggingObject = -1;
 	}
 
 	/// <summary>
