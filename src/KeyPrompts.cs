@@ -10,7 +10,10 @@ public class KeyPrompts : MonoBehaviour
 
     private void Start()
     {
-        this.sitting = Player.localPlayer.GetComponent<Sitting>();
+        if (Player.localPlayer)
+        {
+            this.sitting = Player.localPlayer.GetComponent<Sitting>();
+        }
         this.m_playerActions=TABGInput.PlayerActions.Instance;
     }
     private void Update()
@@ -18,6 +21,10 @@ public class KeyPrompts : MonoBehaviour
         this.text.text = "";
         if (Player.localPlayer)
         {
+            if (this.sitting == null)
+            {
+                this.sitting = Player.localPlayer.GetComponent<Sitting>();
+            }
             if (this.sitting.isSeated)
             {
                 this.text.text = string.Format("PRESS [ {0} ] TO GET OUT", TABGInput.PlayerActions.GetCurrentBinds(m_playerActions.m_Interact));
