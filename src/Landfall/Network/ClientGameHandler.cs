@@ -131,7 +131,7 @@ namespace Landfall.Network
                             int specialRoundIndex = reader.ReadByte();
                             MatchModifier match = TABGLootPresetDatabase.Instance.GetMatchModifier(specialRoundIndex);
 
-                            if (match != null && match.Index != 0)
+                            if (match != null && match.Index != 0 && UIHandler != null)
                             {
                                 UIHandler.GetComponentInChildren<SpecialRoundUI>().PlaySpecialRound(match.ModifierTitle, match.ModifierDescription, match.Icon);
                             }
