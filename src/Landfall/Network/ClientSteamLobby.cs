@@ -650,13 +650,17 @@ namespace Landfall.Network
             {
                 Debug.Log("Successfully Entered A steam Lobby");
                 CSteamID lobbyID = new CSteamID(param.m_ulSteamIDLobby);
-                UpdateCurrentLobby(lobbyID);
+                CurrentLobby = lobbyID;
 
                 if (!CheckAppVersion(lobbyID))
                 {
                     LeaveCurrentLobby();
                     Singleton<GlobalCanvasSingleton>.Instance.UIMessageBox.QueueMessage(ErrorMessages.INVALID_VERSION_STEAM, null);
+                    CreateLobby();
+                    return;
                 }
+
+                UpdateCurrentLobby(lobbyID);
             }
         }
     }
