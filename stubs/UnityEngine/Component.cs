@@ -106,5 +106,7 @@ namespace UnityEngine
         }
 
         public void Invoke(string methodName, float time) => m_Invokes.Add(new Engine.Invocation(methodName, Time.time + time));
+
+        public void CancelInvoke(string methodName) => m_Invokes.RemoveAll(i => i.MethodName == methodName);
     }
 }

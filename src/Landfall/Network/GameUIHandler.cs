@@ -291,7 +291,6 @@ namespace Landfall.Network
             TeamStandings standings = m_ServerHandler.GetTeamStandings();
 
             m_PlayersAliveText.text = string.Empty;
-            m_LivesLeftText.text = string.Empty;
 
             int playerIndex;
             var topTeams = standings.GetTopTeams(3, localTeam.TeamIndex, out playerIndex);
@@ -580,6 +579,7 @@ namespace Landfall.Network
             if (!m_CustomTextObject.activeInHierarchy)
                 m_CustomTextObject.SetActive(true);
 
+            CancelInvoke(nameof(ClearCustomText));
             Invoke(nameof(ClearCustomText), timeToShow);
         }
         public void ClearCustomText()
