@@ -107,6 +107,10 @@ namespace Landfall.Network
     	void Update () {
             if (PhotonServerConnector.IsNetworkMatch)
             {
+                if (!m_NetworkManager)
+                    Init();
+                if (!m_NetworkManager)
+                    return;
                 if (m_NetworkManager.GameEnded)
                 {
                     if (images.activeSelf)
