@@ -131,7 +131,10 @@ namespace Landfall.Network
                 m_NetworkHandler.ClientAddMarker(position, normal);
             }
 
-            InventoryUI.instance.GetComponentInChildren<MapHandler>().ReDrawMarkers();
+            if (InventoryUI.instance)
+            {
+                InventoryUI.instance.GetComponentInChildren<MapHandler>(true).ReDrawMarkers();
+            }
         }
 
         public void RemoveMarker()
