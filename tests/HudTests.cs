@@ -30,6 +30,19 @@ namespace Tests
         }
 
         [Fact]
+        public void TheConnectionProblemShowsAfterEachSecondWithoutAWordFromTheServer()
+        {
+            JoinMatch(() => { });
+            GameObject problem = GameObject.Find("InGameHUD").transform.Find("ConnectionProblem").gameObject;
+            Engine.RunSeconds(1.5f);
+            Assert.True(problem.activeSelf);
+            SendState(GameState.WaitingForPlayers);
+            Assert.False(problem.activeSelf);
+            Engine.RunSeconds(1.5f);
+            Assert.True(problem.activeSelf);
+        }
+
+        [Fact]
         public void TheHudCountsThePlayersAliveCountsDownToTheStartAndShowsTheWinnersPlacement()
         {
             JoinMatch(() => { });

@@ -36,6 +36,7 @@ namespace ExitGames.Client.Photon
         internal const byte RoomNameKey = 255;
         internal const byte GamePropertiesKey = 248;
         internal const byte LobbyPropertiesKey = 250;
+        internal const byte ExpectedUsersKey = 238;
         internal const byte RoomCountKey = 229;
         internal const byte PlayerCountKey = 228;
         private const short GameIdAlreadyExists = 32766;

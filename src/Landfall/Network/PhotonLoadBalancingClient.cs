@@ -114,7 +114,7 @@ namespace Landfall.Network
 
 		public bool JoinRoom(string roomName, string[] users=null)
 		{
-			return OpJoinRoom(roomName);
+			return OpJoinRoom(roomName, users);
 		}
 
 		public void JoinRoomWithCode(string code)
@@ -516,6 +516,7 @@ namespace Landfall.Network
 			if (m_ConnectionProblem)
 			{
 				m_ServerHandler.OnConnectionProblemSolved();
+				m_ConnectionProblem = false;
 			}
 			m_timedOutCounter = 0;
 		}

@@ -81,11 +81,13 @@ namespace ExitGames.Client.Photon.LoadBalancing
             return loadBalancingPeer.OpCustom(LocalGameServer.CreateGame, parameters, true);
         }
 
-        public bool OpJoinRoom(string roomName)
+        public bool OpJoinRoom(string roomName, string[] expectedUsers = null)
         {
             if (!CanEnterRoom()) return false;
             State = ClientState.Joining;
-            return loadBalancingPeer.OpCustom(LocalGameServer.JoinGame, new Dictionary<byte, object> { { LocalGameServer.RoomNameKey, roomName } }, true);
+            var parameters = new Dictionary<byte, object> { { LocalGameServer.RoomNameKey, roomName } };
+            if (expectedUsers != null) parameters[LocalGameServer.ExpectedUsersKey] = expectedUsers;
+            return loadBalancingPeer.OpCustom(LocalGameServer.JoinGame, parameters, true);
         }
 
         public bool OpLeaveRoom()
