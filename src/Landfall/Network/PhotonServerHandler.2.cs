@@ -202,6 +202,7 @@ namespace Landfall.Network
         void HandleAddCurse(byte cursedPlayer, byte curseID)
         {
             TABGPlayerClient player = FindAlivePlayer(cursedPlayer);
+            if (player == null) return;
             byte curseIDLocal = curseID;
             if (curseIDLocal == Byte.MaxValue) return;
 
@@ -221,6 +222,7 @@ namespace Landfall.Network
         void HandleRemoveCurse(byte cleansedPlayer, byte curseToCleanse)
         {
             TABGPlayerClient player = FindAlivePlayer(cleansedPlayer);
+            if (player == null) return;
             byte curseIDLocal = curseToCleanse;
             if (curseIDLocal == Byte.MaxValue) return;
 
