@@ -39,6 +39,23 @@ namespace Tests
             w.Write(slot);
         });
 
+        [Fact]
+        public void ARifleHandedToAPlayerWhoIsNotInTheMatchIsTakenAwayAgain()
+        {
+            JoinMatch(() => { });
+            Send(EventCode.WeaponPickup, w =>
+            {
+                w.Write((byte)9);
+                w.Write(100);
+                w.Write(LootPrefabs.Rifle);
+                w.Write(1);
+                w.Write((byte)1);
+            });
+            Engine.RunFrame();
+
+            Assert.DoesNotContain(Object.FindObjectsOfType<Pickup>(), p => p.m_itemIndex == LootPrefabs.Rifle);
+        }
+
         private static void Click()
         {
             Input.Press(KeyCode.Mouse0);

@@ -397,6 +397,12 @@ namespace Landfall.Network
 
             TABGCarClient car = m_Cars.Find(c => c.CarIndex == carIndex);
 
+            if (car == null)
+            {
+                Debug.LogError("Cannot find car with index: " + carIndex);
+                return;
+            }
+
             if (car.CarReference == null)
             {
                 Debug.LogError("Seat Accept but Car Is Null, Respawning Car...");
@@ -413,6 +419,7 @@ namespace Landfall.Network
             if (_seat == null)
             {
                 Debug.LogError("Cannot find Seat with index: " + seat);
+                return;
             }
 
             if (p != null)
@@ -648,7 +655,7 @@ namespace Landfall.Network
                 }
             }
 
-            if (p.HasDropped)
+            if (p == null || p.HasDropped)
             {
                 return;
             }
@@ -778,14 +785,14 @@ namespace Landfall.Network
                 p = LocalPlayer;
             }
 
-            if (p.PlayerObject != null)
+            if (p != null && p.PlayerObject != null)
             {
                 pickup.m_quanitity = quantity;
                 p.NetworkPlayerHandler.PickupWeapon(pickup, weaponLoc);
             }
             else
             {
-                UnityEngine.Object.Destroy(weapon.PickUpGun.gameObject);
+                UnityEngine.Object.Destroy(pickup.gameObject);
 
                 if (m_Weapons.Contains(weapon))
                 {
