@@ -155,6 +155,31 @@ namespace Tests
         }
 
         [Fact]
+        public void ASlowUpdateThatCarriesOnlyTheViewLeavesTheRemoteCopyWhereItIs()
+        {
+            JoinWithAnn();
+            SendPlayerState(1f, 7, State(new Vector3(10f, 5f, 0f), 0f));
+            Engine.RunFrame();
+            Player remote = RemotePlayer(7);
+            remote.GetComponentInChildren<PlayerStaticAnimations>().EnableStaticAnims();
+            float x = remote.m_hip.transform.position.x;
+
+            Send(EventCode.PlayerMoved, w =>
+            {
+                w.Write(2f);
+                w.Write((byte)1);
+                w.Write((byte)7);
+                w.Write((byte)PacketContainerFlags.PlayerRotation);
+                w.Write((byte)DrivingState.Slow);
+                w.Write(90f);
+                w.Write((byte)0);
+            });
+            Engine.RunSeconds(0.2f);
+
+            Assert.Equal(x, remote.m_hip.transform.position.x, 1);
+        }
+
+        [Fact]
         public void TheLocalPlayerTakesOnlyItsOwnDamageReportsItsHealthAndTakesTheServersWordForTheRest()
         {
             Player local = JoinWithAnn();

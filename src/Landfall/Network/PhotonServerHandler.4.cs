@@ -138,7 +138,7 @@ namespace Landfall.Network
 			Action wait = delegate
 			{
 				TABGPlayerClient tABGPlayerClient = FindPlayer(respawnData[1]);
-				GameObject playerObject = tABGPlayerClient.PlayerObject;
+				GameObject playerObject = tABGPlayerClient != null ? tABGPlayerClient.PlayerObject : null;
 				if (playerObject != null)
 				{
 					playerObject.GetComponent<Skydiving>().NetworkLaunch(Vector3.zero);
@@ -535,7 +535,10 @@ namespace Landfall.Network
 							}
 							playerRotation = slowPlayer.PlayerRotation;
 							playerRotation.y = yRotation;
-							slowPlayer.UpdatePosition(playerPosition);
+							if (hasPosition)
+							{
+								slowPlayer.UpdatePosition(playerPosition);
+							}
 							slowPlayer.UpdateRotation(playerRotation);
 							continue;
 						}
