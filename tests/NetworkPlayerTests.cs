@@ -367,6 +367,31 @@ namespace Tests
         }
 
         [Fact]
+        public void AChunkThatListsTheLocalPlayerAtTheWheelLeavesTheCarUnfrozen()
+        {
+            JoinMatch(() => { });
+            m_Errors.Clear();
+            Send(EventCode.ChunkSpawned, w =>
+            {
+                w.Write(LocalIndex);
+                w.Write((byte)0);
+                w.Write((ushort)0);
+                w.Write((ushort)1);
+                w.Write(0);
+                w.Write(100f);
+                w.Write(-4f);
+                w.Write(1f);
+                w.Write(3f);
+                w.Write((byte)7);
+                w.Write(LocalIndex);
+                w.Write((byte)255);
+            });
+
+            Assert.False(Object.FindObjectOfType<Car>().isFrozen);
+            AssertNoErrors();
+        }
+
+        [Fact]
         public void AChunkListingTheCarSpawnsItWhereItSaysAndTheDriverTheServerSeatsSendsItsDriving()
         {
             JoinMatch(() => { });

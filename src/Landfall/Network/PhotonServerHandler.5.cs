@@ -180,7 +180,7 @@ namespace Landfall.Network
                             //If the occupant is the local player, we do not need to process this
                             if (occupant == LocalPlayer.PlayerIndex)
                             {
-                                if (LocalPlayer.CurrentCar.CarIndex == typeOfVehicle && LocalPlayer.IsDriving)
+                                if (c.GetSeat(j).DriverSeat)
                                     sittingInDriverSeat = true;
                                 continue;
                             }
@@ -327,11 +327,23 @@ namespace Landfall.Network
                     break;
 
                 case ReviveState.Stop:
+                    if (revived == null)
+                    {
+                        Debug.LogError("Cant find revived player!");
+                        break;
+                    }
+
                     if (reviverPlayer != LocalPlayer.PlayerIndex)
                         revived.NetworkPlayerHandler.StopBeingRevived();
                     break;
 
                 case ReviveState.Finished:
+                    if (revived == null)
+                    {
+                        Debug.LogError("Cant find revived player!");
+                        break;
+                    }
+
                     revived.Revive();
 
                     if (reviverPlayer == LocalPlayer.PlayerIndex)
@@ -476,7 +488,7 @@ namespace Landfall.Network
                             //Put them in the correct seat
                             TABGClientSeat seat = c.GetSeat(i);
 
-                            player.UpdateDrivingState(seat.DriverSeat, c);
+                            occupantPlayer.UpdateDrivingState(seat.DriverSeat, c);
 
                             Seat playerSeat = seat.SeatReference;
 
