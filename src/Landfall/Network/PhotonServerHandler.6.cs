@@ -37,6 +37,7 @@ namespace Landfall.Network
             if (seat == null)
             {
                 Debug.LogError("Cannot find Seat with index: " + seatID);
+                return;
             }
 
             if (clientInside != null)
@@ -173,12 +174,18 @@ namespace Landfall.Network
                 {
                     playerToSpectate = m_AlivePlayers.Find(new Predicate<TABGPlayerClient>((p) => !p.IsDead));
                 }
+                if (playerToSpectate == null)
+                    return;
                 RequestNewSpectator(playerToSpectate);
 
 
                 Debug.Log("Has No Spectator: Found One, PLayer: " + playerToSpectate.PlayerIndex + " : " + playerToSpectate.PlayerName);
                 return;
             }
+            if (group.Count == 0)
+                group = m_AlivePlayers;
+            if (group.Count == 0)
+                return;
             int teamMateCounter = 0;
             foreach (TABGPlayerClient p in group)
             {
@@ -311,14 +318,14 @@ namespace Landfall.Network
 
         public void ClientRequestRespawnTeamMate(TABGPlayerClient deadTeamMate = null, int cost = 1)
         {
-            if (!CheckIfHasSoul(cost))
-                return;
-
             if (!HasDeadTeamMates())
             {
                 Debug.LogError("Cant find dead teammate with group Index: ");
                 return;
             }
+
+            if (!CheckIfHasSoul(cost))
+                return;
 
             if (deadTeamMate == null)
             {
