@@ -99,6 +99,8 @@ namespace Landfall.Network
 
         public void ClientRequestTalkingRockThrow(Vector3 pos, Vector3 rot, string text)
         {
+            if (text.Length > byte.MaxValue / 2)
+                text = text.Substring(0, byte.MaxValue / 2);
             var bytes = System.Text.Encoding.Unicode.GetBytes(text);
             var data = new Byte[bytes.Length + 2];
             using (MemoryStream stream = new MemoryStream(data))
