@@ -362,7 +362,7 @@ namespace Landfall.Network
 
         public void AddOnScoresChangedAction(Action a)
         {
-            m_OnTeamBoardChangedAction = a;
+            m_OnTeamBoardChangedAction = (Action)Delegate.Combine(m_OnTeamBoardChangedAction, a);
         }
 
         public void AddOnSpectatorChangedAction(Action a)
