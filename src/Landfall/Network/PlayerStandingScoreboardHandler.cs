@@ -7,7 +7,7 @@ namespace Landfall.Network
 {
     public class PlayerStandingScoreboardHandler : MonoBehaviour
     {
-        string m_LocalColorHEX = "B2B2B2FF";
+        string m_LocalColorHEX = "#B2B2B2FF";
         [SerializeField]
         TextMeshProUGUI m_PlayerNameText;
         [SerializeField]
