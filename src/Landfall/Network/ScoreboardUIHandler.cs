@@ -20,6 +20,8 @@ namespace Landfall.Network
 
         private bool m_ShallStayOpen = false;
 
+        private bool m_ScoresChangedActionAdded = false;
+
         private List<TeamStandingScoreboardUIHandler> m_TeamStandingsUI = new List<TeamStandingScoreboardUIHandler>();
 
         private void Awake()
@@ -124,7 +126,11 @@ namespace Landfall.Network
                     m_TeamStandingsUI.RemoveAt(i);
                 }
             }
-            m_MultiplayerManager.AddOnScoresChangedAction(OnTeamBoardChanged);
+            if (!m_ScoresChangedActionAdded)
+            {
+                m_ScoresChangedActionAdded = true;
+                m_MultiplayerManager.AddOnScoresChangedAction(OnTeamBoardChanged);
+            }
         }
 
         IEnumerator WaitFramesThen(int frames, System.Action a)
