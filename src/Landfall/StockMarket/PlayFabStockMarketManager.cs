@@ -87,7 +87,8 @@ namespace Landfall.StockMarket
             {
                 Debug.Log($"Stock: {iter.PlayFabId} Value: {iter.StatValue}");
             }
-            BuyStock(obj.Leaderboard[0].PlayFabId, 1, OnStockBuySucess, OnStockBuyError);
+            if (obj.Leaderboard.Count > 0)
+                BuyStock(obj.Leaderboard[0].PlayFabId, 1, OnStockBuySucess, OnStockBuyError);
         }
 
         public static void BuyStock(string stockID, int nrOfStocks, Action<ExecuteCloudScriptResult> OnStockBuyAction, Action<PlayFabError> OnStockBuyError)
