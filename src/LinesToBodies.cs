@@ -42,6 +42,19 @@ public class LinesToBodies : MonoBehaviour
         UpdateLines();
     }
 
+    private void OnDestroy()
+    {
+        if (mLines == null)
+        {
+            return;
+        }
+        for (int i = 0; i < mLines.Count; i++)
+        {
+            mLines[i].KillLine();
+        }
+        mLines.Clear();
+    }
+
     /// <summary>
     /// Private class to store line and joint to keep track if they need to be removed.
     /// </summary>
