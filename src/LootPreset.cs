@@ -92,7 +92,7 @@ public class LootPreset : ScriptableObject
             GameObject commonAmmo = null;
             for (int j = 0; j < this.loot[i].m_loot.Length; j++)
             {
-                var g = this.loot[i].m_loot[j].loot.GetComponent<Gun>();
+                var g = this.loot[i].m_loot[j].loot != null ? this.loot[i].m_loot[j].loot.GetComponent<Gun>() : null;
 
                 if(g)
                 {
@@ -104,7 +104,7 @@ public class LootPreset : ScriptableObject
             {
                 for (int j = 0; j < this.loot[i].m_loot.Length; j++)
                 {
-                    var p = this.loot[i].m_loot[j].loot.GetComponent<Pickup>();
+                    var p = this.loot[i].m_loot[j].loot != null ? this.loot[i].m_loot[j].loot.GetComponent<Pickup>() : null;
 
                     if(p && p.weaponType == Pickup.WeaponType.Ammo)
                     {
