@@ -35,7 +35,7 @@ public class MakeSureIDontGoThroughThings : MonoBehaviour
 			this.rig.velocity = Vector3.Reflect(this.rig.velocity, raycastHit.normal) * 0.3f;
 			base.transform.position = raycastHit.point + raycastHit.normal * 0.1f;
 			this.timesInARow++;
-			if (this.timesInARow > 15)
+			if (this.timesInARow > 15 && !this.hasDied)
 			{
 				this.hasDied = true;
 				if (PhotonServerConnector.IsNetworkMatch && this.m_netPlayer != null)
