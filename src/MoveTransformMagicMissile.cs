@@ -51,7 +51,7 @@ public class MoveTransformMagicMissile : MonoBehaviour
             c = 0;
 
 
-        helpObject.transform.Rotate(transform.forward * Time.deltaTime * rotationSpeed * animationCurve.Evaluate(c));
+        helpObject.transform.Rotate(Vector3.forward * Time.deltaTime * rotationSpeed * animationCurve.Evaluate(c));
         move.AddForce(helpObject.transform.up * startCurve.Evaluate(c2) * amount * Time.deltaTime);
     }
 
