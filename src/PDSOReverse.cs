@@ -29,7 +29,7 @@ public class PDSOReverse : PDSO
     IEnumerator DelayStop()
     {
         Vector3 centerPos = GetComponent<Collider>().bounds.center;
-        transform.Rotate(transform.right, 180f);
+        transform.Rotate(transform.right, 180f, Space.World);
         // The bounds are read one frame later, after the rotation has taken effect.
         yield return null;
         Vector3 diff = centerPos - GetComponent<Collider>().bounds.center;
