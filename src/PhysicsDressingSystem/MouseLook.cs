@@ -51,6 +51,7 @@ namespace PhysicsDressingSystem
                 xVel *= 0.95f;
 
                 y += yVel;
+                y = Mathf.Clamp(y, -90, 90);
                 x += xVel;
 
             }
