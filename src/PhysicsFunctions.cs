@@ -53,8 +53,8 @@ public class PhysicsFunctions
     {
         //Array of colliders inside the box collider
         Collider[] colliders;
-        // Uses localScale here, so scaling on parent objects does not enlarge this box.
-        colliders = Physics.OverlapBox(box.transform.position, box.transform.localScale * 0.5f);
+        // Uses lossyScale here, so scaling on parent objects enlarges this box as in GetObjectsInBox.
+        colliders = Physics.OverlapBox(box.transform.position, box.transform.lossyScale * 0.5f);
 
         foreach (Collider hit in colliders)
         {
