@@ -18,6 +18,10 @@ public class PhysicsLerpWhenDowned : MonoBehaviour
 		{
 			return;
 		}
+		if (!this.m_playerDeath)
+		{
+			this.m_playerDeath = Player.localPlayer.transform.root.GetComponent<PlayerDeath>();
+		}
 		if (this.m_playerDeath.isDown && !this.m_playerDeath.dead)
 		{
 			this.m_lerper.targetPosition = this.m_downedTarget;
