@@ -18,6 +18,10 @@ public class PhysicsScaleWhenDowned : MonoBehaviour
 		{
 			return;
 		}
+		if (!this.m_playerDeath)
+		{
+			this.m_playerDeath = Player.localPlayer.transform.root.GetComponent<PlayerDeath>();
+		}
 		if (this.m_playerDeath.isDown)
 		{
 			this.m_scaler.targetScale = this.m_downedTarget;
