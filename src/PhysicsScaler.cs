@@ -20,7 +20,7 @@ public class PhysicsScaler : ManagedUpdateObject
 		{
 			this.isSleeping = false;
 		}
-		else if (this.scaleVelocity < 0.01f)
+		else if (Mathf.Abs(this.scaleVelocity) < 0.01f)
 		{
 			this.isSleeping = true;
 		}
