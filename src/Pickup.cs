@@ -124,7 +124,7 @@ public class Pickup : MonoBehaviour
 	{
 		if (!hasLayers)
 		{
-			staticLayermask = (LayerMask)(LayerMask.NameToLayer("Map") | LayerMask.NameToLayer("Terrain"));
+			staticLayermask = (LayerMask)((1 << LayerMask.NameToLayer("Map")) | (1 << LayerMask.NameToLayer("Terrain")));
 			hasLayers = true;
 		}
 		Rigidbody component = GetComponent<Rigidbody>();
