@@ -5,6 +5,7 @@ public class PillarRotation : MonoBehaviour
 	private void Start()
 	{
 		this.emission = this.part.emission;
+		this.lastPos = base.transform.position;
 	}
 
 	private void LateUpdate()
