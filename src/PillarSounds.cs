@@ -83,6 +83,10 @@ public class PillarSounds : MonoBehaviour
 	{
 		this.groundInstance.stop(STOP_MODE.ALLOWFADEOUT);
 		this.levitateInstance.stop(STOP_MODE.ALLOWFADEOUT);
+		this.groundSlamInstance.stop(STOP_MODE.ALLOWFADEOUT);
+		this.groundInstance.release();
+		this.levitateInstance.release();
+		this.groundSlamInstance.release();
 	}
 
 	[EventRef]
