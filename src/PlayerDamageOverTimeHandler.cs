@@ -86,7 +86,7 @@ public class PlayerDamageOverTimeHandler : MonoBehaviour
 			});
 			if (statusEffects[i].duration <= 0f)
 			{
-				statusEffects.Remove(statusEffects[i]);
+				statusEffects.RemoveAt(i--);
 			}
 		}
 	}
