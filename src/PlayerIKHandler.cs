@@ -20,6 +20,8 @@ public class PlayerIKHandler : MonoBehaviour
 
 	private Vector3 vel = Vector3.zero;
 
+	private Vector3 velRight = Vector3.zero;
+
 	private Vector3 lastPos;
 
 	private bool firstSiulation = true;
@@ -74,7 +76,16 @@ public class PlayerIKHandler : MonoBehaviour
 	public void DoSimulatedPID(Transform targetTransform, Vector3 targetPosition, Rigidbody vehicleRig = null)
 	{
 		float t = Mathf.Clamp(Time.smoothDeltaTime, 0f, 0.02f);
-		vel = FRILerp.Lerp(vel, (targetPosition - targetTransform.position) * 15f, 20f, true);
-		targetTransform.position += vel * t;
+		bool isRight = targetTransform == handRight;
+		Vector3 v = FRILerp.Lerp(isRight ? velRight : vel, (targetPosition - targetTransform.position) * 15f, 20f, true);
+		if (isRight)
+		{
+			velRight = v;
+		}
+		else
+		{
+			vel = v;
+		}
+		targetTransform.position += v * t;
 	}
 }
