@@ -16,7 +16,7 @@ public class PlayerZProgressEvent : MonoBehaviour
 		float num = Player.localPlayer.Torso.transform.position.z - currentBest;
 		if (num > 0f)
 		{
-			currentCounter += num;
+			currentCounter += float.IsNegativeInfinity(currentBest) ? 0f : num;
 			currentBest = Player.localPlayer.Torso.transform.position.z;
 		}
 		if (currentCounter > metersNeeded)
