@@ -41,6 +41,16 @@ public class Radio : MonoBehaviour {
 		m_isInitialized = true;
 	}
 
+	void OnDestroy()
+	{
+		if (m_isInitialized)
+		{
+			radioPlayer.stop(FMOD.Studio.STOP_MODE.IMMEDIATE);
+			radioPlayer.release();
+			m_isInitialized = false;
+		}
+	}
+
 	[ContextMenu("ChangeRadioChannel")]
 	public void ChangeRadioChannel() //updates the radio channel and plays a sound when the channel changes 
 	{
