@@ -19,8 +19,8 @@ public class ReachOutBehaviour : MonoBehaviour
 
     private void Update() 
     {
-        // reachedLastFrame is always false here, so Update clears isReaching, and isReaching holds
-        // only from a Reach call until the next Update.
+        // reachedLastFrame is set by Reach, so Update clears isReaching only after a frame in which
+        // Reach was not called.
         if (!reachedLastFrame)
         {
             isReaching = false;
@@ -31,7 +31,7 @@ public class ReachOutBehaviour : MonoBehaviour
     public float Reach (Transform target)
     {
         isReaching = true;
-        reachedLastFrame = false;
+        reachedLastFrame = true;
         Vector3 reachPoint = target.position - rightHandPosition.position;
         // Offsets longer than one unit are cut to length one, so one call adds at most 50 of
         // velocity. Nearer targets get less, e.g. 25 at 0.5 units away.
