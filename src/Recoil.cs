@@ -72,7 +72,7 @@ public class Recoil : MonoBehaviour
 		{
 			for (int j = 0; j < this.m_rigidbodies.Count; j++)
 			{
-				this.m_rigidbodies[j].AddForce(this.forceToAllRigs * this.recoilMultiplier * -base.transform.forward, ForceMode.VelocityChange);
+				this.m_rigidbodies[j].AddForce(this.forceToAllRigs * this.recoilMultiplier * num * num2 * -base.transform.forward, ForceMode.VelocityChange);
 			}
 			this.holdableObject.holder.GetComponent<StayInPlace>().Recoil(this.forceToAllRigs * 2f * num * -base.transform.forward);
 		}
