@@ -20,7 +20,11 @@ public class RemoveAfterSeconds : MonoBehaviour
 		{
 			if (this.shrink)
 			{
-				base.StartCoroutine(this.Shrink());
+				if (!this.shrinking)
+				{
+					this.shrinking = true;
+					base.StartCoroutine(this.Shrink());
+				}
 				return;
 			}
 			this.Remove();
@@ -43,6 +47,12 @@ public class RemoveAfterSeconds : MonoBehaviour
 		UnityEngine.Object.Destroy(base.gameObject);
 	}
 
+	private void OnDisable()
+	{
+		base.StopAllCoroutines();
+		this.shrinking = false;
+	}
+
 	public float seconds = 2f;
 
 	public float randomExtra;
@@ -50,4 +60,6 @@ public class RemoveAfterSeconds : MonoBehaviour
 	public bool shrink;
 
 	private float defaultSize;
+
+	private bool shrinking;
 }
