@@ -129,7 +129,7 @@ public class Resurection : MonoBehaviour
         else if (m_PlayerDeath && m_PlayerDeath.isBeingHelpedUp) {
             // This client's reviver already adds health to this player, so adding it here too
             // would double the rate.
-            if (isBeingLocallyRessed) {
+            if (isBeingLocallyRessed || !m_IsNetworkMatch) {
                 return;
             }
 
