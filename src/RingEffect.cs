@@ -253,6 +253,7 @@ public class RingEffect : MonoBehaviour
                 if (closest == null)
                 {
                     closest = pillar[i].pillar;
+                    dist = Vector3.Distance(player.transform.position, pillar[i].pillar.position);
                 }
                 else
                 {
