@@ -44,7 +44,8 @@ public class RoadPoint : MonoBehaviour
             List<RoadPoint> newConnection = new List<RoadPoint>();
             for (int i = 0; i < closest.connections.Length; i++)
             {
-                newConnection.Add(closest.connections[i]);
+                if (closest.connections[i] != this)
+                    newConnection.Add(closest.connections[i]);
             }
             for (int i = 0; i < connections.Length; i++)
             {
@@ -52,6 +53,16 @@ public class RoadPoint : MonoBehaviour
             }
 
             closest.connections = newConnection.ToArray();
+            for (int i = 0; i < points.Length; i++)
+            {
+                if (points[i] == this || points[i] == closest)
+                    continue;
+                for (int j = 0; j < points[i].connections.Length; j++)
+                {
+                    if (points[i].connections[j] == this)
+                        points[i].connections[j] = closest;
+                }
+            }
             DestroyImmediate(gameObject);
         }
 
