@@ -14,13 +14,12 @@ public class Rotate : MonoBehaviour
     TurbineSyncer m_syncer;
     void Start()
     {
-        if (m_syncer == null) return;
-
-        if (!m_syncer.HasTurbineRotation(transform.position))
+        if (m_syncer == null || !m_syncer.HasTurbineRotation(transform.position))
         {
             transform.Rotate(randomStartDirection * UnityEngine.Random.Range(randomStartRange.x, randomStartRange.y), Space.Self);
             speedFactor = UnityEngine.Random.Range(randomSpeedRange.x, randomSpeedRange.y);
-            m_syncer.InitTurbineState(transform.position, transform.rotation, speedFactor);
+            if (m_syncer != null)
+                m_syncer.InitTurbineState(transform.position, transform.rotation, speedFactor);
         }
         else
         {
