@@ -97,7 +97,7 @@ public class RotateByKeyboardInput : MonoBehaviour
             {
                 vector2 = base.transform.TransformDirection(vector2);
             }
-            base.transform.Rotate(vector2 * a.y * m * 0.8f, Space.World);
+            base.transform.Rotate(vector2 * a.z * m * 0.8f, Space.World);
         }
     }
 }
