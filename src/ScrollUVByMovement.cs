@@ -15,6 +15,13 @@ public class ScrollUVByMovement : MonoBehaviour
         // Renderer.material gives this object its own material instance, so other objects sharing
         // the material don't scroll.
         dirtMat = GetComponent<Renderer>().material;
+        lastPos = transform.position;
+    }
+
+    private void OnDestroy()
+    {
+        if (dirtMat != null)
+            Destroy(dirtMat);
     }
 
     private void LateUpdate()
