@@ -23,6 +23,7 @@ public class SelectSnapShot : MonoBehaviour
 	public void OnDestroy() {
 
 		mainInstance.stop(STOP_MODE.ALLOWFADEOUT);
+		mainInstance.release();
 	}
 
 }
