@@ -34,6 +34,9 @@ public class SendImpulse : MonoBehaviour
 	void Update()
 	{
 		if (!m_lerper) return;
+		if (!m_playerDeath && Player.localPlayer)
+			m_playerDeath = Player.localPlayer.GetComponent<PlayerDeath>();
+		if (!m_playerDeath) return;
 
 		if (m_playerDeath.isDown && !m_playerDeath.dead)
 		{
