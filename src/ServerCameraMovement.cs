@@ -44,7 +44,7 @@ public class ServerCameraMovement : MonoBehaviour
             dir.x += 1f * m_zoom;
 
         // Zooming applies 10 units every frame the key is held, not once per press.
-        if (Input.GetKey(KeyCode.O))
+        if (Input.GetKey(KeyCode.O) && m_camera.orthographicSize > 10f)
         {
             m_camera.orthographicSize -= 10f;
             m_zoom = m_camera.orthographicSize / 10f;
