@@ -207,7 +207,7 @@ public class Sitting : MonoBehaviour
 			UnityEngine.Debug.LogError("Seat Is Null");
 			return;
 		}
-		Transform transform = currentSeat.exit.transform;
+		Transform transform = (bool)ejectPosition ? ejectPosition : ((bool)currentSeat.exit ? currentSeat.exit.transform : currentSeat.transform);
 		if ((bool)currentSeat.inheritVelocityFromRig)
 		{
 			float multiplier2 = Mathf.Clamp((currentSeat.inheritVelocityFromRig.velocity.magnitude - 10f) / 12f, 0f, 3f);
