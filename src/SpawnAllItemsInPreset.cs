@@ -27,19 +27,19 @@ public class SpawnAllItemsInPreset : MonoBehaviour
 
 		for (int i = 0; i < commonList.Count; i++)
 		{
-			Instantiate(commonList[i].m_loot[0].loot, transform.position + transform.forward * i * 0.6f + Vector3.forward * 0, Quaternion.identity);
+			Instantiate(commonList[i].m_loot[0].loot, transform.position + transform.forward * i * 0.6f + transform.right * 0, Quaternion.identity);
 		}
 		for (int i = 0; i < rareList.Count; i++)
 		{
-			Instantiate(rareList[i].m_loot[0].loot, transform.position + transform.forward * i * 0.6f + Vector3.forward * 1, Quaternion.identity);
+			Instantiate(rareList[i].m_loot[0].loot, transform.position + transform.forward * i * 0.6f + transform.right * 1, Quaternion.identity);
 		}
 		for (int i = 0; i < epicList.Count; i++)
 		{
-			Instantiate(epicList[i].m_loot[0].loot, transform.position + transform.forward * i * 0.6f + Vector3.forward * 2, Quaternion.identity);
+			Instantiate(epicList[i].m_loot[0].loot, transform.position + transform.forward * i * 0.6f + transform.right * 2, Quaternion.identity);
 		}
 		for (int i = 0; i < legendaryList.Count; i++)
 		{
-			Instantiate(legendaryList[i].m_loot[0].loot, transform.position + transform.forward * i * 0.6f + Vector3.forward * 3, Quaternion.identity);
+			Instantiate(legendaryList[i].m_loot[0].loot, transform.position + transform.forward * i * 0.6f + transform.right * 3, Quaternion.identity);
 		}
 	}
 
