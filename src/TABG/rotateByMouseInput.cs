@@ -103,6 +103,7 @@ namespace TABG
 			else
 			{
 				this.sensX = 0.7f * multiplier * (OptionsHolder.SensitivityX * Mathf.Pow(this.camMove.ADSFOV, 0.8f) / 25);
+				this.sensY = 0.7f * multiplier * (OptionsHolder.SensitivityY * Mathf.Pow(this.camMove.ADSFOV, 0.8f) / 25);
 			}
 			if (useX)
 			{
