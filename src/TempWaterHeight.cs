@@ -4,8 +4,11 @@ public class TempWaterHeight : MonoBehaviour
 {
     private void OnDisable()
     {
-        MapSettings.ResetWaterHeight();
-        MapSettings.instance.overRideOceanWater = false;
+        if (MapSettings.instance != null)
+        {
+            MapSettings.ResetWaterHeight();
+            MapSettings.instance.overRideOceanWater = false;
+        }
     }
 
     void Start()
