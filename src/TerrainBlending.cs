@@ -68,12 +68,12 @@ public class TerrainBlending : MonoBehaviour
 
         _renderer.GetPropertyBlock(_propBlock);
 
-        _propBlock.SetFloat("_YOffset", Falloff);
+        _propBlock.SetFloat("_YOffset", YOffset);
         _propBlock.SetFloat("_Fallof", 1 / Falloff);
         _propBlock.SetFloat("_BlendAlpha", 0);
 
         _renderer.SetPropertyBlock(_propBlock);
-        lastSetValue = Falloff;
+        lastSetValue = YOffset;
         lastSetFalloff = Falloff;
         lastSetAlpha = 0;
     }
