@@ -81,6 +81,8 @@ public class TerrainCollidable : MonoBehaviour
 
         
             TerrainCollidable tc = cols[i].GetComponentInParent<TerrainCollidable>();
+            if (tc && this == tc)
+                continue;
             // Below height 108, any counted overlap destroys the object, whatever it overlaps.
             if (transform.position.y < 108f)
             {
