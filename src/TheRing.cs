@@ -234,7 +234,7 @@ public class TheRing : MonoBehaviour
 
     public void NextRing()
     {
-        if (currentRingID >= ringSpeeds.Length)
+        if (currentRingID >= ringSpeeds.Length - 1)
             return;
 
         currentRingID++;
@@ -433,6 +433,8 @@ public class TheRing : MonoBehaviour
         white.transform.localScale = Vector3.one * size;
 
         ringGate.SetRing(currentRingID);
+
+        m_OnRingSyncAction?.Invoke();
     }
 
     public void SyncTime(float serverTimeTravelled)
