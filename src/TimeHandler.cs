@@ -55,8 +55,8 @@ public class TimeHandler : MonoBehaviour
 
     public void ResetTime()
     {
-        m_isDefaultTime = true;
         ChangeTimeMode(m_defaultTime, float.MaxValue);
+        m_isDefaultTime = true;
     }
 
     void EvalCurve()
@@ -66,7 +66,7 @@ public class TimeHandler : MonoBehaviour
 
         float curveValue = m_currentTime.m_curve.Evaluate(m_counter);
 
-        if (Mathf.Clamp01(m_counter / m_currentTime.m_curve.length) > 1.0f)
+        if (m_counter >= m_currentTime.m_curve.keys[m_currentTime.m_curve.length - 1].time)
         {
             Time.timeScale = m_currentTime.m_timeScale;
             return;
