@@ -55,7 +55,7 @@ public class TimeTrail : MonoBehaviour
     {
         done = true;
 
-        if(counter < PlayerPrefs.GetFloat("Best"))
+        if(!PlayerPrefs.HasKey("Best") || counter < PlayerPrefs.GetFloat("Best"))
         {
             PlayerPrefs.SetFloat("Best",counter);
         }
