@@ -7,7 +7,9 @@ public class ToggleRoad : MonoBehaviour
 
     public void TurnOff()
     {
-        target = FindObjectOfType<ERModularBase>().gameObject;
+        ERModularBase road = FindObjectOfType<ERModularBase>();
+        if (road != null)
+            target = road.gameObject;
 
         target.SetActive(false);
     }
