@@ -26,6 +26,7 @@ public class UIAttatchmentSlot : MonoBehaviour , IPointerClickHandler, IPointerD
 	{
 		m_backgroundImage = transform.Find("BG").GetComponent<Image>();
 		m_standardColor = m_backgroundImage.color;
+		m_targetColor = m_standardColor;
 	}
     #region InputCallbacks
     public void OnPointerClick(PointerEventData eventData)
