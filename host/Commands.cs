@@ -105,7 +105,7 @@ namespace Host
 
         /// <summary>Presses the pointer on the UI object NAME, moves it onto TARGET and lets go: the enter,
         /// down and exit events on NAME, the enter event on TARGET (both found by name, or else by a text
-        /// they show), then the left button down for a frame and up in the next.</summary>
+        /// they show), then the left button down for a frame and up in the next, with the up event on NAME.</summary>
         private static bool Drag(string name, string target)
         {
             GameObject from = Pointed(name);
@@ -119,6 +119,8 @@ namespace Host
             if (to == null) return false;
             Input.mousePosition = to.transform.position;
             Send<IPointerEnterHandler>(to, h => h.OnPointerEnter(data));
+            data.hovered.Add(to);
+            Send<IPointerUpHandler>(from, h => h.OnPointerUp(data));
             return true;
         }
 

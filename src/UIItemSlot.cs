@@ -2,7 +2,7 @@ using UnityEngine;
 
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-public class UIItemSlot : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler
+public class UIItemSlot : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler
 {
     public Transform[] turnOffWhenEmpty;
 
@@ -60,6 +60,14 @@ public class UIItemSlot : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
             m_targetColor = m_heightlightedColor;
         }
 
+    }
+
+    public void OnPointerUp(PointerEventData eventData)
+    {
+        if (eventData.button != PointerEventData.InputButton.Left) return;
+
+        isDragging = false;
+        if (!eventData.hovered.Contains(gameObject)) m_targetColor = m_standardColor;
     }
 
     public Pickup.EquipSlots GetPickupEnum(InventoryUI.DragDropSlot slot)

@@ -1,5 +1,7 @@
 // Stand-in for the engine's UnityEngine.EventSystems event data and handler interfaces: what a
 // pointer event carries to the components that handle it.
+using System.Collections.Generic;
+
 namespace UnityEngine.EventSystems
 {
     public abstract class AbstractEventData
@@ -23,6 +25,9 @@ namespace UnityEngine.EventSystems
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 
         public InputButton button { get; set; }
+
+        /// <summary>The objects under the pointer.</summary>
+        public List<GameObject> hovered = new List<GameObject>();
     }
 
     public interface IEventSystemHandler
@@ -37,6 +42,11 @@ namespace UnityEngine.EventSystems
     public interface IPointerDownHandler : IEventSystemHandler
     {
         void OnPointerDown(PointerEventData eventData);
+    }
+
+    public interface IPointerUpHandler : IEventSystemHandler
+    {
+        void OnPointerUp(PointerEventData eventData);
     }
 
     public interface IPointerEnterHandler : IEventSystemHandler
