@@ -91,7 +91,7 @@ public class VehicleSoundHandler : MonoBehaviour
     public void Update()
     {
         // While the car is frozen, loop parameters and positions keep their last values.
-        if (!car.isFrozen)
+        if ((bool)car && !car.isFrozen)
         {
             if (isPlayingMovementLoop)
             {
