@@ -1,6 +1,6 @@
 /*
  * When the object is selected in the editor, draws every vertex of its shared mesh in world space
- * as a green sphere. Each vertex also gets a blue normal line and a red tangent line, both half a
+ * as a green sphere. Each vertex also gets a blue normal line and, when the mesh has tangents, a red tangent line, both half a
  * unit long. The filter and mesh are fetched once and cached.
  */
 using UnityEngine;
@@ -46,6 +46,7 @@ public class VisualizeMesh : MonoBehaviour
             Gizmos.color = Color.blue;
             Gizmos.DrawLine(v, v + itl.MultiplyVector(normals[i]) * 0.5f);
 
+            if (i >= tangents.Length) continue;
             Gizmos.color = Color.red;
             Gizmos.DrawLine(v, v + l.MultiplyVector(new Vector3(tangents[i].x, tangents[i].y, tangents[i].z)) * 0.5f);
         }
