@@ -49,7 +49,7 @@ public class WAStop : MonoBehaviour
                     float dist = Mathf.Abs(pos.z);
                     // The push grows with depth: at depth 0.05 and spring 2 it adds 0.1 along
                     // forward.
-                    waobj[i].velocity += spring * dist * transform.forward;
+                    waobj[i].velocity += spring * dist * transform.parent.InverseTransformDirection(transform.forward);
                 }
             }
         }
