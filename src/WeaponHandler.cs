@@ -239,7 +239,7 @@ public class WeaponHandler : MonoBehaviour {
 					if (gun)
 					{
 						gun.bullets = player.m_inventory.GetWeaponAmmo(weapon02Slot);
-						gun.currentFireMode = player.m_inventory.GetWeaponFireMode(newSlot);
+						gun.currentFireMode = player.m_inventory.GetWeaponFireMode(weapon02Slot);
                     }
 
 					if (pickup.TABGWeapon)
@@ -675,7 +675,7 @@ public class WeaponHandler : MonoBehaviour {
         }
 		if (leftWeapon && leftWeapon.gun)
 		{
-			leftWeapon.gun.ChangeFireMode(true);
+			player.m_inventory.SetWeaponFireMode(currentWeapon == Pickup.EquipSlots.WeaponSlot03 ? Pickup.EquipSlots.WeaponSlot02 : Pickup.EquipSlots.WeaponSlot03, leftWeapon.gun.ChangeFireMode(true));
 		}
 		if (Player.localPlayer == player)
 		{
