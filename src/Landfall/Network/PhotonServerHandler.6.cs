@@ -23,6 +23,11 @@ namespace Landfall.Network
             TABGPlayerClient clientInside = LocalPlayer;
 
             TABGCarClient car = m_Cars.Find((TABGCarClient c) => c.CarIndex == carID);
+            if (car == null)
+            {
+                Debug.LogError("Cannot find car with index: " + carID);
+                return;
+            }
             if (car.CarReference == null)
             {
                 Debug.LogError("Seat Accept but Car Is Null, Respawning Car...");
