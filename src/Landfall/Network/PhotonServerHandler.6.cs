@@ -587,6 +587,8 @@ namespace Landfall.Network
 
         public void SendChatMessage(string text)
         {
+            if (text.Length > byte.MaxValue / 2)
+                text = text.Substring(0, byte.MaxValue / 2);
             Byte[] strBytes = Encoding.Unicode.GetBytes(text);
             byte[] bytes = new byte[2 + strBytes.Length];
             using (MemoryStream memoryStream = new MemoryStream(bytes))
