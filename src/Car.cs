@@ -238,7 +238,7 @@ public class Car : MonoBehaviour
 	private Vector3[] defaultRelativePos;
 	private Vector3[] defaultRelativeForward;
 	private Vector3[] defaultRelativeUp;
-	private static float FREEZE_AFTER = (float)10;
+	private static float FREEZE_AFTER = 10f;
 	public Seat driverSeat { get; private set; }
 	private bool m_NetworkDrifting;
 	private bool m_NetworkHonking;
@@ -297,7 +297,7 @@ public class Car : MonoBehaviour
 		}
 		else
 		{
-			FREEZE_AFTER = (float)10;
+			FREEZE_AFTER = 10f;
 		}
 		this.defaultRelativePos = new Vector3[this.allRigs.Length];
 		this.defaultRelativeForward = new Vector3[this.allRigs.Length];

@@ -37,7 +37,7 @@ public class CleansingMenuUI : MonoBehaviour
 
         for (int i = 0; i < count; i++)
         {
-            GameObject go = Instantiate(m_cell) as GameObject;
+            GameObject go = Instantiate(m_cell);
             var text = go.GetComponentInChildren<TextMeshProUGUI>();
             text.text = curses[i].curseName;
             var button = go.GetComponent<Button>();

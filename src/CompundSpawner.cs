@@ -89,7 +89,7 @@ public class CompundSpawner : MonoBehaviour {
                 // Removing the spawner from the clone stops it from spawning more compounds.
                 GameObject newObj = Instantiate(gameObject, pos, Quaternion.LookRotation(randomDir));
                 DestroyImmediate(newObj.GetComponent<CompundSpawner>());
-                (newObj.GetComponent<CompoundPlacer>() as CompoundPlacer).Go();
+                newObj.GetComponent<CompoundPlacer>().Go();
 
                 GameObject col = new GameObject("Compound collider");
                 col.transform.SetParent(newObj.transform);

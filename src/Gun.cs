@@ -740,7 +740,7 @@ public class Gun : TABGWeapon
         this.PlayOutOfBulletsEvent = true;
         if (ammoAvailable > missing)
         {
-            ammoAvailable = Mathf.FloorToInt((float)missing);
+            ammoAvailable = missing;
         }
         this.reloading = true;
         float reloadSpeed = 1f;
@@ -757,7 +757,7 @@ public class Gun : TABGWeapon
         if (removed > 0)
         {
             this.bullets += removed;
-            player.m_inventory.SetWeaponAmmo(this.weaponSlot, Mathf.FloorToInt((float)this.bullets));
+            player.m_inventory.SetWeaponAmmo(this.weaponSlot, this.bullets);
         }
         this.reloading = false;
         InventoryUI.RepaintInventory();

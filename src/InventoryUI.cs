@@ -773,7 +773,7 @@ public class InventoryUI : MonoBehaviour
 				if ( m_draggingEquipSlot == Pickup.EquipSlots.WeaponSlot01 || m_draggingEquipSlot == Pickup.EquipSlots.WeaponSlot02 || m_draggingEquipSlot == Pickup.EquipSlots.WeaponSlot03 ) {
 					Pickup pickupFromIndex = Player.localPlayer.m_inventory.GetPickupFromIndex (Player.localPlayer.m_inventory.GetTypeInThrowSlot ());
 					if ( pickupFromIndex.Gun ) {
-						Player.localPlayer.m_inventory.AddItem (pickupFromIndex.Gun.m_ammoType.GetComponent<Pickup> ().m_itemIndex, (int)Player.localPlayer.m_inventory.GetWeaponAmmo (this.m_draggingEquipSlot));
+						Player.localPlayer.m_inventory.AddItem (pickupFromIndex.Gun.m_ammoType.GetComponent<Pickup> ().m_itemIndex, Player.localPlayer.m_inventory.GetWeaponAmmo (this.m_draggingEquipSlot));
 					}
 					Player.localPlayer.m_inventory.SetWeaponAmmo (this.m_draggingEquipSlot, 0);
 					Player.localPlayer.m_inventory.SetWeaponFireMode (this.m_draggingEquipSlot, 3);

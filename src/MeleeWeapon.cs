@@ -125,7 +125,7 @@ public class MeleeWeapon : TABGWeapon
     private IEnumerator Swing(bool playsound = true)
     {
         hitRoots.Clear();
-        shake = ((!Player.localPlayer ? Player.spectatingPlayer : Player.localPlayer) as Player).GetComponentInChildren<WobbleShake>();
+        shake = (!Player.localPlayer ? Player.spectatingPlayer : Player.localPlayer).GetComponentInChildren<WobbleShake>();
 
         if (attackDirection == AttackDirection.Forward)
         {

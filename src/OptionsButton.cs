@@ -46,14 +46,14 @@ public class OptionsButton : MonoBehaviour
 
         if (inputType == OptionsInputType.Arrows)
         {
-            go = Instantiate(inputHolder.arrows) as GameObject;
+            go = Instantiate(inputHolder.arrows);
             arrowButtons = go.GetComponent<ArrowButtons>();
             arrowButtons.valueTexts = valueNames;
             go.transform.SetParent(valueTransform, false);
         }
         if (inputType == OptionsInputType.Slider)
         {
-            go = Instantiate(inputHolder.slider) as GameObject;
+            go = Instantiate(inputHolder.slider);
             slider = go.GetComponentInChildren<Slider>();
             slider.minValue = sliderMin;
             slider.maxValue = sliderMax;

@@ -239,7 +239,7 @@ public class PlayerDeath : MonoBehaviour
 			}
 		}
 		damage *= globalDmgMultiplier;
-		damage /= (float)player.stats.healthMultiplier + (float)player.stats.healthAdd;
+		damage /= player.stats.healthMultiplier + player.stats.healthAdd;
 		if (damage.magnitude > 60f)
 		{
 			ragdoll.Fall(0.2f);

@@ -98,7 +98,7 @@ namespace Landfall.Network
 			Hashtable cupsTable = new Hashtable(4);
             cupsTable.Add(TABGKeys.MATCHMODE_KEY, (byte) settings.MatchMode);
             cupsTable.Add(TABGKeys.GAMEMODE_KEY, (byte)settings.GameMode);
-            cupsTable.Add(TABGKeys.PLAYER_COUNT_KEY, (int)50);
+            cupsTable.Add(TABGKeys.PLAYER_COUNT_KEY, 50);
 			cupsTable.Add(TABGKeys.PRIVATE_GAME_KEY, settings.IsPrivate);
 
 			RoomOptions options = new RoomOptions();

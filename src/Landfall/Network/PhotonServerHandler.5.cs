@@ -407,7 +407,7 @@ namespace Landfall.Network
                     var blessingIndex = reader.ReadInt32();
                     var blessing1 = reader.ReadInt32();
                     var blessing2 = reader.ReadInt32();
-                    HandleAddBlessing((byte)playerIndex, blessingIndex, blessing1, blessing2);
+                    HandleAddBlessing(playerIndex, blessingIndex, blessing1, blessing2);
                     
                     //Find the player
                     TABGPlayerClient player = FindAlivePlayer(playerIndex);

@@ -96,8 +96,8 @@ namespace Landfall.Network
 
             var parameters = new Dictionary<byte, object>(1)
             {
-                { (byte)ParameterCode.SubOpCode, (byte)TABGPhoton.Common.SubOpCode.TransmitterPackage },
-                { (byte)ParameterCode.Data, bytes}
+                { ParameterCode.SubOpCode, TABGPhoton.Common.SubOpCode.TransmitterPackage },
+                { ParameterCode.Data, bytes}
             };
 
             SendMessageToServer(TABGPhoton.Common.OperationCode.RPCCall, parameters, true);
@@ -122,8 +122,8 @@ namespace Landfall.Network
             Debug.Log("Sending CatchPhrase: " + w1 + ": " + w2 + " : " + w3);
             var parameters = new Dictionary<byte, object>(1)
             {
-                { (byte)ParameterCode.SubOpCode, (byte)CustomSubOpCodes.SendCatchPhrase },
-                { (byte)ParameterCode.Data, bytes}
+                { ParameterCode.SubOpCode, CustomSubOpCodes.SendCatchPhrase },
+                { ParameterCode.Data, bytes}
             };
 
             SendMessageToServer(TABGPhoton.Common.OperationCode.RPCCall, parameters, true);
@@ -152,8 +152,8 @@ namespace Landfall.Network
 
             var parameters = new Dictionary<byte, object>(1)
             {
-                { (byte)ParameterCode.SubOpCode, (byte)CustomSubOpCodes.SendBossResult },
-                { (byte)ParameterCode.Data, bytes}
+                { ParameterCode.SubOpCode, CustomSubOpCodes.SendBossResult },
+                { ParameterCode.Data, bytes}
             };
 
             SendMessageToServer(TABGPhoton.Common.OperationCode.RPCCall, parameters, true);
@@ -253,8 +253,8 @@ namespace Landfall.Network
 
             var parameters = new Dictionary<byte, object>(1)
             {
-                { (byte)ParameterCode.SubOpCode, (byte)TABGPhoton.Common.SubOpCode.SendRemoveSyncEvent },
-                {  (byte)ParameterCode.Data, bytes}
+                { ParameterCode.SubOpCode, TABGPhoton.Common.SubOpCode.SendRemoveSyncEvent },
+                {  ParameterCode.Data, bytes}
             };
 
             SendMessageToServer(TABGPhoton.Common.OperationCode.RPCCall, parameters, true);
@@ -271,8 +271,8 @@ namespace Landfall.Network
 
             var parameters = new Dictionary<byte, object>(1)
                 {
-                    { (byte)ParameterCode.SubOpCode, (byte)CustomSubOpCodes.RemoveCurse },
-                    { (byte)ParameterCode.Data, bytes}
+                    { ParameterCode.SubOpCode, CustomSubOpCodes.RemoveCurse },
+                    { ParameterCode.Data, bytes}
                 };
             SendMessageToServer(TABGPhoton.Common.OperationCode.RPCCall, parameters, true);
             Debug.Log("Requesting to summon blessing: " + LocalPlayer.PlayerIndex);
@@ -296,8 +296,8 @@ namespace Landfall.Network
 
             var parameters = new Dictionary<byte, object>(1)
                 {
-                    { (byte)ParameterCode.SubOpCode, (byte)CustomSubOpCodes.ChangeBlessings },
-                    { (byte)ParameterCode.Data, bytes}
+                    { ParameterCode.SubOpCode, CustomSubOpCodes.ChangeBlessings },
+                    { ParameterCode.Data, bytes}
                 };
 
             SendMessageToServer(TABGPhoton.Common.OperationCode.RPCCall, parameters, true);
@@ -314,8 +314,8 @@ namespace Landfall.Network
 
             var parameters = new Dictionary<byte, object>(1)
                 {
-                    { (byte)ParameterCode.SubOpCode, (byte)CustomSubOpCodes.ChangeBlessings },
-                    { (byte)ParameterCode.Data, bytes}
+                    { ParameterCode.SubOpCode, CustomSubOpCodes.ChangeBlessings },
+                    { ParameterCode.Data, bytes}
                 };
             SendMessageToServer(TABGPhoton.Common.OperationCode.RPCCall, parameters, true);
             Debug.Log("Requesting to summon blessing: " + LocalPlayer.PlayerIndex);
@@ -352,8 +352,8 @@ namespace Landfall.Network
 
             var parameters = new Dictionary<byte, object>(1)
                 {
-                    { (byte)ParameterCode.SubOpCode, (byte)CustomSubOpCodes.RespawnTeamMate },
-                    { (byte)ParameterCode.Data, bytes}
+                    { ParameterCode.SubOpCode, CustomSubOpCodes.RespawnTeamMate },
+                    { ParameterCode.Data, bytes}
                 };
             SendMessageToServer(TABGPhoton.Common.OperationCode.RPCCall, parameters, true);
             Debug.Log("Requesting to revive dead Teammate: " + deadTeamMate.PlayerName);
@@ -378,8 +378,8 @@ namespace Landfall.Network
 
             var parameters = new Dictionary<byte, object>(1)
             {
-                { (byte)ParameterCode.SubOpCode, (byte)CustomSubOpCodes.ClickedOnDrop },
-                { (byte)ParameterCode.Data, bytes}
+                { ParameterCode.SubOpCode, CustomSubOpCodes.ClickedOnDrop },
+                { ParameterCode.Data, bytes}
             };
 
             SendMessageToServer(TABGPhoton.Common.OperationCode.RPCCall, parameters, true);
@@ -401,8 +401,8 @@ namespace Landfall.Network
             }
             var parameters = new Dictionary<byte, object>(1)
             {
-                { (byte)ParameterCode.SubOpCode, (byte)CustomSubOpCodes.HealthState },
-                { (byte)ParameterCode.Data, bytes}
+                { ParameterCode.SubOpCode, CustomSubOpCodes.HealthState },
+                { ParameterCode.Data, bytes}
             };
 
             SendMessageToServer(TABGPhoton.Common.OperationCode.RPCCall, parameters, true);
@@ -415,8 +415,8 @@ namespace Landfall.Network
 
             var parameters = new Dictionary<byte, object>(1)
                 {
-                    { (byte)ParameterCode.SubOpCode, (byte)CustomSubOpCodes.NewSpectator },
-                    { (byte)ParameterCode.Data, bytes}
+                    { ParameterCode.SubOpCode, CustomSubOpCodes.NewSpectator },
+                    { ParameterCode.Data, bytes}
                 };
             SendMessageToServer(TABGPhoton.Common.OperationCode.RPCCall, parameters, true);
         }
@@ -495,8 +495,8 @@ namespace Landfall.Network
             var parameters = new Dictionary<byte, object>(2)
             {
 
-                { (byte)ParameterCode.SubOpCode, (byte)SubOpCode.LocalPlayerPassangerUpdate },
-                { (byte)ParameterCode.Data, bytes},
+                { ParameterCode.SubOpCode, SubOpCode.LocalPlayerPassangerUpdate },
+                { ParameterCode.Data, bytes},
 
             };
 
@@ -512,7 +512,7 @@ namespace Landfall.Network
                 using (BinaryWriter binaryWriter = new BinaryWriter(memoryStream))
                 {
                     binaryWriter.Write(victim);
-                    binaryWriter.Write((byte)HitType.MiscEffect);
+                    binaryWriter.Write(HitType.MiscEffect);
                     binaryWriter.Write(LocalPlayer.PlayerIndex);
 
                     binaryWriter.Write(effectID);
@@ -523,8 +523,8 @@ namespace Landfall.Network
 
             var parameters = new Dictionary<byte, object>(1)
             {
-                { (byte)ParameterCode.SubOpCode, (byte)CustomSubOpCodes.DoEffect },
-                { (byte)ParameterCode.Data, bytes}
+                { ParameterCode.SubOpCode, CustomSubOpCodes.DoEffect },
+                { ParameterCode.Data, bytes}
             };
 
             SendMessageToServer(TABGPhoton.Common.OperationCode.RPCCall, parameters, true);
@@ -545,8 +545,8 @@ namespace Landfall.Network
 
             var parameters = new Dictionary<byte, object>(1)
             {
-                { (byte)ParameterCode.SubOpCode, (byte)SubOpCode.ClientDoWeaponEffect },
-                { (byte)ParameterCode.Data, bytes}
+                { ParameterCode.SubOpCode, SubOpCode.ClientDoWeaponEffect },
+                { ParameterCode.Data, bytes}
             };
 
             SendMessageToServer(TABGPhoton.Common.OperationCode.RPCCall, parameters, true);
@@ -578,8 +578,8 @@ namespace Landfall.Network
 
             var parameters = new Dictionary<byte, object>(1)
                 {
-                    { (byte)ParameterCode.SubOpCode, (byte)SubOpCode.PlayerStateUpdate },
-                    { (byte)ParameterCode.Data, bytes}
+                    { ParameterCode.SubOpCode, SubOpCode.PlayerStateUpdate },
+                    { ParameterCode.Data, bytes}
                 };
 
             SendMessageToServer(TABGPhoton.Common.OperationCode.RPCCall, parameters, true);
@@ -603,8 +603,8 @@ namespace Landfall.Network
 
             var parameters = new Dictionary<byte, object>(1)
                 {
-                    { (byte)ParameterCode.SubOpCode, (byte)SubOpCode.Chat },
-                    { (byte)ParameterCode.Data, bytes}
+                    { ParameterCode.SubOpCode, SubOpCode.Chat },
+                    { ParameterCode.Data, bytes}
                 };
 
             SendMessageToServer(TABGPhoton.Common.OperationCode.RPCCall, parameters, true);
@@ -628,9 +628,9 @@ namespace Landfall.Network
 
             var parameters = new Dictionary<byte, object>(1)
             {
-                { (byte)ParameterCode.SubOpCode, (byte)CustomSubOpCodes.Revive },
+                { ParameterCode.SubOpCode, CustomSubOpCodes.Revive },
 
-                { (byte)ParameterCode.Data, bytes}
+                { ParameterCode.Data, bytes}
             };
 
             SendMessageToServer(TABGPhoton.Common.OperationCode.RPCCall, parameters, true);
@@ -655,9 +655,9 @@ namespace Landfall.Network
 
             var parameters = new Dictionary<byte, object>(1)
             {
-                { (byte)ParameterCode.SubOpCode, (byte)CustomSubOpCodes.Revive },
+                { ParameterCode.SubOpCode, CustomSubOpCodes.Revive },
 
-                { (byte)ParameterCode.Data, bytes}
+                { ParameterCode.Data, bytes}
             };
 
             SendMessageToServer(TABGPhoton.Common.OperationCode.RPCCall, parameters, true);
@@ -682,8 +682,8 @@ namespace Landfall.Network
 
             var parameters = new Dictionary<byte, object>(1)
             {
-                { (byte)ParameterCode.SubOpCode, (byte)CustomSubOpCodes.Revive },
-                { (byte)ParameterCode.Data, bytes}
+                { ParameterCode.SubOpCode, CustomSubOpCodes.Revive },
+                { ParameterCode.Data, bytes}
             };
 
             SendMessageToServer(TABGPhoton.Common.OperationCode.RPCCall, parameters, true);
@@ -705,8 +705,8 @@ namespace Landfall.Network
 
             var parameters = new Dictionary<byte, object>(1)
                 {
-                    { (byte)ParameterCode.SubOpCode, (byte)CustomSubOpCodes.CarHit },
-                    { (byte)ParameterCode.Data, bytes}
+                    { ParameterCode.SubOpCode, CustomSubOpCodes.CarHit },
+                    { ParameterCode.Data, bytes}
                 };
 
             SendMessageToServer(TABGPhoton.Common.OperationCode.RPCCall, parameters, true);
@@ -714,7 +714,7 @@ namespace Landfall.Network
 
         public void ClientAddMarker(Vector3 position, Vector3 normal)
         {
-            byte markerOPC = 0;
+            byte markerOPC = (byte)MarkerActionType.Add;
 
             byte[] bytes = new byte[26];
             using (MemoryStream memoryStream = new MemoryStream(bytes))
@@ -736,15 +736,15 @@ namespace Landfall.Network
 
             var parameters = new Dictionary<byte, object>(1)
                 {
-                    { (byte)ParameterCode.SubOpCode, (byte)CustomSubOpCodes.Marker },
-                    { (byte)ParameterCode.Data, bytes}
+                    { ParameterCode.SubOpCode, CustomSubOpCodes.Marker },
+                    { ParameterCode.Data, bytes}
                 };
 
             SendMessageToServer(TABGPhoton.Common.OperationCode.RPCCall, parameters, true);
         }
         public void ClientRemoveMarker()
         {
-            byte markerOPC = 1;
+            byte markerOPC = (byte)MarkerActionType.Remove;
 
             byte[] bytes = new byte[2];
             using (MemoryStream memoryStream = new MemoryStream(bytes))
@@ -760,8 +760,8 @@ namespace Landfall.Network
 
             var parameters = new Dictionary<byte, object>(1)
                 {
-                    { (byte)ParameterCode.SubOpCode, (byte)CustomSubOpCodes.Marker },
-                    { (byte)ParameterCode.Data, bytes}
+                    { ParameterCode.SubOpCode, CustomSubOpCodes.Marker },
+                    { ParameterCode.Data, bytes}
                 };
 
             SendMessageToServer(TABGPhoton.Common.OperationCode.RPCCall, parameters, true);
@@ -788,8 +788,8 @@ namespace Landfall.Network
 
             var parameters = new Dictionary<byte, object>(1)
             {
-                { (byte)ParameterCode.SubOpCode, (byte)CustomSubOpCodes.CarTempUpdate },
-                { (byte)ParameterCode.Data, bytes}
+                { ParameterCode.SubOpCode, CustomSubOpCodes.CarTempUpdate },
+                { ParameterCode.Data, bytes}
             };
 
             SendMessageToServer(TABGPhoton.Common.OperationCode.RPCCall, parameters, false);
@@ -818,8 +818,8 @@ namespace Landfall.Network
 
             var parameters = new Dictionary<byte, object>(1)
             {
-                { (byte)ParameterCode.SubOpCode, (byte)CustomSubOpCodes.CarUpdate },
-                { (byte)ParameterCode.Data, bytes}
+                { ParameterCode.SubOpCode, CustomSubOpCodes.CarUpdate },
+                { ParameterCode.Data, bytes}
             };
 
             SendMessageToServer(TABGPhoton.Common.OperationCode.RPCCall, parameters, false);
@@ -860,8 +860,8 @@ namespace Landfall.Network
             }
             var parameters = new Dictionary<byte, object>(1)
                 {
-                    { (byte)ParameterCode.SubOpCode, (byte)CustomSubOpCodes.WeaponChanged },
-                    { (byte)ParameterCode.Data, bytes}
+                    { ParameterCode.SubOpCode, CustomSubOpCodes.WeaponChanged },
+                    { ParameterCode.Data, bytes}
                 };
 
             SendMessageToServer(TABGPhoton.Common.OperationCode.RPCCall, parameters, true);
@@ -893,8 +893,8 @@ namespace Landfall.Network
 
             var parameters = new Dictionary<byte, object>(1)
                 {
-                    { (byte)ParameterCode.SubOpCode, (byte)SubOpCode.PlayerFiringMode },
-                    { (byte)ParameterCode.Data, bytes}
+                    { ParameterCode.SubOpCode, SubOpCode.PlayerFiringMode },
+                    { ParameterCode.Data, bytes}
                 };
 
             SendMessageToServer(TABGPhoton.Common.OperationCode.RPCCall, parameters, true);
@@ -936,8 +936,8 @@ namespace Landfall.Network
 
             var parameters = new Dictionary<byte, object>(1)
                 {
-                    { (byte)ParameterCode.SubOpCode, (byte)SubOpCode.PlayerUpdate },
-                    { (byte)ParameterCode.Data, bytes}
+                    { ParameterCode.SubOpCode, SubOpCode.PlayerUpdate },
+                    { ParameterCode.Data, bytes}
                 };
 
             SendMessageToServer(TABGPhoton.Common.OperationCode.RPCCall, parameters, false);
@@ -962,8 +962,8 @@ namespace Landfall.Network
 
             var parameters = new Dictionary<byte, object>(1)
                 {
-                    { (byte)ParameterCode.SubOpCode, (byte)CustomSubOpCodes.GearChanged },
-                    { (byte)ParameterCode.Data, bytes}
+                    { ParameterCode.SubOpCode, CustomSubOpCodes.GearChanged },
+                    { ParameterCode.Data, bytes}
                 };
 
             SendMessageToServer(TABGPhoton.Common.OperationCode.RPCCall, parameters, true);
@@ -988,8 +988,8 @@ namespace Landfall.Network
 
             var parameters = new Dictionary<byte, object>(2)
             {
-                { (byte)ParameterCode.Data, bytes},
-                { (byte)ParameterCode.SubOpCode , (byte)CustomSubOpCodes.Healing }
+                { ParameterCode.Data, bytes},
+                { ParameterCode.SubOpCode , CustomSubOpCodes.Healing }
             };
 
             SendMessageToServer(TABGPhoton.Common.OperationCode.RPCCall, parameters, true);

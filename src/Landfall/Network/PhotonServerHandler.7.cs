@@ -33,7 +33,7 @@ namespace Landfall.Network
                 }
             }
 
-            var serializedData = new Dictionary<byte, object>() { { (byte)TABGPhoton.Common.ParameterCode.Data, data }, { (byte)TABGPhoton.Common.ParameterCode.Custom, EventTags.Client_RequestPlaneDrop } };
+            var serializedData = new Dictionary<byte, object>() { { TABGPhoton.Common.ParameterCode.Data, data }, { TABGPhoton.Common.ParameterCode.Custom, EventTags.Client_RequestPlaneDrop } };
             SendMessageToServer(TABGPhoton.Common.OperationCode.RaiseEvent, serializedData, true);
         }
 
@@ -51,7 +51,7 @@ namespace Landfall.Network
                 }
             }
 
-            var serializedData = new Dictionary<byte, object>() { { (byte)TABGPhoton.Common.ParameterCode.Data, data }, { (byte)TABGPhoton.Common.ParameterCode.Custom, EventTags.Client_SkydivingLand } };
+            var serializedData = new Dictionary<byte, object>() { { TABGPhoton.Common.ParameterCode.Data, data }, { TABGPhoton.Common.ParameterCode.Custom, EventTags.Client_SkydivingLand } };
             SendMessageToServer(TABGPhoton.Common.OperationCode.RaiseEvent, serializedData, true);
         }
 
@@ -93,7 +93,7 @@ namespace Landfall.Network
                 }
             }
 
-            var serializedData = new Dictionary<byte, object>() { { (byte)TABGPhoton.Common.ParameterCode.Data, data }, { (byte)TABGPhoton.Common.ParameterCode.Custom, EventTags.Client_Seat } };
+            var serializedData = new Dictionary<byte, object>() { { TABGPhoton.Common.ParameterCode.Data, data }, { TABGPhoton.Common.ParameterCode.Custom, EventTags.Client_Seat } };
             SendMessageToServer(TABGPhoton.Common.OperationCode.RaiseEvent, serializedData, true);
         }
 
@@ -113,7 +113,7 @@ namespace Landfall.Network
                 }
             }
 
-            var serializedData = new Dictionary<byte, object>() { { (byte)TABGPhoton.Common.ParameterCode.Data, data }, { (byte)TABGPhoton.Common.ParameterCode.Custom, EventTags.Client_RequestTalkingRockThrow } };
+            var serializedData = new Dictionary<byte, object>() { { TABGPhoton.Common.ParameterCode.Data, data }, { TABGPhoton.Common.ParameterCode.Custom, EventTags.Client_RequestTalkingRockThrow } };
             SendMessageToServer(TABGPhoton.Common.OperationCode.RaiseEvent, serializedData, true);
         }
 
@@ -129,7 +129,7 @@ namespace Landfall.Network
                 }
             }
 
-            var serializedData = new Dictionary<byte, object>() { { (byte)TABGPhoton.Common.ParameterCode.Data, writeData }, { (byte)TABGPhoton.Common.ParameterCode.Custom, EventTags.Client_SendAC } };
+            var serializedData = new Dictionary<byte, object>() { { TABGPhoton.Common.ParameterCode.Data, writeData }, { TABGPhoton.Common.ParameterCode.Custom, EventTags.Client_SendAC } };
             SendMessageToServer(TABGPhoton.Common.OperationCode.RaiseEvent, serializedData, true);
         }
 
@@ -144,7 +144,7 @@ namespace Landfall.Network
                 }
             }
 
-            var serializedData = new Dictionary<byte, object>() { { (byte)TABGPhoton.Common.ParameterCode.Custom, EventTags.Client_ACEvent }, { (byte)TABGPhoton.Common.ParameterCode.Data, data } };
+            var serializedData = new Dictionary<byte, object>() { { TABGPhoton.Common.ParameterCode.Custom, EventTags.Client_ACEvent }, { TABGPhoton.Common.ParameterCode.Data, data } };
             SendMessageToServer(TABGPhoton.Common.OperationCode.RaiseEvent, serializedData, true);
         }
 
@@ -167,7 +167,7 @@ namespace Landfall.Network
                 }
             }
 
-            var serializedData = new Dictionary<byte, object>() { { (byte)TABGPhoton.Common.ParameterCode.Data, data }, { (byte)TABGPhoton.Common.ParameterCode.Custom, EventTags.Client_RequestThrow } };
+            var serializedData = new Dictionary<byte, object>() { { TABGPhoton.Common.ParameterCode.Data, data }, { TABGPhoton.Common.ParameterCode.Custom, EventTags.Client_RequestThrow } };
             SendMessageToServer(TABGPhoton.Common.OperationCode.RaiseEvent, serializedData, true);
         }
 
@@ -187,7 +187,7 @@ namespace Landfall.Network
                 }
             }
 
-            var serializedData = new Dictionary<byte, object>() { { (byte)TABGPhoton.Common.ParameterCode.Data, data }, { (byte)TABGPhoton.Common.ParameterCode.Custom, EventTags.Client_RequestDrop } };
+            var serializedData = new Dictionary<byte, object>() { { TABGPhoton.Common.ParameterCode.Data, data }, { TABGPhoton.Common.ParameterCode.Custom, EventTags.Client_RequestDrop } };
             SendMessageToServer(TABGPhoton.Common.OperationCode.RaiseEvent, serializedData, true);
         }
 
@@ -206,7 +206,7 @@ namespace Landfall.Network
                 }
             }
 
-            var serializedData = new Dictionary<byte, object>() { { (byte)TABGPhoton.Common.ParameterCode.Data, data }, { (byte)TABGPhoton.Common.ParameterCode.Custom, EventTags.Client_RequestPickUp } };
+            var serializedData = new Dictionary<byte, object>() { { TABGPhoton.Common.ParameterCode.Data, data }, { TABGPhoton.Common.ParameterCode.Custom, EventTags.Client_RequestPickUp } };
             SendMessageToServer(TABGPhoton.Common.OperationCode.RaiseEvent, serializedData, true);
         }
 
@@ -247,7 +247,7 @@ namespace Landfall.Network
                 }
             }
 
-            var serializedData = new Dictionary<byte, object>() { { (byte)TABGPhoton.Common.ParameterCode.Data, data }, { (byte)TABGPhoton.Common.ParameterCode.Custom, EventTags.Client_RequestDamageEntity } };
+            var serializedData = new Dictionary<byte, object>() { { TABGPhoton.Common.ParameterCode.Data, data }, { TABGPhoton.Common.ParameterCode.Custom, EventTags.Client_RequestDamageEntity } };
             SendMessageToServer(TABGPhoton.Common.OperationCode.RaiseEvent, serializedData, true);
         }
 
@@ -259,7 +259,7 @@ namespace Landfall.Network
             PingHandler.AddPingMessage(id);
 
             var data = BitConverter.GetBytes(id);
-            var photonMessage = new Dictionary<byte, object>() { { (byte)TABGPhoton.Common.ParameterCode.Data, data } };
+            var photonMessage = new Dictionary<byte, object>() { { TABGPhoton.Common.ParameterCode.Data, data } };
 
             SendMessageToServer(TABGPhoton.Common.OperationCode.Ping, photonMessage, true);
         }
@@ -272,7 +272,7 @@ namespace Landfall.Network
             PingHandler.AddPingMessage(id);
 
             var data = BitConverter.GetBytes(id);
-            var serializedData = new Dictionary<byte, object>() { { (byte)TABGPhoton.Common.ParameterCode.Data, data }, { (byte)TABGPhoton.Common.ParameterCode.Custom, EventTags.Client_Ping } };
+            var serializedData = new Dictionary<byte, object>() { { TABGPhoton.Common.ParameterCode.Data, data }, { TABGPhoton.Common.ParameterCode.Custom, EventTags.Client_Ping } };
             SendMessageToServer(TABGPhoton.Common.OperationCode.RaiseEvent, serializedData, true);
         }
 
@@ -300,7 +300,7 @@ namespace Landfall.Network
 
         public void RequestDefuse()
         {
-            var serializedData = new Dictionary<byte, object>() { { (byte)TABGPhoton.Common.ParameterCode.Data, new byte[0] }, { (byte)TABGPhoton.Common.ParameterCode.Custom, TABGPhoton.Common.EventTags.Client_BombDefuse } };
+            var serializedData = new Dictionary<byte, object>() { { TABGPhoton.Common.ParameterCode.Data, new byte[0] }, { TABGPhoton.Common.ParameterCode.Custom, TABGPhoton.Common.EventTags.Client_BombDefuse } };
             SendMessageToServer(TABGPhoton.Common.OperationCode.RaiseEvent, serializedData, true);
         }
 
@@ -319,27 +319,27 @@ namespace Landfall.Network
                 }
             }
 
-            var serializedData = new Dictionary<byte, object>() { { (byte)TABGPhoton.Common.ParameterCode.Data, data }, { (byte)TABGPhoton.Common.ParameterCode.Custom, TABGPhoton.Common.EventTags.Client_BombPlant } };
+            var serializedData = new Dictionary<byte, object>() { { TABGPhoton.Common.ParameterCode.Data, data }, { TABGPhoton.Common.ParameterCode.Custom, TABGPhoton.Common.EventTags.Client_BombPlant } };
             SendMessageToServer(TABGPhoton.Common.OperationCode.RaiseEvent, serializedData, true);
         }
 
         public void RequestStopDefuse()
         {
-            var serializedData = new Dictionary<byte, object>() { { (byte)TABGPhoton.Common.ParameterCode.Data, new byte[0] }, { (byte)TABGPhoton.Common.ParameterCode.Custom, TABGPhoton.Common.EventTags.Client_BombDefuseStop } };
+            var serializedData = new Dictionary<byte, object>() { { TABGPhoton.Common.ParameterCode.Data, new byte[0] }, { TABGPhoton.Common.ParameterCode.Custom, TABGPhoton.Common.EventTags.Client_BombDefuseStop } };
             SendMessageToServer(TABGPhoton.Common.OperationCode.RaiseEvent, serializedData, true);
         }
 
         public void RequestBuyWeapon(BuyGunWrapper wrap)
         {
             var data = wrap.GetData();
-            var serializedData = new Dictionary<byte, object>() { { (byte)TABGPhoton.Common.ParameterCode.Data, data }, { (byte)TABGPhoton.Common.ParameterCode.Custom, EventTags.Client_BuyGun } };
+            var serializedData = new Dictionary<byte, object>() { { TABGPhoton.Common.ParameterCode.Data, data }, { TABGPhoton.Common.ParameterCode.Custom, EventTags.Client_BuyGun } };
             SendMessageToServer(TABGPhoton.Common.OperationCode.RaiseEvent, serializedData, true);
         }
 
         public void HandleBombStopDefuse(EventData data)
         {
-            var obj = (Dictionary<byte, object>)data.Parameters;
-            var innerData = (byte[])obj[(byte)ParameterCode.Data];
+            var obj = data.Parameters;
+            var innerData = (byte[])obj[ParameterCode.Data];
 
             // Pleb check
             if (innerData[0] != LocalPlayer.PlayerIndex)
@@ -350,8 +350,8 @@ namespace Landfall.Network
 
         public void HandleBombStartDefuse(EventData data)
         {
-            var obj = (Dictionary<byte, object>)data.Parameters;
-            var innerData = (byte[])obj[(byte)ParameterCode.Data];
+            var obj = data.Parameters;
+            var innerData = (byte[])obj[ParameterCode.Data];
 
             byte indexOfPlayer;
             float timeToDefuse;
@@ -372,8 +372,8 @@ namespace Landfall.Network
 
         public void HandleBombPlanted(EventData data)
         {
-            var obj = (Dictionary<byte, object>)data.Parameters;
-            var innerData = (byte[])obj[(byte)ParameterCode.Data];
+            var obj = data.Parameters;
+            var innerData = (byte[])obj[ParameterCode.Data];
 
             byte indexOfPlayer;
             Vector3 posOfBomb;
@@ -398,8 +398,8 @@ namespace Landfall.Network
 
         public void HandlePlayerGunPurchase(EventData data)
         {
-            var obj = (Dictionary<byte, object>)data.Parameters;
-            var innerData = (byte[])obj[(byte)ParameterCode.Data];
+            var obj = data.Parameters;
+            var innerData = (byte[])obj[ParameterCode.Data];
             int weaponID;
             int nrOfAttachments;
             int[] attachments;
