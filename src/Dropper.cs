@@ -191,7 +191,7 @@ public class Dropper : MonoBehaviour
 			{
 				// Sends at most one request per second: a press 0.6 seconds after the last send is
 				// ignored, and one 1.2 seconds after goes through.
-				if (Time.time - 1f < m_LastSentTime)
+				if (Time.time - SEND_INTERVAL < m_LastSentTime)
 				{
 					return;
 				}

@@ -8,7 +8,7 @@ namespace Landfall.Network
     public class ClientUpdateQueueHandler
     {
         private const int THRESHOLD_VALUE = 5;
-        private float m_RecieveRate = 1f/60;
+        private float m_RecieveRate = 1f / TICK_RATE;
         private const float TICK_RATE = 60;
         private float m_TickCounter = 0;
 

@@ -1166,11 +1166,11 @@ namespace Landfall.Network
             
 
             Dictionary<byte, object> parameter = new Dictionary<byte, object>();
-            parameter.Add((byte)OperationCode.PLAYER_INIT_TOKEN, (byte)Tokens.INIT_TOKEN);
-            parameter.Add((byte)OperationCode.PLAYER_INIT_DATA, buffer);
+            parameter.Add(OperationCode.PLAYER_INIT_TOKEN, Tokens.INIT_TOKEN);
+            parameter.Add(OperationCode.PLAYER_INIT_DATA, buffer);
 
 
-            Client.loadBalancingPeer.OpCustom((byte)OpCodes.RPC_PLAYER_INIT, parameter, true);
+            Client.loadBalancingPeer.OpCustom(OpCodes.RPC_PLAYER_INIT, parameter, true);
         }
 
         private void AddMapToBlackList(string mapID)
@@ -1514,7 +1514,7 @@ namespace Landfall.Network
 
         public void HandlePlayerRoomInit(EventData data)
         {
-            using (BinaryReader reader = new BinaryReader(new MemoryStream((byte[])data.Parameters[17])))
+            using (BinaryReader reader = new BinaryReader(new MemoryStream((byte[])data.Parameters[ClientActions.SwedishDataKey])))
             {
                 PlayerIndex = reader.ReadByte();
                 GroupIndex = reader.ReadByte();

@@ -18,7 +18,7 @@ namespace Landfall.Network
         {
             yield return new WaitForSeconds(0);
             int index;
-            using (var stream = new MemoryStream((byte[])data.Parameters[17]))
+            using (var stream = new MemoryStream((byte[])data.Parameters[DataParameterCode]))
             {
                 using (BinaryReader reader = new BinaryReader(stream))
                 {
@@ -121,7 +121,7 @@ namespace Landfall.Network
         {
             int oldIndex;
             int newIndex;
-            using (var stream = new MemoryStream((byte[])data.Parameters[17]))
+            using (var stream = new MemoryStream((byte[])data.Parameters[DataParameterCode]))
             {
                 using (BinaryReader reader = new BinaryReader(stream))
                 {
@@ -148,7 +148,7 @@ namespace Landfall.Network
             byte count;
             List<WeaponStub> m_weaponStubs = new List<WeaponStub>();
             WorldDrop drop;
-            using (var stream = new MemoryStream((byte[])data.Parameters[17]))
+            using (var stream = new MemoryStream((byte[])data.Parameters[DataParameterCode]))
             {
                 using (BinaryReader reader = new BinaryReader(stream))
                 {
@@ -180,7 +180,7 @@ namespace Landfall.Network
             int index;
             Vector3 pos;
             Curse.Rarity rarity;
-            using (var stream = new MemoryStream((byte[])data.Parameters[17]))
+            using (var stream = new MemoryStream((byte[])data.Parameters[DataParameterCode]))
             {
                 using (BinaryReader reader = new BinaryReader(stream))
                 {
@@ -275,7 +275,7 @@ namespace Landfall.Network
 
         public void HandleMoneyChanged(EventData data)
         {
-            using (var stream = new MemoryStream((byte[])data.Parameters[17]))
+            using (var stream = new MemoryStream((byte[])data.Parameters[DataParameterCode]))
             {
                 using (BinaryReader reader = new BinaryReader(stream))
                 {
@@ -299,7 +299,7 @@ namespace Landfall.Network
 
         public void HandleScoresChanged(EventData data)
         {
-            using (var stream = new MemoryStream((byte[])data.Parameters[17]))
+            using (var stream = new MemoryStream((byte[])data.Parameters[DataParameterCode]))
             {
                 using (BinaryReader reader = new BinaryReader(stream))
                 {
@@ -328,7 +328,7 @@ namespace Landfall.Network
             int index;
             int networkIndex;
             int quant = 1;
-            using (var stream = new MemoryStream((byte[])data.Parameters[17]))
+            using (var stream = new MemoryStream((byte[])data.Parameters[DataParameterCode]))
             {
                 using (BinaryReader reader = new BinaryReader(stream))
                 {
@@ -348,7 +348,7 @@ namespace Landfall.Network
             byte playerIndex;
             int index = SOUL_ITEM_INDEX, quant = 1;
             Vector3 pos;
-            using (var stream = new MemoryStream((byte[])data.Parameters[17]))
+            using (var stream = new MemoryStream((byte[])data.Parameters[DataParameterCode]))
             {
                 using (BinaryReader reader = new BinaryReader(stream))
                 {
@@ -370,7 +370,7 @@ namespace Landfall.Network
         {
             byte cursed;
             byte curse;
-            using (var stream = new MemoryStream((byte[])data.Parameters[17]))
+            using (var stream = new MemoryStream((byte[])data.Parameters[DataParameterCode]))
             {
                 using (BinaryReader reader = new BinaryReader(stream))
                 {
@@ -386,7 +386,7 @@ namespace Landfall.Network
         {
             byte winner;
             int b1, b2, b3;
-            using (var stream = new MemoryStream((byte[])data.Parameters[17]))
+            using (var stream = new MemoryStream((byte[])data.Parameters[DataParameterCode]))
             {
                 using (BinaryReader reader = new BinaryReader(stream))
                 {
@@ -404,7 +404,7 @@ namespace Landfall.Network
             byte playerIndex;
             int name, sentence, adjective, animal;
             float chaos;
-            using (var stream = new MemoryStream((byte[])data.Parameters[17]))
+            using (var stream = new MemoryStream((byte[])data.Parameters[DataParameterCode]))
             {
                 using (BinaryReader reader = new BinaryReader(stream))
                 {
@@ -444,7 +444,7 @@ namespace Landfall.Network
             byte playerEffectType = 0;
             float appearDist = 0;
             float time = 0;
-            using (var stream = new MemoryStream((byte[])data.Parameters[17]))
+            using (var stream = new MemoryStream((byte[])data.Parameters[DataParameterCode]))
             {
                 using (BinaryReader reader = new BinaryReader(stream))
                 {
@@ -486,7 +486,7 @@ namespace Landfall.Network
 
         public void HandlePlayerStateChanged(EventData data)
         {
-            byte[] array = (byte[])data.Parameters[17];
+            byte[] array = (byte[])data.Parameters[DataParameterCode];
             byte playerIndex = array[0];
             TABGPlayerState state = (TABGPlayerState) array[1];
             TABGPlayerClient player = FindAlivePlayer(playerIndex);
@@ -510,7 +510,7 @@ namespace Landfall.Network
             int count;
             int[] gearShite;
 
-            using (var stream = new MemoryStream((byte[])data.Parameters[17]))
+            using (var stream = new MemoryStream((byte[])data.Parameters[DataParameterCode]))
             {
                 using (BinaryReader reader = new BinaryReader(stream))
                 {
@@ -547,7 +547,7 @@ namespace Landfall.Network
         {
             byte playerIndex;
             Vector3 point;
-            using (var stream = new MemoryStream((byte[])data.Parameters[17]))
+            using (var stream = new MemoryStream((byte[])data.Parameters[DataParameterCode]))
             {
                 using (BinaryReader reader = new BinaryReader(stream))
                 {
@@ -576,7 +576,7 @@ namespace Landfall.Network
         public void HandlePlaneUpdate(EventData data)
         {
             float overtime;
-            using (var stream = new MemoryStream((byte[])data.Parameters[17]))
+            using (var stream = new MemoryStream((byte[])data.Parameters[DataParameterCode]))
             {
                 using (BinaryReader reader = new BinaryReader(stream))
                 {
@@ -602,8 +602,8 @@ namespace Landfall.Network
             }
             Dictionary<byte, object> ol = new Dictionary<byte, object>
             {
-                {18, value},
-                {19, (byte)192}
+                {ParameterCode.Data, value},
+                {ParameterCode.SubOpCode, (byte)192}
             };
             SendMessageToServer(OperationCode.NewHitEvent, ol, true);
         }
@@ -612,7 +612,7 @@ namespace Landfall.Network
         {
             if (!m_Inited) return;
             byte b;
-            using (var stream = new MemoryStream((byte[])data.Parameters[17]))
+            using (var stream = new MemoryStream((byte[])data.Parameters[DataParameterCode]))
             {
                 using (BinaryReader reader = new BinaryReader(stream))
                 {
@@ -643,7 +643,7 @@ namespace Landfall.Network
         public void HandleSpectatorForce(EventData data)
         {
             byte playerIndex;
-            using (var stream = new MemoryStream((byte[])data.Parameters[17]))
+            using (var stream = new MemoryStream((byte[])data.Parameters[DataParameterCode]))
             {
                 using (BinaryReader reader = new BinaryReader(stream))
                 {
@@ -677,7 +677,7 @@ namespace Landfall.Network
             Vector3 targetPos;
             int nameLength;
             byte[] nameArray;
-            using (var stream = new MemoryStream((byte[])data.Parameters[17]))
+            using (var stream = new MemoryStream((byte[])data.Parameters[DataParameterCode]))
             {
                 using (BinaryReader reader = new BinaryReader(stream))
                 {
@@ -708,7 +708,7 @@ namespace Landfall.Network
 
         public void HandleNetworkPlayerTransmittedPackage(EventData data)
         {
-            byte[] array = (byte[])data.Parameters[17];
+            byte[] array = (byte[])data.Parameters[DataParameterCode];
             byte playerIndex = array[0];
             TABGPlayerClient player = FindAlivePlayer(playerIndex);
             if (player == null)

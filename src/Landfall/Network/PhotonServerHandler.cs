@@ -288,8 +288,8 @@ namespace Landfall.Network
             byte[] recievers = new byte[1] { playerIndex };
             Dictionary<byte, object> customEventContent = new Dictionary<byte, object>
         {
-            { 19, (byte)218 },
-            { 18, recievers }
+            { ParameterCode.SubOpCode, (byte)218 },
+            { ParameterCode.Data, recievers }
         };
             SendMessageToServer(OperationCode.EVENT, customEventContent, true);
         }
@@ -786,8 +786,8 @@ namespace Landfall.Network
             byte[] recievers = new byte[1] { LocalPlayer.PlayerIndex };
             Dictionary<byte, object> customEventContent = new Dictionary<byte, object>
         {
-            { 18, recievers },
-            { 19, (byte)180 }
+            { ParameterCode.Data, recievers },
+            { ParameterCode.SubOpCode, (byte)180 }
         };
             SendMessageToServer(OperationCode.EVENT, customEventContent, true);
         }
@@ -807,7 +807,7 @@ namespace Landfall.Network
             Debug.Log("Handling AC message");
             byte[] data2;
             ulong shard;
-            using (MemoryStream input = new MemoryStream((byte[])data.Parameters[17]))
+            using (MemoryStream input = new MemoryStream((byte[])data.Parameters[DataParameterCode]))
             {
                 using (BinaryReader binaryReader = new BinaryReader(input))
                 {
