@@ -5,7 +5,7 @@ public class IncForceFromConnected : MonoBehaviour
     public Vector3 mForce;
 
     private Rigidbody mRigidBody;
-    private bool mDoShit;
+    private bool mClickPending;
 
     // Start is called before the first frame update
     void Start()
@@ -15,16 +15,16 @@ public class IncForceFromConnected : MonoBehaviour
 
     void FixedUpdate()
     {
-        if (!mDoShit)
+        if (!mClickPending)
             return;
 
-        mDoShit = false;
+        mClickPending = false;
         mRigidBody.AddRelativeForce(mForce, ForceMode.VelocityChange);
         Debug.Log("Do it");
     }
 
     void Update()
     {
-        mDoShit |= Input.GetMouseButtonDown(0);
+        mClickPending |= Input.GetMouseButtonDown(0);
     }
 }

@@ -101,7 +101,7 @@ public class WeaponHandler : MonoBehaviour {
 
 					if (pickup)
 					{
-						Pickup pickup2 = (GameObject.Instantiate(pickup.gameObject) as GameObject).GetComponent<Pickup>();
+						Pickup pickup2 = GameObject.Instantiate(pickup.gameObject).GetComponent<Pickup>();
 						pickup2.transform.parent = player.m_rightHand.transform;
 						pickup2.transform.rotation = Quaternion.LookRotation(player.m_rightHand.transform.right);
 						pickup2.transform.position = player.m_rightHand.transform.GetChild(0).position;
@@ -339,7 +339,7 @@ public class WeaponHandler : MonoBehaviour {
 			return null;
 		}
 
-		Pickup pickup = (GameObject.Instantiate(p.gameObject, Vector3.zero, Quaternion.identity) as GameObject).GetComponent<Pickup>();
+		Pickup pickup = GameObject.Instantiate(p.gameObject, Vector3.zero, Quaternion.identity).GetComponent<Pickup>();
 		pickup.shouldNotBeCulled = true;
 		pickup.GetComponent<Rigidbody>().isKinematic = false;
 		if (player == Player.localPlayer)
@@ -356,7 +356,7 @@ public class WeaponHandler : MonoBehaviour {
 		
 		for (int i = 0; i < attatchSlots.Length; i++)
 		{
-			WeaponAttatchment pickup2 = (GameObject.Instantiate(player.m_inventory.GetPickupFromIndex(list[i]).gameObject) as GameObject).GetComponent<WeaponAttatchment>();
+			WeaponAttatchment pickup2 = GameObject.Instantiate(player.m_inventory.GetPickupFromIndex(list[i]).gameObject).GetComponent<WeaponAttatchment>();
 			if(Player.localPlayer == player)
 			{
 				pickup.TABGWeapon.Attatch(pickup2, active);
@@ -553,10 +553,10 @@ public class WeaponHandler : MonoBehaviour {
 		{
 			rightWeapon = g;
 			ADS ads = g.GetComponentInChildren<ADS>();
-			ScopeADS kms = g.GetComponentInChildren<ScopeADS>();
-			if (kms)
+			ScopeADS scopeAds = g.GetComponentInChildren<ScopeADS>();
+			if (scopeAds)
 			{
-				gunADS = kms.transform;
+				gunADS = scopeAds.transform;
 			}
 			else
 			{
@@ -834,7 +834,7 @@ public class WeaponHandler : MonoBehaviour {
 				if (pickup)
 				{
 
-					Pickup pickup2 = (GameObject.Instantiate(pickup.gameObject) as GameObject).GetComponent<Pickup>();
+					Pickup pickup2 = GameObject.Instantiate(pickup.gameObject).GetComponent<Pickup>();
 					pickup2.transform.parent = player.m_rightHand.transform;
 					pickup2.transform.rotation = Quaternion.LookRotation(player.m_rightHand.transform.right);
 					pickup2.transform.position = player.m_rightHand.transform.GetChild(0).position;
@@ -959,7 +959,7 @@ public class WeaponHandler : MonoBehaviour {
 			return null;
 		}
 
-		Pickup pickup = (GameObject.Instantiate(p.gameObject, Vector3.zero, Quaternion.identity) as GameObject).GetComponent<Pickup>();
+		Pickup pickup = GameObject.Instantiate(p.gameObject, Vector3.zero, Quaternion.identity).GetComponent<Pickup>();
 		pickup.shouldNotBeCulled = true;
 
 		if (sitting.isSeated)
@@ -981,12 +981,12 @@ public class WeaponHandler : MonoBehaviour {
 		WeaponAttatchment _attatch;
 
 		if(attach1 >= 0) {
-			_attatch = (GameObject.Instantiate(player.m_inventory.GetPickupFromIndex(attach1).gameObject) as GameObject).GetComponent<WeaponAttatchment>();
+			_attatch = GameObject.Instantiate(player.m_inventory.GetPickupFromIndex(attach1).gameObject).GetComponent<WeaponAttatchment>();
 			pickup.TABGWeapon.Attatch(_attatch, false);
 		}
 
 		if(attach2 >= 0) {
-			_attatch = (GameObject.Instantiate(player.m_inventory.GetPickupFromIndex(attach2).gameObject) as GameObject).GetComponent<WeaponAttatchment>();
+			_attatch = GameObject.Instantiate(player.m_inventory.GetPickupFromIndex(attach2).gameObject).GetComponent<WeaponAttatchment>();
 			pickup.TABGWeapon.Attatch(_attatch, false);
 		}
 		

@@ -31,7 +31,7 @@ namespace Landfall.Network
 
                     byte      nameLength = reader.ReadByte();
                     byte[]    nameArray  = reader.ReadBytes(nameLength);
-                    string    killerName = Encoding.Unicode.GetString(nameArray);
+                    string    victimName = Encoding.Unicode.GetString(nameArray);
 
                     int      weaponIndex = reader.ReadInt32();
                     bool     ringDeath   = reader.ReadBoolean();
@@ -153,18 +153,18 @@ namespace Landfall.Network
                                 if (aliveblock == null)
                                 {
                                     killerIAM.AddKill();
-                                    m_OnKillAction("YOU KILLED " + killerName, killerIAM.NumberOfKills);
+                                    m_OnKillAction("YOU KILLED " + victimName, killerIAM.NumberOfKills);
                                 }
                                 else
                                 {
                                     if (aliveblock.GroupIndex != LocalPlayer.GroupIndex)
                                     {
                                         killerIAM.AddKill();
-                                        m_OnKillAction("YOU KILLED " + killerName, killerIAM.NumberOfKills);
+                                        m_OnKillAction("YOU KILLED " + victimName, killerIAM.NumberOfKills);
                                     }
                                     else
                                     {
-                                        m_OnKillAction("YOU TEAMKILLED " + killerName, killerIAM.NumberOfKills);
+                                        m_OnKillAction("YOU TEAMKILLED " + victimName, killerIAM.NumberOfKills);
                                     }
                                 }
                             }
@@ -224,24 +224,24 @@ namespace Landfall.Network
                     for (int c = 0; c < killsLeng; c++)
                     {
                         
-                        byte killer = reader.ReadByte();
                         byte victim = reader.ReadByte();
+                        byte killer = reader.ReadByte();
                         
                         if (group != LocalPlayer.GroupIndex)
                         {
-                            TABGPlayerClient deadPlayer = FindAlivePlayer(killer);
+                            TABGPlayerClient deadPlayer = FindAlivePlayer(victim);
 
-                            if (victim == LocalPlayer.PlayerIndex)
+                            if (killer == LocalPlayer.PlayerIndex)
                             {
-                                string killerName = "SOMEONE";
+                                string victimName = "SOMEONE";
 
                                 if (deadPlayer != null)
                                 {
-                                    killerName = deadPlayer.PlayerName;
+                                    victimName = deadPlayer.PlayerName;
                                 }
 
                                 LocalPlayer.AddKill();
-                                m_OnKillAction("YOU KILLED " + killerName, LocalPlayer.NumberOfKills);
+                                m_OnKillAction("YOU KILLED " + victimName, LocalPlayer.NumberOfKills);
                             }
                         }
                     }
