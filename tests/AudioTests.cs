@@ -1,4 +1,4 @@
-// J43 audio: a hit plays the one-shot of the ground type its surface's tag names.
+// Audio: a hit plays the one-shot of the ground type its surface's tag names.
 using FMODUnity;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// J07 character customisation: the chosen gear loadout is kept across a restart.
+// Character customisation: the chosen gear loadout is kept across a restart.
 using UnityEngine;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// J26 status effects and spells on the offline player of the start: blasts that carry poison or fire
+// Status effects and spells on the offline player of the start: blasts that carry poison or fire
 // (ticking damage, only fire lethal), storm charge that zaps once full, the orb of sight that carries
 // the view, and the reveal spell's outline copies.
 using System.Linq;

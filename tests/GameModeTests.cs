@@ -1,6 +1,6 @@
-// The game modes as a match runs them: J30 the underworld boss fight a death sends the player to, J31
-// the per-scene hooks (GM_*) the server's states fire, J32 bomb mode (plant, defuse, money, buy menu),
-// J33 brawl mode (team points, arena walls) and J34 deception mode's per-player materials.
+// The game modes as a match runs them: the underworld boss fight a death sends the player to,
+// the per-scene hooks (GM_*) the server's states fire, bomb mode (plant, defuse, money, buy menu),
+// brawl mode (team points, arena walls) and deception mode's per-player materials.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -24,7 +24,7 @@ namespace Tests
             return e;
         }
 
-        // ---- J30 the underworld boss fight ----
+        // ---- the underworld boss fight ----
 
         [Fact]
         public void ADeathWithSpectate254SendsThePlayerToTheUnderworldFightWhoseEndGoesToTheServer()
@@ -108,7 +108,7 @@ namespace Tests
             .Where(p => (byte)p[ParameterCode.SubOpCode] == CustomSubOpCodes.SendBossResult)
             .Select(p => (byte[])p[ParameterCode.Data]).ToList();
 
-        // ---- J31 game-mode hooks ----
+        // ---- game-mode hooks ----
 
         [Fact]
         public void TheSceneHooksFireAsTheServerTakesTheMatchThroughItsStates()
@@ -236,7 +236,7 @@ namespace Tests
             Assert.True(customRan);
         }
 
-        // ---- J32 bomb mode ----
+        // ---- bomb mode ----
 
         private static List<byte[]> Requests(byte tag) => LocalGameServer.Taken((byte)OperationCode.RaiseEvent)
             .Where(p => (byte)p[ParameterCode.Custom] == tag)
@@ -392,7 +392,7 @@ namespace Tests
             Assert.False(defuse.isDefusing);
         }
 
-        // ---- J33 brawl mode ----
+        // ---- brawl mode ----
 
         private static (GM_PointCounter, TextMeshProUGUI, TextMeshProUGUI) PointCounter()
         {
@@ -501,7 +501,7 @@ namespace Tests
             Assert.Equal("ANN", GameObject.Find("Podium").transform.Find("Place1/Name").GetComponent<TMP_Text>().text);
         }
 
-        // ---- J34 deception mode ----
+        // ---- deception mode ----
 
         [Fact]
         public void TheVotingStateCountsItsTimeDownOnTheHud()

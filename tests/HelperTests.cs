@@ -1,4 +1,4 @@
-// J45 transform helpers and J44 timed removal, run through the frame loop.
+// Transform helpers and timed removal, run through the frame loop.
 using UnityEngine;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// J37 the match HUD as the server's events drive it and its team standings, and J36 the map's controls.
+// The match HUD as the server's events drive it and its team standings, and the map's controls.
 using Landfall.Network;
 using TMPro;
 using UnityEngine;
@@ -9,7 +9,7 @@ namespace Tests
     public class HudTests : MatchTest
     {
 
-        // ---- J37 HUD and scoreboards ----
+        // ---- HUD and scoreboards ----
 
         private static TextMeshProUGUI HudText(string name) => GameObject.Find(name).GetComponent<TextMeshProUGUI>();
 
@@ -102,7 +102,7 @@ namespace Tests
             Assert.Equal(2, missingPlace);
         }
 
-        // ---- J36 map, markers and compass ----
+        // ---- map, markers and compass ----
 
         [Fact]
         public void TheOpenMapZoomsWithTheWheelAndDragsOnlyAsFarAsItsZoomAllows()

@@ -1,4 +1,4 @@
-// J22: looting and the inventory: interacting with a pickup in view, the inventory screen's rows,
+// Looting and the inventory: interacting with a pickup in view, the inventory screen's rows,
 // using an item from it and dragging an equipped weapon out onto the ground.
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// J24 loot and its databases: weighted loot tables, the brawl arena's loot choice shared by its copies,
+// Loot and its databases: weighted loot tables, the brawl arena's loot choice shared by its copies,
 // area loot spots on the ground, match modifiers by rarity, and the server's loot spawned from the item
 // database in a match.
 using System.Collections.Generic;

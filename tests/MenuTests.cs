@@ -1,6 +1,6 @@
-// The menu jobs through the start, as a user types them: J02 navigation, J03 options, J04 profile,
-// J05 the game-mode buttons, rejoin, players online and waiting text, J06 squad lobby, J08 stock
-// market, J09 anti-cheat, J35 the catchphrase picked. (J01's dialogs, J05's room choice and J07's saved loadout have their tests
+// The menu's parts through the start, as a user types them: navigation, options, profile,
+// the game-mode buttons, rejoin, players online and waiting text, squad lobby, stock
+// market, anti-cheat, the catchphrase picked. (The dialogs, the room choice and the saved loadout have their tests
 // in UiTests, NetworkTests and CustomisationTests.) A restart starts as a new process would
 // (EngineTest.NewProcess).
 using System.IO;

@@ -1,9 +1,9 @@
-// J11 player replication and J12 projectile sync in a match joined from the start's menu: what the
+// Player replication and projectile sync in a match joined from the start's menu: what the
 // local player's client sends through the server handler, relayed by the test as the server would,
 // moves the remote player's copy; the server's player updates steer remote ragdolls; synced
 // projectile values go out to the server and come back to the watcher that registered for them; the
 // server's chunk spawns the match's car, its seat answer seats the local driver and the driving goes out.
-// J35: a chat message the server throws lands as a talking rock.
+// A chat message the server throws lands as a talking rock.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -238,7 +238,7 @@ namespace Tests
             Assert.Equal(PacketContainerFlags.All, now.CompareSnapShots(sent));
         }
 
-        // ---- J12 projectile sync ----
+        // ---- projectile sync ----
 
         /// <summary>A thrown projectile's copy on this client, its watcher set up as a network throw
         /// sets it up (the server's index, owned or not), and the values its script registered for.</summary>

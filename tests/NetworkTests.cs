@@ -1,4 +1,4 @@
-// J05 matchmaking and the match's events: the menu's connector and its client go through the client
+// Matchmaking and the match's events: the menu's connector and its client go through the client
 // library and the in-process game-server stand-ins from connect to a joined (or created) room and the
 // loaded game scene, where the server handler takes the server's events. Then the protocol's own rules:
 // the packing of directions and rotations, and bit flags.

@@ -1,7 +1,7 @@
-// The project's own classes that were missing, through the code that uses them: J25 blessings
-// (slots, glorias, banners, cooldowns), J35 chat (talking rocks, the censor), the rejoin notice (J05),
-// the drop vehicle's segments (J28), and the presentation helpers of menus (J01, J02), doors (J23)
-// and lines (J44).
+// The project's own classes, through the code that uses them: blessings
+// (slots, glorias, banners, cooldowns), chat (talking rocks, the censor), the rejoin notice,
+// the drop vehicle's segments, and the presentation helpers of menus, doors
+// and lines.
 using FMODUnity;
 using Host;
 using TMPro;

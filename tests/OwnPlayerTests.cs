@@ -1,6 +1,6 @@
-// The project's own classes that were missing, on the offline player of the start: J25 the
-// fortification blessing, J35 chat, J16 blessings that ride on bullets, J20 the progress bar of a
-// heal, J26 status effects through the mended damage calls, J44 a blinding light.
+// The project's own classes, on the offline player of the start: the
+// fortification blessing, chat, blessings that ride on bullets, the progress bar of a
+// heal, status effects through the damage calls, a blinding light.
 using Host;
 using TMPro;
 using UnityEngine;
@@ -18,7 +18,7 @@ namespace Tests
             return go.AddComponent<T>();
         }
 
-        /// <summary>The offline scene of the start: its player prefab holds the parts these jobs look up
+        /// <summary>The offline scene of the start: its player prefab holds the parts these tests look up
         /// (the blessing cooldowns and glorias, the chat with its input under the inventory screen, the
         /// screen effects).</summary>
         private static Player SpawnWithOwnParts()

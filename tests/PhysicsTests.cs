@@ -1,4 +1,4 @@
-// J45 force helpers (one driven by a collision message), ground rays and J19 impact spawns, run through the frame loop and the physics step;
+// Force helpers (one driven by a collision message), ground rays and impact spawns, run through the frame loop and the physics step;
 // the step's contacts.
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Test helper for the player jobs: the offline scene of the start (ground, local player, dummy
+// Test helper for the player's tests: the offline scene of the start (ground, local player, dummy
 // spawner, loot) and a record of the exceptions the frames caught.
 using System.Collections.Generic;
 using System.Linq;

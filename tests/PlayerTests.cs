@@ -1,4 +1,4 @@
-// J13-J15, J20, J21: the player from the prefab in the offline scene of the start: spawn and
+// The player from the prefab in the offline scene of the start: spawn and
 // control, ragdoll locomotion (getting up after a fall, the steps' sounds), camera and aim,
 // health/down/death, revive.
 using System.Linq;

@@ -1,6 +1,6 @@
 // The world's parts that act on the player, in the offline scene of the start with the player from its
-// prefab: J23 interactables and gadgets, J29 the ring's and the lava's harm, J30 a chasing enemy, J32
-// buying in bomb mode, J36 markers and the compass, J40 pickup culling, J47 the free camera and the
+// prefab: interactables and gadgets, the ring's and the lava's harm, a chasing enemy,
+// buying in bomb mode, markers and the compass, pickup culling, the free camera and the
 // screenshot tool.
 using System.Linq;
 using Landfall.Network;
@@ -19,7 +19,7 @@ namespace Tests
 
         private static Collider Part<T>(Player player) where T : Component => player.GetComponentInChildren<T>().GetComponent<Collider>();
 
-        // ---- J23 interactables and gadgets ----
+        // ---- interactables and gadgets ----
 
         [Fact]
         public void LookingAtAButtonShowsItsPromptAndTheInteractKeyPressesIt()
@@ -130,7 +130,7 @@ namespace Tests
             AssertNoExceptions();
         }
 
-        // ---- J29 ring and lava ----
+        // ---- ring and lava ----
 
         [Fact]
         public void RisingLavaHurtsThePlayerOnceItReachesTheTorsoAndLiftsTheBody()
@@ -206,7 +206,7 @@ namespace Tests
             AssertNoExceptions();
         }
 
-        // ---- J30 enemies ----
+        // ---- enemies ----
 
         [Fact]
         public void AnEnemyThatReachesThePlayerBitesFifteenEveryThirdOfASecond()
@@ -298,7 +298,7 @@ namespace Tests
             AssertNoExceptions();
         }
 
-        // ---- J32 bomb mode ----
+        // ---- bomb mode ----
 
         [Fact]
         public void BuyingAGunOfflineSpendsTheMoneyAndPutsTheGunInTheInventory()
@@ -320,7 +320,7 @@ namespace Tests
             AssertNoExceptions();
         }
 
-        // ---- J36 markers, map and compass ----
+        // ---- markers, map and compass ----
 
         [Fact]
         public void APlacedMarkerShowsInTheWorldOnTheMapAndOnTheCompassUntilItIsTakenAway()
@@ -374,7 +374,7 @@ namespace Tests
             AssertNoExceptions();
         }
 
-        // ---- J40 pickup culling ----
+        // ---- pickup culling ----
 
         [Fact]
         public void PickupsFarFromThePlayerAreSwitchedOffAndComeBackWhenNear()
@@ -396,7 +396,7 @@ namespace Tests
             AssertNoExceptions();
         }
 
-        // ---- J47 debug tools ----
+        // ---- debug tools ----
 
         [Fact]
         public void TheFreeCameraTakesControlFromThePlayerFliesAlongTheViewAndGivesControlBack()

@@ -1,4 +1,4 @@
-// J38 time of day, J41 terrain tools and J44 particle effects, through the project's components on
+// Time of day, terrain tools and particle effects, through the project's components on
 // the rendering stand-ins.
 using DeepSky.Haze;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// J28 plane drop and skydiving: the drop vehicle carries the seated local player along its path and
+// Plane drop and skydiving: the drop vehicle carries the seated local player along its path and
 // Interact drops the player out into a dive; the dive glides along the view and a landing gives the
 // player's own movement back.
 using System.Collections.Generic;
@@ -136,7 +136,7 @@ namespace Tests
         }
     }
 
-    /// <summary>J28 in a match: the server's flying state puts the local player in the drop vehicle,
+    /// <summary>In a match: the server's flying state puts the local player in the drop vehicle,
     /// Interact asks the server to drop, and the server's answer drops the player out.</summary>
     public class OnlineDropTests : MatchTest
     {

@@ -1,5 +1,5 @@
-// Tools: J42 the physics dressing system (drop, settle, root, cluster, erase, wind, strip physics) and
-// J47 the debug and training tools (time trial, move recorder, server camera).
+// Tools: the physics dressing system (drop, settle, root, cluster, erase, wind, strip physics) and
+// the debug and training tools (time trial, move recorder, server camera).
 using System.Linq;
 using PhysicsDressingSystem;
 using TMPro;
@@ -11,7 +11,7 @@ namespace Tests
 {
     public class ToolTests : EngineTest
     {
-        // ---- J42 physics dressing system ----
+        // ---- physics dressing system ----
 
         /// <summary>The dressing scene: its options from the saved prefs, a ground, and the tool camera at
         /// the given height looking down, with a layer of rocks that root and a layer that clusters.</summary>
@@ -122,7 +122,7 @@ namespace Tests
             Assert.Null(other.GetComponent<Rigidbody>());
         }
 
-        // ---- J47 debug and training tools ----
+        // ---- debug and training tools ----
 
         [Fact]
         public void TheTimeTrialStopsItsClockWhenEveryTargetIsDownAndKeepsTheBestTime()

@@ -1,5 +1,5 @@
-// Jobs that rest on the UI stand-in and UnityEvent: J01 queued dialogs, J03 options rows, J37 kill feed,
-// J46 event relays.
+// Parts that rest on the UI stand-in and UnityEvent: queued dialogs, options rows, kill feed,
+// event relays.
 using System.Linq;
 using Host;
 using Landfall.Network;

@@ -1,4 +1,4 @@
-// J27 vehicles, on the offline player of the start and the start's car prefab: looking at
+// Vehicles, on the offline player of the start and the start's car prefab: looking at
 // the driver's seat and pressing Interact seats the player, the vehicle keys drive and steer the car
 // on its hovering wheels, Interact again gets the player out at the seat's exit, and a car sinking
 // below the sea throws its driver out; the start's Sandbox car takes the player in from its input lines.

@@ -1,4 +1,4 @@
-// J16-J19: guns, projectiles and damage, melee, throwables and explosions, with the player and the
+// Guns, projectiles and damage, melee, throwables and explosions, with the player and the
 // loot of the offline scene of the start.
 using UnityEngine;
 using Xunit;

@@ -1,5 +1,5 @@
-// The world's own parts as a scene builds them: J23 interactables and gadgets, J29 the ring, J39 the
-// ocean, J40 chunk streaming and the managed update loops.
+// The world's own parts as a scene builds them: interactables and gadgets, the ring, the
+// ocean, chunk streaming and the managed update loops.
 using System.Collections.Generic;
 using Host;
 using THOcean;
@@ -27,7 +27,7 @@ namespace Tests
             Engine.CallMessage(target, "OnCollisionEnter", new Collision(other, Vector3.zero, Vector3.zero));
         }
 
-        // ---- J23 interactables and gadgets ----
+        // ---- interactables and gadgets ----
 
         [Fact]
         public void AnInteractableEventPromptsWithTheInteractKeyAndFiresOnlyOnceWhenOneUse()
@@ -168,7 +168,7 @@ namespace Tests
             Assert.Equal(tied.GetComponent<ConfigurableJoint>().connectedBody, light);
         }
 
-        // ---- J29 the ring ----
+        // ---- the ring ----
 
         /// <summary>The start's ring (its walls on the blue zone's edge), spawned with these sizes, speeds and
         /// base time as the server handler spawns it.</summary>
@@ -235,7 +235,7 @@ namespace Tests
             Assert.Equal(60, ActivePillars());
         }
 
-        // ---- J39 the ocean ----
+        // ---- the ocean ----
 
         /// <summary>A water setting of eight waves where only the first moves.</summary>
         private static WaterSetting Waves(float amplitude, float wavelength, float direction, float phase, float steepness)
@@ -297,7 +297,7 @@ namespace Tests
             Assert.Equal(10f, ocean.GetWaterSurfaceHeight(new Vector3(1f, 0f, 0f)), 1);
         }
 
-        // ---- J40 streaming and update loops ----
+        // ---- streaming and update loops ----
 
         private static SoltanixStreaming Streaming(Transform camera)
         {
