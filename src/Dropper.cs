@@ -97,10 +97,10 @@ public class Dropper : MonoBehaviour
 		pathToTravel = endPos - startPos;
 		dropperObject.position = startPos;
 		dropperObject.transform.rotation = Quaternion.LookRotation(pathToTravel);
-		Player.localPlayer.transform.root.GetComponent<Sitting>().currentSeat = PlayerSeat;
-		Player.localPlayer.GetComponentInChildren<VisualEffects>().AddVisualEffect(EffectSetting.Freeze, 1f, 10f);
 		if ((bool)Player.localPlayer)
 		{
+			Player.localPlayer.transform.root.GetComponent<Sitting>().currentSeat = PlayerSeat;
+			Player.localPlayer.GetComponentInChildren<VisualEffects>().AddVisualEffect(EffectSetting.Freeze, 1f, 10f);
 			Player.localPlayer.GetComponentInChildren<CameraMovement>().transform.GetChild(0).rotation = Quaternion.LookRotation(pathToTravel);
 			Player.localPlayer.GetComponentInChildren<CameraMovement>().transform.GetChild(0).GetChild(0)
 				.rotation = Quaternion.LookRotation(pathToTravel);

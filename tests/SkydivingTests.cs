@@ -102,6 +102,21 @@ namespace Tests
         }
 
         [Fact]
+        public void ADropVehicleTheServerSetsUpBeforeTheLocalPlayerIsThereStillFliesItsPath()
+        {
+            Landfall.Network.PhotonServerConnector.SetNetworkMatch(true);
+            Dropper dropper = Plane();
+            Frames(1);
+            var start = new Vector3(-1200f, 200f, 0f);
+            var end = new Vector3(1200f, 200f, 0f);
+
+            dropper.ClientInit(start, end, _ => { });
+            Engine.RunSeconds(9f);
+
+            Assert.True(Vector3.Distance(start + (end - start) * 0.2f, dropper.dropperObject.position) < 5f, dropper.dropperObject.position.ToString());
+        }
+
+        [Fact]
         public void ALaunchedPlayerGlidesAlongItsViewAndOnlyALandingAfterTheLaunchGivesItsMovementBack()
         {
             Player player = Spawn();
