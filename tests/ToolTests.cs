@@ -117,6 +117,11 @@ namespace Tests
             Assert.Equal(0f, pushed.y);
             Assert.Equal(new Vector3(-20f, 50f, 0f), stripped.transform.position);
 
+            GameObject landed = pds.SpawnObjects(new Vector3(40f, 2f, 0f), Quaternion.identity, Vector3.down * 20f, 0);
+            Engine.RunSeconds(0.2f);
+            // On the ground, a rock keeps the drag its spawn gave it.
+            Assert.Equal(3f, landed.GetComponent<Rigidbody>().drag);
+
             pds.GetComponent<RemoveAllPhysics>().RemovePhysics();
             Engine.RunFrame();
             Assert.Null(other.GetComponent<Rigidbody>());

@@ -138,6 +138,7 @@ namespace PhysicsDressingSystem
             {
                 rig.drag = PDSOptions.objectDrag * 0.3f;
                 rig.angularDrag = PDSOptions.objectDrag * 0.3f;
+                col.targetDrag = rig.drag;
             }
 
             MeshCollider[] cols = obj.GetComponentsInChildren<MeshCollider>();
