@@ -99,7 +99,7 @@ public class BossControllerActionPhase : MonoBehaviour
             }
             if (conditions[i].conditionType == PhaseCondition.ConditionType.HealthAtOrBelow)
             {
-                if (bossController.bossUnit.m_playerDeath.health <= conditions[i].healthPercentage)
+                if (bossController.bossUnit.m_playerDeath.health / 100f <= conditions[i].healthPercentage)
                 {
                     resOr = true;
                 }

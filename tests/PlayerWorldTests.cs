@@ -255,13 +255,13 @@ namespace Tests
             boss.deathEvent = new UnityEngine.Events.UnityEvent();
             bool announced = false;
             boss.deathEvent.AddListener(() => announced = true);
-            BossControllerAction_Combination Phase(string name, PhaseCondition condition, BossControllerAction_CombinationInstance action, float time)
+            BossControllerAction_Combination Phase(string name, PhaseCondition[] conditions, BossControllerAction_CombinationInstance action, float time)
             {
                 var phaseObject = new GameObject(name);
                 phaseObject.transform.SetParent(root.transform);
                 var phase = phaseObject.AddComponent<BossControllerActionPhase>();
-                phase.conditions = new[] { condition };
-                phase.groupInteraction = BossControllerActionPhase.MultipleConditionInteraction.Or;
+                phase.conditions = conditions;
+                phase.groupInteraction = BossControllerActionPhase.MultipleConditionInteraction.And;
                 var actionObject = new GameObject(name + "Action");
                 actionObject.transform.SetParent(phase.transform);
                 var combination = actionObject.AddComponent<BossControllerAction_Combination>();
@@ -271,9 +271,11 @@ namespace Tests
                 return combination;
             }
             var chase = new BossControllerAction_CombinationInstance { actionType = BossControllerAction_CombinationInstance.ActionType.GoToPlayer, sprint = true };
-            Phase("Chase", new PhaseCondition { conditionType = PhaseCondition.ConditionType.TimesCompleted, numberOfTimes = 1 }, chase, 1f);
+            // The chase ends once run with the boss at or below its full health (a fraction of it).
+            var chaseHealth = new PhaseCondition { conditionType = PhaseCondition.ConditionType.HealthAtOrBelow, healthPercentage = 1f };
+            Phase("Chase", new[] { new PhaseCondition { conditionType = PhaseCondition.ConditionType.TimesCompleted, numberOfTimes = 1 }, chaseHealth }, chase, 1f);
             var bleed = new BossControllerAction_CombinationInstance { actionType = BossControllerAction_CombinationInstance.ActionType.TakeDamagePerSecond, dmgPerSecond = 150f };
-            Phase("Bleed", new PhaseCondition { conditionType = PhaseCondition.ConditionType.Time, time = 100f }, bleed, 100f);
+            Phase("Bleed", new[] { new PhaseCondition { conditionType = PhaseCondition.ConditionType.Time, time = 100f } }, bleed, 100f);
             root.SetActive(true);
             Frames(1);
 
