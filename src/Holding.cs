@@ -369,6 +369,10 @@ public class Holding : MonoBehaviour
         {
             heldObject.OnDrop();
         }
+        if (heldObjectOffHand)
+        {
+            heldObjectOffHand.OnDrop();
+        }
 
         for (int i = 0; i < heldObjects.Count; i++)
         {
