@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -16,7 +17,10 @@ public class GM_UI_TogglerObject : MonoBehaviour
 		{
             if(disableType == DisableType.Custom)
             {
-                turnOffEvent.Invoke();
+                if (keys.Intersect(GM_UI_Toggler.instance.KeysToDisable).Any())
+                {
+                    turnOffEvent.Invoke();
+                }
             }
             else
             {

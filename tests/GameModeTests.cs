@@ -227,6 +227,10 @@ namespace Tests
             custom.disableType = GM_UI_TogglerObject.DisableType.Custom;
             bool customRan = false;
             custom.turnOffEvent.AddListener(() => customRan = true);
+            GM_UI_TogglerObject kept = Tagged("Minimap", "Hud");
+            kept.disableType = GM_UI_TogglerObject.DisableType.Custom;
+            bool keptRan = false;
+            kept.turnOffEvent.AddListener(() => keptRan = true);
 
             Engine.RunFrame();
 
@@ -234,6 +238,7 @@ namespace Tests
             Assert.True(ammo.gameObject.activeSelf);
             Assert.True(custom.gameObject.activeSelf);
             Assert.True(customRan);
+            Assert.False(keptRan);
         }
 
         // ---- bomb mode ----
