@@ -156,6 +156,20 @@ namespace Tests
         }
 
         [Fact]
+        public void ARegionChosenAfterTheMenuReloadsIsConnectedToOnce()
+        {
+            UseBackendSettings(BackendSettings.Replace("Test=127.0.0.1", "Test=127.0.0.1,Other=127.0.0.1"));
+            Start();
+            Run(PastTheIntro + "click ReloadMenu\nwait 30\n");
+            int attempts = 0;
+            Debug.LogHandler = (type, message) => attempts += message == "Making a connection attempt!" ? 1 : 0;
+
+            Run("set Region Other\nwait 5\n");
+
+            Assert.Equal(1, attempts);
+        }
+
+        [Fact]
         public void TheRegionStatusCountsThePlayersOfEveryListedRoom()
         {
             LocalGameServer.OpenRoom("First", BattleRoyaleRoom(), 5);

@@ -848,6 +848,7 @@ namespace Landfall.Network
                     }
                 }
             }
+            m_RegionDropdown.onValueChanged.RemoveListener(RegionSwitch);
             m_RegionDropdown.onValueChanged.AddListener(RegionSwitch);
 
 

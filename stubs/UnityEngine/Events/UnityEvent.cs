@@ -42,6 +42,8 @@ namespace UnityEngine.Events
             if (call != null) m_Calls.Add(call);
         }
 
+        protected void Remove(Delegate call) => m_Calls.Remove(call);
+
         protected Delegate[] Snapshot() => m_Calls.ToArray();
 
         private static readonly Dictionary<Type, FieldInfo[]> s_EventFields = new Dictionary<Type, FieldInfo[]>();
@@ -88,6 +90,8 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
+
+        public void RemoveListener(UnityAction<T0> call) => Remove(call);
 
         public void Invoke(T0 arg0)
         {
