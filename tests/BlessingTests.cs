@@ -48,6 +48,31 @@ namespace Tests
         }
 
         [Fact]
+        public void ABlessingItemDraggedOntoASlotAndThenOntoTheNextAsksForEachChange()
+        {
+            JoinMatch(() => { });
+            Send(EventCode.WeaponPickup, w =>
+            {
+                w.Write(LocalIndex);
+                w.Write(100);
+                w.Write(BlessingItem(5));
+                w.Write(1);
+                w.Write((byte)128);
+            });
+            foreach (string line in new[] { "Tab", "drag Blessing_of_Dash Blessing01", "drag Blessing01 Blessing02" })
+            {
+                Engine.RunSeconds(0.1f);
+                Host.Commands.Execute(line, System.IO.TextWriter.Null);
+            }
+            Engine.RunSeconds(0.1f);
+
+            // The same blessing moved to another slot is a change too, though the items add up as before.
+            List<byte[]> requests = Sent(CustomSubOpCodes.ChangeBlessings);
+            Assert.Equal(2, requests.Count);
+            Assert.Equal(new[] { -1, BlessingItem(5), -1 }, Enumerable.Range(0, 3).Select(i => System.BitConverter.ToInt32(requests[1], 1 + 4 * i)));
+        }
+
+        [Fact]
         public void ACurseTheRespawnCarriesStopsTheJumpUntilItIsCleansed()
         {
             JoinMatch(() => { });

@@ -392,6 +392,18 @@ namespace Tests
         }
 
         [Fact]
+        public void TheMovementSimulatorCopiesTheLocalBodyOffsetToItsTestPlayerAFewTimesASecond()
+        {
+            JoinMatch(() => { });
+            Player player = Player.localPlayer;
+            player.gameObject.AddComponent<SimulateMovementController>();
+            Engine.RunSeconds(1f);
+
+            Vector3 expected = player.m_hip.transform.position + new Vector3(5f, 0f, 5f);
+            Assert.True(Vector3.Distance(expected, SimulateMovementController.LocalPlayer.PlayerPosition) < 0.5f, SimulateMovementController.LocalPlayer.PlayerPosition.ToString());
+        }
+
+        [Fact]
         public void AChunkListingTheCarSpawnsItWhereItSaysAndTheDriverTheServerSeatsSendsItsDriving()
         {
             JoinMatch(() => { });
@@ -431,6 +443,8 @@ namespace Tests
             Engine.RunSeconds(1f);
             Input.Release(KeyCode.W);
 
+            // Ten updates a second, as on foot.
+            Assert.InRange(Sent(CustomSubOpCodes.CarUpdate).Count, 9, 11);
             using (var reader = new BinaryReader(new MemoryStream(Sent(CustomSubOpCodes.CarUpdate).Last())))
             {
                 Assert.Equal(LocalIndex, reader.ReadByte());

@@ -60,7 +60,7 @@ namespace Landfall.Network
 		private bool m_ReggingHealth;
 		private bool m_IsCurrentlyFullAuto;
 		private int m_AmmoWhenStartedFullAuto;
-		private int m_LastSumOfBlessings;
+		private (int, int, int) m_LastBlessings;
 		[SerializeField]
 		private int m_chunkX;
 		[SerializeField]
@@ -475,12 +475,12 @@ namespace Landfall.Network
 			{
 				blessingIndex3 = equipmentInSlot.m_itemIndex;
 			}
-			int num = blessingIndex + blessingIndex2 + blessingIndex3;
-			if (num == this.m_LastSumOfBlessings)
+			(int, int, int) blessings = (blessingIndex, blessingIndex2, blessingIndex3);
+			if (blessings == this.m_LastBlessings)
 			{
 				return;
 			}
-			this.m_LastSumOfBlessings = num;
+			this.m_LastBlessings = blessings;
 			this.m_NetworkManager.ClientRequestChangeBlessings(blessingIndex, blessingIndex2, blessingIndex3);
 		}
 
@@ -635,6 +635,7 @@ namespace Landfall.Network
 				Vector2 rot = new Vector2(this.m_Yrot.localEulerAngles.x, this.m_Xrot.rotation.eulerAngles.y);
 				this.m_NetworkManager.SendPassangerUpdate(rot, isADS);
 				this.HandleShooting();
+				this.ResetCounter();
 				return;
 			}
 			Vector3 inputMovementDirection = this.m_InputHandler.inputMovementDirection;

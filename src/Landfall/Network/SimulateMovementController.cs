@@ -4,7 +4,7 @@ namespace Landfall.Network
 {
     public class SimulateMovementController : MonoBehaviour
     {
-        readonly int MSG_PER_SECOND;
+        readonly int MSG_PER_SECOND = 10;
 
         //The counter used for sending
         private float m_SendRate = 0f;
