@@ -271,7 +271,7 @@ namespace Tests
                 return combination;
             }
             var chase = new BossControllerAction_CombinationInstance { actionType = BossControllerAction_CombinationInstance.ActionType.GoToPlayer, sprint = true };
-            // The chase ends once run with the boss at or below its full health (a fraction of it).
+            // The chase ends once it has run and the boss is at or below the given fraction of its health (here all of it).
             var chaseHealth = new PhaseCondition { conditionType = PhaseCondition.ConditionType.HealthAtOrBelow, healthPercentage = 1f };
             Phase("Chase", new[] { new PhaseCondition { conditionType = PhaseCondition.ConditionType.TimesCompleted, numberOfTimes = 1 }, chaseHealth }, chase, 1f);
             var bleed = new BossControllerAction_CombinationInstance { actionType = BossControllerAction_CombinationInstance.ActionType.TakeDamagePerSecond, dmgPerSecond = 150f };
